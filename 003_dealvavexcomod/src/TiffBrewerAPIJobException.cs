@@ -1,0 +1,20 @@
+using System;
+
+namespace de.alvavex.comod
+{
+	/// <summary>
+	/// Thrown to indicate that an error occured within the JobOperator.
+	/// </summary>
+	public class TiffBrewerAPIJobException: ComodException
+	{
+		/// <summary>
+		/// The code and text go straight to ComodException; this class adds no state of its own.
+		/// </summary>
+		public TiffBrewerAPIJobException(int errorCode, String errorText): base(errorCode, errorText)
+		{
+		}
+		public TiffBrewerAPIJobException(String errorText): base(errorText)
+		{
+		}
+	}
+}
