@@ -7,6 +7,8 @@ namespace de.alvavex.comod
 {
     public class AlvavexJobJob : ComodBase
     {
+        private AlvavexJobInterface _moduleInterface;
+
         #region Constructors
         //********************************************************************************
         /// <summary>

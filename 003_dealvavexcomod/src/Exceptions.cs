@@ -4,24 +4,6 @@ using System;
 namespace de.alvavex.comod
 {
 	#region Comod
-	/// <summary>
-	/// Base of every error type in this file, so one catch of ComodException handles them all.
-	/// Catch clauses for derived types must come before it, or the compiler rejects them as
-	/// unreachable.
-	/// </summary>
-	public class ComodException : Exception
-	{
-		public ComodException(int errorCode, string errorText) : base(errorText)
-		{
-			{ ; }
-		}
-
-		public ComodException(string errorText) : base(errorText)
-		{
-			{ ; }
-		}
-	}
-
 	public class ComodConnectionException : ComodException
 	{
 		public ComodConnectionException(int errorCode, string errorText) : base(errorCode, errorText)

@@ -41,7 +41,7 @@ namespace de.alvavex.comod.common
         /// <summary>
         /// This handle represents the Job identifier
         /// </summary>
-        protected nint _jobId = (nint)0;
+        protected IntPtr _jobId = (IntPtr)0;
 
         /// <summary>
         /// Path and name of a custom native module
@@ -333,7 +333,7 @@ namespace de.alvavex.comod.common
                     try
                     {
                         //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                        if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
+                        if( (_jobInterfaceAvailable == true) && ((IntPtr)0 != _jobId) )
                         {
                             SetPropertyIntern(PropertyName, MethodPointer, new IntPtr(System.IntPtr.Size));
                         }
@@ -730,7 +730,7 @@ namespace de.alvavex.comod.common
         {
             if (this._jobInterfaceAvailable)
             {
-                nint nul = (nint)0;
+                IntPtr nul = (IntPtr)0;
                 if (!nul.Equals(_jobId) )
                 {
                     // _jobId is passed by reference so the native side can update it. Clearing
@@ -838,9 +838,9 @@ namespace de.alvavex.comod.common
                 stringPtr = Marshal.StringToHGlobalAnsi(propertyValue);
 
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
+                if( (_jobInterfaceAvailable == true) && ((IntPtr)0 != _jobId) )
                 {
-                    nint sizePtr = new IntPtr(propertyValue.Length);
+                    IntPtr sizePtr = new IntPtr(propertyValue.Length);
                     resultCode = SetPropertyIntern(propertyName, stringPtr, sizePtr);
                 }
                 else
@@ -894,7 +894,7 @@ namespace de.alvavex.comod.common
                 IntPtr returnValue = System.IntPtr.Zero;
 
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
+                if( (_jobInterfaceAvailable == true) && ((IntPtr)0 != _jobId) )
                 {
                     returnValue = SetPropertyIntern(propertyName, intPtr, new IntPtr(System.IntPtr.Size));
                 }
@@ -948,7 +948,7 @@ namespace de.alvavex.comod.common
                 IntPtr returnValue = System.IntPtr.Zero;
 
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
+                if( (_jobInterfaceAvailable == true) && ((IntPtr)0 != _jobId) )
                 {
                     returnValue = SetPropertyIntern(propertyName, intPtr, new IntPtr(System.IntPtr.Size));
                 }
@@ -1309,9 +1309,9 @@ namespace de.alvavex.comod.common
                 }
 
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
+                if( (_jobInterfaceAvailable == true) && ((IntPtr)0 != _jobId) )
                 {
-                    nint valueSize = new IntPtr(System.IntPtr.Size);
+                    IntPtr valueSize = new IntPtr(System.IntPtr.Size);
                     SetPropertyIntern(name, this.userdataPtr, valueSize);
                 }
                 else
@@ -1408,9 +1408,9 @@ namespace de.alvavex.comod.common
         /// Holds the InputMemoryAddress copy for the lifetime of the setting. It is freed on
         /// replacement and in Dispose.
         /// </summary>
-        private nint unmarshaledBuffer = new System.IntPtr(0);
-        private nint strPtr = new System.IntPtr(0);
-        private nint userdataPtr = new System.IntPtr(0);
+        private IntPtr unmarshaledBuffer = new System.IntPtr(0);
+        private IntPtr strPtr = new System.IntPtr(0);
+        private IntPtr userdataPtr = new System.IntPtr(0);
 
         #region native interface
 
@@ -1439,25 +1439,25 @@ namespace de.alvavex.comod.common
         /// A zero return means failure and is checked by CheckReturnCode. The three-argument form
         /// also passes the value length and is used when the job interface is active.
         /// </summary>
-        protected internal abstract nint SetPropertyIntern(string name, nint value);
+        protected internal abstract IntPtr SetPropertyIntern(string name, IntPtr value);
 
-        protected internal abstract nint SetPropertyIntern(string name, nint value, nint length);
+        protected internal abstract IntPtr SetPropertyIntern(string name, IntPtr value, IntPtr length);
 
         /// <summary>
         /// valueBufferLength is the size in bytes of the buffer at value. GetProperty doubles it
         /// when the module reports the buffer size as invalid.
         /// </summary>
-        protected internal abstract nint GetPropertyIntern(string name, nint value, nint valueBufferLength);
+        protected internal abstract IntPtr GetPropertyIntern(string name, IntPtr value, IntPtr valueBufferLength);
 
-        protected internal abstract nint GetLastErrorIntern(ref nint error);
+        protected internal abstract IntPtr GetLastErrorIntern(ref IntPtr error);
 
-        protected internal abstract nint GetLastErrorTextIntern(StringBuilder textBuffer, nint bufferLength);
+        protected internal abstract IntPtr GetLastErrorTextIntern(StringBuilder textBuffer, IntPtr bufferLength);
 
-        protected internal abstract nint GetErrorTextIntern(nint error, StringBuilder textBuffer, nint bufferLength);
+        protected internal abstract IntPtr GetErrorTextIntern(IntPtr error, StringBuilder textBuffer, IntPtr bufferLength);
 
-        protected internal abstract nint GetVersionIntern(ref nuint version);
+        protected internal abstract IntPtr GetVersionIntern(ref UIntPtr version);
 
-        protected internal abstract nint GetVersionTextIntern(StringBuilder text, nint maxLength);
+        protected internal abstract IntPtr GetVersionTextIntern(StringBuilder text, IntPtr maxLength);
 
         #endregion
     }

@@ -1,0 +1,28 @@
+using System.IO;
+using Alvavex.EvteVia;
+using Xunit;
+
+namespace EvteVia.Tests
+{
+    public class CsvFileTests
+    {
+        [Fact]
+        public void FormDataRoundTripsThroughCsvWithQuotesAndDelimiters()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+            var csv = new CsvFile(file, "form", "");
+            csv.AddColumn("Name");
+            csv.AddColumn("Remark");
+            csv.SetCell("Miller; John", "Name", 0);
+            csv.SetCell("say \"hi\"", "Remark", 0);
+            Assert.True(csv.WriteCsv());
+
+            var back = new CsvFile(file, "form", "");
+            Assert.True(back.ReadCells(0, -1));
+            Assert.Equal(2, back.GetColumnCount());
+            Assert.Equal("Miller; John", back.GetCell(0, 0));
+            Assert.Equal("say \"hi\"", back.GetCell(1, 0));
+            File.Delete(file);
+        }
+    }
+}
