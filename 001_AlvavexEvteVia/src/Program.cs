@@ -1,0 +1,54 @@
+using System;
+using System.Windows.Forms;
+using Alvavex.Service.IPC;
+
+namespace Alvavex.EvteVia
+{
+    /// <summary>
+    /// The start of the viewer program: parses the command line, hands it to a running instance
+    /// in same-instance mode, or opens the main window.
+    /// </summary>
+    static class Program
+    {
+        private const string SharedMemoryName = "Local\\sharedMemoryEvteVia";
+
+        [STAThread]
+        static void Main(string[] args)
+        {
+            Application.EnableVisualStyles();
+            ViewerSettings settings = new ViewerSettings();
+            // -reg, -unreg, -lang, -i/-u and -ngen do their work in Parse and end the program.
+            if (settings.Parse(args))
+                return;
+
+            IntPtr running = MemoryMappedFile.ReadHandle(SharedMemoryName);
+            if (settings.SameInstance && !settings.ForceNewInstance && !settings.Print && !settings.Prefetch && running != IntPtr.Zero)
+            {
+                MemoryMappedFile.WriteStringArgs(SharedMemoryName, args);
+                User32Library.SendMessage(running, User32Library.RegisterWindowMessage("EvteViaRemote"), IntPtr.Zero, IntPtr.Zero);
+                return;
+            }
+
+            ViewerFrame frame = new ViewerFrame(!settings.Print);
+            settings.SetArgs(frame);
+            if (settings.Print)
+            {
+                // -p / -pt: print once the document has loaded, then end.
+                frame.Viewer.OnFileCompleted += delegate(object sender, ViewerEventArgs e)
+                {
+                    frame.BeginInvoke((MethodInvoker)delegate
+                    {
+                        frame.Viewer.CurrentDocument.PrintUI(false, frame.Viewer.PrinterName);
+                        Application.Exit();
+                    });
+                };
+            }
+            if (settings.Filename.Length > 0)
+                frame.Viewer.Open(settings.Filename);
+            if (settings.Print)
+                Application.Run();
+            else
+                Application.Run(frame);
+        }
+    }
+}
