@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Alvavex.EvteVia.Annotation;
 
 using Elegant.Ui;
+using Control = System.Windows.Forms.Control;
 
 namespace Alvavex.EvteVia
 {

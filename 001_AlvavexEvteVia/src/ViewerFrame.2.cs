@@ -481,7 +481,7 @@ namespace Alvavex.EvteVia
 				this.buttonRemoveStationeryRightPopup,new Elegant.Ui.Separator()});
 			cm.EndInit();
 			this.galleryStationeryPaper.ContextPopupMenu = cm;
-			ContextMenu.RegisterControlContextMenu(this.galleryStationeryPaper.Popup.Child, cm);
+			Elegant.Ui.ContextMenu.RegisterControlContextMenu(this.galleryStationeryPaper.Popup.Child, cm);
 			cm.Showing += new EventHandler(this.cm_Showing);
 
 			return;

@@ -7,6 +7,7 @@ using Alvavex.EvteVia.Properties;
 using Elegant.Ui;
 using Button = Elegant.Ui.Button;
 using ComboBox = Elegant.Ui.ComboBox;
+using Control = System.Windows.Forms.Control;
 
 namespace Alvavex.EvteVia
 {

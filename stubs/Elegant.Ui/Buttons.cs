@@ -166,7 +166,7 @@ namespace Elegant.Ui
 		{
 			Command c = Command.Find(m_CommandName);
 			if (c != null)
-				c.Execute();
+				c.Execute(this);
 		}
 
 		/// <summary>Click as the user does it: click handlers, then the command.</summary>
@@ -257,6 +257,12 @@ namespace Elegant.Ui
 	{
 		private const int ArrowWidth = 12;
 		private bool m_ArrowHit;
+
+		/// <summary>The tip of the button part; the same tip as ScreenTip here.</summary>
+		public ScreenTip ButtonScreenTip
+		{
+			get { return ScreenTip; }
+		}
 
 		protected override void OnMouseDown(MouseEventArgs mevent)
 		{

@@ -10,8 +10,10 @@ namespace Elegant.Ui
 
 	public class CommandExecutedEventArgs : EventArgs
 	{
-		public CommandExecutedEventArgs(Command command) { Command = command; }
+		public CommandExecutedEventArgs(Command command, object invoker) { Command = command; Invoker = invoker; }
 		public Command Command { get; private set; }
+		/// <summary>The control that executed the command, or null when code did.</summary>
+		public object Invoker { get; private set; }
 	}
 
 	public class CommandDataEventArgs : EventArgs
@@ -48,8 +50,13 @@ namespace Elegant.Ui
 
 		public void Execute()
 		{
+			Execute(null);
+		}
+
+		public void Execute(object invoker)
+		{
 			if (m_Enabled && Executed != null)
-				Executed(this, new CommandExecutedEventArgs(this));
+				Executed(this, new CommandExecutedEventArgs(this, invoker));
 		}
 
 		public void ChangeData(object oldData, object newData)
