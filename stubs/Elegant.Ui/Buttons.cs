@@ -90,6 +90,7 @@ namespace Elegant.Ui
 			SmallImages = new ControlImages();
 			LargeImages = new ControlImages();
 			UseVisualStyleBackColor = true;
+			AutoSizeMode = AutoSizeMode.GrowAndShrink;
 		}
 
 		public string Id { get; set; }

@@ -20,6 +20,8 @@ namespace Elegant.Ui
 		private readonly FlowLayoutPanel m_Bar = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, WrapContents = false };
 		private readonly Button m_AppButton = new Button { Text = "\u2630", AutoSize = true };
 		private readonly Button m_HelpButton = new Button { Text = "?", AutoSize = true };
+		// The designer may choose the current page before it adds the pages.
+		private RibbonTabPage m_PendingTabPage;
 
 		public Ribbon()
 		{
@@ -80,7 +82,7 @@ namespace Elegant.Ui
 		public RibbonTabPage CurrentTabPage
 		{
 			get { return m_Tabs.SelectedTab as RibbonTabPage; }
-			set { m_Tabs.SelectedTab = value; }
+			set { m_Tabs.SelectedTab = m_PendingTabPage = value; }
 		}
 
 		public event EventHandler CurrentTabPageChanged;
@@ -90,6 +92,8 @@ namespace Elegant.Ui
 		/// <summary>Builds the application button image and one small button per quick access toolbar entry.</summary>
 		public void EndInit()
 		{
+			if (m_PendingTabPage != null)
+				m_Tabs.SelectedTab = m_PendingTabPage;
 			if (ApplicationButtonImages.Normal != null)
 				m_AppButton.Image = new Bitmap(ApplicationButtonImages.Normal, new Size(ApplicationButtonImages.Normal.Width * 20 / ApplicationButtonImages.Normal.Height, 20));
 			foreach (IControl c in QuickAccessToolbarControls)
@@ -98,6 +102,8 @@ namespace Elegant.Ui
 				if (source == null)
 					continue;
 				Button b = new Button { AutoSize = true, Image = source.DefaultSmallImage ?? source.SmallImages.Normal };
+				if (b.Image == null)
+					b.Text = source.Text;
 				b.ScreenTip.Caption = source.ScreenTip.Caption ?? source.Text;
 				b.Click += delegate { source.RaiseClick(); };
 				m_Bar.Controls.Add(b);
