@@ -3,7 +3,7 @@ namespace Alvavex.EvteVia
   using System;
   using System.Windows.Forms;
   using System.Windows.Documents;
-  using AlvavexMetaFile.Io;
+  using AlvavexMetafile.Io;
   using AlvavexMetafile.Io.MetaObject;
   using AlvavexMetafile.Formfield;
   using System.Runtime.InteropServices;
@@ -19,7 +19,7 @@ namespace Alvavex.EvteVia
   using Alvavex.EvteVia.Attachments;
 
   using Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject;
-  using AlvavexMetaFile;
+  using AlvavexMetafile;
 
   public partial class Document :  IDocument
   {

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using Alvavex.EvteVia.Converter;
 using Alvavex.EvteVia.Properties;
-using Alvavex.EvteVia.Thumbnail;
 
 namespace Alvavex.EvteVia
 {

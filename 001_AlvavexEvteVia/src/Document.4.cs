@@ -26,7 +26,6 @@ namespace Alvavex.EvteVia
         private delegate void Document_OnConvertErrorDelegate(object sender, FileConverterEventArgs e);
         private delegate void LoadAnnoFromFileDelegate(string annoFilename, int pageOffset);
         private delegate PageCanvas PageReadyDelegate(int pageNo, string[] filename, string filetemplate, MimeType mimeType, int width, int height, bool insertion, string sourceFilename, int originPageNumber, int pagecount, int flags, bool hidden, bool firstPage);
-        private delegate bool SendSearchHitDelegate(int pagesSearched, List<RectangleF> list, int page);
         internal delegate void RotationEventHandler(object sender, EventArgs e);
         internal delegate void SelectionEventHandler(object sender, EventArgs e);
 
@@ -178,10 +177,6 @@ namespace Alvavex.EvteVia
 
         #region FormSigning
 
-        /// <summary>
-        /// Gets/sets the form fields of the document.
-        /// </summary>
-        public FormData[] FormData { get; set; }
 
 		#endregion  FormSigning
 

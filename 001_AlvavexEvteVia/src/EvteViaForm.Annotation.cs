@@ -629,10 +629,8 @@ namespace Alvavex.EvteVia {
         private delegate Graphics GraphicsDelegate();
         private delegate void SearchEnabledButtonsDelegate(bool enable);
         private delegate void SetSearchResultDelegate(Document sender, bool success);
-        private delegate void NoParamDelegate();
         private delegate void SetRunningConverterThreadsDelegate(int a);
         private delegate System.Windows.Forms.DialogResult ShowMessageBoxDelegate(MessageBoxId id, string text,
             MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton);
-        private delegate void SynchronThumbnailDelegate();
     }
 }

@@ -443,11 +443,11 @@ namespace Alvavex.EvteVia
 		/// <param name="Appearance">The byte-array of the appearance</param>
 		/// <param name="Bounds">The bounds of the Metafile (they are saved in the emf header).</param>
 		/// <returns>The Metafile representing the provided byte-array.</returns>
-		protected static MetaFile AppearanceAsMetafile(ref byte[] Appearance, out Rectangle Bounds)
+		protected static System.Drawing.Imaging.Metafile AppearanceAsMetafile(ref byte[] Appearance, out Rectangle Bounds)
 		{
 			System.IO.MemoryStream stream;
             stream = new System.IO.MemoryStream(Appearance);
-            MetaFile mf = new MetaFile(stream);
+            System.Drawing.Imaging.Metafile mf = new System.Drawing.Imaging.Metafile(stream);
             // The bounds come from the EMF header at the start of the byte array and are
             // independent of the parsed metafile.
             ENHMETAHEADER rect = (ENHMETAHEADER)Alvavex.EvteVia.Global.RawDeserialize(Appearance, 0, typeof(ENHMETAHEADER));

@@ -165,6 +165,14 @@ namespace Alvavex.EvteVia
     internal enum RenderMode
     {
         EvteVia = 0,
+        // Other names the code uses for the EvteVia (EMF metafile) mode
+        GDI = EvteVia,
+        View = EvteVia,
+        Normal = EvteVia,
+        Embedded = EvteVia,
+        VECTOR = EvteVia,
+        VectorGraphics = EvteVia,
+        Progressive = EvteVia,
         WebView = 1
     }
 
@@ -1110,8 +1118,6 @@ namespace Alvavex.EvteVia
     /// </summary>
     internal delegate bool ThumbnailCreatedEventHandler(object sender, ThumbnailCreatedEventArgs e);
 
-    internal delegate void ViewMetafileRecordEventHandler(object sender, ViewMetafileRecordEventArgs e);
-
     /// <summary>
     /// Starts at 1, so default(OcrDictionaryLanguage) is 0 and names no language.
     /// </summary>
@@ -1282,28 +1288,6 @@ namespace Alvavex.EvteVia
         Silver2010,
         Black2010,
         System
-    }
-
-    /// <summary>
-    /// Permission bits start at 0x0100, so no member ever sets the low byte. Combine them with
-    /// bitwise OR, e.g. Print | PrintHighRes = 0xA000. HasFlag(DocPermissions.None) is always true,
-    /// so test for no permissions by comparing the whole value with None.
-    /// </summary>
-    [System.FlagsAttribute]
-    public enum DocPermissions
-    {
-        None           = 0,
-        // User
-        Assembling     = 0x0100,
-        ModifyAnnotations = 0x0200,
-        FormFilling    = 0x0400,
-        Extract        = 0x0800,
-        
-        // Owner
-        Accessibility = 0x1000,
-        PrintHighRes   = 0x2000,
-        ModifyDocument  = 0x4000,
-        Print          = 0x8000
     }
 
     /// <summary>

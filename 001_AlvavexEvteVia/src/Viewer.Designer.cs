@@ -176,7 +176,7 @@ namespace Alvavex.EvteVia
             }
 
             string imageFile = "";
-            IDocumentInfo document = CurrentDocument;
+            IDocument document = CurrentDocument;
 
             // document is Tiff
             if (document.MimeType == MimeType.TIF)

@@ -192,7 +192,7 @@ namespace Alvavex.EvteVia.Stationery
 
             string[] ebFn = null;
             // In progressive mode, the result for page 0 is also taken as the basic EMF.
-            if (_viewer.RenderMode == UiHelperRenderMode.Progressive)
+            if (_viewer.RenderMode == RenderMode.Progressive)
                 ebFn = Document.GetCurrentFileResult(fconv.DestFileName,
                                                 fconv.SourceMimeType,
                                                 0,
