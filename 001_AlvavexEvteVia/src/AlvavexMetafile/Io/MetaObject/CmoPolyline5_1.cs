@@ -6,7 +6,7 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
 	/// Point data follows a 20-byte header of five ints, with one X,Y int pair of 8 bytes per
 	/// point.
 	/// </summary>
-	internal sealed class CmoPolyline5_1
+	internal sealed class CmoPolyline
 		:MetaObject
 	{
 		internal int	m_StrokeType;
