@@ -588,8 +588,8 @@ namespace Alvavex.EvteVia
 		}
 
 		/// <summary>
-		/// Stores the value in the logical field and shows it in the physical fields that exist on
-		/// screen; the others read it when they are drawn first.
+		/// Stores the value in the logical field and shows it in the physical fields; each field
+		/// reads the logical value again when it is drawn first.
 		/// </summary>
 		private void SetValue(LogicalFormField p_Field, string p_Value)
 		{
@@ -606,7 +606,8 @@ namespace Alvavex.EvteVia
 			{
 				foreach (IFormField field in p_Field.PhysicalFormFields)
 				{
-					if (field != p_Except && field.IsInited)
+					// A list box can take a value only once its control exists (first Render).
+					if (field != p_Except && (field.IsInited || !(field is FormFieldListbox)))
 						field.SetValue(p_Value);
 				}
 			}
