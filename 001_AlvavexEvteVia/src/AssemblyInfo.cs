@@ -1,3 +1,5 @@
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("EvteVia.Tests")]
+
 namespace Alvavex.EvteVia
 {
 	using System.Runtime.CompilerServices;

@@ -379,12 +379,14 @@ namespace Alvavex.EvteVia.Annotation
         }
 
         /// <summary>
-        /// Saves the path before a drag, so Resize can tell whether it changed.
+        /// Saves the path before a drag, so Resize can tell whether it changed. A frame left from
+        /// creating the annotation was wiped by the repaint since, so the drag starts without one.
         /// </summary>
         internal void BackupPath()
         {
             _pathBackup = new List<Point>(annotation.Path);
             m_BoundsBackup = GetBoundingBox();
+            m_RubberBandingRect = new Rectangle(0, 0, 0, 0);
         }
 
         /// <summary>

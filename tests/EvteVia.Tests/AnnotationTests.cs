@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Alvavex.EvteVia;
+using Alvavex.EvteVia.Annotation;
+using Xunit;
+
+namespace EvteVia.Tests
+{
+    public class AnnotationTests
+    {
+        [Fact]
+        public void EachAnnotationTypeGetsItsOwnRenderer()
+        {
+            foreach (AnnotationType type in new[] { AnnotationType.Note, AnnotationType.Freetext, AnnotationType.Marker,
+                AnnotationType.DocIdent, AnnotationType.AdhocSign, AnnotationType.Stamp, AnnotationType.Line,
+                AnnotationType.Rectangle, AnnotationType.Blackening, AnnotationType.Ellipse, AnnotationType.Freehand,
+                AnnotationType.Hyperlink })
+            {
+                Assert.Equal(type, new AnnotationElement(type).Renderer.Type);
+            }
+        }
+
+        [Fact]
+        public void RectangleHitTestTellsBordersFromInside()
+        {
+            AnnotationElement rect = NewAnnotation(AnnotationType.Rectangle, null, new Point(200, 150), new Point(100, 100));
+            bool resize = false;
+
+            Assert.True(rect.Renderer.Contains(197, 120, ref resize));
+            Assert.Equal(AnnotationHit.LeftBorderHit, rect.AnnoHit);   // Path[0] is the corner drawn first
+            Assert.True(resize);
+            Assert.True(rect.Renderer.Contains(150, 102, ref resize));
+            Assert.Equal(AnnotationHit.LowerBorderHit, rect.AnnoHit);
+            Assert.True(rect.Renderer.Contains(150, 125, ref resize));
+            Assert.Equal(AnnotationHit.InnerHit, rect.AnnoHit);
+            Assert.False(resize);
+            Assert.False(rect.Renderer.Contains(250, 125, ref resize));
+        }
+
+        [Fact]
+        public void LineHitTestFindsEndsAndStroke()
+        {
+            AnnotationElement line = NewAnnotation(AnnotationType.Line, null, new Point(10, 10), new Point(110, 110));
+            line.LineThickness = 4;
+            bool resize = false;
+
+            Assert.True(line.Renderer.Contains(113, 107, ref resize));
+            Assert.Equal(AnnotationHit.RightCornerHit, line.AnnoHit);
+            Assert.True(resize);
+            Assert.True(line.Renderer.Contains(60, 61, ref resize));
+            Assert.Equal(AnnotationHit.InnerHit, line.AnnoHit);
+            Assert.False(line.Renderer.Contains(60, 90, ref resize));
+        }
+
+        [Fact]
+        public void DraggingABorderOrTheInsideKeepsTheRectangleOnThePage()
+        {
+            Document document;
+            PageCanvas canvas = NewPage(out document);
+            Rectangle area = canvas.PageToModelTrsf(canvas.Surface.ClientRectangle);
+            AnnotationElement rect = NewAnnotation(AnnotationType.Rectangle, canvas, new Point(100, 100), new Point(200, 150));
+            bool resize = false;
+
+            Assert.True(rect.Renderer.Contains(198, 120, ref resize));
+            rect.Renderer.BackupPath();
+            Assert.True(rect.Renderer.Resize(new Point(area.Right + 300, 120)));
+            Assert.Equal(Rectangle.FromLTRB(100, 100, area.Right, 150), rect.Renderer.GetBoundingBox());
+            Assert.Equal(AnnotationHit.None, rect.AnnoHit);
+
+            Assert.True(rect.Renderer.Contains(150, 120, ref resize));
+            rect.Renderer.BackupPath();
+            rect.Renderer.ClickDownPoint = new Point(150, 120);
+            Assert.True(rect.Renderer.Resize(new Point(150 - 1000, 120 + 30)));
+            Assert.Equal(new Rectangle(area.Left, 130, area.Right - 100, 50), rect.Renderer.GetBoundingBox());
+        }
+
+        [Fact]
+        public void LayerExportedToXfdfComesBackWithTheSameGeometry()
+        {
+            Document document;
+            PageCanvas canvas = NewPage(out document);
+            AnnotationLayer layer = new AnnotationLayer();
+            layer.AddAnnotation(NewAnnotation(AnnotationType.Rectangle, canvas, new Point(50, 60), new Point(250, 160)), false);
+            layer.AddAnnotation(NewAnnotation(AnnotationType.Line, canvas, new Point(10, 700), new Point(300, 400)), false);
+            AnnotationElement ink = NewAnnotation(AnnotationType.Freehand, canvas);
+            ink.PathsList.Add(new List<Point> { new Point(20, 20), new Point(40, 35), new Point(80, 30) });
+            layer.AddAnnotation(ink, false);
+
+            string xfdf = new XFDF().Save(new List<AnnotationLayer> { layer }, null, AnnotationType.None, -1, AnnotationRedactType.All);
+            document.AddLayer(new AnnotationLayer());
+            Assert.True(XFDF.LoadAnnotations(xfdf, null, new List<PageCanvas> { canvas }, document, false, XfdfOrientation.BottomLeft));
+
+            List<AnnotationElement> back = canvas.ActiveLayer.Annotations;
+            Assert.Equal(3, back.Count);
+            AssertNear(new[] { new Point(50, 60), new Point(250, 160) }, back[0].Path);
+            AssertNear(new[] { new Point(10, 700), new Point(300, 400) }, back[1].Path);
+            AssertNear(ink.PathsList[0], ((AnnotationFreehandRenderer)back[2].Renderer).DisplayPath[0]);
+        }
+
+        private static AnnotationElement NewAnnotation(AnnotationType type, PageCanvas canvas, params Point[] path)
+        {
+            AnnotationElement anno = new AnnotationElement(type);
+            anno.ID = type.ToString();
+            anno.Page = 1;
+            anno.Renderer.PageCanvas = canvas;
+            anno.Path.AddRange(path);
+            return anno;
+        }
+
+        private static PageCanvas NewPage(out Document document)
+        {
+            Viewer viewer = new Viewer();
+            document = new Document(viewer);
+            PageCanvas canvas = new PageCanvas(viewer, document, false, new string[] { "page.png" }, null, MimeType.PNG, 1, 1, 600, 800);
+            canvas.Surface.Bounds = new Rectangle(0, 0, 600, 800);
+            return canvas;
+        }
+
+        // The XFDF coordinates are PDF points, so a point may come back one pixel off.
+        private static void AssertNear(IList<Point> expected, IList<Point> actual)
+        {
+            Assert.Equal(expected.Count, actual.Count);
+            for (int i = 0; i < expected.Count; i++)
+            {
+                Assert.InRange(actual[i].X, expected[i].X - 1, expected[i].X + 1);
+                Assert.InRange(actual[i].Y, expected[i].Y - 1, expected[i].Y + 1);
+            }
+        }
+    }
+}
