@@ -54,6 +54,27 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void EngineDrawsAFreehandStrokeOntoTheActiveLayer()
+        {
+            Document document;
+            PageCanvas canvas = NewPage(out document);
+            AnnotationEngine engine = new AnnotationEngine(canvas.Viewer);
+            engine.PageCanvas = canvas;
+            engine.AnnoTypeId = AnnotationType.Freehand;
+
+            engine.OnMouseDown(new PageCanvasEventArgs(20, 21));   // moved up by half the line thickness
+            engine.OnMouseMove(new PageCanvasEventArgs(40, 35));
+            engine.OnMouseUp(new PageCanvasEventArgs(80, 30));
+
+            AnnotationElement ink = Assert.Single(canvas.ActiveLayer.Annotations);
+            Assert.IsType<AnnotationFreehandRenderer>(ink.Renderer);
+            Assert.Equal(new Rectangle(20, 20, 60, 15), ink.Renderer.GetBoundingBox());
+            bool resize = false;
+            Assert.True(ink.Renderer.Contains(30, 27, ref resize));
+            Assert.False(ink.Renderer.Contains(30, 34, ref resize));
+        }
+
+        [Fact]
         public void DraggingABorderOrTheInsideKeepsTheRectangleOnThePage()
         {
             Document document;
@@ -88,7 +109,6 @@ namespace EvteVia.Tests
             layer.AddAnnotation(ink, false);
 
             string xfdf = new XFDF().Save(new List<AnnotationLayer> { layer }, null, AnnotationType.None, -1, AnnotationRedactType.All);
-            document.AddLayer(new AnnotationLayer());
             Assert.True(XFDF.LoadAnnotations(xfdf, null, new List<PageCanvas> { canvas }, document, false, XfdfOrientation.BottomLeft));
 
             List<AnnotationElement> back = canvas.ActiveLayer.Annotations;
@@ -108,10 +128,13 @@ namespace EvteVia.Tests
             return anno;
         }
 
+        // A 600x800 page of the viewer's own (empty) document, with one annotation layer.
         private static PageCanvas NewPage(out Document document)
         {
             Viewer viewer = new Viewer();
-            document = new Document(viewer);
+            viewer.AnnotationEnabled = true;
+            document = (Document)viewer.CurrentDocument;
+            document.AddLayer(new AnnotationLayer());
             PageCanvas canvas = new PageCanvas(viewer, document, false, new string[] { "page.png" }, null, MimeType.PNG, 1, 1, 600, 800);
             canvas.Surface.Bounds = new Rectangle(0, 0, 600, 800);
             return canvas;
