@@ -1,0 +1,192 @@
+/* Stand-in for the PDF toolbox engine module (cibpdf64.dll / cibpdf32.dll, loaded by 003
+ * AlvavexPdfToolboxInterface): opens and checks PDFs (pages, sizes, info, encryption,
+ * permissions, passwords), makes the viewer's WebView pages, renders pages to TIFF/PNG/JPEG
+ * through the memory callback, joins PDFs, merges form values, applies redactions and prints to
+ * the printer stand-in. The work is handed on to poppler-utils, qpdf and imagemagick. */
+#define _GNU_SOURCE
+#include "comod.h"
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <unistd.h>
+
+#define MAXIN 64
+
+/* InputFilename: ["{pages};"] file [";" file ...], with '\\' and '\;' escaped. */
+static int inputs(IP j, char *sel, size_t selmax, char **files)
+{
+	const char *v = prop(j, "InputFilename"), *e;
+	char *cur = malloc(strlen(v) + 1);
+	int n = 0, k = 0;
+	sel[0] = 0;
+	if (*v == '{' && (e = strstr(v, "};"))) { snprintf(sel, selmax, "%.*s", (int)(e - v - 1), v + 1); v = e + 2; }
+	for (;; v++) {
+		if (*v == '\\' && (v[1] == '\\' || v[1] == ';')) { cur[k++] = *++v == ';' ? ';' : '/'; continue; }
+		if (*v && *v != ';') { cur[k++] = *v == '\\' ? '/' : *v; continue; }
+		cur[k] = 0;
+		if (k && n < MAXIN) files[n++] = strdup(cur);
+		k = 0;
+		if (!*v) break;
+	}
+	free(cur);
+	return n;
+}
+
+static void results(IP j, pdfinfo_t *pi)
+{
+	char v[32];
+	snprintf(v, sizeof v, "%d", pi->pages); put_prop(j, "PageCount", v);
+	put_prop(j, "PdfEncryptionLevel", !pi->encrypted ? "" : pi->r >= 5 ? "256" : pi->r >= 3 ? "128" : "40");
+	put_prop(j, "PdfEncryptionAlgorithm", pi->encrypted ? pi->algo : "");
+	put_prop(j, "PdfPermissionModify", !pi->encrypted ? "" : pi->p & 8 ? "1" : "0");
+	put_prop(j, "PdfPermissionCopy", !pi->encrypted ? "" : pi->p & 16 ? "1" : "0");
+	put_prop(j, "PdfPermissionAssemble", !pi->encrypted ? "" : pi->p & 1024 ? "1" : "0");
+}
+
+/* One decrypted PDF of all inputs and selected pages (qpdf), for merge, save and print. */
+static const char *one_pdf(IP j, char **files, int n, const char *sel)
+{
+	const char *argv[MAXIN * 2 + 16], *out = tmp_file(j, ".pdf");
+	int k = 0, i;
+	argv[k++] = "qpdf"; pw_args(j, argv, &k, 1); argv[k++] = "--decrypt"; argv[k++] = "--empty"; argv[k++] = "--pages";
+	for (i = 0; i < n; i++) { argv[k++] = files[i]; if (*sel && n == 1) argv[k++] = sel; }
+	argv[k++] = "--"; argv[k++] = out; argv[k] = NULL;
+	if (!out || run(NULL, argv) > 2) { fail(j, 5, "qpdf could not assemble the PDF"); return NULL; }
+	return out;
+}
+
+/* Form values (FieldValue.<name>) go into the fields' /V through qpdf's JSON update. */
+static const char *fill_fields(IP j, const char *pdf)
+{
+	const char *argv[12], *upd, *out;
+	char *json, *s, *obj, *val, num[32], name[512], *fv;
+	FILE *f;
+	int st, k = 0, any = 0;
+	argv[k++] = "qpdf"; argv[k++] = "--json"; argv[k++] = "--json-key=acroform"; argv[k++] = pdf; argv[k] = NULL;
+	json = run_capture(argv, &st);
+	if (!(upd = tmp_file(j, ".json")) || !(f = fopen(upd, "w"))) { free(json); return pdf; }
+	fprintf(f, "{\"qpdf\": [{\"jsonversion\": 2, \"pushedinheritedpageresources\": false, \"calledgetallpages\": false, \"maxobjectid\": 0}, {");
+	for (s = json; (s = strstr(s, "\"fullname\": \"")); ) {
+		s += 13;
+		snprintf(name, sizeof name, "FieldValue.%.*s", (int)strcspn(s, "\""), s);
+		fv = (char *)prop(j, name);
+		if (!*fv || !(obj = strstr(s, "\"object\": \""))) continue;
+		snprintf(num, sizeof num, "%.*s", (int)strcspn(obj + 11, "\""), obj + 11);
+		/* the field object's own dictionary, with /V replaced */
+		k = 0; argv[k++] = "qpdf"; argv[k++] = "--json=2"; argv[k++] = "--json-key=qpdf";
+		{ static __thread char o[40]; snprintf(o, sizeof o, "--json-object=%d", atoi(num)); argv[k++] = o; }
+		argv[k++] = pdf; argv[k] = NULL;
+		val = run_capture(argv, &st);
+		if ((obj = strstr(val, "\"value\": {"))) {
+			char *end = strstr(obj, "\n            }"), *v;
+			fprintf(f, "%s\"obj:%s\": {\"value\": {\"/V\": \"u:", any++ ? ", " : "", num);
+			for (v = fv; *v; v++) fprintf(f, *v == '"' || *v == '\\' ? "\\%c" : "%c", *v);
+			fprintf(f, "\"");
+			for (obj = strchr(obj, '{') + 1; end && obj < end; ) { /* copy the other keys */
+				char *ln = strchr(obj, '\n'), *kq = strstr(obj, "\"/");
+				if (!ln || ln > end) break;
+				if (kq && kq < ln && strncmp(kq, "\"/V\"", 4)) fprintf(f, ", %.*s", (int)(ln - kq - (ln[-1] == ',')), kq);
+				obj = ln + 1;
+			}
+			fprintf(f, "}}");
+		}
+		free(val);
+	}
+	fprintf(f, "}]}\n");
+	fclose(f);
+	free(json);
+	if (!any) return pdf;
+	out = tmp_file(j, ".pdf");
+	k = 0; argv[k++] = "qpdf"; argv[k++] = pdf; argv[k++] = out; { static __thread char u[600]; snprintf(u, sizeof u, "--update-from-json=%s", upd); argv[k++] = u; } argv[k] = NULL;
+	return run(NULL, argv) > 2 ? pdf : out;
+}
+
+static IP render_images(IP j, const char *file, const char *sel, pdfinfo_t *pi, const char *fmt)
+{
+	const char *argv[32], *out = tmp_file(j, strcmp(fmt, "FormatTiff") ? ".img" : ".tif");
+	char res[16], fp[16], prefix[600], page[620];
+	const char *pages[4096];
+	int n, pg, np = 0;
+	snprintf(res, sizeof res, "%d", prop_int(j, "TiffResolution", 150));
+	for (pg = 1; pg <= pi->pages && np < 4096; pg++) {
+		if (!page_selected(sel, pg)) continue;
+		snprintf(fp, sizeof fp, "%d", pg);
+		snprintf(prefix, sizeof prefix, "%s-%d", out, pg);
+		n = 0;
+		argv[n++] = "pdftoppm"; argv[n++] = !strcmp(fmt, "FormatTiff") ? "-tiff" : !strcmp(fmt, "FormatPng") ? "-png" : "-jpeg";
+		argv[n++] = "-singlefile"; argv[n++] = "-r"; argv[n++] = res; argv[n++] = "-f"; argv[n++] = fp; argv[n++] = "-l"; argv[n++] = fp;
+		pw_args(j, argv, &n, 0); argv[n++] = file; argv[n++] = prefix; argv[n] = NULL;
+		if (run(NULL, argv)) return fail(j, 5, "pdftoppm failed on page %d", pg);
+		snprintf(page, sizeof page, "%s.%s", prefix, !strcmp(fmt, "FormatTiff") ? "tif" : !strcmp(fmt, "FormatPng") ? "png" : "jpg");
+		pages[np++] = strdup(page);
+		if (strcmp(fmt, "FormatTiff")) break; /* PNG and JPEG hold one page */
+	}
+	if (!np) return fail(j, 87, "no page selected");
+	if (np == 1) rename(pages[0], out);
+	else {
+		const char **a = malloc((np + 3) * sizeof *a);
+		a[0] = "convert"; memcpy(a + 1, pages, np * sizeof *a); a[np + 1] = out; a[np + 2] = NULL;
+		n = run(NULL, a);
+		free(a);
+		if (n) return fail(j, 5, "imagemagick could not join the TIFF pages");
+	}
+	for (n = 0; n < np; n++) { unlink(pages[n]); free((char *)pages[n]); }
+	return send_memory(j, out);
+}
+
+static IP join(IP j)
+{
+	char sel[256], *files[MAXIN];
+	const char *fmt = prop(j, "OutputFormat"), *pdf, *dst;
+	pdfinfo_t pi[MAXIN];
+	int n = inputs(j, sel, sizeof sel, files), i, total = 0, first = 1, opened = 0;
+	IP r = 1;
+	if (!n) return fail(j, 2, "InputFilename not set");
+	for (i = 0; i < n && r; i++, opened++) { r = pdf_open(j, files[i], &pi[i]); total += pi[i].pages; }
+	if (r) results(j, &pi[0]);
+	if (r && (!strcmp(fmt, "FormatWebview") || !strcmp(fmt, "FormatView"))) {
+		dst = *prop(j, "OutputFilename") ? prop(j, "OutputFilename") : prop(j, "MetaFilename");
+		if (!*dst) r = fail(j, 87, "OutputFilename not set");
+		for (i = 0; r && i < n; first += pi[i++].pages) {
+			char *d = unix_path(dst);
+			r = pdf_webview(j, files[i], &pi[i], n == 1 ? sel : "", d, first, total);
+			free(d);
+		}
+	}
+	else if (r && (!strcmp(fmt, "FormatTiff") || !strcmp(fmt, "FormatPng") || !strcmp(fmt, "FormatJpeg")))
+		r = render_images(j, files[0], sel, &pi[0], fmt);
+	else if (r && (!strcmp(fmt, "FormatPdf") || !strcmp(fmt, "FormatPrinter"))) {
+		if (!(pdf = one_pdf(j, files, n, sel))) r = 0;
+		else {
+			pdf = fill_fields(j, pdf);
+			if (prop_int(j, "PageRotation", 0) % 360) {
+				const char *argv[8], *rot = tmp_file(j, ".pdf"); char a[32];
+				snprintf(a, sizeof a, "--rotate=+%d", (prop_int(j, "PageRotation", 0) % 360 + 360) % 360);
+				argv[0] = "qpdf"; argv[1] = pdf; argv[2] = rot; argv[3] = a; argv[4] = NULL;
+				if (run(NULL, argv) <= 2) pdf = rot;
+			}
+			if (!strcmp(fmt, "FormatPrinter")) r = spool(j, pdf);
+			else {
+				if (*prop(j, "OutputFilename")) {
+					size_t len; char *d = read_all(pdf, &len), *o = unix_path(prop(j, "OutputFilename"));
+					if (!d || write_all(o, d, len)) r = fail(j, 5, "cannot write %s", o);
+					free(d); free(o);
+				}
+				if (r && prop_ptr(j, "MemoryOutputCallback")) r = send_memory(j, pdf);
+			}
+		}
+	}
+	for (i = 0; i < opened; i++) pdf_close(&pi[i]);
+	for (i = 0; i < n; i++) free(files[i]);
+	return r ? ok(j) : 0;
+}
+
+BASE_EXPORTS(AlvavexPdf)
+JOB_EXPORTS(AlvavexPdf)
+EXPORT IP AlvavexPdfJoin(void) { return join(0); }
+EXPORT IP AlvavexPdfConcat(void) { return join(0); }
+EXPORT IP AlvavexPdfMerge(void) { return join(0); }
+EXPORT IP AlvavexPdfShowPrintDialog(IP *btn) { if (btn) *btn = 1; return 1; }
+EXPORT IP AlvavexPdfJobJoin(IP j) { return job_valid(j) && j ? join(j) : fail(0, 6, "invalid job handle"); }
+EXPORT IP AlvavexPdfJobMerge(IP j) { return job_valid(j) && j ? join(j) : fail(0, 6, "invalid job handle"); }
+EXPORT IP AlvavexPdfJobShowPrintDialog(IP j, IP *btn) { if (btn) *btn = 1; return 1; }

@@ -1,0 +1,357 @@
+/* Shared PDF side of the engine module stand-ins: reads PDF facts with poppler-utils (pdfinfo)
+ * and qpdf, produces the viewer's WebView pages (a PNG from pdftoppm plus a .view record file
+ * with the document properties and the page's words from pdftotext -bbox), writes simple text
+ * PDFs and turns RTF into text. Stands in for the rendering core of the native engine. */
+#define _GNU_SOURCE
+#include "comod.h"
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+
+void pw_args(IP j, const char **argv, int *n, int qpdf)
+{
+	static __thread char a[2][600];
+	const char *u = prop(j, "EncryptUserPassword"), *o = prop(j, "EncryptOwnerPassword");
+	if (qpdf) {
+		if (*o || *u) { snprintf(a[0], sizeof a[0], "--password=%s", *o ? o : u); argv[(*n)++] = a[0]; }
+		return;
+	}
+	if (*u) { argv[(*n)++] = "-upw"; snprintf(a[0], sizeof a[0], "%s", u); argv[(*n)++] = a[0]; }
+	if (*o) { argv[(*n)++] = "-opw"; snprintf(a[1], sizeof a[1], "%s", o); argv[(*n)++] = a[1]; }
+}
+
+static void field(const char *out, const char *key, char *dst, size_t max)
+{
+	const char *s = out;
+	size_t kl = strlen(key), n;
+	for (; s && *s; s = strchr(s, '\n') ? strchr(s, '\n') + 1 : NULL) {
+		if (strncmp(s, key, kl) || s[kl] != ':') continue;
+		s += kl + 1;
+		while (*s == ' ') s++;
+		n = strcspn(s, "\n");
+		if (n >= max) n = max - 1;
+		memcpy(dst, s, n); dst[n] = 0;
+		return;
+	}
+}
+
+IP pdf_open(IP j, const char *file, pdfinfo_t *pi)
+{
+	const char *argv[16];
+	char *out, head[6] = "", *s, num[16];
+	int n = 0, st, pg, w, h, r;
+	double fw, fh;
+	FILE *f;
+	memset(pi, 0, sizeof *pi);
+	if (!(f = fopen(file, "rb"))) return fail(j, 2, "cannot open file %s", file);
+	n = fread(head, 1, 5, f); fclose(f);
+	if (n < 5 || memcmp(head, "%PDF-", 5)) return fail(j, 13, "not a PDF file: %s", file);
+	n = 0;
+	argv[n++] = "qpdf"; pw_args(j, argv, &n, 1); argv[n++] = "--requires-password"; argv[n++] = file; argv[n] = NULL;
+	if (run(NULL, argv) == 0) return fail(j, 324, "password needed or wrong for %s", file);
+	n = 0;
+	argv[n++] = "pdfinfo"; argv[n++] = "-rawdates"; argv[n++] = "-f"; argv[n++] = "1"; argv[n++] = "-l"; argv[n++] = "999999";
+	pw_args(j, argv, &n, 0); argv[n++] = file; argv[n] = NULL;
+	out = run_capture(argv, &st);
+	if (st) { free(out); return fail(j, 324, "cannot read PDF %s (password?)", file); }
+	field(out, "Pages", num, sizeof num); pi->pages = atoi(num);
+	field(out, "Title", pi->title, sizeof pi->title); field(out, "Author", pi->author, sizeof pi->author);
+	field(out, "Subject", pi->subject, sizeof pi->subject); field(out, "Keywords", pi->keywords, sizeof pi->keywords);
+	field(out, "Creator", pi->creator, sizeof pi->creator); field(out, "Producer", pi->producer, sizeof pi->producer);
+	field(out, "CreationDate", pi->created, sizeof pi->created); field(out, "ModDate", pi->modified, sizeof pi->modified);
+	field(out, "Encrypted", num, sizeof num); pi->encrypted = !strncmp(num, "yes", 3);
+	pi->w = calloc(pi->pages + 1, sizeof(int)); pi->h = calloc(pi->pages + 1, sizeof(int)); pi->rot = calloc(pi->pages + 1, sizeof(int));
+	for (pg = 1; pg <= pi->pages; pg++) { pi->w[pg] = 612; pi->h[pg] = 792; }
+	for (s = out; s && *s; s = strchr(s, '\n') ? strchr(s, '\n') + 1 : NULL) {
+		if (sscanf(s, "Page %d size: %lf x %lf", &pg, &fw, &fh) == 3 && pg >= 1 && pg <= pi->pages) { pi->w[pg] = fw + .5; pi->h[pg] = fh + .5; }
+		else if (sscanf(s, "Page %d rot: %d", &pg, &r) == 2 && pg >= 1 && pg <= pi->pages) pi->rot[pg] = r;
+	}
+	for (pg = 1; pg <= pi->pages; pg++) if (pi->rot[pg] % 180) { w = pi->w[pg]; h = pi->h[pg]; pi->w[pg] = h; pi->h[pg] = w; }
+	free(out);
+	if (pi->encrypted) {
+		n = 0;
+		argv[n++] = "qpdf"; pw_args(j, argv, &n, 1); argv[n++] = "--show-encryption"; argv[n++] = file; argv[n] = NULL;
+		out = run_capture(argv, &st);
+		if ((s = strstr(out, "R = "))) pi->r = atoi(s + 4);
+		if ((s = strstr(out, "P = "))) pi->p = atol(s + 4);
+		snprintf(pi->algo, sizeof pi->algo, "%s", strstr(out, "method: AES") ? "AES" : "RC4");
+		free(out);
+	}
+	return ok(j);
+}
+
+void pdf_close(pdfinfo_t *pi) { free(pi->w); free(pi->h); free(pi->rot); }
+
+/* .view record stream, as 001 AlvavexMetafile/Io/MetaObjectReader.cs reads it:
+ * u8 id | i32 total (9 + payload) | payload | i32 filler. */
+typedef struct { char *d; size_t n, cap; } buf_t;
+static void put(buf_t *b, const void *p, size_t n)
+{
+	if (b->n + n > b->cap) b->d = realloc(b->d, b->cap = (b->n + n) * 2 + 256);
+	memcpy(b->d + b->n, p, n); b->n += n;
+}
+static void put_i32(buf_t *b, int32_t v) { put(b, &v, 4); }
+static void put_utf(buf_t *b, const char *s) { put_i32(b, strlen(s)); put(b, s, strlen(s)); }
+static size_t rec_begin(buf_t *b, uint8_t id) { put(b, &id, 1); put_i32(b, 0); return b->n - 5; }
+static void rec_end(buf_t *b, size_t at) { int32_t len = b->n - at + 4; memcpy(b->d + at + 1, &len, 4); put_i32(b, len); }
+static void doc_prop(buf_t *b, const char *k, const char *v) { size_t r; if (!*v) return; r = rec_begin(b, 58); put_utf(b, k); put_utf(b, v); rec_end(b, r); }
+
+static char *xml_text(const char *s, size_t n)
+{
+	char *r = malloc(n + 1), *o = r;
+	size_t i;
+	for (i = 0; i < n; i++) {
+		if (s[i] == '&') {
+			if (!strncmp(s + i, "&amp;", 5)) { *o++ = '&'; i += 4; continue; }
+			if (!strncmp(s + i, "&lt;", 4)) { *o++ = '<'; i += 3; continue; }
+			if (!strncmp(s + i, "&gt;", 4)) { *o++ = '>'; i += 3; continue; }
+			if (!strncmp(s + i, "&quot;", 6)) { *o++ = '"'; i += 5; continue; }
+			if (!strncmp(s + i, "&apos;", 6)) { *o++ = '\''; i += 5; continue; }
+		}
+		*o++ = s[i];
+	}
+	*o = 0;
+	return r;
+}
+
+/* Words of one page (pdftotext -bbox XHTML, page starting at pg) as a TextRect record in twips. */
+static void words_record(buf_t *b, const char *pg, const double *rr, int nr, double ph)
+{
+	int i, hidden;
+	const char *end = strstr(pg + 1, "<page "), *s = pg, *t;
+	double x1, y1, x2, y2;
+	int32_t count = 0;
+	size_t r = rec_begin(b, 90), cnt_at = b->n;
+	char *w;
+	put_i32(b, 0);
+	while ((s = strstr(s, "<word ")) && (!end || s < end)) {
+		if (sscanf(s, "<word xMin=\"%lf\" yMin=\"%lf\" xMax=\"%lf\" yMax=\"%lf\">", &x1, &y1, &x2, &y2) == 4 && (t = strchr(s, '>'))) {
+			for (i = hidden = 0; i < nr; i++) /* redacted words are dropped */
+				hidden |= (x1 + x2) / 2 >= rr[4 * i] && (x1 + x2) / 2 <= rr[4 * i + 2] && ph - (y1 + y2) / 2 >= rr[4 * i + 1] && ph - (y1 + y2) / 2 <= rr[4 * i + 3];
+			if (hidden) { s++; continue; }
+			w = xml_text(t + 1, strcspn(t + 1, "<"));
+			put_utf(b, w); free(w);
+			put_i32(b, x1 * 20); put_i32(b, y1 * 20); put_i32(b, x2 * 20); put_i32(b, y2 * 20);
+			count++;
+		}
+		s++;
+	}
+	memcpy(b->d + cnt_at, &count, 4);
+	rec_end(b, r);
+}
+
+/* One PNG + .view pair per selected page, then the ViewCallback; page numbers run on from
+ * first-1 so that several input files make one document of total pages. */
+IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const char *outbase, int first, int total)
+{
+	const char *argv[24];
+	char fp[16], lp[16], prefix[1100], path[1100], *bbox = NULL, *page, base[1024], *s;
+	int n, pg, st, dpi = 96;
+	view_cb cb = (view_cb)prop_ptr(j, "ViewCallback");
+	void *ud = prop_ptr(j, "CallbackPointer");
+	STARTPAGEOBJECT spo;
+	buf_t b;
+	double rr[4 * 64];
+	int nr;
+	char *xfdf = !strcmp(prop(j, "ApplyRedactAnnotations"), "1") && *prop(j, "AnnotationsFilename") ? read_all(prop(j, "AnnotationsFilename"), NULL) : NULL;
+	snprintf(base, sizeof base, "%s", outbase);
+	if ((s = strstr(base, ".emf")) && s > base) memmove(s, s + 4, strlen(s + 4) + 1);
+	n = 0;
+	argv[n++] = "pdftotext"; argv[n++] = "-bbox"; argv[n++] = "-enc"; argv[n++] = "UTF-8"; pw_args(j, argv, &n, 0);
+	argv[n++] = file; argv[n++] = "-"; argv[n] = NULL;
+	bbox = run_capture(argv, &st);
+	for (pg = 1, page = bbox; pg <= pi->pages; pg++) {
+		page = page ? strstr(page + 1, "<page ") : NULL;
+		if (!page_selected(sel, pg)) continue;
+		snprintf(fp, sizeof fp, "%d", pg); snprintf(lp, sizeof lp, "%d", pg);
+		snprintf(prefix, sizeof prefix, "%s-image%05d", base, first - 1 + pg);
+		n = 0;
+		argv[n++] = "pdftoppm"; argv[n++] = "-png"; argv[n++] = "-singlefile"; argv[n++] = "-r"; argv[n++] = "96";
+		argv[n++] = "-f"; argv[n++] = fp; argv[n++] = "-l"; argv[n++] = lp; pw_args(j, argv, &n, 0);
+		argv[n++] = file; argv[n++] = prefix; argv[n] = NULL;
+		if (run(NULL, argv)) { free(bbox); free(xfdf); return fail(j, 5, "pdftoppm failed on page %d of %s", pg, file); }
+		snprintf(path, sizeof path, "%s.png", prefix);
+		memset(&b, 0, sizeof b);
+		doc_prop(&b, "Title", pi->title); doc_prop(&b, "Author", pi->author); doc_prop(&b, "Subject", pi->subject);
+		doc_prop(&b, "Keywords", pi->keywords); doc_prop(&b, "Creator", pi->creator); doc_prop(&b, "Producer", pi->producer);
+		doc_prop(&b, "CreationDate", pi->created); doc_prop(&b, "ModDate", pi->modified);
+		{ size_t r = rec_begin(&b, 89); int16_t one = 1; char no[16]; put(&b, &one, 2); put_utf(&b, "Page");
+		  snprintf(no, sizeof no, "%d", first - 1 + pg); put_utf(&b, no); rec_end(&b, r); }
+		nr = xfdf ? redact_rects(xfdf, pg - 1, rr, 64) : 0;
+		if (nr && !redact_image(j, path, rr, nr, 96)) { free(bbox); free(xfdf); free(b.d); return 0; }
+		if (page) words_record(&b, page, rr, nr, pi->h[pg]);
+		put(&b, "\xff", 1);
+		snprintf(path, sizeof path, "%s-doc%05d.view", base, first - 1 + pg);
+		n = write_all(path, b.d, b.n);
+		free(b.d);
+		if (n) { free(bbox); free(xfdf); return fail(j, 5, "cannot write %s", path); }
+		if (cb) {
+			memset(&spo, 0, sizeof spo);
+			spo.page = first - 1 + pg; spo.nPages = total;
+			spo.paperW = pi->w[pg] * 20; spo.paperH = pi->h[pg] * 20;
+			if (!cb(&spo, ud)) { free(bbox); free(xfdf); return fail(j, 1000, "view callback stopped the job at page %d", pg); }
+		}
+	}
+	(void)dpi;
+	free(bbox); free(xfdf);
+	return ok(j);
+}
+
+/* A plain PDF of the text: Helvetica 11 pt, 14 pt lines, 1-inch margins, WinAnsi encoding,
+ * lines wrapped at word boundaries. */
+IP text_to_pdf(const char *text, const char *out, int paperW, int paperH)
+{
+	int W = paperW > 0 ? paperW / 20 : 595, H = paperH > 0 ? paperH / 20 : 842;
+	int cols = (W - 144) / 6, rows = (H - 144) / 14, nlines = 0, npages, i, k, c, cl, sp;
+	buf_t pdf = {0}, content = {0};
+	char tmp[256], **lines = NULL, *cur = malloc(cols + 2);
+	size_t *offs;
+	const unsigned char *s = (const unsigned char *)text;
+	FILE *f;
+	for (cl = 0, sp = -1;;) {
+		c = *s;
+		if (c && c != '\n' && cl < cols) {
+			s++;
+			if (c == '\r') continue;
+			if (c == '\t') c = ' ';
+			if (c >= 0xC0) { /* UTF-8 -> Latin-1, else '?' */
+				int cp = c < 0xE0 && (*s & 0xC0) == 0x80 ? ((c & 0x1F) << 6) | (*s & 0x3F) : 0x100;
+				while ((*s & 0xC0) == 0x80) s++;
+				c = cp < 0x100 ? cp : '?';
+			}
+			if (c == ' ') sp = cl;
+			cur[cl++] = c;
+			continue;
+		}
+		k = (c && c != '\n' && sp > 0) ? sp : cl; /* wrap at the last space */
+		lines = realloc(lines, (nlines + 1) * sizeof *lines);
+		lines[nlines] = malloc(k + 1); memcpy(lines[nlines], cur, k); lines[nlines++][k] = 0;
+		if (k < cl) { memmove(cur, cur + k + 1, cl - k - 1); cl = cl - k - 1; } else cl = 0;
+		sp = -1;
+		if (!c) break;
+		if (c == '\n') s++;
+		if (!*s && c == '\n') break;
+	}
+	npages = nlines ? (nlines + rows - 1) / rows : 1;
+	offs = calloc(4 + 2 * npages, sizeof *offs);
+	put(&pdf, "%PDF-1.4\n", 9);
+	offs[1] = pdf.n; snprintf(tmp, sizeof tmp, "1 0 obj << /Type /Catalog /Pages 2 0 R >> endobj\n"); put(&pdf, tmp, strlen(tmp));
+	offs[2] = pdf.n; snprintf(tmp, sizeof tmp, "2 0 obj << /Type /Pages /Kids ["); put(&pdf, tmp, strlen(tmp));
+	for (i = 0; i < npages; i++) { snprintf(tmp, sizeof tmp, "%d 0 R ", 4 + 2 * i); put(&pdf, tmp, strlen(tmp)); }
+	snprintf(tmp, sizeof tmp, "] /Count %d >> endobj\n", npages); put(&pdf, tmp, strlen(tmp));
+	offs[3] = pdf.n; snprintf(tmp, sizeof tmp, "3 0 obj << /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >> endobj\n"); put(&pdf, tmp, strlen(tmp));
+	for (i = 0; i < npages; i++) {
+		content.n = 0;
+		snprintf(tmp, sizeof tmp, "BT /F1 11 Tf 14 TL 72 %d Td\n", H - 72 - 11); put(&content, tmp, strlen(tmp));
+		for (k = i * rows; k < nlines && k < (i + 1) * rows; k++) {
+			const char *l = lines[k];
+			put(&content, "(", 1);
+			for (; *l; l++) { if (*l == '(' || *l == ')' || *l == '\\') put(&content, "\\", 1); put(&content, l, 1); }
+			put(&content, ") Tj T*\n", 8);
+		}
+		put(&content, "ET\n", 3);
+		offs[4 + 2 * i] = pdf.n;
+		snprintf(tmp, sizeof tmp, "%d 0 obj << /Type /Page /Parent 2 0 R /MediaBox [0 0 %d %d] /Resources << /Font << /F1 3 0 R >> >> /Contents %d 0 R >> endobj\n", 4 + 2 * i, W, H, 5 + 2 * i);
+		put(&pdf, tmp, strlen(tmp));
+		offs[5 + 2 * i] = pdf.n;
+		snprintf(tmp, sizeof tmp, "%d 0 obj << /Length %zu >> stream\n", 5 + 2 * i, content.n); put(&pdf, tmp, strlen(tmp));
+		put(&pdf, content.d, content.n); put(&pdf, "\nendstream endobj\n", 18);
+	}
+	{
+		size_t x = pdf.n; int nobj = 4 + 2 * npages;
+		snprintf(tmp, sizeof tmp, "xref\n0 %d\n0000000000 65535 f \n", nobj); put(&pdf, tmp, strlen(tmp));
+		for (i = 1; i < nobj; i++) { snprintf(tmp, sizeof tmp, "%010zu 00000 n \n", offs[i]); put(&pdf, tmp, 20); }
+		snprintf(tmp, sizeof tmp, "trailer << /Size %d /Root 1 0 R >>\nstartxref\n%zu\n%%%%EOF\n", nobj, x); put(&pdf, tmp, strlen(tmp));
+	}
+	f = fopen(out, "wb");
+	i = f && fwrite(pdf.d, 1, pdf.n, f) == pdf.n;
+	if (f) fclose(f);
+	for (k = 0; k < nlines; k++) free(lines[k]);
+	free(lines); free(cur); free(pdf.d); free(content.d); free(offs);
+	return i;
+}
+
+static void put_cp(buf_t *b, unsigned cp)
+{
+	char u[4];
+	if (cp < 0x80) { u[0] = cp; put(b, u, 1); }
+	else if (cp < 0x800) { u[0] = 0xC0 | cp >> 6; u[1] = 0x80 | (cp & 0x3F); put(b, u, 2); }
+	else { u[0] = 0xE0 | cp >> 12; u[1] = 0x80 | ((cp >> 6) & 0x3F); u[2] = 0x80 | (cp & 0x3F); put(b, u, 3); }
+}
+
+/* RTF to UTF-8 text: groups of destinations are skipped, \par/\line become new lines,
+ * \'hh (Windows-1252, read as Latin-1) and \uN are decoded. */
+char *rtf_to_text(const char *rtf)
+{
+	buf_t b = {0};
+	const char *s = rtf;
+	int depth = 0, skip = 0, uc = 1, pending = 0;
+	char word[64];
+	while (*s) {
+		if (*s == '{') { depth++; s++; if (!skip && s[0] == '\\' && s[1] == '*') skip = depth; continue; }
+		if (*s == '}') { if (skip == depth) skip = 0; depth--; s++; continue; }
+		if (*s == '\r' || *s == '\n') { s++; continue; }
+		if (*s != '\\') { if (pending) pending--; else if (!skip) put(&b, s, 1); s++; continue; }
+		s++;
+		if (*s == '\\' || *s == '{' || *s == '}') { if (!skip) put(&b, s, 1); s++; continue; }
+		if (*s == '~') { if (!skip) put(&b, " ", 1); s++; continue; }
+		if (*s == '\'') { unsigned v = 0; sscanf(s + 1, "%2x", &v); s += 3; if (pending) pending--; else if (!skip) put_cp(&b, v); continue; }
+		if (*s == '\n' || *s == '\r') { if (!skip) put(&b, "\n", 1); s++; continue; }
+		{
+			int n = 0, has = 0; long arg = 0, sign = 1;
+			while (((*s >= 'a' && *s <= 'z') || (*s >= 'A' && *s <= 'Z')) && n < 63) word[n++] = *s++;
+			word[n] = 0;
+			if (*s == '-') { sign = -1; s++; }
+			while (*s >= '0' && *s <= '9') { arg = arg * 10 + (*s++ - '0'); has = 1; }
+			arg *= sign;
+			if (*s == ' ') s++;
+			if (!n) { s++; continue; }
+			if (!strcmp(word, "fonttbl") || !strcmp(word, "colortbl") || !strcmp(word, "stylesheet") || !strcmp(word, "info") ||
+			    !strcmp(word, "pict") || !strcmp(word, "header") || !strcmp(word, "footer") || !strcmp(word, "object")) { if (!skip) skip = depth; continue; }
+			if (skip) continue;
+			if (!strcmp(word, "par") || !strcmp(word, "line") || !strcmp(word, "sect") || !strcmp(word, "page")) put(&b, "\n", 1);
+			else if (!strcmp(word, "tab") || !strcmp(word, "cell")) put(&b, "\t", 1);
+			else if (!strcmp(word, "row")) put(&b, "\n", 1);
+			else if (!strcmp(word, "uc") && has) uc = arg;
+			else if (!strcmp(word, "u") && has) { put_cp(&b, arg < 0 ? arg + 65536 : arg); pending = uc; }
+		}
+	}
+	put(&b, "", 1);
+	return b.d;
+}
+
+/* Redaction rectangles of one page (0-based) from XFDF <redact page=".." rect="x1,y1,x2,y2">,
+ * in PDF points with the origin at the bottom left. */
+int redact_rects(const char *xfdf, int page0, double *r, int max)
+{
+	const char *s = xfdf, *e, *a;
+	int n = 0, pg;
+	while (xfdf && n < max && (s = strstr(s, "<redact"))) {
+		e = strchr(s, '>');
+		pg = (a = strstr(s, "page=\"")) && (!e || a < e) ? atoi(a + 6) : 0;
+		if (pg == page0 && (a = strstr(s, "rect=\"")) && (!e || a < e) &&
+		    sscanf(a + 6, "%lf,%lf,%lf,%lf", &r[4 * n], &r[4 * n + 1], &r[4 * n + 2], &r[4 * n + 3]) == 4) n++;
+		s++;
+	}
+	return n;
+}
+
+/* Paints the rectangles black into an image of dpi resolution (imagemagick). */
+IP redact_image(IP j, const char *img, const double *r, int n, double dpi)
+{
+	const char *argv[8 + 2 * 64];
+	char draw[64][128], *out, hs[32];
+	int k = 0, i, st;
+	double h;
+	argv[0] = "identify"; argv[1] = "-format"; argv[2] = "%h"; argv[3] = img; argv[4] = NULL;
+	out = run_capture(argv, &st); h = atof(out); free(out);
+	argv[k++] = "mogrify"; argv[k++] = "-fill"; argv[k++] = "black";
+	for (i = 0; i < n && i < 64; i++) {
+		snprintf(draw[i], sizeof draw[i], "rectangle %.0f,%.0f %.0f,%.0f", r[4 * i] * dpi / 72, h - r[4 * i + 3] * dpi / 72,
+		         r[4 * i + 2] * dpi / 72, h - r[4 * i + 1] * dpi / 72);
+		argv[k++] = "-draw"; argv[k++] = draw[i];
+	}
+	argv[k++] = img; argv[k] = NULL;
+	(void)hs;
+	return n == 0 || run(NULL, argv) == 0 ? 1 : fail(j, 5, "imagemagick could not apply the redactions");
+}
