@@ -1,1 +1,67 @@
+/* Stand-in for the PDF printer driver API (CIBpdfBrAPI64.dll / CIBpdfBrAPI.dll, loaded by 003
+ * AlvavexPdfBrewerAPIInterface): "prints" a file to PDF through the format module's path (text
+ * and RTF by the built-in writer, images by img2pdf, PDFs copied) into
+ * DestinationDirectoryOrFilename and sets JobStatus to "JobPrinted". */
+#define _GNU_SOURCE
 #include "comod.h"
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <strings.h>
+#include <sys/stat.h>
+
+static const char *ext(const char *f) { const char *e = strrchr(f, '.'); return e ? e + 1 : ""; }
+
+static int printable(const char *f)
+{
+	static const char *ok[] = { "txt", "text", "rtf", "xml", "pdf", "png", "jpg", "jpeg", "bmp", "gif", "tif", "tiff", NULL };
+	const char **e;
+	for (e = ok; *e; e++) if (!strcasecmp(ext(f), *e)) return 1;
+	return 0;
+}
+
+static IP print(IP j)
+{
+	char *in = unix_path(prop(j, "InputFilename")), *dst = unix_path(prop(j, "DestinationDirectoryOrFilename")), out[1200], *data, *text, *b;
+	const char *argv[8];
+	struct stat st;
+	size_t len;
+	IP r = 1;
+	if (!job_valid(j) || !j) r = fail(0, 6, "invalid job handle");
+	else if (!*in || !(data = read_all(in, &len))) r = fail(j, 2, "cannot open file %s", in);
+	else {
+		b = strrchr(in, '/');
+		if (!stat(dst, &st) && S_ISDIR(st.st_mode)) snprintf(out, sizeof out, "%s/%.*s.pdf", dst, (int)(strrchr(b ? b : in, '.') ? strrchr(b ? b : in, '.') - (b ? b + 1 : in) : 64), b ? b + 1 : in);
+		else snprintf(out, sizeof out, "%s", dst);
+		if (!strcasecmp(ext(in), "pdf")) r = write_all(out, data, len) ? fail(j, 5, "cannot write %s", out) : 1;
+		else if (!strcasecmp(ext(in), "txt") || !strcasecmp(ext(in), "text") || !strcasecmp(ext(in), "xml") || !strcasecmp(ext(in), "rtf")) {
+			text = !strcasecmp(ext(in), "rtf") ? rtf_to_text(data) : strdup(data);
+			r = text_to_pdf(text, out, 0, 0) ? 1 : fail(j, 5, "cannot write %s", out);
+			free(text);
+		}
+		else {
+			argv[0] = "img2pdf"; argv[1] = "--pagesize"; argv[2] = "A4"; argv[3] = "-o"; argv[4] = out; argv[5] = in; argv[6] = NULL;
+			r = run(NULL, argv) ? fail(j, 5, "img2pdf could not convert %s", in) : 1;
+		}
+		free(data);
+		if (r) put_prop(j, "JobStatus", "JobPrinted");
+	}
+	free(in); free(dst);
+	return r;
+}
+
+EXPORT IP AlvavexPdfBrAPIGetVersion(uintptr_t *v) { *v = 0x00010000; return 1; }
+EXPORT IP AlvavexPdfBrAPIGetVersionTextA(char *b, IP m) { return copy_out(b, m, "1.0 (Linux stand-in)"); }
+EXPORT IP AlvavexPdfBrIsPrintAvailableA(const char *f) { return f && printable(f); }
+EXPORT IP AlvavexPdfBrJobCreate(IP *j, IP r) { return job_create(j); }
+EXPORT IP AlvavexPdfBrJobFree(IP *j) { return job_free(j); }
+EXPORT IP AlvavexPdfBrJobGetPropertyA(IP j, const char *n, char *b, IP m) { return get_prop(j, n, b, m, 0); }
+EXPORT IP AlvavexPdfBrJobSetPropertyA(IP j, const char *n, const void *v, IP l) { return set_prop(j, n, v, l); }
+EXPORT IP AlvavexPdfBrJobGetError(IP j, IP *e) { return get_err(j, e); }
+EXPORT IP AlvavexPdfBrJobGetErrorTextA(IP j, char *b, IP m) { return get_errtext(j, b, m); }
+EXPORT IP AlvavexPdfBrJobStart(IP j) { if (!job_valid(j) || !j) return fail(0, 6, "invalid job handle"); put_prop(j, "JobStatus", "JobStarted"); return ok(j); }
+EXPORT IP AlvavexPdfBrJobPrint(IP j) { return print(j); }
+EXPORT IP AlvavexPdfBrJobWaitFor(IP j, IP ms) { return job_valid(j) ? 1 : fail(0, 6, "invalid job handle"); }
+EXPORT IP AlvavexPdfBrJobInitDevModeProperty(IP j, IP with, IP *from) { if (from) *from = 1; return job_valid(j) ? 1 : fail(0, 6, "invalid job handle"); }
+EXPORT IP AlvavexPdfBrJobShowDevModeProperty(IP j, IP *res) { if (res) *res = 1; return 1; }
+EXPORT IP AlvavexPdfBrJobSaveDevModeProperty(IP j, IP as) { return job_valid(j) ? 1 : fail(0, 6, "invalid job handle"); }
