@@ -25,6 +25,7 @@ static pthread_mutex_t mtx = PTHREAD_MUTEX_INITIALIZER;
 static const char *raw_names[] = { "ViewCallback", "CallbackPointer", "AbortDlg", "SearchCallback", "AbortDocCallback",
 	"ParentHwnd", "FieldAnalyzeCallback", "BackgroundCallback", "SignCallback", "SignInfoCallback", "FormularCallback", NULL };
 
+static int debug(void) { const char *d = getenv("COMOD_DEBUG"); return d && *d; }
 static int in_list(const char **l, const char *n) { for (; *l; l++) if (!strcmp(*l, n)) return 1; return 0; }
 int job_valid(IP j) { return j >= 0 && j < MAXJOBS && (j == 0 || jobs[j].used); }
 
@@ -39,7 +40,7 @@ IP fail(IP j, int code, const char *fmt, ...)
 	if (j) { jobs[0].code = code; snprintf(jobs[0].text, sizeof jobs[0].text, "%s", jobs[j].text); }
 	pthread_mutex_unlock(&mtx);
 	va_end(ap);
-	if (getenv("COMOD_DEBUG")) fprintf(stderr, "comod: error %d: %s\n", code, jobs[j].text);
+	if (debug()) fprintf(stderr, "comod: error %d: %s\n", code, jobs[j].text);
 	return 0;
 }
 
@@ -227,7 +228,7 @@ static pid_t spawn(int out, const char *const argv[])
 		int nul = open("/dev/null", O_RDWR);
 		dup2(nul, 0);
 		dup2(out >= 0 ? out : nul, 1);
-		if (!getenv("COMOD_DEBUG")) dup2(nul, 2);
+		if (!debug()) dup2(nul, 2);
 		execvp(argv[0], (char *const *)argv);
 		_exit(127);
 	}
@@ -238,7 +239,7 @@ int run(const char *out, const char *const argv[])
 {
 	int fd = out ? open(out, O_WRONLY | O_CREAT | O_TRUNC, 0644) : -1, st = -1;
 	pid_t pid;
-	if (getenv("COMOD_DEBUG")) { const char *const *a; fprintf(stderr, "comod: run"); for (a = argv; *a; a++) fprintf(stderr, " %s", *a); fprintf(stderr, "\n"); }
+	if (debug()) { const char *const *a; fprintf(stderr, "comod: run"); for (a = argv; *a; a++) fprintf(stderr, " %s", *a); fprintf(stderr, "\n"); }
 	pid = spawn(fd, argv);
 	if (fd >= 0) close(fd);
 	if (pid < 0 || waitpid(pid, &st, 0) < 0) return -1;

@@ -95,7 +95,7 @@ static IP save_pdf(IP j, const char *pdf)
 		snprintf(a[6], 40, "--modify-other=%s", perm(j, "EncryptEnableModifying"));
 		for (int i = 0; i < 7; i++) argv[n++] = a[i];
 		argv[n++] = "--"; argv[n] = NULL;
-		if (run(NULL, argv) > 2) r = fail(j, 5, "qpdf could not encrypt %s", out);
+		if ((n = run(NULL, argv)) && n != 3) r = fail(j, 5, "qpdf could not encrypt %s", out);
 	}
 	else if (!(data = read_all(pdf, &len)) || write_all(out, data, len)) { free(data); r = fail(j, 5, "cannot write %s", out); }
 	else free(data);

@@ -1,7 +1,8 @@
 /* Stand-in for the OCR engine module (alvavexOcr64.dll, also cibocr32.dll; loaded by 003
  * AlvavexOcrInterface): hands the page image to Debian's tesseract (eng, deu) and returns hOCR
  * in the form 001 HocrReader reads (titles cut to "bbox x1 y1 x2 y2", windows-1250 text) through
- * the memory callback, or into OutputFilename. */
+ * the memory callback, or into OutputFilename. Word and line classes are named as HocrReader
+ * looks for them (ocr_word, ocr_line). */
 #define _GNU_SOURCE
 #include "comod.h"
 #include <stdio.h>
@@ -21,7 +22,10 @@ static const char *lang(IP j)
  * letters at their Latin-1 places; others become '?') */
 static char *for_reader(const char *h)
 {
-	char *r = malloc(strlen(h) + 1), *o = r, q;
+	char *r = malloc(strlen(h) + 64), *o = r, q;
+	static const char *cls[][2] = { { "'ocrx_word'", "'ocr_word'" }, { "'ocr_header'", "'ocr_line'" },
+		{ "'ocr_caption'", "'ocr_line'" }, { "'ocr_textfloat'", "'ocr_line'" } };
+	int i;
 	const unsigned char *s = (const unsigned char *)h;
 	const char *b, *e;
 	while (*s) {
@@ -37,6 +41,8 @@ static char *for_reader(const char *h)
 				continue;
 			}
 		}
+		for (i = 0; i < 4 && strncmp((const char *)s, cls[i][0], strlen(cls[i][0])); i++) ;
+		if (i < 4) { o += sprintf(o, "%s", cls[i][1]); s += strlen(cls[i][0]); continue; }
 		if (!strncmp((const char *)s, "encoding=\"UTF-8\"", 16)) { o += sprintf(o, "encoding=\"windows-1250\""); s += 16; continue; }
 		if (*s >= 0xC0) {
 			int cp = *s < 0xE0 && (s[1] & 0xC0) == 0x80 ? ((*s & 0x1F) << 6) | (s[1] & 0x3F) : 0x100;

@@ -132,7 +132,7 @@ static IP add_signature(IP j, const sig_info *si)
 	fclose(f); free(c);
 	snprintf(num, sizeof num, "--to=%d", page);
 	n = 0; argv[n++] = "qpdf"; argv[n++] = file; argv[n++] = out; argv[n++] = "--overlay"; argv[n++] = stamp; argv[n++] = num; argv[n++] = "--from=1"; argv[n++] = "--"; argv[n] = NULL;
-	if (run(NULL, argv) > 2) { free(file); return fail(j, 5, "qpdf could not stamp the PDF"); }
+	if ((n = run(NULL, argv)) && n != 3) { free(file); return fail(j, 5, "qpdf could not stamp the PDF"); }
 	{ size_t len; char *data = read_all(out, &len); k = !data || write_all(file, data, len); free(data); }
 	snprintf(tmp, sizeof tmp, "cannot write %s", file);
 	free(file);

@@ -12,6 +12,8 @@
 
 #define MAXIN 64
 
+static int qpdf_failed(int status) { return status != 0 && status != 3; } /* 3: warnings only */
+
 /* InputFilename: ["{pages};"] file [";" file ...], with '\\' and '\;' escaped. */
 static int inputs(IP j, char *sel, size_t selmax, char **files)
 {
@@ -48,10 +50,10 @@ static const char *one_pdf(IP j, char **files, int n, const char *sel)
 {
 	const char *argv[MAXIN * 2 + 16], *out = tmp_file(j, ".pdf");
 	int k = 0, i;
-	argv[k++] = "qpdf"; pw_args(j, argv, &k, 1); argv[k++] = "--decrypt"; argv[k++] = "--empty"; argv[k++] = "--pages";
-	for (i = 0; i < n; i++) { argv[k++] = files[i]; if (*sel && n == 1) argv[k++] = sel; }
+	argv[k++] = "qpdf"; argv[k++] = "--decrypt"; argv[k++] = "--empty"; argv[k++] = "--pages";
+	for (i = 0; i < n; i++) { argv[k++] = files[i]; pw_args(j, argv, &k, 1); argv[k++] = *sel && n == 1 ? sel : "1-z"; }
 	argv[k++] = "--"; argv[k++] = out; argv[k] = NULL;
-	if (!out || run(NULL, argv) > 2) { fail(j, 5, "qpdf could not assemble the PDF"); return NULL; }
+	if (!out || qpdf_failed(run(NULL, argv))) { fail(j, 5, "qpdf could not assemble the PDF"); return NULL; }
 	return out;
 }
 
@@ -78,15 +80,22 @@ static const char *fill_fields(IP j, const char *pdf)
 		argv[k++] = pdf; argv[k] = NULL;
 		val = run_capture(argv, &st);
 		if ((obj = strstr(val, "\"value\": {"))) {
-			char *end = strstr(obj, "\n            }"), *v;
+			char *v, *item;
+			int depth = 0, str = 0;
 			fprintf(f, "%s\"obj:%s\": {\"value\": {\"/V\": \"u:", any++ ? ", " : "", num);
 			for (v = fv; *v; v++) fprintf(f, *v == '"' || *v == '\\' ? "\\%c" : "%c", *v);
 			fprintf(f, "\"");
-			for (obj = strchr(obj, '{') + 1; end && obj < end; ) { /* copy the other keys */
-				char *ln = strchr(obj, '\n'), *kq = strstr(obj, "\"/");
-				if (!ln || ln > end) break;
-				if (kq && kq < ln && strncmp(kq, "\"/V\"", 4)) fprintf(f, ", %.*s", (int)(ln - kq - (ln[-1] == ',')), kq);
-				obj = ln + 1;
+			/* the other top-level pairs of the field dictionary, copied as they are */
+			for (v = item = strchr(obj, '{'); *v; v++) {
+				if (str) { if (*v == '\\') v++; else if (*v == '"') str = 0; continue; }
+				if (*v == '"') str = 1;
+				else if (*v == '{' || *v == '[') { if (depth++ == 0) item = v + 1; }
+				else if ((*v == ',' && depth == 1) || ((*v == '}' || *v == ']') && --depth == 0)) {
+					while (*item == ' ' || *item == '\n') item++;
+					if (v > item && strncmp(item, "\"/V\"", 4)) fprintf(f, ", %.*s", (int)(v - item), item);
+					item = v + 1;
+					if (depth == 0) break;
+				}
 			}
 			fprintf(f, "}}");
 		}
@@ -98,7 +107,7 @@ static const char *fill_fields(IP j, const char *pdf)
 	if (!any) return pdf;
 	out = tmp_file(j, ".pdf");
 	k = 0; argv[k++] = "qpdf"; argv[k++] = pdf; argv[k++] = out; { static __thread char u[600]; snprintf(u, sizeof u, "--update-from-json=%s", upd); argv[k++] = u; } argv[k] = NULL;
-	return run(NULL, argv) > 2 ? pdf : out;
+	return qpdf_failed(run(NULL, argv)) ? pdf : out;
 }
 
 static IP render_images(IP j, const char *file, const char *sel, pdfinfo_t *pi, const char *fmt)
@@ -114,6 +123,7 @@ static IP render_images(IP j, const char *file, const char *sel, pdfinfo_t *pi, 
 		snprintf(prefix, sizeof prefix, "%s-%d", out, pg);
 		n = 0;
 		argv[n++] = "pdftoppm"; argv[n++] = !strcmp(fmt, "FormatTiff") ? "-tiff" : !strcmp(fmt, "FormatPng") ? "-png" : "-jpeg";
+		if (!strcmp(fmt, "FormatTiff")) { argv[n++] = "-tiffcompression"; argv[n++] = "lzw"; }
 		argv[n++] = "-singlefile"; argv[n++] = "-r"; argv[n++] = res; argv[n++] = "-f"; argv[n++] = fp; argv[n++] = "-l"; argv[n++] = fp;
 		pw_args(j, argv, &n, 0); argv[n++] = file; argv[n++] = prefix; argv[n] = NULL;
 		if (run(NULL, argv)) return fail(j, 5, "pdftoppm failed on page %d", pg);
@@ -163,7 +173,7 @@ static IP join(IP j)
 				const char *argv[8], *rot = tmp_file(j, ".pdf"); char a[32];
 				snprintf(a, sizeof a, "--rotate=+%d", (prop_int(j, "PageRotation", 0) % 360 + 360) % 360);
 				argv[0] = "qpdf"; argv[1] = pdf; argv[2] = rot; argv[3] = a; argv[4] = NULL;
-				if (run(NULL, argv) <= 2) pdf = rot;
+				if (!qpdf_failed(run(NULL, argv))) pdf = rot;
 			}
 			if (!strcmp(fmt, "FormatPrinter")) r = spool(j, pdf);
 			else {
