@@ -214,8 +214,8 @@ IP text_to_pdf(const char *text, const char *out, int paperW, int paperH)
 			s++;
 			if (c == '\r') continue;
 			if (c == '\t') c = ' ';
-			if (c >= 0xC0) { /* UTF-8 -> Latin-1, else '?' */
-				int cp = c < 0xE0 && (*s & 0xC0) == 0x80 ? ((c & 0x1F) << 6) | (*s & 0x3F) : 0x100;
+			if (c >= 0xC0 && (*s & 0xC0) == 0x80) { /* UTF-8 -> Latin-1, else '?'; other bytes stay Latin-1 */
+				int cp = c < 0xE0 ? ((c & 0x1F) << 6) | (*s & 0x3F) : 0x100;
 				while ((*s & 0xC0) == 0x80) s++;
 				c = cp < 0x100 ? cp : '?';
 			}
