@@ -65,6 +65,17 @@ static IP start(IP j)
 	if (!j || !job_valid(j)) return fail(0, 6, "invalid job handle");
 	if (!*prop(j, "InputFilename")) return fail(j, 2, "no input image");
 	in = unix_path(prop(j, "InputFilename"));
+	if (prop_int(j, "PageSelection", 0) > 1) { /* one page of a multi-page image */
+		const char *id[5] = { "identify", "-format", "%n\n", in, NULL }, *cv[4];
+		char *frames = run_capture(id, &st), page[1100];
+		const char *one = tmp_file(j, ".tif");
+		if (prop_int(j, "PageSelection", 0) <= atoi(frames)) {
+			snprintf(page, sizeof page, "%s[%d]", in, prop_int(j, "PageSelection", 0) - 1);
+			cv[0] = "convert"; cv[1] = page; cv[2] = one; cv[3] = NULL;
+			if (!run(NULL, cv)) { free(in); in = strdup(one); }
+		}
+		free(frames);
+	}
 	argv[n++] = "tesseract"; argv[n++] = in; argv[n++] = "stdout"; argv[n++] = "-l"; argv[n++] = lang(j); argv[n++] = "hocr"; argv[n] = NULL;
 	hocr = run_capture(argv, &st);
 	free(in);
