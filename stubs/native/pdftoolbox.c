@@ -153,7 +153,7 @@ static IP join(IP j)
 	IP r = 1;
 	if (!n) return fail(j, 2, "InputFilename not set");
 	for (i = 0; i < n && r; i++, opened++) { r = pdf_open(j, files[i], &pi[i]); total += pi[i].pages; }
-	if (r) results(j, &pi[0]);
+	if (r) { char t[16]; results(j, &pi[0]); snprintf(t, sizeof t, "%d", total); put_prop(j, "PageCount", t); }
 	if (r && (!strcmp(fmt, "FormatWebview") || !strcmp(fmt, "FormatView"))) {
 		dst = *prop(j, "OutputFilename") ? prop(j, "OutputFilename") : prop(j, "MetaFilename");
 		if (!*dst) r = fail(j, 87, "OutputFilename not set");

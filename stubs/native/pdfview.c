@@ -146,7 +146,7 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 {
 	const char *argv[24];
 	char fp[16], lp[16], prefix[1100], path[1100], *bbox = NULL, *page, base[1024], *s;
-	int n, pg, st, dpi = 96;
+	int n, pg, st;
 	view_cb cb = (view_cb)prop_ptr(j, "ViewCallback");
 	void *ud = prop_ptr(j, "CallbackPointer");
 	STARTPAGEOBJECT spo;
@@ -192,7 +192,6 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 			if (!cb(&spo, ud)) { free(bbox); free(xfdf); return fail(j, 1000, "view callback stopped the job at page %d", pg); }
 		}
 	}
-	(void)dpi;
 	free(bbox); free(xfdf);
 	return ok(j);
 }
@@ -340,7 +339,7 @@ int redact_rects(const char *xfdf, int page0, double *r, int max)
 IP redact_image(IP j, const char *img, const double *r, int n, double dpi)
 {
 	const char *argv[8 + 2 * 64];
-	char draw[64][128], *out, hs[32];
+	char draw[64][128], *out;
 	int k = 0, i, st;
 	double h;
 	argv[0] = "identify"; argv[1] = "-format"; argv[2] = "%h"; argv[3] = img; argv[4] = NULL;
@@ -352,6 +351,5 @@ IP redact_image(IP j, const char *img, const double *r, int n, double dpi)
 		argv[k++] = "-draw"; argv[k++] = draw[i];
 	}
 	argv[k++] = img; argv[k] = NULL;
-	(void)hs;
 	return n == 0 || run(NULL, argv) == 0 ? 1 : fail(j, 5, "imagemagick could not apply the redactions");
 }
