@@ -35,7 +35,7 @@ namespace Alvavex.EvteVia.Dialogs
 			InitializeComponent();
 		}
 
-		internal void SetData(DocumentPropertiesData data, DocPermissions permissions, string encryptionLevel, string encryptionAlgorithm, int openPage, List<int> hiddenPages, int pageCount)
+		public void SetData(DocumentPropertiesData data, DocPermissions permissions, string encryptionLevel, string encryptionAlgorithm, int openPage, List<int> hiddenPages, int pageCount)
 		{
 			_pageCount = pageCount;
 			this.listDescription.Items.Clear();
@@ -74,12 +74,12 @@ namespace Alvavex.EvteVia.Dialogs
 			this.textHiddenPages.Text = FormatPages(hiddenPages);
 		}
 
-		internal void SetFilename(string filename)
+		public void SetFilename(string filename)
 		{
 			this.Text = "Document properties - " + System.IO.Path.GetFileName(filename);
 		}
 
-		internal void ClearFonts()
+		public void ClearFonts()
 		{
 			this.listFonts.Items.Clear();
 		}
@@ -87,7 +87,7 @@ namespace Alvavex.EvteVia.Dialogs
 		/// <summary>
 		/// One line per font the document uses (filled by FontCache.FillPropertiesForm).
 		/// </summary>
-		internal void AddFont(string fontName, string fontType, bool embedded)
+		public void AddFont(string fontName, string fontType, bool embedded)
 		{
 			ListViewItem item = this.listFonts.Items.Add(fontName);
 			item.SubItems.Add(fontType);
@@ -97,7 +97,7 @@ namespace Alvavex.EvteVia.Dialogs
 		/// <summary>
 		/// 0 means no open page is set.
 		/// </summary>
-		internal int OpenPage
+		public int OpenPage
 		{
 			get { return (int)this.numericOpenPage.Value; }
 		}
@@ -106,7 +106,7 @@ namespace Alvavex.EvteVia.Dialogs
 		/// The pages named in the hidden pages text, ascending and once each; numbers outside 1 to
 		/// the page count and unreadable parts are left out.
 		/// </summary>
-		internal List<int> HiddenPages
+		public List<int> HiddenPages
 		{
 			get
 			{
