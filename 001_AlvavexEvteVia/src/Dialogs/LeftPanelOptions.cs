@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Alvavex.EvteVia.Properties;
 
 namespace Alvavex.EvteVia.Dialogs
 {
@@ -26,7 +25,7 @@ namespace Alvavex.EvteVia.Dialogs
 		{
 			_viewer = viewer;
 			InitializeComponent();
-			_oldMode = Settings.Default.ThumbnailMode;
+			_oldMode = Properties.Settings.Default.ThumbnailMode;
 			_oldScale = viewer.ThumbnailScale;
 			this.radioOneColumn.Checked = (_oldMode == ThumbnailModes.OneColumn);
 			this.radioTwoColumns.Checked = (_oldMode == ThumbnailModes.TwoColumns);
@@ -56,7 +55,7 @@ namespace Alvavex.EvteVia.Dialogs
 
 		private void btnOK_Click(object sender, EventArgs e)
 		{
-			Settings.Default.ThumbnailMode = ThumbnailMode;
+			Properties.Settings.Default.ThumbnailMode = ThumbnailMode;
 			if (ThumbnailMode == ThumbnailModes.UserDefined)
 				_viewer.ThumbnailScale = (float)this.numericScale.Value;
 			this.DialogResult = DialogResult.OK;
