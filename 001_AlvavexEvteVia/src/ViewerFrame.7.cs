@@ -7,7 +7,6 @@ using Alvavex.EvteVia.AppResources;
 using Alvavex.EvteVia.Dialogs;
 using Alvavex.EvteVia.Helper;
 using Alvavex.EvteVia.SafeArchive;
-using Alvavex.EvteVia.Settings;
 using Elegant.Ui;
 
 namespace Alvavex.EvteVia
