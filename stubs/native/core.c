@@ -53,7 +53,7 @@ IP copy_out(char *buf, IP max, const char *text)
 	return 1;
 }
 
-IP get_err(IP j, IP *code) { if (code) *code = job_valid(j) ? jobs[j].code : 0; return 1; }
+IP get_err(IP j, IP *code) { if (code) *code = job_valid(j) ? jobs[j].code : 6; return 1; }
 IP get_errtext(IP j, char *buf, IP max) { return copy_out(buf, max, job_valid(j) ? jobs[j].text : "invalid job handle"); }
 
 static void free_props(job_t *jb)

@@ -180,7 +180,8 @@ EXPORT IP AlvavexRemoveBrowser(IP h)
 	if (!f) return 0;
 	for (i = 0; i < f->n; i++) free(f->f[i].value);
 	free(f); forms[h] = NULL;
-	return job_free(&h);
+	job_free(&h);
+	return ok(0);
 }
 EXPORT IP AlvavexPosHTMLWindow(IP h, IP x, IP y, IP w, IP hh)
 {

@@ -13,11 +13,11 @@ namespace EvteVia.Tests
         delegate int ViewCallback(IntPtr startPage, IntPtr userData);
         delegate int MemoryCallback(IntPtr data, UIntPtr length, IntPtr userData, IntPtr error);
 
-        static string Module(string name) { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64\\" + name); }
-        static string Temp(string ext) { return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ext); }
+        internal static string Module(string name) { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64\\" + name); }
+        internal static string Temp(string ext) { return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ext); }
 
         // RTF2PDF's path: text to PDF through the format module, optionally with a user password.
-        static string TextPdf(string text, string userPassword)
+        internal static string TextPdf(string text, string userPassword)
         {
             string input = Temp(".txt"), pdf = Temp(".pdf");
             File.WriteAllText(input, text);
