@@ -121,7 +121,7 @@ static IP settings(IP j)
 	out = run_capture(argv, &st);
 	if (!st) put_prop(j, "EnhancedPdfSettings", out);
 	free(out);
-	st = st ? fail(j, 324, "cannot read PDF %s (password?)", in) : ok(j);
+	st = st ? fail(j, 324, "pdfinfo cannot read %s (password?)", in) : ok(j);
 	free(in);
 	return st;
 }
