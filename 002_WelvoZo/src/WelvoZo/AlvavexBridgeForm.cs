@@ -323,7 +323,7 @@ namespace WelvoZo
             this.temp_placeholder = new System.Windows.Forms.ToolStripStatusLabel();
             this.m_ProgressBar = new System.Windows.Forms.ToolStripProgressBar();
             this.m_PageInfo = new System.Windows.Forms.ToolStripStatusLabel();
-            this.m_viewer = new Alvavex.EvteVia.Viewer(false);
+            this.m_viewer = new Alvavex.EvteVia.Viewer();
             this.m_OpenFileDialog = new OpenFileDialog();
             this.menuStrip1.SuspendLayout();
             this.m_ToolStrip.SuspendLayout();
@@ -930,14 +930,13 @@ namespace WelvoZo
             this.m_viewer.AccessibleName = null;
             resources.ApplyResources(this.m_viewer, "m_viewer");
             this.m_viewer.AnnotationEnabled = true;
-            this.m_viewer.AttachmentsVisible = true;
             this.m_viewer.BackgroundImage = null;
             this.m_viewer.Cursor = Cursors.Default;
             this.m_viewer.DocInfoVisible = false;
             this.m_viewer.InputFileName = "";
             this.m_viewer.Font = null;
             this.m_viewer.HighlightFormFields = false;
-            this.m_viewer.ImageQuality = RenderQuality.Wysiwyg;
+            this.m_viewer.ImageQuality = RenderQuality.High;
             this.m_viewer.IsAutoSaveAnnoAndForm = true;
             this.m_viewer.IsCenterPageCanvas = true;
             this.m_viewer.IsDocumentChanged = false;
@@ -949,16 +948,15 @@ namespace WelvoZo
             this.m_viewer.NoteFontName = "Arial";
             this.m_viewer.NoteFontSize = 12;
             this.m_viewer.NoteTransparent = 100;
-            this.m_viewer.OutlinesVisible = false;
-            this.m_viewer.PageScaleMode = PageScaleMode.FitProportional;
+            this.m_viewer.PageScaleMode = PageScaleMode.Automatic;
             this.m_viewer.PageViewMode = PageViewMode.SinglePageScrolling;
             this.m_viewer.StampID = "";
             this.m_viewer.Tag = "Alvavex Viewer";
-            this.m_viewer.TextQuality = RenderQuality.Wysiwyg;
-            this.m_viewer.ThumbListVisible = false;
+            this.m_viewer.TextQuality = RenderQuality.High;
+            this.m_viewer.NavBarMode = NavBarMode.None;
             this.m_viewer.ThumbnailScale = 0.2f;
             this.m_viewer.UseDragDrop = false;
-            this.m_viewer.ViewerMode = ViewerMode.MouseCommandMode;
+            this.m_viewer.ViewerMode = ViewerMode.None;
             this.m_viewer.ZoomFactor = 1F;
             this.m_viewer.Load += new System.EventHandler(this.m_viewer_Load);
             this.m_viewer.OnFileCompleted += new Alvavex.EvteVia.ViewerEventHandler(this.viewer_OnFileCompleted);
@@ -1024,7 +1022,7 @@ namespace WelvoZo
 
         private void toggleButtonDoublePages_Click(object sender, System.EventArgs e)
         {
-            m_viewer.PageViewMode = PageViewMode.DualPage;
+            m_viewer.PageViewMode = PageViewMode.OpposedPages;
         }
 
         private void toggleButtonSinglePageScrolling_Click(object sender, System.EventArgs e)
@@ -1034,7 +1032,7 @@ namespace WelvoZo
 
         private void toggleButtonDoublePagesScrolling_Click(object sender, System.EventArgs e)
         {
-            m_viewer.PageViewMode = PageViewMode.DualPageScrolling;
+            m_viewer.PageViewMode = PageViewMode.OpposedPagesScrolling;
         }
 
         private void toggleButtonFitHeight_Click(object sender, System.EventArgs e)
@@ -1070,10 +1068,10 @@ namespace WelvoZo
         /// </summary>
         private void toggleButtonZoomSelect_Click(object sender, System.EventArgs e)
         {
-            if (m_viewer.ViewerMode == ViewerMode.ZoomSelectMode)
-                m_viewer.ViewerMode = ViewerMode.MouseCommandMode;
+            if (m_viewer.ViewerMode == ViewerMode.Zoom)
+                m_viewer.ViewerMode = ViewerMode.None;
             else
-                m_viewer.ViewerMode = ViewerMode.ZoomSelectMode;
+                m_viewer.ViewerMode = ViewerMode.Zoom;
         }
 
         private void btnLastPage_Click(object sender, System.EventArgs e)
@@ -1109,6 +1107,50 @@ namespace WelvoZo
             }
         }
 
+        /// <summary>
+        /// Reads the zoom combo text: one of the three named entries or a percentage, with or
+        /// without "%", e.g. "150%" gives ZoomFactor 1.5. Complete page and dual page switch
+        /// between single and opposed layouts, keeping the scrolling choice, before fitting.
+        /// </summary>
+        private void SetNewZoomFactor()
+        {
+            try
+            {
+                string str = cmbZoomFactor.Text.Replace("%", "");
+                if (string.Compare(str, strZoomPageWidth, true) == 0)
+                {
+                    m_viewer.PageScaleMode = PageScaleMode.FitWidth;
+                }
+                else if (string.Compare(str, strZoomCompletePage, true) == 0)
+                {
+                    if (m_viewer.PageViewMode == PageViewMode.OpposedPages)
+                        m_viewer.PageViewMode = PageViewMode.SinglePage;
+                    else if (m_viewer.PageViewMode == PageViewMode.OpposedPagesScrolling)
+                        m_viewer.PageViewMode = PageViewMode.SinglePageScrolling;
+                    m_viewer.SetBestFit();
+                }
+                else if (string.Compare(str, strZoomDualPage, true) == 0)
+                {
+                    if (m_viewer.PageViewMode == PageViewMode.SinglePage)
+                        m_viewer.PageViewMode = PageViewMode.OpposedPages;
+                    else if (m_viewer.PageViewMode == PageViewMode.SinglePageScrolling)
+                        m_viewer.PageViewMode = PageViewMode.OpposedPagesScrolling;
+                    m_viewer.SetBestFit();
+                }
+                else
+                {
+                    // Text that is not a number throws and is logged below; zero or less is ignored.
+                    float newZoom = Convert.ToSingle(str) / 100;
+                    if (newZoom > 0)
+                        m_viewer.ZoomFactor = newZoom;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.GetGUILogger().Error("AlvavexBridgeForm.SetNewZoomFactor", ex);
+            }
+        }
+
         private void menuPrint_Click(object sender, System.EventArgs e)
         {
             m_iViewer.CurrentDocument.PrintUI(true, "");
@@ -1137,7 +1179,7 @@ namespace WelvoZo
             //This is just for display purposes, the oem code computes the actual format
             if (m_Format != null)
             {
-                m_Format.Text = (string)args.Tag == MimeType.MimeTypeApplicationPdf.ToString("g") ? "" : args.Tag.ToString();
+                m_Format.Text = (string)args.Tag == MimeType.PDF.ToString("g") ? "" : args.Tag.ToString();
             }
 
             if (txt.Length == 0)
@@ -1186,9 +1228,9 @@ namespace WelvoZo
             }
             mode = (PageViewMode)args.PropertyValue;
             toggleButtonSinglePage.Checked = (mode == PageViewMode.SinglePage) ? true : false;
-            toggleButtonDoublePage.Checked = (mode == PageViewMode.DualPage) ? true : false;
+            toggleButtonDoublePage.Checked = (mode == PageViewMode.OpposedPages) ? true : false;
             toggleButtonSinglePageCont.Checked = (mode == PageViewMode.SinglePageScrolling) ? true : false;
-            toggleButtonDoublePageCont.Checked = (mode == PageViewMode.DualPageScrolling) ? true : false;
+            toggleButtonDoublePageCont.Checked = (mode == PageViewMode.OpposedPagesScrolling) ? true : false;
         }
 
         private void viewer_OnViewerModeChanged(object sender, ViewerEventArgs e)
@@ -1203,9 +1245,9 @@ namespace WelvoZo
 
             mode = (ViewerMode)args.PropertyValue;
 
-            toggleButtonMouseCommandMode.Checked = (mode == ViewerMode.MouseCommandMode) ? true : false;
-            toggleButtonZoomSelect.Checked = (mode == ViewerMode.ZoomSelectMode) ? true : false;
-            toggleButtonMousePanMode.Checked = (mode == ViewerMode.PanMode) ? true : false;
+            toggleButtonMouseCommandMode.Checked = (mode == ViewerMode.None) ? true : false;
+            toggleButtonZoomSelect.Checked = (mode == ViewerMode.Zoom) ? true : false;
+            toggleButtonMousePanMode.Checked = (mode == ViewerMode.Hand) ? true : false;
         }
 
         private void viewer_OnZoomFactorChanged(object sender, ViewerEventArgs e)
@@ -1331,20 +1373,45 @@ namespace WelvoZo
 
 
 
+        /// <summary>
+        /// Callable from viewer worker threads like SetPageInfo. -2 (no file, or loading done)
+        /// hides the bar, -1 (a file is starting to load) empties it, and a page number shows
+        /// curr of sum.
+        /// </summary>
+        private void SetProgressValue(int curr, int sum)
+        {
+            if (this.InvokeRequired == true)
+            {
+                this.Invoke(new SetProgressValueDelegate(this.SetProgressValue), new object[] { curr, sum });
+                return;
+            }
+
+            m_ProgressBar.Visible = (curr != -2);
+            if (curr == -1)
+            {
+                m_ProgressBar.Value = 0;
+            }
+            else if (curr > 0)
+            {
+                m_ProgressBar.Maximum = sum;
+                m_ProgressBar.Value = curr;
+            }
+        }
+
         private void toggleButtonMouseCommandMode_Click(object sender, System.EventArgs e)
         {
-            m_viewer.ViewerMode = ViewerMode.MouseCommandMode;
+            m_viewer.ViewerMode = ViewerMode.None;
         }
 
         private void toggleButtonPan_Click(object sender, System.EventArgs e)
         {
-            if (m_viewer.ViewerMode == ViewerMode.PanMode)
+            if (m_viewer.ViewerMode == ViewerMode.Hand)
             {
-                m_viewer.ViewerMode = ViewerMode.MouseCommandMode;
+                m_viewer.ViewerMode = ViewerMode.None;
             }
             else
             {
-                m_viewer.ViewerMode = ViewerMode.PanMode;
+                m_viewer.ViewerMode = ViewerMode.Hand;
             }
         }
 
@@ -1364,6 +1431,23 @@ namespace WelvoZo
         private void menuAbout_Click(object sender, System.EventArgs e)
         {
 
+        }
+
+        private void menuExit_Click(object sender, System.EventArgs e)
+        {
+            this.Close();
+        }
+
+        /// <summary>
+        /// A document that refuses to close, for example when the user cancels its save prompt,
+        /// keeps the form open.
+        /// </summary>
+        private void ViewerFrame_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (!m_viewer.CloseOpenDocuments())
+            {
+                e.Cancel = true;
+            }
         }
 
         private void speichernToolStripMenuItem_Click(object sender, System.EventArgs e)
@@ -1389,7 +1473,7 @@ namespace WelvoZo
                 sFileName = m_OutputFileName;
             }
 
-            m_iViewer.SaveUI(sFileName, MimeType.MimeTypeApplicationPdf);
+            m_iViewer.SaveUI(sFileName, MimeType.PDF);
 
             return;
         }
@@ -1397,7 +1481,7 @@ namespace WelvoZo
         private void btn_ToggleThumbListVisibility_Click(object sender, System.EventArgs e)
         {
             // Flips the current visibility instead of setting it to a fixed state.
-            m_viewer.ThumbListVisible = m_viewer.ThumbListVisible ? false : true;
+            m_viewer.NavBarMode = (m_viewer.NavBarMode == NavBarMode.Thumbnails) ? NavBarMode.None : NavBarMode.Thumbnails;
         }
 
         private void btn_ThumbSize1Column_Click(object sender, System.EventArgs e)
@@ -1446,7 +1530,7 @@ namespace WelvoZo
             m_OpenFileDialog.Filter = "Pdf Format" + " (*.pdf) |*.pdf|" + "Rich TextFormat" + " (*.rtf) |*.rtf|" + "ASCII Text" + " (*.txt) |*.txt|" + "Outlook" + " (*.msg) |*.msg|" + "Windows Bitmap" + " (*.bmp) |*.bmp|" + "Portable Network Graphics" + " (*.png) |*.png|" + "Tag Image File Format" + " (*.tif, *.tiff)|*.tif;*.tiff|" + "JPEG" + " (*.JPEG, *.JPG, *.JFIF)|*.jpg;*.jpeg;*.jfif|" + "Graphics Interchange Format" + " (*.gif) |*.gif|" + "Windows Enhanced Metafile" + " (*.emf) |*.emf|" + "Windows Metafile" + " (*.wmf) |*.wmf|" + "Graphics Formats" + " (*.tif, *.tiff, *.bmp, *.jpg, *jpeg, *.png, *.gif, *.emf, *.wmf)|*.tif;*.tiff;*.bmp;*.jpg;*jpeg;*.png;*.gif;*.emf;*.wmf|" + "All Supported Formats " + " (*.pdf, *.rtf, *.txt, *.msg, *.tif, *.tiff, *.bmp, *.jpg, *jpeg, *.png, *.gif, *.emf, *.wmf)|*.pdf;*.rtf;*.txt;*.msg;*.tif;*.tiff;*.bmp;*.jpg;*jpeg;*.png;*.gif;*.emf;*.wmf|" + "All Files" + " (*.*) |*.*";
             if (m_OpenFileDialog.ShowDialog() == DialogResult.OK)
             {
-                DisplayFile(m_OpenFileDialog.FileName, MimeType.MimeTypeApplicationPdf);
+                DisplayFile(m_OpenFileDialog.FileName, MimeType.PDF);
             }
         }
 
