@@ -813,7 +813,7 @@ namespace Alvavex.EvteVia
         /// If the user has the owner password he wants to overwrite or ignore the permissions
         /// set by the creator.
         /// </summary>
-        internal bool HasOwnerPassword
+        public bool HasOwnerPassword
         {
             get
             {

@@ -426,6 +426,7 @@ namespace Alvavex.EvteVia
         bool HasSelectedAnnotations();
         bool BlackeningApply();
         bool ConvertToPDF();
+        bool HasOwnerPassword { get; }
         /// <summary>Fires after search has ended.</summary>
         event SearchEventHandler OnSearchEnd;
         /// <summary>Fires after search has hit a page.</summary>
@@ -655,6 +656,9 @@ namespace Alvavex.EvteVia
         {
             get;
         }
+        PageScaleMode PageScaleMode { get; set; }
+        System.Collections.Generic.List<Archive.IStampData> Stamps { get; set; }
+        Archive.StampData CurrentStamp { get; set; }
         bool BlackeningUseOnlySaveAs
         {
             get;
