@@ -9,6 +9,8 @@ using Alvavex.EvteVia.Archive;
 using Alvavex.EvteVia.Converter;
 using Alvavex.EvteVia.Dialogs;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("EvteVia.Tests")]
+
 namespace Alvavex.EvteVia
 {
     /// <summary>

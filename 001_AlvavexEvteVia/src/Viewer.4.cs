@@ -259,8 +259,17 @@ namespace Alvavex.EvteVia
 
         #region Constructor
 
-        public Viewer()
+        public Viewer() : this(true)
         {
+        }
+
+        /// <summary>
+        /// useElegantUI false builds the scroll bars and dialogs from Windows Forms controls
+        /// only, as a host without the ribbon library needs.
+        /// </summary>
+        public Viewer(bool useElegantUI)
+        {
+            _useElegantUI = useElegantUI;
             InitializeComponent();
 
             _independentScrollbarV = new IndependentScrollBarV(_useElegantUI);
