@@ -207,16 +207,14 @@ namespace Alvavex.EvteVia
         private bool CopyPage(PageCanvasData data, int pageOffset, int targetPageNr, bool beforeTarget, bool sendEvents)
         {
             int newPageNr = (beforeTarget ? targetPageNr : targetPageNr + 1) + pageOffset;
-            bool converted = data.Filename.Length > 0 && File.Exists(data.Filename[0]);
-            byte[] documentData = (data.DocumentFileName == _filename) ? _documentData : null;
 
-            PageCanvas pc = new PageCanvas(_viewer, this, converted, data.Filename, documentData, data.MimeType,
-                                           newPageNr, data.OriginPageNr, data.NonScaledPageWidth, data.NonScaledPageHeight);
-            pc.Init();
-            pc.Rotation = data.Rotation;
-            pc.DocumentFilename = data.DocumentFileName;
-            pc.Data.FlipX = data.FlipX;
-            pc.Data.FlipY = data.FlipY;
+            PageCanvas pc = new PageCanvas(_viewer, this, data);
+            pc.PageNr = newPageNr;
+            // an added empty page has no page files to read
+            if (data.Filename != null && data.Filename.Length > 0)
+            {
+                pc.Init();
+            }
             _viewer.DefinePageCanvasEventHandler(pc);
 
             _pageCanvasList.Insert(newPageNr - 1, pc);
