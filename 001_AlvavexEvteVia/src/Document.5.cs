@@ -483,7 +483,7 @@ namespace Alvavex.EvteVia
         /// A stand-alone viewer keeps its annotations in one layer of its own while a document
         /// is open.
         /// </summary>
-        private void CreateOrRemoveStandAloneAnnotationLayer()
+        internal void CreateOrRemoveStandAloneAnnotationLayer()
         {
             if (_viewer.IsStandAlone && IsOpen)
             {

@@ -184,10 +184,10 @@ namespace Alvavex.EvteVia
         private Point textSelectionPointDownRight;
         private int textSelectionStartPage;
         private int textSelectionEndPage;
-        private int textSelectionPageUpLeft;
+        internal int textSelectionPageUpLeft;
         private int textSelectionPageDownRight;
         private Color textSelectionColor = Color.FromArgb(80, SystemColors.Highlight);
-        private Brush textSelectionBrush = new SolidBrush(Color.FromArgb(80, SystemColors.Highlight));
+        internal Brush textSelectionBrush = new SolidBrush(Color.FromArgb(80, SystemColors.Highlight));
 
         #endregion
 
