@@ -274,8 +274,8 @@ namespace Alvavex.EvteVia
 
             _independentScrollbarV = new IndependentScrollBarV(_useElegantUI);
             _independentScrollbarH = new IndependentScrollBarH(_useElegantUI);
-            _independentScrollbarVWidth = _independentScrollbarV.Width;
-            _independentScrollbarHHeight = _independentScrollbarH.Height;
+            _independentScrollbarVWidth = SystemInformation.VerticalScrollBarWidth;
+            _independentScrollbarHHeight = SystemInformation.HorizontalScrollBarHeight;
             _independentScrollbarV.DockStyle = DockStyle.Fill;
             _independentScrollbarH.DockStyle = DockStyle.Fill;
             tableLayoutPanel.Controls.Add(_independentScrollbarV.Control, 1, 0);
@@ -771,12 +771,8 @@ namespace Alvavex.EvteVia
 
         internal void SendOnFileCompleted(Document document, ViewerEventArgs args)
         {
-            if (document == currentDocument)
-            {
-                ResetLoadingCursor();
-                if (_onFileCompleted != null)
-                    _onFileCompleted(this, args);
-            }
+            if (document == currentDocument && _onFileCompleted != null)
+                _onFileCompleted(this, args);
         }
 
         private void _documentPropertiesForm_FormClosing(object sender, FormClosingEventArgs e)
