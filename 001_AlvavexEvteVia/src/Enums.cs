@@ -56,4 +56,14 @@ namespace Alvavex.EvteVia
 	{
 		Twips = 1440
 	}
+
+	/// <summary>
+	/// Whether the PDF printer driver was found; checked once, on first use.
+	/// </summary>
+	internal enum BrewerAvailable
+	{
+		Unknown,
+		Available,
+		NotAvailable
+	}
 }

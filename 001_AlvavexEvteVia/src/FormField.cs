@@ -15,7 +15,7 @@ namespace Alvavex.EvteVia
 	public abstract class FormField : IFormField
 	{
 
-		private FormFieldType m_ID = FormFieldType.Undefined;
+		private FormFieldType m_ID = FormFieldType.Unknown;
 
 		private bool m_TabStop = true;
 		private bool m_IsButton = false;

@@ -135,7 +135,7 @@ namespace Alvavex.EvteVia
 
 			if (m_ViewMetafile != null)
             {
-                m_ViewMetafile.DrawImage(g, ScaledRect(this.m_DocRect), null, false, fc);
+                m_ViewMetafile.DrawImage(g, ScaledRect(this.m_DocRect), null, false, fc, null, false);
             }
 			
 		}

@@ -7,9 +7,4 @@ namespace Alvavex.EvteVia
 	internal class MemoryManager
 	{
 	}
-
-	public partial class Viewer
-	{
-		private MemoryManager _memoryManager = new MemoryManager();
-	}
 }

@@ -156,7 +156,14 @@ namespace Alvavex.EvteVia
         /// <summary>
         /// Editable
         /// </summary>
-        Edit = 1
+        Edit = 1,
+        /// <summary>
+        /// Names of the display mode (not editing) that the fields use.
+        /// </summary>
+        None = Display,
+        ReadOnly = Display,
+        Preview = Display,
+        View = Display
     }
 
     /// <summary>
@@ -883,7 +890,11 @@ namespace Alvavex.EvteVia
         /// <summary>
         /// Mouse/Handcursor.
         /// </summary>
-        Hand = 3
+        Hand = 3,
+        /// <summary>
+        /// The plain mouse mode (None), in which annotations are picked and moved.
+        /// </summary>
+        PanZoom = None
     }
 
     public delegate void PageCanvasEventHandler(object sender, PageCanvasEventArgs e);

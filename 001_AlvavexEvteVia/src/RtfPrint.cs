@@ -38,7 +38,7 @@ namespace Alvavex.EvteVia
 			set { _sourceMimeType = value;  }
 		}
 
-		internal delegate string GetAnnoOverlay(bool visibleOnly);
+		internal delegate void GetAnnoOverlay(System.Drawing.Graphics g, System.Drawing.Point p, System.Drawing.Point t, int i);
 
 		internal string NativeDllPath
 		{

@@ -687,7 +687,7 @@ namespace Alvavex.EvteVia
         /// </summary>
         internal bool AdjustZoomfaktorForPageScaleMode(PageScaleMode pageScaleMode, ref int pageStart, ref int pageCurrent, ref int pageEnd, ref float zoomFactor, ref PointF unscaledPosition)
         {
-            if (pageStart < 1 || pageScaleMode == PageScaleMode.No)
+            if (pageStart < 1 || pageScaleMode == PageScaleMode.None)
             {
                 return false;
             }
@@ -907,7 +907,7 @@ namespace Alvavex.EvteVia
             // In single-page mode only one page may show. An offset of exactly 0 keeps the start
             // page. Otherwise the direction against the stored _pageStart decides: moving up shows
             // the bottom of the start page, moving down shows the top of the end page.
-            if (_document.Viewer.PageViewMode == PageViewMode.Page && pageStart != pageEnd) //nur eine Seite soll sichtbar sein
+            if (_document.Viewer.PageViewMode == PageViewMode.SinglePage && pageStart != pageEnd) //nur eine Seite soll sichtbar sein
             {
                 if (unscaledPosition.Y == 0)
                 {

@@ -55,13 +55,13 @@ namespace Alvavex.EvteVia
 			}
 			// When no type is given, it is taken from the stream content if there is a stream,
 			// otherwise from the file extension.
-			if (mimeType == MimeType.Unknown)
+			if (mimeType == MimeType.UNKNOWN)
 			{
 				if (stream != null)
 					mimeType = Global.GetStreamMimeType(stream);
 				else
 					mimeType = Global.GetFileExtension(filename);
-				if (mimeType == MimeType.Unknown)
+				if (mimeType == MimeType.UNKNOWN)
 				{
 					ShowMessageBoxError(MessageBoxId.OpenError, Alvavex.EvteVia.Properties.Resources.MimeTypeUnsupported + filename);
 					Logger.GetGUILogger().Error(Alvavex.EvteVia.Properties.Resources.MimeTypeUnsupported + filename);

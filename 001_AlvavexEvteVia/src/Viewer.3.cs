@@ -1127,7 +1127,7 @@ namespace Alvavex.EvteVia
                 {
                     _sameInstance = value;
                     if (SameInstanceChanged != null)
-                        SameInstanceChanged(this, new ViewerEventArgs(value ? UIEvent.SameInstanceChanged : UIEvent.ExecuteCommand, UIAction.SameInstance));
+                        SameInstanceChanged(this, new ViewerEventArgs(value ? UIEvent.EnableAction : UIEvent.DisableAction, UIAction.SameInstance));
                 }
                 _sameInstanceNeedToSafe = true;
             }
@@ -1144,7 +1144,7 @@ namespace Alvavex.EvteVia
             {
                 _sameInstance = value;
                 if (SameInstanceChanged != null)
-                    SameInstanceChanged(this, new ViewerEventArgs(value ? UIEvent.SameInstanceChanged : UIEvent.ExecuteCommand, UIAction.SameInstance));
+                    SameInstanceChanged(this, new ViewerEventArgs(value ? UIEvent.EnableAction : UIEvent.DisableAction, UIAction.SameInstance));
             }
         }
 

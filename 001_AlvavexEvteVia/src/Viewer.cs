@@ -738,7 +738,7 @@ namespace Alvavex.EvteVia
                 // changed it.
                 if(UIStateChanged != null && (signatureAPIAvailable != IsSignatureAPIAvailable()))
                 {
-                    UIStateChanged.Invoke(this, new ViewerEventArgs(IsSignatureAPIAvailable() ? UIEvent.APIAvail : UIEvent.APIUnavail, UIAction.Sign));
+                    UIStateChanged.Invoke(this, new ViewerEventArgs(IsSignatureAPIAvailable() ? UIEvent.EnableAction : UIEvent.DisableAction, UIAction.Sign));
                 }
                 if (UIStateChanged != null)
                 {

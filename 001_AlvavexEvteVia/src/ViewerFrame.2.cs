@@ -8,6 +8,7 @@ using Alvavex.EvteVia.Globals_and_Helpers;
 using Alvavex.EvteVia.Helpers;
 using Alvavex.EvteVia.Properties;
 using Alvavex.EvteVia.Stationery;
+using Alvavex.Service.IPC;
 
 using System;
 using System.CodeDom.Compiler;
@@ -121,7 +122,7 @@ namespace Alvavex.EvteVia
 			this.btnAdHocSign.Enabled = _viewer.IsSignatureAPIAvailable();
 
 			// datahouse fields
-			this.viewerFrameHelperEvent += new ViewerFrameHelperEventHandler(viewerFrameHelper_OnViewerFrameHelper);
+			this.OnViewerFrameHelper += new ViewerFrameHelperEventHandler(viewerFrameHelper_OnViewerFrameHelper);
 
 			// setup max values for zoom
 			this.cmbZoomFactor.Items.Clear();
@@ -291,7 +292,7 @@ namespace Alvavex.EvteVia
 				else
 					this._viewer.NavBarMode = NavBarMode.None;
 			}
-			else if (Settings.Default.ThumbListViewOnStart == ThumbListView.ThumbListOff)
+			else if (Settings.Default.ThumbListViewOnStart == ThumbListView.ThumbListNotOnStart)
 				this._viewer.NavBarMode = NavBarMode.None;
 
 			// set different document handling modes (tab/mdi)

@@ -7,6 +7,7 @@ using Alvavex.EvteVia.BackgroundLib;
 using Alvavex.EvteVia.Net;
 using Alvavex.EvteVia.Properties;
 using Alvavex.EvteVia.Stationery;
+using Alvavex.Service.IPC;
 using Alvavex.EvteVia.Utils;
 using Elegant.Ui;
 using System;

@@ -197,14 +197,14 @@ namespace Alvavex.EvteVia
         private void viewer_OnAnnotationStampList(object sender, System.EventArgs e)
         {
             ViewerEventArgs ev = e as ViewerEventArgs;
-            // Without a cg handler there is nothing to build the stamp menu with, so the event is
+            // Without a viewerFrameHelperHandler handler there is nothing to build the stamp menu with, so the event is
             // dropped.
-            if (ev == null || cg == null)
+            if (ev == null || viewerFrameHelperHandler == null)
                 return;
 
-            // The stamp list in PropertyValue is handed on to cg, which builds the stamp menu.
+            // The stamp list in PropertyValue is handed on to viewerFrameHelperHandler, which builds the stamp menu.
             ViewerFrameHelperEventArgs viHelpEventArgs = new ViewerFrameHelperEventArgs(ViewerFrameHelperEventType.SetAnnotationStampMenu, null, ev.PropertyValue);
-            cg.Invoke(this, viHelpEventArgs);
+            viewerFrameHelperHandler.Invoke(this, viHelpEventArgs);
             viHelpEventArgs = null;
         }
 
@@ -475,15 +475,15 @@ namespace Alvavex.EvteVia
 
         /// <summary>
         /// The combo box and button helpers below do not touch the controls themselves. They send a
-        /// request to cg and read any reply from ReturnValue. With no cg or a missing reply they
+        /// request to viewerFrameHelperHandler and read any reply from ReturnValue. With no viewerFrameHelperHandler or a missing reply they
         /// fall back to 0, false or "".
         /// </summary>
         private int SetComboBoxAddString(System.ComponentModel.Component p_cmb, string p_text)
         {
-            if (cg == null || p_cmb == null)
+            if (viewerFrameHelperHandler == null || p_cmb == null)
                 return 0;
             ViewerFrameHelperEventArgs viHelpEventArgs = new ViewerFrameHelperEventArgs(ViewerFrameHelperEventType.ComboBoxAddString, p_cmb, p_text);
-            cg.Invoke(this, viHelpEventArgs);
+            viewerFrameHelperHandler.Invoke(this, viHelpEventArgs);
             if (viHelpEventArgs.ReturnValue == null)
                 return 0;
             return (int)viHelpEventArgs.ReturnValue;
@@ -491,26 +491,26 @@ namespace Alvavex.EvteVia
 
         private void SetComboBoxSelectedIndex(System.ComponentModel.Component p_cmb, int p_index)
         {
-            if (cg == null || p_cmb == null)
+            if (viewerFrameHelperHandler == null || p_cmb == null)
                 return;
             ViewerFrameHelperEventArgs viHelpEventArgs = new ViewerFrameHelperEventArgs(ViewerFrameHelperEventType.SetComboBoxSelectedIndex, p_cmb, p_index);
-            cg.Invoke(this, viHelpEventArgs);
+            viewerFrameHelperHandler.Invoke(this, viHelpEventArgs);
         }
 
         private void SetComboBoxText(System.ComponentModel.Component p_cmb, string p_text)
         {
-            if (cg == null || p_cmb == null)
+            if (viewerFrameHelperHandler == null || p_cmb == null)
                 return;
             ViewerFrameHelperEventArgs viHelpEventArgs = new ViewerFrameHelperEventArgs(ViewerFrameHelperEventType.SetComboBoxText, p_cmb, p_text);
-            cg.Invoke(this, viHelpEventArgs);
+            viewerFrameHelperHandler.Invoke(this, viHelpEventArgs);
         }
 
         private bool IsToggleButtonPressed(System.ComponentModel.Component p_btn)
         {
-            if (cg == null || p_btn == null)
+            if (viewerFrameHelperHandler == null || p_btn == null)
                 return false;
             ViewerFrameHelperEventArgs viHelpEventArgs = new ViewerFrameHelperEventArgs(ViewerFrameHelperEventType.IsToggleButtonPressed, p_btn, null);
-            cg.Invoke(this, viHelpEventArgs);
+            viewerFrameHelperHandler.Invoke(this, viHelpEventArgs);
             if (viHelpEventArgs.ReturnValue == null)
                 return false;
 
@@ -519,10 +519,10 @@ namespace Alvavex.EvteVia
 
         private string GetComboText(System.ComponentModel.Component p_cmb)
         {
-            if (cg == null || p_cmb == null)
+            if (viewerFrameHelperHandler == null || p_cmb == null)
                 return "";
             ViewerFrameHelperEventArgs viHelpEventArgs = new ViewerFrameHelperEventArgs(ViewerFrameHelperEventType.GetComboBoxText, p_cmb, null);
-            cg.Invoke(this, viHelpEventArgs);
+            viewerFrameHelperHandler.Invoke(this, viHelpEventArgs);
             if (viHelpEventArgs.ReturnValue == null)
                 return "";
             return (string)viHelpEventArgs.ReturnValue;

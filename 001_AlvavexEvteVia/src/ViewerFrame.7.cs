@@ -134,8 +134,8 @@ namespace Alvavex.EvteVia
 			{
 				toggleButtonFixNote.Pressed = sender == toggleButtonFixNote;
 				toggleButtonFreetextNote.Pressed = sender == toggleButtonFreetextNote;
-				Properties.Settings.Default.SelectedAnnotation =	toggleButtonFixNote.Pressed ? AnnotationType.Note : AnnotationType.FreeText;
-				_viewer.AnnotationTypeId = toggleButtonFixNote.Pressed ? AnnotationType.Note : AnnotationType.FreeText;
+				Properties.Settings.Default.SelectedAnnotation =	toggleButtonFixNote.Pressed ? AnnotationType.Note : AnnotationType.Freetext;
+				_viewer.AnnotationTypeId = toggleButtonFixNote.Pressed ? AnnotationType.Note : AnnotationType.Freetext;
 			}
 			else  // freetext note disabled
 			{

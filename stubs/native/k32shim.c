@@ -1,6 +1,6 @@
 /* Stand-in for the Windows kernel32 loader calls that 003 common/DynamicInvocation.cs makes
  * (LoadLibraryEx, LoadLibrary, GetProcAddress, FreeLibrary, SetDllDirectory), over dlopen/dlsym.
- * ComodNet.dll.config maps kernel32.dll to this library. Names are Windows paths: '\' becomes '/'.
+ * and GlobalFree, which the viewer calls. ComodNet.dll.config and EvteVia.exe.config map kernel32.dll to this library. Names are Windows paths: '\' becomes '/'.
  * A bare name is looked up in the SetDllDirectory folder, $COMOD_NATIVE_DIR, this library's own
  * folder and its win64/ subfolder, then by plain dlopen (LD_LIBRARY_PATH). */
 #define _GNU_SOURCE
@@ -64,3 +64,10 @@ int SetDllDirectoryA(const char *dir)
 }
 
 int SetDllDirectory(const char *dir) { return SetDllDirectoryA(dir); }
+
+/* Memory handed over by a Windows API (AllocHGlobal is malloc under Mono). */
+void *GlobalFree(void *mem)
+{
+	free(mem);
+	return NULL;
+}

@@ -1,6 +1,6 @@
 /*
- * Stand-in for the Windows system libraries user32, shell32, comdlg32 and the kernel32
- * GlobalFree that the viewer calls through P/Invoke (EvteVia.exe.config maps them here).
+ * Stand-in for the Windows system libraries user32, shell32 and comdlg32 that the viewer calls
+ * through P/Invoke (EvteVia.exe.config maps them here).
  * Only the functions the viewer calls, doing what its callers rely on under X11:
  * - a registered window message or clipboard format keeps one id for its name, in every process;
  * - SendMessage posts the message to the window the way Mono's Windows Forms posts its own
@@ -211,10 +211,3 @@ void SHChangeNotify(unsigned id, unsigned flags, void *item1, void *item2)
 
 /* comdlg32: PRINTDLG is handed in as a class; the answer leaves its flags (all pages) as they are. */
 int PrintDlg(void *pd) { (void)pd; return 1; }
-
-/* kernel32 */
-void *GlobalFree(void *mem)
-{
-	free(mem);
-	return NULL;
-}

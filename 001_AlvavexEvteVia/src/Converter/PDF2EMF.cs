@@ -338,7 +338,7 @@ namespace Alvavex.EvteVia.Converter
 
                 // Kept in a field so the delegate is not collected while native code still calls
                 // it.
-                del = new ViewPrt_PdfPageCallbackProc(this.Callback);
+                del = new ViewPrt_PdfPageCallbackProc(Callback);
 
                 _alvavexPdfToolbox.JobSetProperty(m_JobHandle, "ViewCallback", del);
 

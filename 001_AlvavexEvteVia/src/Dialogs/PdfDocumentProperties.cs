@@ -87,10 +87,9 @@ namespace Alvavex.EvteVia.Dialogs
 		/// <summary>
 		/// One line per font the document uses (filled by FontCache.FillPropertiesForm).
 		/// </summary>
-		public void AddFont(string fontName, string fontType, bool embedded)
+		public void AddFont(string fontName, bool embedded)
 		{
 			ListViewItem item = this.listFonts.Items.Add(fontName);
-			item.SubItems.Add(fontType);
 			item.SubItems.Add(embedded ? "embedded" : "");
 		}
 
@@ -180,8 +179,7 @@ namespace Alvavex.EvteVia.Dialogs
 			this.tabPages = new TabPage("Pages");
 			this.listDescription = NewList("Property", "Value");
 			this.listSecurity = NewList("Property", "Value");
-			this.listFonts = NewList("Font", "Type");
-			this.listFonts.Columns.Add("", 80);
+			this.listFonts = NewList("Font", "");
 			this.labelOpenPage = new Label();
 			this.numericOpenPage = new NumericUpDown();
 			this.labelHiddenPages = new Label();

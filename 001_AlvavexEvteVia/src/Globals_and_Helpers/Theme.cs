@@ -15,7 +15,7 @@ namespace Alvavex.EvteVia.Globals_and_Helpers
             ThemeType theme = setTheme;
 
             // OfficeTheme ermitteln
-            if (theme == ThemeType.OfficeTheme)
+            if (theme == ThemeType.Office)
             {
                 // OfficeTheme is resolved to a concrete theme first, so the comparison below sees
                 // the actual skin.
