@@ -667,7 +667,7 @@ namespace Alvavex.EvteVia
 
       string[] l_files = new string[1] { inputFilename };
 
-      for (int i = 0; i < _docSeqXps.DocumentPaginator.PageCount; i++)
+      for (int i = 0; i < ((FixedDocumentSequence)_docSeqXps).DocumentPaginator.PageCount; i++)
       {
         // Each XPS page is added straight from the fixed document sequence. Only the first call
         // passes true for the last argument.

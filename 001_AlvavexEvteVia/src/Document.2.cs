@@ -381,6 +381,18 @@ namespace Alvavex.EvteVia
       return null;
     }
 
+    /// <summary>
+    /// The XPS page and its size, rounded to points; the WPF types stay in this method, so
+    /// PageReady also runs where WPF is missing (Mono).
+    /// </summary>
+    private object GetXpsPage(int newPageNr, ref int width, ref int height)
+    {
+      DocumentPage documentPage = ((FixedDocumentSequence)_docSeqXps).DocumentPaginator.GetPage(newPageNr - 1);
+      width = (int)(documentPage.Size.Width + 0.5);
+      height = (int)(documentPage.Size.Height + 0.5);
+      return documentPage;
+    }
+
     private PageCanvas PageReady(int pageNo, string[] filename, string filetemplate, MimeType mimeType, int width,
                                 int height, bool insertion, string sourceFilename, int originPageNumber,
                                 int pagecount, int flags, bool hidden, bool firstPage)
@@ -530,14 +542,12 @@ namespace Alvavex.EvteVia
             }
 
 
-            DocumentPage documentPage = null;
+            object documentPage = null;
             if (mimeType == MimeType.XPS)
             {
                 // XPS pages take their size from the paginator, rounded to the nearest point, and
                 // ignore the width and height that were passed in. For example, 612.4 becomes 612.
-                documentPage = _docSeqXps.DocumentPaginator.GetPage(newPageNr - 1);
-                width = (int)(documentPage.Size.Width + 0.5);
-                height = (int)(documentPage.Size.Height + 0.5);
+                documentPage = GetXpsPage(newPageNr, ref width, ref height);
             }
 
             pageCanvas = new PageCanvas(_viewer, this, exists, currentFilename,

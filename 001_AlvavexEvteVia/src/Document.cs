@@ -117,7 +117,8 @@ namespace Alvavex.EvteVia
         #endregion
 
         // if we load a xps document, we have a link to it
-        private System.Windows.Documents.FixedDocumentSequence _docSeqXps = null;
+        // A System.Windows.Documents.FixedDocumentSequence; typed object so the class also loads where WPF is missing (Mono).
+        private object _docSeqXps = null;
         private Viewer _viewer;
         private string _xfdfFile = null;
         private ChangedType _changed = ChangedType.UnChanged;

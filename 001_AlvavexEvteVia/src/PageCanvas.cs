@@ -52,7 +52,8 @@ namespace Alvavex.EvteVia
 
         private bool _converted;
 
-		private System.Windows.Documents.DocumentPage _docPageXps;
+		// A System.Windows.Documents.DocumentPage; typed object so the class also loads where WPF is missing (Mono).
+		private object _docPageXps;
 
         List<BufferedElement> _bufferedElementList = new List<BufferedElement>();
 
@@ -1549,33 +1550,7 @@ namespace Alvavex.EvteVia
                 
 					if (MimeType == MimeType.XPS)
 					{
-                        int width = Width;
-                        int height = Height;
-                        if (IsLandscape())
-                        {
-                           width = Height;
-                           height = Width;
-                        }
-                        // The XPS page is rendered at 96 dpi to a WPF bitmap and moved into GDI+
-                        // through a BMP stream.
-                        var target = new System.Windows.Media.Imaging.RenderTargetBitmap((int)this._docPageXps.Size.Width, (int)this._docPageXps.Size.Height, 96, 96, System.Windows.Media.PixelFormats.Default);
-						target.Render(_docPageXps.Visual);
-						using (var stream = new System.IO.MemoryStream())
-						{
-							System.Windows.Media.Imaging.BmpBitmapEncoder encoder = new System.Windows.Media.Imaging.BmpBitmapEncoder();
-							encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(target));
-							encoder.Save(stream);
-
-							var bitmap = new Bitmap(stream);
-                            // Near-equal widths (under 5 pixels apart) are drawn unscaled to avoid
-                            // resampling blur; otherwise the bitmap is stretched to the control
-                            // size.
-                            if (Math.Abs(bitmap.Width - width) < 5)
-                                g.DrawImageUnscaled(bitmap, 0, 0);
-                            else
-                                g.DrawImage(bitmap, 0, 0, width, height);
-							bitmap.Dispose();
-						}
+						DrawXpsPage(g);
 					}
 					else if (IsMetaFile())
 			        {
@@ -3585,7 +3560,43 @@ namespace Alvavex.EvteVia
 			}
 		}
 
-		internal void SetDocumentPage(System.Windows.Documents.DocumentPage docPage)
+		/// <summary>
+		/// Draws the XPS page; the WPF types stay in this method, so painting other pages also runs
+		/// where WPF is missing (Mono).
+		/// </summary>
+		private void DrawXpsPage(Graphics g)
+		{
+			var docPage = (System.Windows.Documents.DocumentPage)_docPageXps;
+                        int width = Width;
+                        int height = Height;
+                        if (IsLandscape())
+                        {
+                           width = Height;
+                           height = Width;
+                        }
+                        // The XPS page is rendered at 96 dpi to a WPF bitmap and moved into GDI+
+                        // through a BMP stream.
+                        var target = new System.Windows.Media.Imaging.RenderTargetBitmap((int)docPage.Size.Width, (int)docPage.Size.Height, 96, 96, System.Windows.Media.PixelFormats.Default);
+						target.Render(docPage.Visual);
+						using (var stream = new System.IO.MemoryStream())
+						{
+							System.Windows.Media.Imaging.BmpBitmapEncoder encoder = new System.Windows.Media.Imaging.BmpBitmapEncoder();
+							encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(target));
+							encoder.Save(stream);
+
+							var bitmap = new Bitmap(stream);
+                            // Near-equal widths (under 5 pixels apart) are drawn unscaled to avoid
+                            // resampling blur; otherwise the bitmap is stretched to the control
+                            // size.
+                            if (Math.Abs(bitmap.Width - width) < 5)
+                                g.DrawImageUnscaled(bitmap, 0, 0);
+                            else
+                                g.DrawImage(bitmap, 0, 0, width, height);
+							bitmap.Dispose();
+						}
+							}
+
+		internal void SetDocumentPage(object docPage)
 		{	
 			_docPageXps = docPage;
 		}
