@@ -1,4 +1,6 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("EvteVia.Tests")]
+// The loggers of Logger.cs are routed by the log4net section of the program's config file.
+[assembly: log4net.Config.XmlConfigurator()]
 
 namespace Alvavex.EvteVia
 {
