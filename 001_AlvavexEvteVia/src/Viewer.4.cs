@@ -271,6 +271,12 @@ namespace Alvavex.EvteVia
         {
             _useElegantUI = useElegantUI;
             InitializeComponent();
+            // every twips conversion (page sizes, XFDF, form fields) reads the screen resolution
+            using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+            {
+                Global.X_DPI = g.DpiX;
+                Global.Y_DPI = g.DpiY;
+            }
 
             _independentScrollbarV = new IndependentScrollBarV(_useElegantUI);
             _independentScrollbarH = new IndependentScrollBarH(_useElegantUI);

@@ -128,15 +128,17 @@ namespace EvteVia.Tests
             return anno;
         }
 
-        // A 600x800 page of the viewer's own (empty) document, with one annotation layer.
+        // A 600x800 page of the viewer's own (empty) document, with one annotation layer; a hosted
+        // (not stand-alone) viewer draws on the document's layers.
         private static PageCanvas NewPage(out Document document)
         {
             Viewer viewer = new Viewer();
             viewer.AnnotationEnabled = true;
+            viewer.IsStandAlone = false;
             document = (Document)viewer.CurrentDocument;
             document.AddLayer(new AnnotationLayer());
             PageCanvas canvas = new PageCanvas(viewer, document, false, new string[] { "page.png" }, null, MimeType.PNG, 1, 1, 600, 800);
-            canvas.Surface.Bounds = new Rectangle(0, 0, 600, 800);
+            canvas.Bounds = new Rectangle(0, 0, 600, 800);   // the surface fills the canvas
             return canvas;
         }
 

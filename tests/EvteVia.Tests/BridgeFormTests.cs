@@ -76,12 +76,14 @@ namespace EvteVia.Tests
                 bitmap.Save(png, ImageFormat.Png);
             using (var form = new AlvavexBridgeForm(0, 0, 0))
             {
+                form.Show();
                 Viewer viewer = form.GetViewer();
-                viewer.Open(png, MimeType.PNG);
+                DocumentTests.Open(viewer, png);
                 form.SetPageSize(150);
                 Assert.Equal(1.5f, viewer.ZoomFactor);
                 form.SetPageSize(0);
                 Assert.Equal(1.0f, viewer.ZoomFactor);
+                form.CloseForm();   // closes the document
             }
         }
 

@@ -11,25 +11,48 @@ namespace EvteVia.Tests
     /// Drives a document the way the viewer does: opened through Viewer.Open (a three-page TIFF,
     /// converted by the managed TiffConverter), then navigated, rotated, edited and saved.
     /// </summary>
-    public class DocumentTests
+    public class DocumentTests : IDisposable
     {
         private static readonly string SourceTiff =
             Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "three-pages.tif");
 
-        private static Viewer OpenThreePages(out Document doc)
+        private Viewer _viewer;
+
+        private Viewer OpenThreePages(out Document doc)
         {
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".tif");
             File.Copy(SourceTiff, file);
-            var viewer = new Viewer();
+            _viewer = new Viewer();
+            doc = Open(_viewer, file);
+            Assert.Equal(3, doc.PageCount);
+            return _viewer;
+        }
+
+        // Opens a file the way the viewer does and waits for its conversion. The converter hands
+        // its pages to the viewer's thread (Invoke), so this thread keeps pumping messages.
+        internal static Document Open(Viewer viewer, string file)
+        {
             // answers every message box so none blocks the test
             viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
-            var completed = new ManualResetEvent(false);
-            viewer.OnFileCompleted += (s, e) => completed.Set();
+            bool completed = false;
+            viewer.OnFileCompleted += (s, e) => completed = true;
             viewer.Open(file);
-            Assert.True(completed.WaitOne(30000), "conversion did not complete");
-            doc = viewer.CurrentDocument;
-            Assert.Equal(3, doc.PageCount);
-            return viewer;
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (!completed && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.True(completed, "conversion did not complete");
+            return viewer.CurrentDocument;
+        }
+
+        // Closes what the test opened, as the frame does on exit; an open document would
+        // otherwise be closed by its finalizer, after its viewer is gone.
+        public void Dispose()
+        {
+            _viewer.CloseOpenDocuments();
+            _viewer.Dispose();
         }
 
         [Fact]

@@ -11,15 +11,20 @@ namespace EvteVia.Tests
         [Fact]
         public void ExitInTheApplicationMenuRunsTheFramesExitCommand()
         {
-            var frame = new ViewerFrame(true);
-            var menu = (Elegant.Ui.ApplicationMenu)typeof(ViewerFrame)
-                .GetField("applicationMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame);
-            menu.Show(frame, Point.Empty);
+            using (var frame = new ViewerFrame(true))
+            using (var menu = (Elegant.Ui.ApplicationMenu)typeof(ViewerFrame)
+                .GetField("applicationMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame))
+            {
+                menu.Show(frame, Point.Empty);
 
-            FindButton(menu.Child, "Exit").PerformClick();
+                FindButton(menu.Child, "Exit").PerformClick();
 
-            // Exit_Executed (hooked on ApplicationCommands.Exit) disposes and drops the viewer.
-            Assert.Null(frame.Viewer);
+                // Exit_Executed (hooked on ApplicationCommands.Exit) disposes and drops the viewer.
+                Assert.Null(frame.Viewer);
+            }
+            // takes the quit message Application.Exit posted, so no later message loop of this
+            // thread (another test's dialog) ends on it
+            System.Windows.Forms.Application.DoEvents();
         }
 
         private static Elegant.Ui.Button FindButton(System.Windows.Forms.Control parent, string commandName)
