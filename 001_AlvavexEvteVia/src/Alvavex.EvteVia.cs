@@ -147,6 +147,28 @@ namespace Alvavex.EvteVia
             dc(this, null);
           break;
 
+        case   Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject.MetaObject.METAID.TEXTRECT:
+          // In WebView mode the page's words come as rectangles in twips; each word becomes a text
+          // run in unscaled page pixels, its characters spread evenly over the rectangle on a
+          // baseline at its bottom.
+          foreach (WordDescription l_word in ((CmoTextRect)p_obj).Words)
+          {
+            if (l_word.Word.Length == 0)
+              continue;
+            float l_left = (float)Global.CalcXFromTwips(l_word.Rectangle.Left, 1440);
+            float l_right = (float)Global.CalcXFromTwips(l_word.Rectangle.Right, 1440);
+            int l_top = (int)Math.Round(Global.CalcYFromTwips(l_word.Rectangle.Top, 1440));
+            int l_bottom = (int)Math.Round(Global.CalcYFromTwips(l_word.Rectangle.Bottom, 1440));
+            System.Drawing.PointF[] l_positions = new System.Drawing.PointF[l_word.Word.Length + 1];
+            for (int i = 0; i < l_positions.Length; i++)
+              l_positions[i] = new System.Drawing.PointF(l_left + (l_right - l_left) * i / l_word.Word.Length, l_bottom);
+            TextViewBase l_tvb = new TextViewBase();
+            l_tvb.Init(l_word.Word, l_positions, l_top, l_bottom);
+            p_page.TextViewBaseList.Add(l_tvb);
+          }
+          p_page.TextViewBaseList.Sort(TextViewBase.SortTextViewBase);
+          break;
+
         default:
           break;
       }

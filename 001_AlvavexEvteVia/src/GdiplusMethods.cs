@@ -39,6 +39,15 @@ namespace Alvavex.EvteVia
             PointF[] positions, 
             Matrix matrix)
         {
+            // Mono's libgdiplus does not implement GdipDrawDriverString: each character is drawn
+            // with DrawString, its cell moved up by the ascent so that positions stay baselines.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                float ascent = font.GetHeight(graphics) * font.FontFamily.GetCellAscent(font.Style) / font.FontFamily.GetLineSpacing(font.Style);
+                for (int i = 0; i < text.Length; i++)
+                    graphics.DrawString(text[i].ToString(), font, brush, positions[i].X, positions[i].Y - ascent, StringFormat.GenericTypographic);
+                return;
+            }
             // CmapLookup makes GDI+ map each character through the font's character map, so text
             // holds ordinary Unicode characters.
             _DrawDriverString(graphics, text, font, brush, positions, matrix, DriverStringOptions.CmapLookup);

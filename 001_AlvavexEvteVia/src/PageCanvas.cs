@@ -555,7 +555,8 @@ namespace Alvavex.EvteVia
 
             LoadTextinformationForPage();
 
-			if (m_ViewMetaFile != null)
+			// WebView pages have no metafile; their runs come from the page's TextRect record.
+			if (m_ViewMetaFile != null || textViewBaseList.Count > 0)
 			{
 				// The hit list is reset when searching from a start point or when no position was
 				// given (Y == 0). An end-point pass adds to the hits already found.

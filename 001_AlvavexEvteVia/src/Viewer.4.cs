@@ -158,7 +158,7 @@ namespace Alvavex.EvteVia
         private bool _pdfConvertAllowModifying = true;
 
         private bool _searchUIVisible = false;
-        private bool _searchShowResults = false;
+        private bool _searchShowResults = true;
         private bool _searchWrap = true;
         private bool _searchScrollToResult = true;
 

@@ -14,7 +14,7 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
   }
 
   /// <summary>
-  /// Word rectangles for a page, read and skipped without being drawn.
+  /// Word rectangles for a page (twips from the page's top-left), read but not drawn.
   /// </summary>
   internal sealed class CmoTextRect : Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject.MetaObject
   {
@@ -25,11 +25,9 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
       return METAID.TEXTRECT;
     }
 
-    /// <summary>
-    /// Words is never filled, so every word read here is discarded.
-    /// </summary>
     internal override Int32 Read(MetaFileStream a_InputStream, Int32 a_MaxDataLength)
     {
+      Words = new List<WordDescription>();
       // The starting offset of 4 is counted in addition to the 4 bytes of the word count.
       int nOffset = 4;
 
@@ -45,6 +43,7 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
         wd.Rectangle.Top = a_InputStream.ReadInt();
         wd.Rectangle.Right = a_InputStream.ReadInt();
         wd.Rectangle.Bottom = a_InputStream.ReadInt();
+        Words.Add(wd);
 
         // Each word adds 16 rectangle bytes plus its character count. The return value is not
         // checked against a_MaxDataLength.
