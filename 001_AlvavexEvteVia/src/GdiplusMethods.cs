@@ -40,10 +40,12 @@ namespace Alvavex.EvteVia
             Matrix matrix)
         {
             // Mono's libgdiplus does not implement GdipDrawDriverString: each character is drawn
-            // with DrawString, its cell moved up by the ascent so that positions stay baselines.
+            // with DrawString, its cell moved up by the ascent (libgdiplus's line height less the
+            // descent) so that positions stay baselines.
             if (Type.GetType("Mono.Runtime") != null)
             {
-                float ascent = font.GetHeight(graphics) * font.FontFamily.GetCellAscent(font.Style) / font.FontFamily.GetLineSpacing(font.Style);
+                float ascent = graphics.MeasureString(text, font, PointF.Empty, StringFormat.GenericTypographic).Height
+                    - font.GetHeight(graphics) * font.FontFamily.GetCellDescent(font.Style) / font.FontFamily.GetLineSpacing(font.Style);
                 for (int i = 0; i < text.Length; i++)
                     graphics.DrawString(text[i].ToString(), font, brush, positions[i].X, positions[i].Y - ascent, StringFormat.GenericTypographic);
                 return;

@@ -345,6 +345,9 @@ namespace Alvavex.EvteVia
             }
 
             panelTableParent.Invalidate(true);
+            // Mono's Invalidate(true) reaches only the direct children, not the pages' surfaces.
+            foreach (Control page in panelTableParent.Controls)
+                page.Invalidate(true);
         }
 
         public bool ScrollingMode()
