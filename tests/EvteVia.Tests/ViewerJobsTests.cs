@@ -1,0 +1,192 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Alvavex.EvteVia;
+using Xunit;
+
+namespace EvteVia.Tests
+{
+    // The viewing jobs as the program runs them: a shown ViewerFrame opens a PDF made by the test
+    // through the PDF toolbox stand-in (WebView pages), and the frame's message loop is pumped.
+    public class ViewerJobsTests
+    {
+        // Three pages of 49 lines each (the format module's A4 page); page n starts "page n alpha Beta".
+        private static string ThreePagePdf()
+        {
+            var sb = new StringBuilder();
+            for (int p = 1; p <= 3; p++)
+            {
+                sb.Append("page ").Append(p).Append(" alpha Beta\n");
+                for (int i = 1; i < 49; i++) sb.Append("line ").Append(i).Append('\n');
+            }
+            return NativeModuleTests.TextPdf(sb.ToString(), null);
+        }
+
+        private static bool Pump(Func<bool> done)
+        {
+            var sw = Stopwatch.StartNew();
+            while (!done() && sw.ElapsedMilliseconds < 30000)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return done();
+        }
+
+        // Runs the job on a shown frame with the file opened, then closes the document and frame.
+        private static void WithOpenFrame(string file, Action<ViewerFrame, Viewer, Document> job)
+        {
+            ViewerFrame frame = OpenFrame(file);
+            try { job(frame, frame.Viewer, frame.Viewer.CurrentDocument); }
+            finally { Close(frame); }
+        }
+
+        private static ViewerFrame OpenFrame(string file)
+        {
+            var frame = new ViewerFrame(true);
+            Viewer viewer = frame.Viewer;
+            viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+            viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
+            bool completed = false;
+            viewer.OnFileCompleted += (s, e) => completed = true;
+            viewer.Open(file);
+            Assert.True(Pump(() => completed), "conversion did not complete");
+            return frame;
+        }
+
+        private static void Close(ViewerFrame frame)
+        {
+            frame.Viewer.CurrentDocument.Close();
+            frame.Dispose();
+        }
+
+        [Fact]
+        public void OpenedPdfShowsItsPagesAtThePaperSize()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                Assert.Equal(3, doc.PageCount);
+                // A4, 595 points wide, at the screen's resolution
+                Assert.Equal((int)Math.Round(595 * Global.X_DPI / 72), doc.PageCanvasList[0].NonScaledPageWidth);
+                Assert.True(doc.PageCanvasList[2].Converted);
+                // the left pane lists one thumbnail per page
+                Assert.True(Pump(() => viewer.ThumbnailContainer.Controls.Count == 3));
+            });
+        }
+
+        [Fact]
+        public void NavigationFitAndZoomFollowTheViewersCommands()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                viewer.GotoNextPage();
+                Assert.Equal(2, doc.CurrentPage);
+                viewer.GotoLastPage();
+                Assert.Equal(3, doc.CurrentPage);
+                Assert.True(viewer.GotoPage(1));
+                Assert.Equal(1, doc.CurrentPage);
+
+                viewer.PageScaleMode = PageScaleMode.FitWidth;
+                float fitWidth = viewer.ZoomFactor;
+                // the page and its margins fill the scrolling area's width
+                PageCanvas page = doc.PageCanvasList[0];
+                Assert.InRange(page.ScaledWidth(fitWidth) + page.Margin.Horizontal, viewer.ScrollingArea.Width - 2, viewer.ScrollingArea.Width);
+                Assert.True(viewer.ZoomIn() > fitWidth);
+                Assert.True(viewer.ZoomOut() < viewer.ZoomIn());
+            });
+        }
+
+        [Fact]
+        public void SinglePageLayoutShowsOnePageAndPanModeTakesTheMouse()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                viewer.PageScaleMode = PageScaleMode.FitHeight;
+                viewer.ZoomOut();
+                Assert.True(doc.ScrollingState.PageEnd > doc.ScrollingState.PageStart);
+
+                viewer.PageViewMode = PageViewMode.SinglePage;
+                Assert.True(viewer.GotoPage(2));
+                Assert.Equal(2, doc.ScrollingState.PageStart);
+                Assert.Equal(2, doc.ScrollingState.PageEnd);
+
+                var pan = (Elegant.Ui.ToggleButton)typeof(ViewerFrame).GetField("toggleButtonMousePanMode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frame);
+                pan.PerformClick();
+                Assert.Equal(ViewerMode.Hand, viewer.ViewerMode);
+            });
+        }
+
+        [Fact]
+        public void RotatingAPageTurnsItOnItsSide()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                PageCanvas page = doc.PageCanvasList[0];
+                int width = page.NonScaledPageWidth, height = page.NonScaledPageHeight;
+                Assert.True(doc.Rotate90(1));
+                Assert.Equal(90, page.Rotation);
+                Assert.Equal(height, page.NonScaledPageWidth);
+                Assert.Equal(width, page.NonScaledPageHeight);
+            });
+        }
+
+        [Fact]
+        public void SearchFindsWordsOfEveryPageAndStepsThroughThem()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                viewer.SearchUIVisible = true;
+                // typed one letter at a time, as the search box starts a search on every change
+                foreach (string typed in new[] { "a", "al", "alp", "alph", "alpha" })
+                {
+                    viewer.SearchText = typed;
+                    Application.DoEvents();
+                }
+                Assert.True(Pump(() => doc.CurrentSearchHit != null && doc.CurrentSearchHit.SearchText == "alpha"));
+                Assert.Equal(1, doc.CurrentSearchHit.Page);
+
+                Assert.True(doc.SearchNext());
+                Assert.Equal(2, doc.CurrentSearchHit.Page);
+                Assert.True(doc.SearchPrevious());
+                Assert.Equal(1, doc.CurrentSearchHit.Page);
+            });
+        }
+
+        [Fact]
+        public void MatchCaseFindsOnlyTheWordAsWritten()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                viewer.SearchMatchCase = true;
+                viewer.SearchText = "beta";
+                Assert.True(Pump(() => viewer.SearchText == "beta" && !SearchRunning(doc)));
+                Assert.Null(doc.CurrentSearchHit);
+
+                viewer.SearchText = "Beta";
+                Assert.True(Pump(() => doc.CurrentSearchHit != null));
+            });
+        }
+
+        [Fact]
+        public void SelectedTextIsCopiedInReadingOrder()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                viewer.SelectAllText();
+                string text = "", html = "";
+                Assert.True(doc.PageCanvasList[0].ExtractSelectedText(ref text, ref html));
+                Assert.StartsWith("page 1 alpha Beta\r\nline 1\r\nline 2", text);
+                Assert.True(viewer.Copy());
+            });
+        }
+
+        private static bool SearchRunning(Document doc)
+        {
+            object search = typeof(Document).GetField("_search", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(doc);
+            return search != null && (bool)search.GetType().GetProperty("Running", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(search);
+        }
+    }
+}
