@@ -148,23 +148,48 @@ namespace Alvavex.EvteVia
           break;
 
         case   Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject.MetaObject.METAID.TEXTRECT:
-          // In WebView mode the page's words come as rectangles in twips; each word becomes a text
-          // run in unscaled page pixels, its characters spread evenly over the rectangle on a
-          // baseline at its bottom.
-          foreach (WordDescription l_word in ((CmoTextRect)p_obj).Words)
+          // In WebView mode the page's words come as rectangles in twips. As HocrReader does for
+          // OCR lines, the words of one line become one text run in unscaled page pixels, joined
+          // by spaces; each word's characters are spread evenly over its rectangle, on a baseline
+          // at its bottom.
+          System.Collections.Generic.List<WordDescription> l_words = ((CmoTextRect)p_obj).Words;
+          System.Text.StringBuilder l_line = new System.Text.StringBuilder();
+          System.Collections.Generic.List<System.Drawing.PointF> l_points = new System.Collections.Generic.List<System.Drawing.PointF>();
+          int l_top = 0, l_bottom = 0;
+          for (int w = 0; w < l_words.Count; w++)
           {
-            if (l_word.Word.Length == 0)
+            string l_word = l_words[w].Word;
+            if (l_word.Length == 0)
               continue;
-            float l_left = (float)Global.CalcXFromTwips(l_word.Rectangle.Left, 1440);
-            float l_right = (float)Global.CalcXFromTwips(l_word.Rectangle.Right, 1440);
-            int l_top = (int)Math.Round(Global.CalcYFromTwips(l_word.Rectangle.Top, 1440));
-            int l_bottom = (int)Math.Round(Global.CalcYFromTwips(l_word.Rectangle.Bottom, 1440));
-            System.Drawing.PointF[] l_positions = new System.Drawing.PointF[l_word.Word.Length + 1];
-            for (int i = 0; i < l_positions.Length; i++)
-              l_positions[i] = new System.Drawing.PointF(l_left + (l_right - l_left) * i / l_word.Word.Length, l_bottom);
-            TextViewBase l_tvb = new TextViewBase();
-            l_tvb.Init(l_word.Word, l_positions, l_top, l_bottom);
-            p_page.TextViewBaseList.Add(l_tvb);
+            float l_left = (float)Global.CalcXFromTwips(l_words[w].Rectangle.Left, 1440);
+            float l_right = (float)Global.CalcXFromTwips(l_words[w].Rectangle.Right, 1440);
+            int l_wordTop = (int)Math.Round(Global.CalcYFromTwips(l_words[w].Rectangle.Top, 1440));
+            int l_wordBottom = (int)Math.Round(Global.CalcYFromTwips(l_words[w].Rectangle.Bottom, 1440));
+            if (l_line.Length == 0)
+            {
+              l_top = l_wordTop;
+              l_bottom = l_wordBottom;
+            }
+            else
+            {
+              l_line.Append(' ');
+            }
+            l_line.Append(l_word);
+            l_top = Math.Min(l_top, l_wordTop);
+            l_bottom = Math.Max(l_bottom, l_wordBottom);
+            for (int i = 0; i <= l_word.Length; i++)
+              l_points.Add(new System.Drawing.PointF(l_left + (l_right - l_left) * i / l_word.Length, l_wordBottom));
+
+            // The line ends where the next word's middle lies outside the line's height.
+            int l_next = w + 1 < l_words.Count ? (int)Math.Round(Global.CalcYFromTwips((l_words[w + 1].Rectangle.Top + l_words[w + 1].Rectangle.Bottom) / 2, 1440)) : -1;
+            if (l_next < l_top || l_next > l_bottom)
+            {
+              TextViewBase l_tvb = new TextViewBase();
+              l_tvb.Init(l_line.ToString(), l_points.ToArray(), l_top, l_bottom);
+              p_page.TextViewBaseList.Add(l_tvb);
+              l_line.Length = 0;
+              l_points.Clear();
+            }
           }
           p_page.TextViewBaseList.Sort(TextViewBase.SortTextViewBase);
           break;

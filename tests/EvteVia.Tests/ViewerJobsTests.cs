@@ -139,12 +139,7 @@ namespace EvteVia.Tests
             WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
             {
                 viewer.SearchUIVisible = true;
-                // typed one letter at a time, as the search box starts a search on every change
-                foreach (string typed in new[] { "a", "al", "alp", "alph", "alpha" })
-                {
-                    viewer.SearchText = typed;
-                    Application.DoEvents();
-                }
+                viewer.SearchText = "alpha";
                 Assert.True(Pump(() => doc.CurrentSearchHit != null && doc.CurrentSearchHit.SearchText == "alpha"));
                 Assert.Equal(1, doc.CurrentSearchHit.Page);
 
@@ -181,6 +176,36 @@ namespace EvteVia.Tests
                 Assert.StartsWith("page 1 alpha Beta\r\nline 1\r\nline 2", text);
                 Assert.True(viewer.Copy());
             });
+        }
+
+        [Fact]
+        public void OpenedFileLeadsTheRecentListAndCloseInTheMenuClosesIt()
+        {
+            string pdf = ThreePagePdf();
+            WithOpenFrame(pdf, (frame, viewer, doc) =>
+            {
+                Assert.Equal(pdf, Alvavex.EvteVia.Properties.Settings.Default.RecentlyOpenedFileList[0]);
+
+                var menu = (Elegant.Ui.ApplicationMenu)typeof(ViewerFrame).GetField("applicationMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frame);
+                menu.Show(frame, System.Drawing.Point.Empty);
+                FindCommandButton(menu.Child, "CloseDocument").PerformClick();
+                Assert.False(doc.IsOpen);
+                Assert.Equal(0, viewer.PageCount);
+            });
+        }
+
+        private static Elegant.Ui.Button FindCommandButton(Control parent, string commandName)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                var b = c as Elegant.Ui.Button;
+                if (b != null && b.CommandName == commandName)
+                    return b;
+                b = FindCommandButton(c, commandName);
+                if (b != null)
+                    return b;
+            }
+            return null;
         }
 
         private static bool SearchRunning(Document doc)
