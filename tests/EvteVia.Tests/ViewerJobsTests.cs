@@ -9,8 +9,13 @@ using Xunit;
 
 namespace EvteVia.Tests
 {
+    // The frames pump their own message loop: they run alone, not beside other test classes.
+    [CollectionDefinition("ViewerJobs", DisableParallelization = true)]
+    public class ViewerJobsCollection { }
+
     // The viewing jobs as the program runs them: a shown ViewerFrame opens a PDF made by the test
     // through the PDF toolbox stand-in (WebView pages), and the frame's message loop is pumped.
+    [Collection("ViewerJobs")]
     public class ViewerJobsTests
     {
         // Three pages of 49 lines each (the format module's A4 page); page n starts "page n alpha Beta".
