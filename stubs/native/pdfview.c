@@ -140,6 +140,43 @@ static void words_record(buf_t *b, const char *pg, const double *rr, int nr, dou
 	rec_end(b, r);
 }
 
+/* The document outline (qpdf --json, pretty-printed) as Outline records (id 80) in the
+ * order the viewer's tree is built: level, then the option pairs Title and Page. qpdf indents an
+ * item's braces by 4 + 4 * level and its keys two more; an item's own keys follow its kids. */
+static void outline_records(buf_t *b, IP j, const char *file)
+{
+	const char *argv[12];
+	char *out, *s, *e, title[512][256];
+	int n = 0, st, lvl[512], page[512], stack[64], k, ind, t;
+	size_t r;
+	argv[n++] = "qpdf"; pw_args(j, argv, &n, 1); argv[n++] = "--json"; argv[n++] = "--json-key=outlines"; argv[n++] = file; argv[n] = NULL;
+	out = run_capture(argv, &st);
+	for (n = 0, s = strstr(out, "\"outlines\""); s && *s && n < 512; s = strchr(s, '\n') ? strchr(s, '\n') + 1 : NULL) {
+		for (ind = 0; s[ind] == ' '; ind++);
+		if (s[ind] == '{' && ind >= 4 && (ind - 4) / 4 < 64) { stack[(ind - 4) / 4] = n; lvl[n] = (ind - 4) / 4; page[n] = 1; title[n][0] = 0; n++; }
+		else if (ind >= 6 && (ind - 6) / 4 < 64 && n) {
+			k = stack[(ind - 6) / 4];
+			if (!strncmp(s + ind, "\"destpageposfrom1\": ", 20)) page[k] = atoi(s + ind + 20);
+			else if (!strncmp(s + ind, "\"title\": \"", 10)) {
+				for (e = s + ind + 10, t = 0; *e && *e != '"' && t < 250; e++) /* JSON escapes \" \\ \/ \uXXXX */
+					if (*e == '\\' && e[1] == 'u') { unsigned cp = 0; sscanf(e + 2, "%4x", &cp); e += 5;
+						if (cp < 0x80) title[k][t++] = cp; else if (cp < 0x800) { title[k][t++] = 0xC0 | cp >> 6; title[k][t++] = 0x80 | (cp & 0x3F); }
+						else { title[k][t++] = 0xE0 | cp >> 12; title[k][t++] = 0x80 | ((cp >> 6) & 0x3F); title[k][t++] = 0x80 | (cp & 0x3F); } }
+					else title[k][t++] = *e == '\\' ? *++e : *e;
+				title[k][t] = 0;
+			}
+		}
+	}
+	for (k = 0; k < n; k++) {
+		int16_t level = lvl[k], pairs = 2; char no[16];
+		r = rec_begin(b, 80); put(b, &level, 2); put(b, &pairs, 2);
+		snprintf(no, sizeof no, "%d", page[k]);
+		put_utf(b, "Title"); put_utf(b, title[k]); put_utf(b, "Page"); put_utf(b, no);
+		rec_end(b, r);
+	}
+	free(out);
+}
+
 /* One PNG + .view pair per selected page, then the ViewCallback; page numbers run on from
  * first-1 so that several input files make one document of total pages. */
 IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const char *outbase, int first, int total)
@@ -179,6 +216,7 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 		  snprintf(no, sizeof no, "%d", first - 1 + pg); put_utf(&b, no); rec_end(&b, r); }
 		nr = xfdf ? redact_rects(xfdf, pg - 1, rr, 64) : 0;
 		if (nr && !redact_image(j, path, rr, nr, 96)) { free(bbox); free(xfdf); free(b.d); return 0; }
+		if (first - 1 + pg == 1) outline_records(&b, j, file);
 		if (page) words_record(&b, page, rr, nr, pi->h[pg]);
 		put(&b, "\xff", 1);
 		snprintf(path, sizeof path, "%s-doc%05d.view", base, first - 1 + pg);

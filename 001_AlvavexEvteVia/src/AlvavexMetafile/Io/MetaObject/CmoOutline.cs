@@ -25,6 +25,8 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
 
         internal override int Read(MetaFileStream a_InputStream, int a_MaxDataLength)
         {
+            // Records are clones of one prototype (MemberwiseClone), so each needs its own list.
+            this.m_Text = new List<string>();
             this.m_Level = a_InputStream.ReadShort();
             this.m_OptionCount = a_InputStream.ReadShort();
             int read = 0;
