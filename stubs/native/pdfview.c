@@ -177,6 +177,25 @@ static void outline_records(buf_t *b, IP j, const char *file)
 	free(out);
 }
 
+/* The embedded files (qpdf --list-attachments: a line "name -> obj,gen" each) as EmbeddedFile
+ * records (id 81) with their name. */
+static void attachment_records(buf_t *b, IP j, const char *file)
+{
+	const char *argv[12];
+	char *out, *s, *e, name[512];
+	int n = 0, st;
+	int16_t pairs = 1;
+	size_t r;
+	argv[n++] = "qpdf"; pw_args(j, argv, &n, 1); argv[n++] = "--list-attachments"; argv[n++] = file; argv[n] = NULL;
+	out = run_capture(argv, &st);
+	for (s = st ? NULL : out; s && *s; s = strchr(s, '\n') ? strchr(s, '\n') + 1 : NULL) {
+		if (*s == ' ' || !(e = strstr(s, " -> ")) || e > strchr(s, '\n') || e - s >= (int)sizeof name) continue;
+		memcpy(name, s, e - s); name[e - s] = 0;
+		r = rec_begin(b, 81); put(b, &pairs, 2); put_utf(b, "Name"); put_utf(b, name); rec_end(b, r);
+	}
+	free(out);
+}
+
 /* One PNG + .view pair per selected page, then the ViewCallback; page numbers run on from
  * first-1 so that several input files make one document of total pages. */
 IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const char *outbase, int first, int total)
@@ -216,7 +235,7 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 		  snprintf(no, sizeof no, "%d", first - 1 + pg); put_utf(&b, no); rec_end(&b, r); }
 		nr = xfdf ? redact_rects(xfdf, pg - 1, rr, 64) : 0;
 		if (nr && !redact_image(j, path, rr, nr, 96)) { free(bbox); free(xfdf); free(b.d); return 0; }
-		if (first - 1 + pg == 1) outline_records(&b, j, file);
+		if (first - 1 + pg == 1) { outline_records(&b, j, file); attachment_records(&b, j, file); }
 		if (page) words_record(&b, page, rr, nr, pi->h[pg]);
 		put(&b, "\xff", 1);
 		snprintf(path, sizeof path, "%s-doc%05d.view", base, first - 1 + pg);
