@@ -82,6 +82,48 @@ namespace EvteVia.Tests
             });
         }
 
+        // Two pages with the bookmarks "One" (page 1, with the child "One.A" on page 2) and "Two"
+        // (page 2), and the embedded file note.txt (added with qpdf).
+        private static string PdfWithOutlineAndAttachment()
+        {
+            string[] objs = {
+                "<< /Type /Catalog /Pages 2 0 R /Outlines 5 0 R >>", "<< /Type /Pages /Kids [3 0 R 4 0 R] /Count 2 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] >>", "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] >>",
+                "<< /Type /Outlines /First 6 0 R /Last 7 0 R /Count 2 >>",
+                "<< /Title (One) /Parent 5 0 R /Next 7 0 R /Dest [3 0 R /Fit] /First 8 0 R /Last 8 0 R /Count 1 >>",
+                "<< /Title (Two) /Parent 5 0 R /Prev 6 0 R /Dest [4 0 R /Fit] >>", "<< /Title (One.A) /Parent 6 0 R /Dest [4 0 R /Fit] >>" };
+            var pdf = new StringBuilder("%PDF-1.4\n");
+            var xref = new StringBuilder("xref\n0 " + (objs.Length + 1) + "\n0000000000 65535 f \n");
+            for (int i = 0; i < objs.Length; i++)
+            {
+                xref.Append(pdf.Length.ToString("D10")).Append(" 00000 n \n");
+                pdf.Append(i + 1).Append(" 0 obj\n").Append(objs[i]).Append("\nendobj\n");
+            }
+            int at = pdf.Length;
+            pdf.Append(xref).Append("trailer\n<< /Size " + (objs.Length + 1) + " /Root 1 0 R >>\nstartxref\n" + at + "\n%%EOF\n");
+            string plain = NativeModuleTests.Temp(".pdf"), note = Path.Combine(Path.GetTempPath(), "note.txt"), result = NativeModuleTests.Temp(".pdf");
+            File.WriteAllText(plain, pdf.ToString());
+            File.WriteAllText(note, "note");
+            Process.Start("qpdf", plain + " --add-attachment " + note + " -- " + result).WaitForExit();
+            return result;
+        }
+
+        [Fact]
+        public void LeftPaneListsBookmarksAndAttachmentsAndABookmarkGoesToItsPage()
+        {
+            WithOpenFrame(PdfWithOutlineAndAttachment(), (frame, viewer, doc) =>
+            {
+                TreeView outline = viewer.outlookNavBar.DocOutline;
+                Assert.True(Pump(() => outline.Nodes.Count == 2));
+                Assert.Equal("One", outline.Nodes[0].Text);
+                Assert.Equal("One.A", outline.Nodes[0].Nodes[0].Text);
+                Assert.Equal("Two", outline.Nodes[1].Text);
+                Assert.Equal(2, (int)outline.Nodes[1].Tag);
+
+                Assert.Equal("note.txt", Assert.Single(doc.AttachmentInfo).Name);
+            });
+        }
+
         [Fact]
         public void NavigationFitAndZoomFollowTheViewersCommands()
         {
