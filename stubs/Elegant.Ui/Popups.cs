@@ -38,6 +38,9 @@ namespace Elegant.Ui
 				if (value == null)
 					return;
 				m_Host = new ToolStripControlHost(value) { AutoSize = false, Margin = Padding.Empty, Padding = Padding.Empty };
+				// Mono's finalizer of an undisposed host disposes the hosted control, which after
+				// Application.Exit writes to the closed X connection and ends the program with an error.
+				GC.SuppressFinalize(m_Host);
 				base.Items.Add(m_Host);
 			}
 		}
