@@ -271,13 +271,6 @@ namespace Alvavex.EvteVia
         {
             _useElegantUI = useElegantUI;
             InitializeComponent();
-            // every twips conversion (page sizes, XFDF, form fields) reads the screen resolution
-            using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
-            {
-                Global.X_DPI = g.DpiX;
-                Global.Y_DPI = g.DpiY;
-            }
-
             // Pages are sized in screen pixels from twips (Global.CalcXFromTwips), so the screen
             // resolution is needed before the first page arrives.
             using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
