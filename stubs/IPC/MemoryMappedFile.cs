@@ -2,7 +2,7 @@
 // served by no registry), with the members the viewer's single-instance logic calls. The named
 // shared-memory block is a file in the temp folder that every process of the user can open:
 // the first 8 bytes hold the owning window's handle, the next 4 the owner's process id (a block
-// whose owner has ended reads as empty, as a Windows mapping vanishes with its process), then
+// whose owner has ended or given it up reads as empty, as a Windows mapping vanishes with its process), then
 // the arguments that a second start hands over, as a count and length-prefixed UTF-8 strings.
 using System;
 using System.Diagnostics;
@@ -28,8 +28,12 @@ namespace Alvavex.Service.IPC
 		/// <summary>Creates the named block with the given size and returns the owner's view of it.</summary>
 		public static MemoryMappedFile CreateMMF(string name, Kernel32Library.FileMapProtection protection, int size)
 		{
+			// Like a named mapping, an existing block is opened as it is (another process may be
+			// reading it), not emptied.
 			string path = PathOf(name);
-			File.WriteAllBytes(path, new byte[size]);
+			using (FileStream stream = File.Open(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+				if (stream.Length < size)
+					stream.SetLength(size);
 			return new MemoryMappedFile(path);
 		}
 
@@ -91,9 +95,17 @@ namespace Alvavex.Service.IPC
 			}
 		}
 
+		/// <summary>Gives up the block: if this process still owns it, it reads as empty.</summary>
 		public void Dispose()
 		{
-			File.Delete(_path);
+			using (FileStream stream = File.Open(_path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+			{
+				stream.Seek(8, SeekOrigin.Begin);
+				if (new BinaryReader(stream).ReadInt32() != Process.GetCurrentProcess().Id)
+					return;
+				stream.Seek(0, SeekOrigin.Begin);
+				new BinaryWriter(stream).Write(0L);
+			}
 		}
 	}
 }
