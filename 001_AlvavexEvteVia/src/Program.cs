@@ -18,8 +18,18 @@ namespace Alvavex.EvteVia
             Application.EnableVisualStyles();
             ViewerSettings settings = new ViewerSettings();
             // -reg, -unreg, -lang, -i/-u and -ngen do their work in Parse and end the program.
-            if (settings.Parse(args))
+            try
+            {
+                if (settings.Parse(args))
+                    return;
+            }
+            catch (System.ComponentModel.Win32Exception e)
+            {
+                // -ngen/-ngenuninstall start the runtime's ngen.exe, which this system lacks.
+                Console.Error.WriteLine(e.Message);
+                Environment.ExitCode = 1;
                 return;
+            }
 
             IntPtr running = MemoryMappedFile.ReadHandle(SharedMemoryName);
             if (settings.SameInstance && !settings.ForceNewInstance && !settings.Print && !settings.Prefetch && running != IntPtr.Zero)
