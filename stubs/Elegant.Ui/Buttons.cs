@@ -316,21 +316,13 @@ namespace Elegant.Ui
 		public CheckBox() { AutoSize = true; }
 
 		public string Id { get; set; }
+		// Check boxes of one group stay independent (the options dialog's file types are each set on their own).
 		public string RadioGroupName { get; set; }
 
 		public string CommandName
 		{
 			get { return m_CommandName; }
 			set { Command.Bind(this, m_CommandName, value); m_CommandName = value; }
-		}
-
-		protected override void OnCheckedChanged(EventArgs e)
-		{
-			if (Checked && !string.IsNullOrEmpty(RadioGroupName) && Parent != null)
-				foreach (System.Windows.Forms.Control c in Parent.Controls)
-					if (c != this && c is CheckBox && ((CheckBox)c).RadioGroupName == RadioGroupName)
-						((CheckBox)c).Checked = false;
-			base.OnCheckedChanged(e);
 		}
 
 		protected override void OnClick(EventArgs e)
@@ -353,8 +345,9 @@ namespace Elegant.Ui
 
 		protected override void OnClick(EventArgs e)
 		{
-			Checked = true;
-			base.OnClick(e);
+			// Mono's OnClick toggles a button that does not check itself: it checks it here.
+			if (!Checked)
+				base.OnClick(e);
 		}
 
 		protected override void OnCheckedChanged(EventArgs e)
