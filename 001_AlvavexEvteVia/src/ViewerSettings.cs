@@ -781,10 +781,10 @@ namespace Alvavex.EvteVia
                     }
                     bOption = true;
                 }
-                else if ((args[i][0] != '-' && args[i][0] != '/') || File.Exists(args[i]))
+                else if (args[i][0] != '-' && args[i][0] != '/')
                 {
                     // Any word not starting with '-' or '/' that no option consumed is taken as
-                    // the document to open (on Unix, a full path starts with '/').
+                    // the document to open.
                     this._filename = args[i];
                 }
             }
