@@ -1652,6 +1652,9 @@ namespace Alvavex.EvteVia
 			                // destination, so width and height are passed swapped.
 			                Rectangle destRect = (IsLandscape() ? new Rectangle(0, 0, height, width) : new Rectangle(0, 0, width, height));
 			                g.DrawImage(m_Image, destRect, new Rectangle(0, 0, ImageWidth, ImageHeight), GraphicsUnit.Pixel);
+			                // A page without text gets the OCR's hidden text layer (doOCR of the metafile pages).
+			                if (!bPrinting && TextViewBaseList.Count == 0)
+			                    _document.OcrJobManager.Add(this);
 			                g.ScaleTransform(scale, scale);
 			            }
 			            catch (Exception exp)

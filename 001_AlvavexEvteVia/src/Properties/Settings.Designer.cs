@@ -637,7 +637,7 @@ namespace Alvavex.EvteVia.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("True")]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
         public bool OcrFirstCheck {
             get {
                 return ((bool)(this["OcrFirstCheck"]));
