@@ -62,5 +62,39 @@ namespace EvteVia.Tests
             viewer.CloseOpenDocuments();
             form.Close();
         }
+    
+        private static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        [Fact]
+        public void OkInTheOptionsDialogSavesItsTabsToTheUserSettings()
+        {
+            var settings = Alvavex.EvteVia.Properties.Settings.Default;
+            string language = settings.Language, mail = settings.EMail, registry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            try
+            {
+                settings.Language = "de";
+                var dialog = new GlobalOptions(new Viewer());
+                Field<Elegant.Ui.TextBox>(dialog, "m_Email").Text = "me@example.org";
+                Field<Elegant.Ui.RadioButton>(dialog, "rbFrensh").Checked = true;
+
+                typeof(GlobalOptions).GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, EventArgs.Empty });
+
+                settings.Reload();
+                Assert.Equal("me@example.org", settings.EMail);
+                Assert.Equal("fr", settings.Language);
+                Assert.True(dialog.LanguageChanged());
+            }
+            finally
+            {
+                settings.Language = language;
+                settings.EMail = mail;
+                settings.Save();
+                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
+            }
+        }
     }
 }
