@@ -1,8 +1,8 @@
 /* Stand-in for the PDF toolbox engine module (cibpdf64.dll / cibpdf32.dll, loaded by 003
  * AlvavexPdfToolboxInterface): opens and checks PDFs (pages, sizes, info, encryption,
  * permissions, passwords), makes the viewer's WebView pages, renders pages to TIFF/PNG/JPEG
- * through the memory callback, joins PDFs, merges form values, applies redactions and prints to
- * the printer stand-in. The work is handed on to poppler-utils, qpdf and imagemagick. */
+ * through the memory callback, joins PDFs, merges form values, lays stationery under pages,
+ * applies redactions and prints to the printer stand-in. The work is handed on to poppler-utils, qpdf and imagemagick. */
 #define _GNU_SOURCE
 #include "comod.h"
 #include <stdio.h>
@@ -55,6 +55,38 @@ static const char *one_pdf(IP j, char **files, int n, const char *sel)
 	argv[k++] = "--"; argv[k++] = out; argv[k] = NULL;
 	if (!out || qpdf_failed(run(NULL, argv))) { fail(j, 5, "qpdf could not assemble the PDF"); return NULL; }
 	return out;
+}
+
+/* Stationery, BackgroundFilename "{2,5;0;7};paper.pdf[;{...};other.pdf]": page i of the paper lies
+ * under the document pages of the i-th group ("0": none), through qpdf --underlay. */
+static const char *underlay(IP j, const char *pdf)
+{
+	static __thread char opt[2 * MAXIN][48];
+	char *bg = strdup(prop(j, "BackgroundFilename")), *s = bg, *paper[MAXIN], *grp, *end, *next, *save;
+	const char *argv[4 + 6 * MAXIN], *out = tmp_file(j, ".pdf");
+	int n = 0, k = 0, np = 0, g;
+	argv[n++] = "qpdf"; argv[n++] = pdf; argv[n++] = out;
+	while (*s == '{' && (end = strstr(s, "};")) && np < MAXIN) {
+		*end = 0;
+		if ((next = strstr(end + 2, ";{"))) *next = 0;
+		paper[np] = unix_path(end + 2);
+		for (g = 1, grp = strtok_r(s + 1, ";", &save); grp && k < 2 * MAXIN; grp = strtok_r(NULL, ";", &save), g++)
+			if (strcmp(grp, "0")) {
+				argv[n++] = "--underlay"; argv[n++] = paper[np];
+				snprintf(opt[k], sizeof opt[k], "--to=%s", grp); argv[n++] = opt[k++];
+				argv[n++] = "--from=";
+				snprintf(opt[k], sizeof opt[k], "--repeat=%d", g); argv[n++] = opt[k++];
+				argv[n++] = "--";
+			}
+		np++;
+		if (!next) break;
+		s = next + 1;
+	}
+	argv[n] = NULL;
+	if (n > 3 && !qpdf_failed(run(NULL, argv))) pdf = out;
+	while (np) free(paper[--np]);
+	free(bg);
+	return pdf;
 }
 
 /* Form values (FieldValue.<name>) go into the fields' /V through qpdf's JSON update. */
@@ -165,10 +197,13 @@ static IP join(IP j)
 	}
 	else if (r && (!strcmp(fmt, "FormatTiff") || !strcmp(fmt, "FormatPng") || !strcmp(fmt, "FormatJpeg")))
 		r = render_images(j, files[0], sel, &pi[0], fmt);
-	else if (r && (!strcmp(fmt, "FormatPdf") || !strcmp(fmt, "FormatPrinter"))) {
+	/* without OutputFormat a join with an output writes a PDF (the viewer's save) */
+	else if (r && (!strcmp(fmt, "FormatPdf") || !strcmp(fmt, "FormatPrinter") ||
+		(!*fmt && (*prop(j, "OutputFilename") || prop_ptr(j, "MemoryOutputCallback"))))) {
 		if (!(pdf = one_pdf(j, files, n, sel))) r = 0;
 		else {
 			pdf = fill_fields(j, pdf);
+			if (*prop(j, "BackgroundFilename")) pdf = underlay(j, pdf);
 			if (prop_int(j, "PageRotation", 0) % 360) {
 				const char *argv[8], *rot = tmp_file(j, ".pdf"); char a[32];
 				snprintf(a, sizeof a, "--rotate=+%d", (prop_int(j, "PageRotation", 0) % 360 + 360) % 360);

@@ -96,5 +96,53 @@ namespace EvteVia.Tests
                 Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
             }
         }
+    
+        // A one-page PDF with the given text (a content stream with one text line).
+        private static string Pdf(string text)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            string content = "BT /F1 24 Tf 72 720 Td (" + text + ") Tj ET";
+            string[] objects = { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Contents 4 0 R /Resources << /Font << /F1 5 0 R >> >> >>",
+                "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>" };
+            var pdf = new System.Text.StringBuilder("%PDF-1.4\n");
+            var offsets = new int[objects.Length];
+            for (int i = 0; i < objects.Length; i++)
+            {
+                offsets[i] = pdf.Length;
+                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
+            }
+            int xref = pdf.Length;
+            pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
+            foreach (int o in offsets)
+                pdf.Append(o.ToString("D10")).Append(" 00000 n \n");
+            pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            File.WriteAllText(file, pdf.ToString());
+            return file;
+        }
+
+        [Fact]
+        public void ChosenStationeryLiesUnderTheSavedPage()
+        {
+            string paper = Pdf("LETTERHEAD"), target = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            var viewer = new Viewer();
+            viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+            viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
+            bool completed = false;
+            viewer.OnFileCompleted += (s, e) => completed = true;
+            viewer.Open(Pdf("Dear customer"));
+            Pump(() => completed, 30);
+
+            viewer.StationeryManager.RequestStationeryMetafile(paper, 1, 1);
+            Assert.Equal("{1};" + paper, viewer.StationeryManager.BuildProperty());
+            Assert.True(viewer.SaveAs(target));
+
+            var text = new System.Diagnostics.ProcessStartInfo("pdftotext", target + " -") { UseShellExecute = false, RedirectStandardOutput = true };
+            string saved = System.Diagnostics.Process.Start(text).StandardOutput.ReadToEnd();
+            Assert.Contains("LETTERHEAD", saved);
+            Assert.Contains("Dear customer", saved);
+            viewer.CloseOpenDocuments();
+        }
     }
 }
