@@ -171,6 +171,11 @@ namespace Alvavex.EvteVia
             {
                 Mode = (Mode == FormFieldMode.View ? FormFieldMode.Edit : FormFieldMode.View);
             }
+            // A signature field taken into edit mode is signed with the pad.
+            else if (state == FormFieldMode.Edit && Viewer.IsSignatureAPIAvailable())
+            {
+                new PadController().SignField(this);
+            }
             return !e.Cancel;
         }
 
