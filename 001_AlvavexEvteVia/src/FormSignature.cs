@@ -171,10 +171,11 @@ namespace Alvavex.EvteVia
             {
                 Mode = (Mode == FormFieldMode.View ? FormFieldMode.Edit : FormFieldMode.View);
             }
-            // A signature field taken into edit mode is signed with the pad.
-            else if (state == FormFieldMode.Edit && Viewer.IsSignatureAPIAvailable())
+            // A signature field taken into edit mode is signed with the pad; the signed value
+            // tells the form (SignatureFieldSigned) that the document must be reloaded.
+            else if (state == FormFieldMode.Edit && Viewer.IsSignatureAPIAvailable() && new PadController().SignField(this))
             {
-                new PadController().SignField(this);
+                OnFieldValueChanged(new FieldEventArgs(Name, GetValue()));
             }
             return !e.Cancel;
         }

@@ -144,5 +144,45 @@ namespace EvteVia.Tests
             Assert.Contains("Dear customer", saved);
             viewer.CloseOpenDocuments();
         }
+    
+        [Fact]
+        public void ASignatureFieldTakenIntoEditModeIsSignedWithThePad()
+        {
+            string pen = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(pen, "10 50\n40 20\n70 50\n\n20 60\n60 60\n");
+            string pad = Environment.GetEnvironmentVariable("COMOD_PAD");
+            Environment.SetEnvironmentVariable("COMOD_PAD", pen);
+            var form = new Form { Size = new Size(800, 900) };
+            var viewer = new Viewer { Dock = DockStyle.Fill };
+            try
+            {
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+                viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
+                bool completed = false;
+                viewer.OnFileCompleted += (s, e) => completed = true;
+                viewer.Open(Pdf("Please sign here"));
+                Pump(() => completed, 30);
+                Document doc = viewer.CurrentDocument;
+                byte[] unsigned = File.ReadAllBytes(doc.Filename);
+                // signotec captures on the field itself (other pads open the name/reason dialog)
+                viewer.PadConfiguration = PadConfigurationManager.GetConfiguration("signotec");
+                FormSignature field = doc.ViewerForm.CreatePadSignField(1, new Rectangle(100, 200, 200, 60));
+                using (Graphics g = doc.PageCanvasList[0].Surface.CreateGraphics())
+                    field.Render(doc.PageCanvasList[0].Surface, 1f, g, doc.FontCache);
+
+                Assert.True(field.ChangeState(FormFieldMode.Edit));
+
+                Assert.True(viewer.NeedReload);
+                Assert.NotEqual(unsigned, File.ReadAllBytes(doc.Filename));
+                viewer.CloseOpenDocuments();
+            }
+            finally
+            {
+                form.Close();
+                Environment.SetEnvironmentVariable("COMOD_PAD", pad);
+            }
+        }
     }
 }
