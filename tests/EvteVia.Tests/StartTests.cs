@@ -108,6 +108,20 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void NgenStartsTheRuntimesNgenTool()
+        {
+            // the Windows ngen.exe is not on this system: starting it fails (Program reports it)
+            Assert.Throws<System.ComponentModel.Win32Exception>(() => new ViewerSettings().Parse(new[] { "-ngen" }));
+        }
+
+        [Fact]
+        public void InstallingTheIEPluginWithoutItsDllEndsWithoutInstalling()
+        {
+            Assert.True(new ViewerSettings().Parse(new[] { "-i", "ieplugin" }));
+            Assert.False(PluginsInstaller.IsIEPluginInstalled());
+        }
+
+        [Fact]
         public void ASecondStartsFileIsOpenedByTheRunningWindow()
         {
             var frame = new ViewerFrame(true);
