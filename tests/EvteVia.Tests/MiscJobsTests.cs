@@ -1,0 +1,188 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Alvavex.EvteVia;
+using Xunit;
+
+namespace EvteVia.Tests
+{
+    /// <summary>
+    /// Text recognition of image pages and the options dialog, run through the viewer's classes.
+    /// </summary>
+    public class MiscJobsTests
+    {
+        static MiscJobsTests()
+        {
+            // see StartTests: PluginsInstaller needs the entry assembly
+            if (Assembly.GetEntryAssembly() == null)
+                AppDomain.CurrentDomain.ExecuteAssembly(typeof(ViewerFrame).Assembly.Location, new[] { "-u", "none" });
+        }
+
+        private static void Pump(Func<bool> done, int seconds)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < end; Thread.Sleep(20))
+                Application.DoEvents();
+        }
+
+        [Fact]
+        public void AnImagePageGetsASearchableTextLayerFromTheOcr()
+        {
+            string png = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
+            using (var bmp = new Bitmap(1240, 1754))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                bmp.SetResolution(150, 150);
+                g.Clear(Color.White);
+                g.DrawString("Invoice number 4711", new Font(FontFamily.GenericSansSerif, 40), Brushes.Black, 150, 300);
+                bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            var form = new Form { Size = new Size(800, 900) };
+            var viewer = new Viewer { Dock = DockStyle.Fill };
+            form.Controls.Add(viewer);
+            form.Show();
+            viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+            viewer.OcrFirstCheck = false;
+            viewer.OcrEnabled = true;
+            viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
+            bool completed = false;
+            viewer.OnFileCompleted += (s, e) => completed = true;
+            viewer.Open(png);
+            Pump(() => completed, 30);
+            Document doc = viewer.CurrentDocument;
+
+            // painting the page without text queues it for recognition
+            Pump(() => doc.PageCanvasList[0].TextViewBaseList.Count > 0, 60);
+            Assert.True(viewer.OcrInstalled);
+            int hits = 0;
+            Assert.True(doc.PageCanvasList[0].Search("4711", false, 0, ref hits, PointF.Empty, true));
+            Assert.Equal(1, hits);
+            viewer.CloseOpenDocuments();
+            form.Close();
+        }
+    
+        private static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        [Fact]
+        public void OkInTheOptionsDialogSavesItsTabsToTheUserSettings()
+        {
+            var settings = Alvavex.EvteVia.Properties.Settings.Default;
+            string language = settings.Language, mail = settings.EMail, registry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            try
+            {
+                settings.Language = "de";
+                var dialog = new GlobalOptions(new Viewer());
+                Field<Elegant.Ui.TextBox>(dialog, "m_Email").Text = "me@example.org";
+                Field<Elegant.Ui.RadioButton>(dialog, "rbFrensh").Checked = true;
+
+                typeof(GlobalOptions).GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, EventArgs.Empty });
+
+                settings.Reload();
+                Assert.Equal("me@example.org", settings.EMail);
+                Assert.Equal("fr", settings.Language);
+                Assert.True(dialog.LanguageChanged());
+            }
+            finally
+            {
+                settings.Language = language;
+                settings.EMail = mail;
+                settings.Save();
+                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
+            }
+        }
+    
+        // A one-page PDF with the given text (a content stream with one text line).
+        private static string Pdf(string text)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            string content = "BT /F1 24 Tf 72 720 Td (" + text + ") Tj ET";
+            string[] objects = { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Contents 4 0 R /Resources << /Font << /F1 5 0 R >> >> >>",
+                "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>" };
+            var pdf = new System.Text.StringBuilder("%PDF-1.4\n");
+            var offsets = new int[objects.Length];
+            for (int i = 0; i < objects.Length; i++)
+            {
+                offsets[i] = pdf.Length;
+                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
+            }
+            int xref = pdf.Length;
+            pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
+            foreach (int o in offsets)
+                pdf.Append(o.ToString("D10")).Append(" 00000 n \n");
+            pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            File.WriteAllText(file, pdf.ToString());
+            return file;
+        }
+
+        [Fact]
+        public void ChosenStationeryLiesUnderTheSavedPage()
+        {
+            string paper = Pdf("LETTERHEAD"), target = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            var viewer = new Viewer();
+            viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+            viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
+            bool completed = false;
+            viewer.OnFileCompleted += (s, e) => completed = true;
+            viewer.Open(Pdf("Dear customer"));
+            Pump(() => completed, 30);
+
+            viewer.StationeryManager.RequestStationeryMetafile(paper, 1, 1);
+            Assert.Equal("{1};" + paper, viewer.StationeryManager.BuildProperty());
+            Assert.True(viewer.SaveAs(target));
+
+            var text = new System.Diagnostics.ProcessStartInfo("pdftotext", target + " -") { UseShellExecute = false, RedirectStandardOutput = true };
+            string saved = System.Diagnostics.Process.Start(text).StandardOutput.ReadToEnd();
+            Assert.Contains("LETTERHEAD", saved);
+            Assert.Contains("Dear customer", saved);
+            viewer.CloseOpenDocuments();
+        }
+    
+        [Fact]
+        public void ASignatureFieldTakenIntoEditModeIsSignedWithThePad()
+        {
+            string pen = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(pen, "10 50\n40 20\n70 50\n\n20 60\n60 60\n");
+            string pad = Environment.GetEnvironmentVariable("COMOD_PAD");
+            Environment.SetEnvironmentVariable("COMOD_PAD", pen);
+            var form = new Form { Size = new Size(800, 900) };
+            var viewer = new Viewer { Dock = DockStyle.Fill };
+            try
+            {
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+                viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
+                bool completed = false;
+                viewer.OnFileCompleted += (s, e) => completed = true;
+                viewer.Open(Pdf("Please sign here"));
+                Pump(() => completed, 30);
+                Document doc = viewer.CurrentDocument;
+                byte[] unsigned = File.ReadAllBytes(doc.Filename);
+                // signotec captures on the field itself (other pads open the name/reason dialog)
+                viewer.PadConfiguration = PadConfigurationManager.GetConfiguration("signotec");
+                FormSignature field = doc.ViewerForm.CreatePadSignField(1, new Rectangle(100, 200, 200, 60));
+                using (Graphics g = doc.PageCanvasList[0].Surface.CreateGraphics())
+                    field.Render(doc.PageCanvasList[0].Surface, 1f, g, doc.FontCache);
+
+                Assert.True(field.ChangeState(FormFieldMode.Edit));
+
+                Assert.True(viewer.NeedReload);
+                Assert.NotEqual(unsigned, File.ReadAllBytes(doc.Filename));
+                viewer.CloseOpenDocuments();
+            }
+            finally
+            {
+                form.Close();
+                Environment.SetEnvironmentVariable("COMOD_PAD", pad);
+            }
+        }
+    }
+}
