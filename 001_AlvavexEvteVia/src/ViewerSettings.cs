@@ -781,10 +781,10 @@ namespace Alvavex.EvteVia
                     }
                     bOption = true;
                 }
-                else if (args[i][0] != '-' && args[i][0] != '/')
+                else if (args[i][0] != '-' && (args[i][0] != '/' || File.Exists(args[i])))
                 {
                     // Any word not starting with '-' or '/' that no option consumed is taken as
-                    // the document to open.
+                    // the document to open; under Mono an absolute path starts with '/'.
                     this._filename = args[i];
                 }
             }
