@@ -2948,6 +2948,14 @@ namespace Alvavex.EvteVia
 			get { return surface; }
 		}
 
+		// Mono's Invalidate(true) reaches only the direct children, so the viewer's repaint of
+		// its page canvases did not reach the surface that draws the page and its annotations.
+		protected override void OnInvalidated(InvalidateEventArgs e)
+		{
+			base.OnInvalidated(e);
+			surface.Invalidate();
+		}
+
 		internal List<AnnotationLayer> Layers
 		{
 			get { return _document.Layers; }
