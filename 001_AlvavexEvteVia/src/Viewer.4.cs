@@ -65,7 +65,7 @@ namespace Alvavex.EvteVia
         private ArchiveDocumentManager _archiveDocManager;
         private IArchiveObject _archiveObject;
         private List<IAuthorisation> _authorisations;
-        private IUserInfo _user;
+        private IUserInfo _user = new UserInfo();
         private List<IStampData> stamps;
         private string _stampDirectory = string.Empty;
         private string _tmpDirectory;

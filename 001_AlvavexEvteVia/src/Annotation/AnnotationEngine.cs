@@ -2049,8 +2049,11 @@ namespace Alvavex.EvteVia.Annotation
             if (noteEditor != null)
 			{
 				noteEditorElement.Content = noteEditor.Text;
-				noteEditor.Dispose();
+				// Cleared before Dispose: Mono raises LostFocus while destroying the focused box,
+				// which came back here and disposed it again without end.
+				TextBox editor = noteEditor;
 				noteEditor = null;
+				editor.Dispose();
 			}
             return true;
         }
