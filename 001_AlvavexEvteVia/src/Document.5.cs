@@ -757,22 +757,24 @@ namespace Alvavex.EvteVia
                 pdfSave.AnnotsXfdf = xfdf.Save(_annotationLayers, target, AnnotationType.None, -1, AnnotationRedactType.NotApplied);
             }
 
+            // PdfSave opens the source for reading and writing when it copies it unchanged, which
+            // the viewer's own lock refuses: the lock is let go while saving
+            UnlockViewerInputFile();
             if (destStream != null)
             {
                 pdfSave.DestMemory = destStream;
-                return SaveFailedMessage(pdfSave, pdfSave.Save());
+                bool saved = SaveFailedMessage(pdfSave, pdfSave.Save());
+                LockViewerInputFile();
+                return saved;
             }
 
-            // written beside and moved over the target, which may be the locked source file
+            // written beside and moved over the target, which may be the source file
             string tmpFileName = _viewer.TmpDirectory + Guid.NewGuid().ToString() + ".pdf";
             pdfSave.OutputFileName = tmpFileName;
             if (!SaveFailedMessage(pdfSave, pdfSave.Save()))
             {
+                LockViewerInputFile();
                 return false;
-            }
-            if (target == _filename)
-            {
-                UnlockViewerInputFile();
             }
             File.Copy(tmpFileName, target, true);
             File.Delete(tmpFileName);
