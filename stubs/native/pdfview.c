@@ -140,12 +140,82 @@ static void words_record(buf_t *b, const char *pg, const double *rr, int nr, dou
 	rec_end(b, r);
 }
 
+/* JSON string after "key": in s (before end), without qpdf's "u:" / "/" prefix; "" if none. */
+static void json_str(const char *s, const char *end, const char *key, char *out, size_t max)
+{
+	const char *v = strstr(s, key);
+	size_t n = 0;
+	out[0] = 0;
+	if (!v || (end && v > end) || !(v = strchr(v + strlen(key), ':'))) return;
+	for (v++; *v == ' '; v++);
+	if (*v != '"') return;
+	if (!strncmp(++v, "u:", 2)) v += 2; else if (*v == '/') v++;
+	for (; *v && *v != '"' && n + 1 < max; v++) out[n++] = *v == '\\' && v[1] ? *++v : *v;
+	out[n] = 0;
+}
+
+static void put_opt(buf_t *b, const char *name, const char *value, int16_t *count) { put_utf(b, name); put_utf(b, value); (*count)++; }
+
+/* Form fields of page pg as LogicalFormField (59) and PhysicalFormField (60) records, positions
+ * in twips from the top left: qpdf's acroform JSON gives the fields, the widget objects their
+ * /Rect and the on-state of a check box. */
+static void field_records(buf_t *b, const char *form, const char *objs, int pg, double ph)
+{
+	const char *f = form, *next, *o;
+	char name[512], type[16], val[512], ann[64], key[80], on[64] = "", st[64];
+	double x1, y1, x2, y2;
+	int page, flags, aflags;
+	while (form && (f = strstr(f, "\"alternativename\""))) {
+		next = strstr(f + 1, "\"alternativename\"");
+		o = strstr(f, "\"pageposfrom1\":");
+		if (!o || (next && o > next) || sscanf(o, "\"pageposfrom1\": %d", &page) != 1 || page != pg) { f++; continue; }
+		json_str(f, next, "\"fullname\"", name, sizeof name);
+		json_str(f, next, "\"fieldtype\"", type, sizeof type);
+		json_str(f, next, "\"value\"", val, sizeof val);
+		json_str(strstr(f, "\"annotation\""), next, "\"object\"", ann, sizeof ann);
+		json_str(strstr(f, "\"annotation\""), next, "\"appearancestate\"", st, sizeof st);
+		o = strstr(f, "\"fieldflags\":"); flags = o ? atoi(o + 13) : 0;
+		o = strstr(f, "\"annotationflags\":"); aflags = o ? atoi(o + 18) : 0;
+		snprintf(key, sizeof key, "\"obj:%s\"", ann);
+		if (!(o = objs ? strstr(objs, key) : NULL) || !(o = strstr(o, "\"/Rect\"")) || sscanf(o, "\"/Rect\": [ %lf , %lf , %lf , %lf", &x1, &y1, &x2, &y2) != 4) { f++; continue; }
+		if ((o = strstr(f, "\"ischeckbox\": true")) && (!next || o < next)) {
+			const char *n = strstr(strstr(objs, key), "\"/N\""), *k1 = n ? strstr(n + 4, "\"/") : NULL, *k2 = k1 ? strstr(k1 + 1, "\"/") : NULL;
+			char a[64] = "", c[64] = "";
+			if (k1) sscanf(k1 + 2, "%63[^\"]", a);
+			if (k2) sscanf(k2 + 2, "%63[^\"]", c);
+			snprintf(on, sizeof on, "%s", strcmp(a, "Off") ? a : c);
+		}
+		{
+			size_t r = rec_begin(b, 59), at;
+			int16_t cnt = 0;
+			const char *t = !strcmp(type, "Tx") ? "Text" : !strcmp(type, "Ch") ? (flags & 131072 ? "Combo" : "List") : !strcmp(type, "Sig") ? "Signature"
+				: flags & 32768 ? "Radio" : flags & 65536 ? "Push" : "Check";
+			put_utf(b, name); put_utf(b, t);
+			at = b->n; put(b, &cnt, 2);
+			put_opt(b, "Value", val, &cnt);
+			if (!strcmp(t, "Check")) { put_opt(b, "State", "Off", &cnt); put_opt(b, "State", on, &cnt); }
+			memcpy(b->d + at, &cnt, 2);
+			rec_end(b, r);
+			r = rec_begin(b, 60); cnt = 0;
+			put_utf(b, name);
+			put_i32(b, x1 * 20); put_i32(b, (ph - y2) * 20); put_i32(b, x2 * 20); put_i32(b, (ph - y1) * 20);
+			at = b->n; put(b, &cnt, 2);
+			{ char fl[64]; snprintf(fl, sizeof fl, "%s%s%s%s", flags & 1 ? "ReadOnly " : "", flags & 2 ? "Required " : "", !strcmp(t, "Text") && flags & 4096 ? "MultiLine " : "", aflags & 2 ? "Hidden" : "");
+			  put_opt(b, "Flags", fl, &cnt); }
+			if (!strcmp(t, "Check")) put_opt(b, "State", on, &cnt);
+			memcpy(b->d + at, &cnt, 2);
+			rec_end(b, r);
+		}
+		f++;
+	}
+}
+
 /* One PNG + .view pair per selected page, then the ViewCallback; page numbers run on from
  * first-1 so that several input files make one document of total pages. */
 IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const char *outbase, int first, int total)
 {
 	const char *argv[24];
-	char fp[16], lp[16], prefix[1100], path[1100], *bbox = NULL, *page, base[1024], *s;
+	char fp[16], lp[16], prefix[1100], path[1100], *bbox = NULL, *page, base[1024], *s, *form, *objs = NULL;
 	int n, pg, st;
 	view_cb cb = (view_cb)prop_ptr(j, "ViewCallback");
 	void *ud = prop_ptr(j, "CallbackPointer");
@@ -160,6 +230,10 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 	argv[n++] = "pdftotext"; argv[n++] = "-bbox"; argv[n++] = "-enc"; argv[n++] = "UTF-8"; pw_args(j, argv, &n, 0);
 	argv[n++] = file; argv[n++] = "-"; argv[n] = NULL;
 	bbox = run_capture(argv, &st);
+	n = 0; argv[n++] = "qpdf"; argv[n++] = "--json"; argv[n++] = "--json-key=acroform"; argv[n++] = file; argv[n] = NULL;
+	form = run_capture(argv, &st);
+	if (!form || !strstr(form, "\"hasacroform\": true")) { free(form); form = NULL; }
+	else { n = 0; argv[n++] = "qpdf"; argv[n++] = "--json=2"; argv[n++] = "--json-key=qpdf"; argv[n++] = file; argv[n] = NULL; objs = run_capture(argv, &st); }
 	for (pg = 1, page = bbox; pg <= pi->pages; pg++) {
 		page = page ? strstr(page + 1, "<page ") : NULL;
 		if (!page_selected(sel, pg)) continue;
@@ -169,7 +243,7 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 		argv[n++] = "pdftoppm"; argv[n++] = "-png"; argv[n++] = "-singlefile"; argv[n++] = "-r"; argv[n++] = "96";
 		argv[n++] = "-f"; argv[n++] = fp; argv[n++] = "-l"; argv[n++] = lp; pw_args(j, argv, &n, 0);
 		argv[n++] = file; argv[n++] = prefix; argv[n] = NULL;
-		if (run(NULL, argv)) { free(bbox); free(xfdf); return fail(j, 5, "pdftoppm failed on page %d of %s", pg, file); }
+		if (run(NULL, argv)) { free(bbox); free(xfdf); free(form); free(objs); return fail(j, 5, "pdftoppm failed on page %d of %s", pg, file); }
 		snprintf(path, sizeof path, "%s.png", prefix);
 		memset(&b, 0, sizeof b);
 		doc_prop(&b, "Title", pi->title); doc_prop(&b, "Author", pi->author); doc_prop(&b, "Subject", pi->subject);
@@ -178,21 +252,22 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 		{ size_t r = rec_begin(&b, 89); int16_t one = 1; char no[16]; put(&b, &one, 2); put_utf(&b, "Page");
 		  snprintf(no, sizeof no, "%d", first - 1 + pg); put_utf(&b, no); rec_end(&b, r); }
 		nr = xfdf ? redact_rects(xfdf, pg - 1, rr, 64) : 0;
-		if (nr && !redact_image(j, path, rr, nr, 96)) { free(bbox); free(xfdf); free(b.d); return 0; }
+		if (nr && !redact_image(j, path, rr, nr, 96)) { free(bbox); free(xfdf); free(form); free(objs); free(b.d); return 0; }
 		if (page) words_record(&b, page, rr, nr, pi->h[pg]);
+		field_records(&b, form, objs, pg, pi->h[pg]);
 		put(&b, "\xff", 1);
 		snprintf(path, sizeof path, "%s-doc%05d.view", base, first - 1 + pg);
 		n = write_all(path, b.d, b.n);
 		free(b.d);
-		if (n) { free(bbox); free(xfdf); return fail(j, 5, "cannot write %s", path); }
+		if (n) { free(bbox); free(xfdf); free(form); free(objs); return fail(j, 5, "cannot write %s", path); }
 		if (cb) {
 			memset(&spo, 0, sizeof spo);
 			spo.page = first - 1 + pg; spo.nPages = total;
 			spo.paperW = pi->w[pg] * 20; spo.paperH = pi->h[pg] * 20;
-			if (!cb(&spo, ud)) { free(bbox); free(xfdf); return fail(j, 1000, "view callback stopped the job at page %d", pg); }
+			if (!cb(&spo, ud)) { free(bbox); free(xfdf); free(form); free(objs); return fail(j, 1000, "view callback stopped the job at page %d", pg); }
 		}
 	}
-	free(bbox); free(xfdf);
+	free(bbox); free(xfdf); free(form); free(objs);
 	return ok(j);
 }
 
