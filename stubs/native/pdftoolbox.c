@@ -82,7 +82,10 @@ static const char *fill_fields(IP j, const char *pdf)
 		if ((obj = strstr(val, "\"value\": {"))) {
 			char *v, *item;
 			int depth = 0, str = 0;
-			fprintf(f, "%s\"obj:%s\": {\"value\": {\"/V\": \"u:", any++ ? ", " : "", num);
+			/* a button's value is a name (its state), any other a string */
+			int btn = 0;
+			for (item = json; (item = strstr(item, "\"fieldtype\": \"")) && item < s; item++) btn = !strncmp(item + 14, "/Btn", 4);
+			fprintf(f, "%s\"obj:%s\": {\"value\": {\"/V\": \"%s", any++ ? ", " : "", num, btn ? "/" : "u:");
 			for (v = fv; *v; v++) fprintf(f, *v == '"' || *v == '\\' ? "\\%c" : "%c", *v);
 			fprintf(f, "\"");
 			/* the other top-level pairs of the field dictionary, copied as they are */
@@ -165,14 +168,20 @@ static IP join(IP j)
 	}
 	else if (r && (!strcmp(fmt, "FormatTiff") || !strcmp(fmt, "FormatPng") || !strcmp(fmt, "FormatJpeg")))
 		r = render_images(j, files[0], sel, &pi[0], fmt);
-	else if (r && (!strcmp(fmt, "FormatPdf") || !strcmp(fmt, "FormatPrinter"))) {
+	else if (r && (!*fmt || !strcmp(fmt, "FormatPdf") || !strcmp(fmt, "FormatPrinter"))) { /* PDF when no format is set */
 		if (!(pdf = one_pdf(j, files, n, sel))) r = 0;
 		else {
 			pdf = fill_fields(j, pdf);
-			if (prop_int(j, "PageRotation", 0) % 360) {
-				const char *argv[8], *rot = tmp_file(j, ".pdf"); char a[32];
-				snprintf(a, sizeof a, "--rotate=+%d", (prop_int(j, "PageRotation", 0) % 360 + 360) % 360);
-				argv[0] = "qpdf"; argv[1] = pdf; argv[2] = rot; argv[3] = a; argv[4] = NULL;
+			if (*prop(j, "PageRotation")) { /* "degrees" for all pages, or "page,degrees;page,degrees..." */
+				const char *argv[MAXIN + 4], *rot = tmp_file(j, ".pdf"), *v = prop(j, "PageRotation");
+				static __thread char a[MAXIN][40];
+				int k = 0, pg, deg;
+				argv[k++] = "qpdf"; argv[k++] = pdf; argv[k++] = rot;
+				if (!strchr(v, ',')) { snprintf(a[0], sizeof a[0], "--rotate=+%d", (atoi(v) % 360 + 360) % 360); argv[k++] = a[0]; }
+				else for (; k < MAXIN && sscanf(v, "%d,%d", &pg, &deg) == 2; v = strchr(v, ';') ? strchr(v, ';') + 1 : "") {
+					snprintf(a[k], sizeof a[k], "--rotate=+%d:%d", (deg % 360 + 360) % 360, pg); argv[k] = a[k]; k++;
+				}
+				argv[k] = NULL;
 				if (!qpdf_failed(run(NULL, argv))) pdf = rot;
 			}
 			if (!strcmp(fmt, "FormatPrinter")) r = spool(j, pdf);
