@@ -1,0 +1,79 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Alvavex.EvteVia;
+using Alvavex.EvteVia.Annotation;
+using Xunit;
+
+namespace EvteVia.Tests
+{
+    /// <summary>
+    /// Annotation jobs on a PDF opened through Viewer.Open (pages from the toolbox stand-in).
+    /// </summary>
+    public class AnnotationJobsTests
+    {
+        // a copy of data/<name> opened the way the viewer opens a file; messages pumped until done
+        internal static Viewer OpenCopy(string name, out Document doc)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + Path.GetExtension(name));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name), file);
+            return Open(file, out doc);
+        }
+
+        internal static Viewer Open(string file, out Document doc)
+        {
+            var viewer = new Viewer();
+            viewer.CreateControl();
+            viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
+            bool completed = false;
+            viewer.OnFileCompleted += (s, e) => completed = true;
+            viewer.Open(file);
+            for (var sw = Stopwatch.StartNew(); !completed && sw.ElapsedMilliseconds < 30000; Thread.Sleep(10))
+                Application.DoEvents();
+            Assert.True(completed, "conversion did not complete");
+            doc = viewer.CurrentDocument;
+            return viewer;
+        }
+
+        [Fact]
+        public void NoteDrawnOnAPageIsSavedBesideThePdfAndLoadedWithIt()
+        {
+            Viewer viewer = OpenCopy("three-pages.pdf", out Document doc);
+            viewer.AnnotationSaveType = AnnotationSaveType.SaveIntoXfdf;
+            var engine = new AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[0], AnnoTypeId = AnnotationType.Note };
+
+            engine.OnMouseDown(new PageCanvasEventArgs(100, 100));
+            engine.OnMouseUp(new PageCanvasEventArgs(200, 160));
+            engine.ClearNoteEditor();
+            Assert.True(viewer.Save());
+            string file = doc.Filename;
+            doc.Close();
+
+            Assert.True(File.Exists(file + ".xfdf"));
+            Open(file, out Document reopened);
+            AnnotationElement note = Assert.Single(reopened.Layers[0].Annotations);
+            Assert.Equal(AnnotationType.Note, note.Type);
+            Assert.Equal(1, note.Page);
+            reopened.Close();
+        }
+
+        [Fact]
+        public void ChangingAnExistingAnnotationRecordsTheUserAsModifier()
+        {
+            Viewer viewer = OpenCopy("three-pages.pdf", out Document doc);
+            var engine = new AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[0], AnnoTypeId = AnnotationType.Rectangle };
+            engine.OnMouseDown(new PageCanvasEventArgs(10, 10));
+            engine.OnMouseUp(new PageCanvasEventArgs(60, 60));
+            AnnotationElement rect = Assert.Single(doc.Layers[0].Annotations);
+            rect.Status = Alvavex.EvteVia.Archive.ArchiveStatus.Unmodified;
+
+            rect.LineThickness = 4;
+
+            Assert.Equal(Environment.UserName, rect.Modifier);
+            Assert.Equal(Alvavex.EvteVia.Archive.ArchiveStatus.Modified, rect.Status);
+            doc.Close();
+        }
+    }
+}
