@@ -1,0 +1,55 @@
+using System.Diagnostics;
+using System.IO;
+using Alvavex.EvteVia;
+using Xunit;
+
+namespace EvteVia.Tests
+{
+    /// <summary>
+    /// Form jobs on data/form.pdf (a text field "Name" and a check box "Agree"), opened through
+    /// Viewer.Open: the toolbox stand-in reports the fields in the pages' .view records.
+    /// </summary>
+    public class FormJobsTests
+    {
+        internal static string Qpdf(string args)
+        {
+            var p = Process.Start(new ProcessStartInfo("qpdf", args) { RedirectStandardOutput = true, UseShellExecute = false });
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return output;
+        }
+
+        [Fact]
+        public void FieldsFilledInTheViewerAreSavedIntoThePdf()
+        {
+            Viewer viewer = AnnotationJobsTests.OpenCopy("form.pdf", out Document doc);
+            Assert.Equal("Name", viewer.GetFieldName(0));
+            Assert.Equal("Off,Yes", viewer.GetFieldStates(1));
+
+            viewer.SetFieldValue(0, "Miller");
+            viewer.SetFieldValue(1, "Yes");
+            Assert.True(viewer.Save());
+            doc.Close();
+
+            string json = Qpdf("--json --json-key=acroform " + doc.Filename);
+            Assert.Contains("\"value\": \"u:Miller\"", json);
+            Assert.Contains("\"value\": \"/Yes\"", json);
+        }
+
+        [Fact]
+        public void FormDataExportedAsCsvFillsTheFormOfAnotherCopy()
+        {
+            Viewer viewer = AnnotationJobsTests.OpenCopy("form.pdf", out Document doc);
+            viewer.SetFieldValue(0, "Miller");
+            string csv = doc.Filename + ".csv";
+            Assert.True(doc.SaveFormToFile(csv, FormFieldFileType.CSV));
+            doc.Close();
+
+            Viewer other = AnnotationJobsTests.OpenCopy("form.pdf", out Document copy);
+            Assert.Equal("", other.GetFieldValue(0));
+            Assert.True(copy.LoadFormFromFile(csv, FormFieldFileType.CSV));
+            Assert.Equal("Miller", other.GetFieldValue(0));
+            copy.Close();
+        }
+    }
+}
