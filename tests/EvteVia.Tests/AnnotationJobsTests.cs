@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Alvavex.EvteVia;
@@ -74,6 +75,21 @@ namespace EvteVia.Tests
             Assert.Equal(Environment.UserName, rect.Modifier);
             Assert.Equal(Alvavex.EvteVia.Archive.ArchiveStatus.Modified, rect.Status);
             doc.Close();
+        }
+            [Fact]
+        public void StampMadeInTheStampEditorIsListedFromTheStampDirectory()
+        {
+            var editor = new CreateXmlStampForm();
+            foreach (var field in new[] { "m_TxtDisplay:Approved", "m_TxtText1:APPROVED" })
+                ((TextBox)typeof(CreateXmlStampForm).GetField(field.Split(':')[0], BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor)).Text = field.Split(':')[1];
+            string xml = (string)typeof(CreateXmlStampForm).GetMethod("CreateXml", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, null);
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            File.WriteAllText(Path.Combine(folder, "approved.stamp"), xml);
+            var viewer = new Viewer();
+
+            viewer.StampDirectory = folder;
+
+            Assert.Equal("Approved", Assert.Single(viewer.Stamps).Name);
         }
     }
 }
