@@ -206,6 +206,12 @@ namespace Alvavex.EvteVia
             ViewerFrameHelperEventArgs viHelpEventArgs = new ViewerFrameHelperEventArgs(ViewerFrameHelperEventType.SetAnnotationStampMenu, null, ev.PropertyValue);
             viewerFrameHelperHandler.Invoke(this, viHelpEventArgs);
             viHelpEventArgs = null;
+            // A list loaded after the start (-a StampDirectory) enables the stamp tool as the start does.
+            if (_viewer.Stamps.Count > 0 && !annoSelectToogleStamp.Enabled)
+            {
+                _viewer.CurrentStamp = (Alvavex.EvteVia.Archive.StampData)_viewer.Stamps[0];
+                annoSelectToogleStamp.Enabled = true;
+            }
         }
 
         /// <summary>
