@@ -39,7 +39,8 @@ namespace Alvavex.EvteVia
                     frame.BeginInvoke((MethodInvoker)delegate
                     {
                         frame.Viewer.CurrentDocument.PrintUI(false, frame.Viewer.PrinterName);
-                        Application.Exit();
+                        // ends once the calls the converter still waits on have run (it would block the exit)
+                        Application.Idle += delegate { Application.Exit(); };
                     });
                 };
             }
