@@ -1019,7 +1019,11 @@ namespace Alvavex.EvteVia
             this._data.Filename = Document.GetCurrentFileResult(((PDF2EMF)sender).DestFileName, ((PDF2EMF)sender).SourceMimeType, 1, _document.RenderMode);
 
             ConversionTmpFileString = this._data.Filename;
-            m_ViewMetaFile.ChangeFilename(this._data.Filename[0]);
+            // A WebView page (no metafile) reloads its image from the new file on the next paint.
+            if (IsMetaFile())
+                m_ViewMetaFile.ChangeFilename(this._data.Filename[0]);
+            else
+                FreeMemory();
             if (this._document.RenderMode == RenderMode.GDI)
             {
                 string[] commentFile =  Document.GetCurrentFileResult(((PDF2EMF)sender).DestFileName, ((PDF2EMF)sender).SourceMimeType, 0, _document.RenderMode);
