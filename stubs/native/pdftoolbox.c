@@ -147,6 +147,51 @@ static IP render_images(IP j, const char *file, const char *sel, pdfinfo_t *pi, 
 	return send_memory(j, out);
 }
 
+/* AnnotationsFilename: a file, or "#;address#length" for XFDF in the caller's memory. */
+static char *xfdf_prop(IP j)
+{
+	const char *v = prop(j, "AnnotationsFilename");
+	unsigned long long addr; long long len;
+	char *d;
+	if (sscanf(v, "#;%llu#%lld", &addr, &len) != 2) return *v ? read_all(v, NULL) : NULL;
+	d = malloc(len + 1); memcpy(d, (const void *)(uintptr_t)addr, len); d[len] = 0;
+	return d;
+}
+
+/* ApplyRedactAnnotations: each page with redact rectangles is replaced by a 150 dpi image of it
+ * with the rectangles painted black, so no text or graphics under them is left. */
+static const char *redact_pdf(IP j, const char *pdf, int pages)
+{
+	char *xfdf = xfdf_prop(j), fp[16], prefix[600], png[620];
+	const char *argv[2 * 4096 + 8], *img[4096];
+	double rr[4 * 64];
+	int pg, nr, k, n = 0;
+	for (pg = 1; xfdf && pg <= pages && pg <= 4096; pg++) {
+		img[pg - 1] = NULL;
+		if (!(nr = redact_rects(xfdf, pg - 1, rr, 64))) continue;
+		snprintf(fp, sizeof fp, "%d", pg);
+		snprintf(prefix, sizeof prefix, "%s", tmp_file(j, ""));
+		k = 0; argv[k++] = "pdftoppm"; argv[k++] = "-png"; argv[k++] = "-singlefile"; argv[k++] = "-r"; argv[k++] = "150";
+		argv[k++] = "-f"; argv[k++] = fp; argv[k++] = "-l"; argv[k++] = fp; argv[k++] = pdf; argv[k++] = prefix; argv[k] = NULL;
+		snprintf(png, sizeof png, "%s.png", prefix);
+		if (run(NULL, argv) || !redact_image(j, png, rr, nr, 150)) { free(xfdf); return NULL; }
+		img[pg - 1] = strdup(tmp_file(j, ".pdf"));
+		k = 0; argv[k++] = "img2pdf"; argv[k++] = "--imgsize"; argv[k++] = "150dpi"; argv[k++] = png; argv[k++] = "-o"; argv[k++] = img[pg - 1]; argv[k] = NULL;
+		if (run(NULL, argv)) { free(xfdf); return fail(j, 5, "img2pdf failed on page %d", pg), NULL; }
+		unlink(png); n++;
+	}
+	free(xfdf);
+	if (!n) return pdf;
+	k = 0; argv[k++] = "qpdf"; argv[k++] = "--empty"; argv[k++] = "--pages";
+	for (pg = 1; pg <= pages && pg <= 4096; pg++) {
+		static __thread char no[4096][12];
+		snprintf(no[pg - 1], sizeof no[0], "%d", pg);
+		argv[k++] = img[pg - 1] ? img[pg - 1] : pdf; argv[k++] = img[pg - 1] ? "1" : no[pg - 1];
+	}
+	argv[k++] = "--"; argv[k++] = tmp_file(j, ".pdf"); argv[k] = NULL;
+	return qpdf_failed(run(NULL, argv)) ? (fail(j, 5, "qpdf could not assemble the redacted PDF"), NULL) : argv[k - 1];
+}
+
 static IP join(IP j)
 {
 	char sel[256], *files[MAXIN];
@@ -172,6 +217,9 @@ static IP join(IP j)
 		if (!(pdf = one_pdf(j, files, n, sel))) r = 0;
 		else {
 			pdf = fill_fields(j, pdf);
+			if (!strcmp(prop(j, "ApplyRedactAnnotations"), "1") && !(pdf = redact_pdf(j, pdf, total))) r = 0;
+		}
+		if (r && pdf) {
 			if (*prop(j, "PageRotation")) { /* "degrees" for all pages, or "page,degrees;page,degrees..." */
 				const char *argv[MAXIN + 4], *rot = tmp_file(j, ".pdf"), *v = prop(j, "PageRotation");
 				static __thread char a[MAXIN][40];
