@@ -91,5 +91,25 @@ namespace EvteVia.Tests
 
             Assert.Equal("Approved", Assert.Single(viewer.Stamps).Name);
         }
+            [Fact]
+        public void AppliedBlackeningLeavesNoTextUnderItInTheSavedPdf()
+        {
+            Viewer viewer = OpenCopy("three-pages.pdf", out Document doc);
+            var engine = new AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[0], AnnoTypeId = AnnotationType.Blackening };
+            engine.OnMouseDown(new PageCanvasEventArgs(80, 20));
+            engine.OnMouseUp(new PageCanvasEventArgs(400, 75));
+            AnnotationElement black = Assert.Single(doc.Layers[0].Annotations);
+
+            Assert.True(viewer.BlackeningApply());
+            for (var sw = Stopwatch.StartNew(); black.RedactType != AnnotationRedactType.Applied && sw.ElapsedMilliseconds < 30000; Thread.Sleep(10))
+                Application.DoEvents();
+            string target = doc.Filename + "-black.pdf";
+            Assert.True(viewer.SaveAs(target));
+            doc.Close();
+
+            var text = Process.Start(new ProcessStartInfo("pdftotext", target + " -") { RedirectStandardOutput = true, UseShellExecute = false }).StandardOutput.ReadToEnd();
+            Assert.DoesNotContain("page one", text);
+            Assert.Contains("page two", text);
+        }
     }
 }
