@@ -347,6 +347,14 @@ namespace Alvavex.EvteVia
             panelTableParent.Invalidate(true);
         }
 
+        // Mono's Invalidate(true) and Refresh reach only the direct children: a repaint of the
+        // viewer is handed on to the pages.
+        protected override void OnInvalidated(InvalidateEventArgs e)
+        {
+            base.OnInvalidated(e);
+            panelTableParent.Invalidate(true);
+        }
+
         public bool ScrollingMode()
         {
             return (_pageViewMode == PageViewMode.SinglePageScrolling ||
