@@ -827,6 +827,7 @@ namespace Alvavex.EvteVia
             resources.ApplyResources(this.toggleButtonFreetextNote, "toggleButtonFreetextNote");
             this.toggleButtonFreetextNote.Id = "8f9611af-9ecd-4d97-8bd1-ae6214b3a4b7";
             this.toggleButtonFreetextNote.Name = "toggleButtonFreetextNote";
+            this.toggleButtonFreetextNote.Click += new System.EventHandler(this.toggleButtonNote_PressedChanged);
             this.toggleButtonFreetextNote.SmallImages.Images.AddRange(new Elegant.Ui.ControlImage[] {
             new Elegant.Ui.ControlImage("Normal", global::Alvavex.EvteVia.Properties.Resources.BtnTextLarge),
             new Elegant.Ui.ControlImage("Selected", global::Alvavex.EvteVia.Properties.Resources.BtnTextLarge)});
@@ -836,6 +837,7 @@ namespace Alvavex.EvteVia
             this.toggleButtonFixNote.Id = "aac6b5f3-4fce-4941-925f-c15d2fcf3a16";
             resources.ApplyResources(this.toggleButtonFixNote, "toggleButtonFixNote");
             this.toggleButtonFixNote.Name = "toggleButtonFixNote";
+            this.toggleButtonFixNote.Click += new System.EventHandler(this.toggleButtonNote_PressedChanged);
             this.toggleButtonFixNote.Pressed = true;
             this.toggleButtonFixNote.SmallImages.Images.AddRange(new Elegant.Ui.ControlImage[] {
             new Elegant.Ui.ControlImage("Normal", global::Alvavex.EvteVia.Properties.Resources.BtnTextLargeFixed),
