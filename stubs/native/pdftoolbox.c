@@ -9,6 +9,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include <unistd.h>
+#include <ctype.h>
 
 #define MAXIN 64
 
@@ -192,6 +193,103 @@ static const char *redact_pdf(IP j, const char *pdf, int pages)
 	return qpdf_failed(run(NULL, argv)) ? (fail(j, 5, "qpdf could not assemble the redacted PDF"), NULL) : argv[k - 1];
 }
 
+/* Value of attribute a of the XFDF element starting at e (up to its '>'), "" if none. */
+static void xattr(const char *e, const char *a, char *out, size_t max)
+{
+	char key[40];
+	const char *end = strchr(e, '>'), *v;
+	snprintf(key, sizeof key, " %s=\"", a);
+	out[0] = 0;
+	if ((v = strstr(e, key)) && (!end || v < end)) snprintf(out, max, "%.*s", (int)strcspn(v + strlen(key), "\""), v + strlen(key));
+}
+
+/* AnnotationsFilename (XFDF) without redaction: the annotations become PDF annotations of their
+ * pages (square, circle, line, ink, free text, stamp; rectangle, colour, width, line ends, ink
+ * paths), added through qpdf's JSON update; poppler draws them without appearance streams. */
+static const char *annots_pdf(IP j, const char *pdf)
+{
+	static const char *types[][2] = { { "square", "Square" }, { "circle", "Circle" }, { "line", "Line" }, { "ink", "Ink" },
+		{ "freetext", "FreeText" }, { "stamp", "Stamp" }, { NULL, NULL } };
+	char *xfdf = xfdf_prop(j), *json, *e, v[4096], col[16], *pg_refs[4096], **adds;
+	const char *argv[8], *upd, *out, *o;
+	int st, maxid, npages = 0, t, k, page, *apage, n = 0, i;
+	FILE *f;
+	if (!xfdf || !strstr(xfdf, "<annots")) { free(xfdf); return pdf; }
+	argv[0] = "qpdf"; argv[1] = "--json=2"; argv[2] = "--json-key=pages"; argv[3] = "--json-key=qpdf"; argv[4] = pdf; argv[5] = NULL;
+	json = run_capture(argv, &st);
+	o = strstr(json, "\"maxobjectid\":"); maxid = o ? atoi(o + 14) : 0;
+	for (o = strstr(json, "\"pages\""); o && (o = strstr(o, "\"object\": \"")) && npages < 4096 && o < strstr(json, "\"qpdf\""); o++)
+		pg_refs[npages++] = strndup(o + 11, strcspn(o + 11, "\""));
+	adds = calloc(1024, sizeof *adds); apage = calloc(1024, sizeof *apage);
+	for (e = strstr(xfdf, "<annots"); e && n < 1024 && (e = strchr(e + 1, '<')) && strncmp(e, "</annots", 8); ) {
+		for (t = 0; types[t][0] && (strncmp(e + 1, types[t][0], strlen(types[t][0])) || isalpha((unsigned char)e[1 + strlen(types[t][0])])); t++);
+		if (!types[t][0]) continue;
+		xattr(e, "page", v, sizeof v); page = atoi(v);
+		if (page < 0 || page >= npages) continue;
+		adds[n] = malloc(16384); apage[n] = page;
+		xattr(e, "rect", v, sizeof v);
+		k = snprintf(adds[n], 16384, "{\"/Type\": \"/Annot\", \"/Subtype\": \"/%s\", \"/P\": \"%s\", \"/Rect\": [%s]", types[t][1], pg_refs[page], v);
+		xattr(e, "name", v, sizeof v); k += snprintf(adds[n] + k, 16384 - k, ", \"/NM\": \"u:%s\"", v);
+		xattr(e, "color", col, sizeof col);
+		if (strlen(col) == 7) { unsigned c = strtoul(col + 1, NULL, 16); k += snprintf(adds[n] + k, 16384 - k, ", \"/C\": [%.3f, %.3f, %.3f]", (c >> 16) / 255.0, (c >> 8 & 255) / 255.0, (c & 255) / 255.0); }
+		xattr(e, "width", v, sizeof v); if (*v) k += snprintf(adds[n] + k, 16384 - k, ", \"/BS\": {\"/W\": %s}", v);
+		if (t == 2) { char s2[64], e2[64]; xattr(e, "start", s2, sizeof s2); xattr(e, "end", e2, sizeof e2); k += snprintf(adds[n] + k, 16384 - k, ", \"/L\": [%s, %s]", s2, e2); }
+		if (t == 3) { /* <gesture>x,y;x,y...</gesture> */
+			const char *g = e, *close = strstr(e, "</ink>");
+			k += snprintf(adds[n] + k, 16384 - k, ", \"/InkList\": [");
+			for (i = 0; (g = strstr(g, "<gesture>")) && (!close || g < close) && k < 16000; i++) {
+				g += 9; k += snprintf(adds[n] + k, 16384 - k, "%s[", i ? ", " : "");
+				for (; *g && *g != '<' && k < 16000; g++) adds[n][k++] = *g == ';' || *g == ',' ? ',' : *g;
+				if (adds[n][k - 1] == ',') k--;
+				k += snprintf(adds[n] + k, 16384 - k, "]");
+			}
+			k += snprintf(adds[n] + k, 16384 - k, "]");
+		}
+		snprintf(adds[n] + k, 16384 - k, "}");
+		n++;
+	}
+	out = pdf;
+	if (n && (upd = tmp_file(j, ".json")) && (f = fopen(upd, "w"))) {
+		fprintf(f, "{\"qpdf\": [{\"jsonversion\": 2, \"pushedinheritedpageresources\": false, \"calledgetallpages\": false, \"maxobjectid\": %d}, {", maxid + n);
+		for (i = 0; i < n; i++) fprintf(f, "%s\"obj:%d 0 R\": {\"value\": %s}", i ? ", " : "", maxid + 1 + i, adds[i]);
+		for (page = 0; page < npages; page++) { /* each page gets /Annots: its own plus the new ones */
+			char key[48], *pv, *q, *item;
+			int depth = 0, str = 0, any = 0;
+			for (i = 0; i < n && apage[i] != page; i++);
+			if (i == n) continue;
+			snprintf(key, sizeof key, "\"obj:%s\": {", pg_refs[page]);
+			if (!(pv = strstr(json, key)) || !(pv = strstr(pv, "\"value\": {"))) continue;
+			fprintf(f, ", \"obj:%s\": {\"value\": {\"/Annots\": [", pg_refs[page]);
+			for (i = 0; i < n; i++) if (apage[i] == page) fprintf(f, "%s\"%d 0 R\"", any++ ? ", " : "", maxid + 1 + i);
+			if ((q = strstr(pv, "\"/Annots\": [")) && q < strstr(pv, "\n      },") ) /* existing annotations stay */
+				for (q += 12; *q && *q != ']'; q++) if (*q == '"') { fprintf(f, ", \"%.*s\"", (int)strcspn(q + 1, "\""), q + 1); q += strcspn(q + 1, "\"") + 1; }
+			fprintf(f, "]");
+			/* the page's other entries as they are */
+			for (q = item = strchr(pv, '{'); *q; q++) {
+				if (str) { if (*q == '\\') q++; else if (*q == '"') str = 0; continue; }
+				if (*q == '"') str = 1;
+				else if (*q == '{' || *q == '[') { if (depth++ == 0) item = q + 1; }
+				else if ((*q == ',' && depth == 1) || ((*q == '}' || *q == ']') && --depth == 0)) {
+					while (*item == ' ' || *item == '\n') item++;
+					if (q > item && strncmp(item, "\"/Annots\"", 9)) fprintf(f, ", %.*s", (int)(q - item), item);
+					item = q + 1;
+					if (depth == 0) break;
+				}
+			}
+			fprintf(f, "}}");
+		}
+		fprintf(f, "}]}\n");
+		fclose(f);
+		out = tmp_file(j, ".pdf");
+		k = 0; argv[k++] = "qpdf"; argv[k++] = pdf; argv[k++] = out; { static __thread char u[600]; snprintf(u, sizeof u, "--update-from-json=%s", upd); argv[k++] = u; } argv[k] = NULL;
+		if (qpdf_failed(run(NULL, argv))) out = (fail(j, 5, "qpdf could not add the annotations"), NULL);
+	}
+	for (i = 0; i < n; i++) free(adds[i]);
+	for (i = 0; i < npages; i++) free(pg_refs[i]);
+	free(adds); free(apage); free(json); free(xfdf);
+	return out;
+}
+
 static IP join(IP j)
 {
 	char sel[256], *files[MAXIN];
@@ -217,7 +315,7 @@ static IP join(IP j)
 		if (!(pdf = one_pdf(j, files, n, sel))) r = 0;
 		else {
 			pdf = fill_fields(j, pdf);
-			if (!strcmp(prop(j, "ApplyRedactAnnotations"), "1") && !(pdf = redact_pdf(j, pdf, total))) r = 0;
+			if (!strcmp(prop(j, "ApplyRedactAnnotations"), "1") ? !(pdf = redact_pdf(j, pdf, total)) : *prop(j, "AnnotationsFilename") && !(pdf = annots_pdf(j, pdf))) r = 0;
 		}
 		if (r && pdf) {
 			if (*prop(j, "PageRotation")) { /* "degrees" for all pages, or "page,degrees;page,degrees..." */
