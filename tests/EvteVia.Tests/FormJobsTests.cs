@@ -51,5 +51,21 @@ namespace EvteVia.Tests
             Assert.Equal("Miller", other.GetFieldValue(0));
             copy.Close();
         }
+            [Fact]
+        public void AnnotationsSavedIntoTheFormPdfKeepItsFields()
+        {
+            Viewer viewer = AnnotationJobsTests.OpenCopy("form.pdf", out Document doc);
+            viewer.AnnotationSaveType = AnnotationSaveType.SaveIntoPdf;
+            var engine = new Alvavex.EvteVia.Annotation.AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[0], AnnoTypeId = Alvavex.EvteVia.Annotation.AnnotationType.Rectangle };
+            engine.OnMouseDown(new PageCanvasEventArgs(300, 300));
+            engine.OnMouseUp(new PageCanvasEventArgs(400, 350));
+
+            Assert.True(viewer.Save());
+            doc.Close();
+
+            Assert.Contains("\"/Subtype\": \"/Square\"", Qpdf("--json=2 --json-key=qpdf " + doc.Filename));
+            Assert.Contains("\"fullname\": \"Agree\"", Qpdf("--json --json-key=acroform " + doc.Filename));
+            Assert.False(File.Exists(doc.Filename + ".xfdf"));
+        }
     }
 }
