@@ -3384,7 +3384,8 @@ namespace Alvavex.EvteVia
         private void Popup_Paste(object sender, EventArgs e)
         {
             Point oldPos = (Point)((ToolStripItem)sender).Tag;
-            Paste(oldPos);
+            // the menu keeps the model point; Paste takes a point on the surface
+            Paste(new Point(Scaled(oldPos.X), Scaled(oldPos.Y)));
         }
 
 		internal bool Paste()
