@@ -1020,7 +1020,11 @@ namespace Alvavex.EvteVia
             this._data.Filename = Document.GetCurrentFileResult(((PDF2EMF)sender).DestFileName, ((PDF2EMF)sender).SourceMimeType, 1, _document.RenderMode);
 
             ConversionTmpFileString = this._data.Filename;
-            m_ViewMetaFile.ChangeFilename(this._data.Filename[0]);
+            // A WebView page (no metafile) reloads its image from the new file on the next paint.
+            if (IsMetaFile())
+                m_ViewMetaFile.ChangeFilename(this._data.Filename[0]);
+            else
+                FreeMemory();
             if (this._document.RenderMode == RenderMode.GDI)
             {
                 string[] commentFile =  Document.GetCurrentFileResult(((PDF2EMF)sender).DestFileName, ((PDF2EMF)sender).SourceMimeType, 0, _document.RenderMode);
@@ -2952,6 +2956,14 @@ namespace Alvavex.EvteVia
 			get { return surface; }
 		}
 
+		// Mono's Invalidate(true) reaches only the direct children, so the viewer's repaint of
+		// its page canvases did not reach the surface that draws the page and its annotations.
+		protected override void OnInvalidated(InvalidateEventArgs e)
+		{
+			base.OnInvalidated(e);
+			surface.Invalidate();
+		}
+
 		internal List<AnnotationLayer> Layers
 		{
 			get { return _document.Layers; }
@@ -3376,7 +3388,8 @@ namespace Alvavex.EvteVia
         private void Popup_Paste(object sender, EventArgs e)
         {
             Point oldPos = (Point)((ToolStripItem)sender).Tag;
-            Paste(oldPos);
+            // the menu keeps the model point; Paste takes a point on the surface
+            Paste(new Point(Scaled(oldPos.X), Scaled(oldPos.Y)));
         }
 
 		internal bool Paste()

@@ -65,7 +65,7 @@ namespace Alvavex.EvteVia
         private ArchiveDocumentManager _archiveDocManager;
         private IArchiveObject _archiveObject;
         private List<IAuthorisation> _authorisations;
-        private IUserInfo _user;
+        private IUserInfo _user = new UserInfo();
         private List<IStampData> stamps;
         private string _stampDirectory = string.Empty;
         private string _tmpDirectory;
@@ -271,6 +271,14 @@ namespace Alvavex.EvteVia
         {
             _useElegantUI = useElegantUI;
             InitializeComponent();
+            // Pages are sized in screen pixels from twips (Global.CalcXFromTwips), so the screen
+            // resolution is needed before the first page arrives.
+            using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+            {
+                Global.X_DPI = g.DpiX;
+                Global.Y_DPI = g.DpiY;
+            }
+
             // Pages are sized in screen pixels from twips (Global.CalcXFromTwips), so the screen
             // resolution is needed before the first page arrives.
             using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))

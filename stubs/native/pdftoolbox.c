@@ -9,6 +9,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include <unistd.h>
+#include <ctype.h>
 
 #define MAXIN 64
 
@@ -114,7 +115,10 @@ static const char *fill_fields(IP j, const char *pdf)
 		if ((obj = strstr(val, "\"value\": {"))) {
 			char *v, *item;
 			int depth = 0, str = 0;
-			fprintf(f, "%s\"obj:%s\": {\"value\": {\"/V\": \"u:", any++ ? ", " : "", num);
+			/* a button's value is a name (its state), any other a string */
+			int btn = 0;
+			for (item = json; (item = strstr(item, "\"fieldtype\": \"")) && item < s; item++) btn = !strncmp(item + 14, "/Btn", 4);
+			fprintf(f, "%s\"obj:%s\": {\"value\": {\"/V\": \"%s", any++ ? ", " : "", num, btn ? "/" : "u:");
 			for (v = fv; *v; v++) fprintf(f, *v == '"' || *v == '\\' ? "\\%c" : "%c", *v);
 			fprintf(f, "\"");
 			/* the other top-level pairs of the field dictionary, copied as they are */
@@ -176,6 +180,148 @@ static IP render_images(IP j, const char *file, const char *sel, pdfinfo_t *pi, 
 	return send_memory(j, out);
 }
 
+/* AnnotationsFilename: a file, or "#;address#length" for XFDF in the caller's memory. */
+static char *xfdf_prop(IP j)
+{
+	const char *v = prop(j, "AnnotationsFilename");
+	unsigned long long addr; long long len;
+	char *d;
+	if (sscanf(v, "#;%llu#%lld", &addr, &len) != 2) return *v ? read_all(v, NULL) : NULL;
+	d = malloc(len + 1); memcpy(d, (const void *)(uintptr_t)addr, len); d[len] = 0;
+	return d;
+}
+
+/* ApplyRedactAnnotations: each page with redact rectangles is replaced by a 150 dpi image of it
+ * with the rectangles painted black, so no text or graphics under them is left. */
+static const char *redact_pdf(IP j, const char *pdf, int pages)
+{
+	char *xfdf = xfdf_prop(j), fp[16], prefix[600], png[620];
+	const char *argv[2 * 4096 + 8], *img[4096];
+	double rr[4 * 64];
+	int pg, nr, k, n = 0;
+	for (pg = 1; xfdf && pg <= pages && pg <= 4096; pg++) {
+		img[pg - 1] = NULL;
+		if (!(nr = redact_rects(xfdf, pg - 1, rr, 64))) continue;
+		snprintf(fp, sizeof fp, "%d", pg);
+		snprintf(prefix, sizeof prefix, "%s", tmp_file(j, ""));
+		k = 0; argv[k++] = "pdftoppm"; argv[k++] = "-png"; argv[k++] = "-singlefile"; argv[k++] = "-r"; argv[k++] = "150";
+		argv[k++] = "-f"; argv[k++] = fp; argv[k++] = "-l"; argv[k++] = fp; argv[k++] = pdf; argv[k++] = prefix; argv[k] = NULL;
+		snprintf(png, sizeof png, "%s.png", prefix);
+		if (run(NULL, argv) || !redact_image(j, png, rr, nr, 150)) { free(xfdf); return NULL; }
+		img[pg - 1] = strdup(tmp_file(j, ".pdf"));
+		k = 0; argv[k++] = "img2pdf"; argv[k++] = "--imgsize"; argv[k++] = "150dpi"; argv[k++] = png; argv[k++] = "-o"; argv[k++] = img[pg - 1]; argv[k] = NULL;
+		if (run(NULL, argv)) { free(xfdf); return fail(j, 5, "img2pdf failed on page %d", pg), NULL; }
+		unlink(png); n++;
+	}
+	free(xfdf);
+	if (!n) return pdf;
+	k = 0; argv[k++] = "qpdf"; argv[k++] = "--empty"; argv[k++] = "--pages";
+	for (pg = 1; pg <= pages && pg <= 4096; pg++) {
+		static __thread char no[4096][12];
+		snprintf(no[pg - 1], sizeof no[0], "%d", pg);
+		argv[k++] = img[pg - 1] ? img[pg - 1] : pdf; argv[k++] = img[pg - 1] ? "1" : no[pg - 1];
+	}
+	argv[k++] = "--"; argv[k++] = tmp_file(j, ".pdf"); argv[k] = NULL;
+	return qpdf_failed(run(NULL, argv)) ? (fail(j, 5, "qpdf could not assemble the redacted PDF"), NULL) : argv[k - 1];
+}
+
+/* Value of attribute a of the XFDF element starting at e (up to its '>'), "" if none. */
+static void xattr(const char *e, const char *a, char *out, size_t max)
+{
+	char key[40];
+	const char *end = strchr(e, '>'), *v;
+	snprintf(key, sizeof key, " %s=\"", a);
+	out[0] = 0;
+	if ((v = strstr(e, key)) && (!end || v < end)) snprintf(out, max, "%.*s", (int)strcspn(v + strlen(key), "\""), v + strlen(key));
+}
+
+/* AnnotationsFilename (XFDF) without redaction: the annotations become PDF annotations of their
+ * pages (square, circle, line, ink, free text, stamp; rectangle, colour, width, line ends, ink
+ * paths), added through qpdf's JSON update; poppler draws them without appearance streams. */
+static const char *annots_pdf(IP j, const char *pdf)
+{
+	static const char *types[][2] = { { "square", "Square" }, { "circle", "Circle" }, { "line", "Line" }, { "ink", "Ink" },
+		{ "freetext", "FreeText" }, { "stamp", "Stamp" }, { NULL, NULL } };
+	char *xfdf = xfdf_prop(j), *json, *e, v[4096], col[16], *pg_refs[4096], **adds;
+	const char *argv[8], *upd, *out, *o;
+	int st, maxid, npages = 0, t, k, page, *apage, n = 0, i;
+	FILE *f;
+	if (!xfdf || !strstr(xfdf, "<annots")) { free(xfdf); return pdf; }
+	argv[0] = "qpdf"; argv[1] = "--json=2"; argv[2] = "--json-key=pages"; argv[3] = "--json-key=qpdf"; argv[4] = pdf; argv[5] = NULL;
+	json = run_capture(argv, &st);
+	o = strstr(json, "\"maxobjectid\":"); maxid = o ? atoi(o + 14) : 0;
+	for (o = strstr(json, "\"pages\""); o && (o = strstr(o, "\"object\": \"")) && npages < 4096 && o < strstr(json, "\"qpdf\""); o++)
+		pg_refs[npages++] = strndup(o + 11, strcspn(o + 11, "\""));
+	adds = calloc(1024, sizeof *adds); apage = calloc(1024, sizeof *apage);
+	for (e = strstr(xfdf, "<annots"); e && n < 1024 && (e = strchr(e + 1, '<')) && strncmp(e, "</annots", 8); ) {
+		for (t = 0; types[t][0] && (strncmp(e + 1, types[t][0], strlen(types[t][0])) || isalpha((unsigned char)e[1 + strlen(types[t][0])])); t++);
+		if (!types[t][0]) continue;
+		xattr(e, "page", v, sizeof v); page = atoi(v);
+		if (page < 0 || page >= npages) continue;
+		adds[n] = malloc(16384); apage[n] = page;
+		xattr(e, "rect", v, sizeof v);
+		k = snprintf(adds[n], 16384, "{\"/Type\": \"/Annot\", \"/Subtype\": \"/%s\", \"/P\": \"%s\", \"/Rect\": [%s]", types[t][1], pg_refs[page], v);
+		xattr(e, "name", v, sizeof v); k += snprintf(adds[n] + k, 16384 - k, ", \"/NM\": \"u:%s\"", v);
+		xattr(e, "color", col, sizeof col);
+		if (strlen(col) == 7) { unsigned c = strtoul(col + 1, NULL, 16); k += snprintf(adds[n] + k, 16384 - k, ", \"/C\": [%.3f, %.3f, %.3f]", (c >> 16) / 255.0, (c >> 8 & 255) / 255.0, (c & 255) / 255.0); }
+		xattr(e, "width", v, sizeof v); if (*v) k += snprintf(adds[n] + k, 16384 - k, ", \"/BS\": {\"/W\": %s}", v);
+		if (t == 2) { char s2[64], e2[64]; xattr(e, "start", s2, sizeof s2); xattr(e, "end", e2, sizeof e2); k += snprintf(adds[n] + k, 16384 - k, ", \"/L\": [%s, %s]", s2, e2); }
+		if (t == 3) { /* <gesture>x,y;x,y...</gesture> */
+			const char *g = e, *close = strstr(e, "</ink>");
+			k += snprintf(adds[n] + k, 16384 - k, ", \"/InkList\": [");
+			for (i = 0; (g = strstr(g, "<gesture>")) && (!close || g < close) && k < 16000; i++) {
+				g += 9; k += snprintf(adds[n] + k, 16384 - k, "%s[", i ? ", " : "");
+				for (; *g && *g != '<' && k < 16000; g++) adds[n][k++] = *g == ';' || *g == ',' ? ',' : *g;
+				if (adds[n][k - 1] == ',') k--;
+				k += snprintf(adds[n] + k, 16384 - k, "]");
+			}
+			k += snprintf(adds[n] + k, 16384 - k, "]");
+		}
+		snprintf(adds[n] + k, 16384 - k, "}");
+		n++;
+	}
+	out = pdf;
+	if (n && (upd = tmp_file(j, ".json")) && (f = fopen(upd, "w"))) {
+		fprintf(f, "{\"qpdf\": [{\"jsonversion\": 2, \"pushedinheritedpageresources\": false, \"calledgetallpages\": false, \"maxobjectid\": %d}, {", maxid + n);
+		for (i = 0; i < n; i++) fprintf(f, "%s\"obj:%d 0 R\": {\"value\": %s}", i ? ", " : "", maxid + 1 + i, adds[i]);
+		for (page = 0; page < npages; page++) { /* each page gets /Annots: its own plus the new ones */
+			char key[48], *pv, *q, *item;
+			int depth = 0, str = 0, any = 0;
+			for (i = 0; i < n && apage[i] != page; i++);
+			if (i == n) continue;
+			snprintf(key, sizeof key, "\"obj:%s\": {", pg_refs[page]);
+			if (!(pv = strstr(json, key)) || !(pv = strstr(pv, "\"value\": {"))) continue;
+			fprintf(f, ", \"obj:%s\": {\"value\": {\"/Annots\": [", pg_refs[page]);
+			for (i = 0; i < n; i++) if (apage[i] == page) fprintf(f, "%s\"%d 0 R\"", any++ ? ", " : "", maxid + 1 + i);
+			if ((q = strstr(pv, "\"/Annots\": [")) && q < strstr(pv, "\n      },") ) /* existing annotations stay */
+				for (q += 12; *q && *q != ']'; q++) if (*q == '"') { fprintf(f, ", \"%.*s\"", (int)strcspn(q + 1, "\""), q + 1); q += strcspn(q + 1, "\"") + 1; }
+			fprintf(f, "]");
+			/* the page's other entries as they are */
+			for (q = item = strchr(pv, '{'); *q; q++) {
+				if (str) { if (*q == '\\') q++; else if (*q == '"') str = 0; continue; }
+				if (*q == '"') str = 1;
+				else if (*q == '{' || *q == '[') { if (depth++ == 0) item = q + 1; }
+				else if ((*q == ',' && depth == 1) || ((*q == '}' || *q == ']') && --depth == 0)) {
+					while (*item == ' ' || *item == '\n') item++;
+					if (q > item && strncmp(item, "\"/Annots\"", 9)) fprintf(f, ", %.*s", (int)(q - item), item);
+					item = q + 1;
+					if (depth == 0) break;
+				}
+			}
+			fprintf(f, "}}");
+		}
+		fprintf(f, "}]}\n");
+		fclose(f);
+		out = tmp_file(j, ".pdf");
+		k = 0; argv[k++] = "qpdf"; argv[k++] = pdf; argv[k++] = out; { static __thread char u[600]; snprintf(u, sizeof u, "--update-from-json=%s", upd); argv[k++] = u; } argv[k] = NULL;
+		if (qpdf_failed(run(NULL, argv))) out = (fail(j, 5, "qpdf could not add the annotations"), NULL);
+	}
+	for (i = 0; i < n; i++) free(adds[i]);
+	for (i = 0; i < npages; i++) free(pg_refs[i]);
+	free(adds); free(apage); free(json); free(xfdf);
+	return out;
+}
+
 static IP join(IP j)
 {
 	char sel[256], *files[MAXIN];
@@ -204,10 +350,19 @@ static IP join(IP j)
 		else {
 			pdf = fill_fields(j, pdf);
 			if (*prop(j, "BackgroundFilename")) pdf = underlay(j, pdf);
-			if (prop_int(j, "PageRotation", 0) % 360) {
-				const char *argv[8], *rot = tmp_file(j, ".pdf"); char a[32];
-				snprintf(a, sizeof a, "--rotate=+%d", (prop_int(j, "PageRotation", 0) % 360 + 360) % 360);
-				argv[0] = "qpdf"; argv[1] = pdf; argv[2] = rot; argv[3] = a; argv[4] = NULL;
+			if (!strcmp(prop(j, "ApplyRedactAnnotations"), "1") ? !(pdf = redact_pdf(j, pdf, total)) : *prop(j, "AnnotationsFilename") && !(pdf = annots_pdf(j, pdf))) r = 0;
+		}
+		if (r && pdf) {
+			if (*prop(j, "PageRotation")) { /* "degrees" for all pages, or "page,degrees;page,degrees..." */
+				const char *argv[MAXIN + 4], *rot = tmp_file(j, ".pdf"), *v = prop(j, "PageRotation");
+				static __thread char a[MAXIN][40];
+				int k = 0, pg, deg;
+				argv[k++] = "qpdf"; argv[k++] = pdf; argv[k++] = rot;
+				if (!strchr(v, ',')) { snprintf(a[0], sizeof a[0], "--rotate=+%d", (atoi(v) % 360 + 360) % 360); argv[k++] = a[0]; }
+				else for (; k < MAXIN && sscanf(v, "%d,%d", &pg, &deg) == 2; v = strchr(v, ';') ? strchr(v, ';') + 1 : "") {
+					snprintf(a[k], sizeof a[k], "--rotate=+%d:%d", (deg % 360 + 360) % 360, pg); argv[k] = a[k]; k++;
+				}
+				argv[k] = NULL;
 				if (!qpdf_failed(run(NULL, argv))) pdf = rot;
 			}
 			if (!strcmp(fmt, "FormatPrinter")) r = spool(j, pdf);

@@ -1,0 +1,115 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Alvavex.EvteVia;
+using Alvavex.EvteVia.Annotation;
+using Xunit;
+
+namespace EvteVia.Tests
+{
+    /// <summary>
+    /// Annotation jobs on a PDF opened through Viewer.Open (pages from the toolbox stand-in).
+    /// </summary>
+    public class AnnotationJobsTests
+    {
+        // a copy of data/<name> opened the way the viewer opens a file; messages pumped until done
+        internal static Viewer OpenCopy(string name, out Document doc)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + Path.GetExtension(name));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name), file);
+            return Open(file, out doc);
+        }
+
+        internal static Viewer Open(string file, out Document doc)
+        {
+            var viewer = new Viewer();
+            viewer.CreateControl();
+            viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
+            bool completed = false;
+            viewer.OnFileCompleted += (s, e) => completed = true;
+            viewer.Open(file);
+            for (var sw = Stopwatch.StartNew(); !completed && sw.ElapsedMilliseconds < 30000; Thread.Sleep(10))
+                Application.DoEvents();
+            Assert.True(completed, "conversion did not complete");
+            doc = viewer.CurrentDocument;
+            return viewer;
+        }
+
+        [Fact]
+        public void NoteDrawnOnAPageIsSavedBesideThePdfAndLoadedWithIt()
+        {
+            Viewer viewer = OpenCopy("three-pages.pdf", out Document doc);
+            viewer.AnnotationSaveType = AnnotationSaveType.SaveIntoXfdf;
+            var engine = new AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[0], AnnoTypeId = AnnotationType.Note };
+
+            engine.OnMouseDown(new PageCanvasEventArgs(100, 100));
+            engine.OnMouseUp(new PageCanvasEventArgs(200, 160));
+            engine.ClearNoteEditor();
+            Assert.True(viewer.Save());
+            string file = doc.Filename;
+            doc.Close();
+
+            Assert.True(File.Exists(file + ".xfdf"));
+            Open(file, out Document reopened);
+            AnnotationElement note = Assert.Single(reopened.Layers[0].Annotations);
+            Assert.Equal(AnnotationType.Note, note.Type);
+            Assert.Equal(1, note.Page);
+            reopened.Close();
+        }
+
+        [Fact]
+        public void ChangingAnExistingAnnotationRecordsTheUserAsModifier()
+        {
+            Viewer viewer = OpenCopy("three-pages.pdf", out Document doc);
+            var engine = new AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[0], AnnoTypeId = AnnotationType.Rectangle };
+            engine.OnMouseDown(new PageCanvasEventArgs(10, 10));
+            engine.OnMouseUp(new PageCanvasEventArgs(60, 60));
+            AnnotationElement rect = Assert.Single(doc.Layers[0].Annotations);
+            rect.Status = Alvavex.EvteVia.Archive.ArchiveStatus.Unmodified;
+
+            rect.LineThickness = 4;
+
+            Assert.Equal(Environment.UserName, rect.Modifier);
+            Assert.Equal(Alvavex.EvteVia.Archive.ArchiveStatus.Modified, rect.Status);
+            doc.Close();
+        }
+            [Fact]
+        public void StampMadeInTheStampEditorIsListedFromTheStampDirectory()
+        {
+            var editor = new CreateXmlStampForm();
+            foreach (var field in new[] { "m_TxtDisplay:Approved", "m_TxtText1:APPROVED" })
+                ((TextBox)typeof(CreateXmlStampForm).GetField(field.Split(':')[0], BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor)).Text = field.Split(':')[1];
+            string xml = (string)typeof(CreateXmlStampForm).GetMethod("CreateXml", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, null);
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            File.WriteAllText(Path.Combine(folder, "approved.stamp"), xml);
+            var viewer = new Viewer();
+
+            viewer.StampDirectory = folder;
+
+            Assert.Equal("Approved", Assert.Single(viewer.Stamps).Name);
+        }
+            [Fact]
+        public void AppliedBlackeningLeavesNoTextUnderItInTheSavedPdf()
+        {
+            Viewer viewer = OpenCopy("three-pages.pdf", out Document doc);
+            var engine = new AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[0], AnnoTypeId = AnnotationType.Blackening };
+            engine.OnMouseDown(new PageCanvasEventArgs(80, 20));
+            engine.OnMouseUp(new PageCanvasEventArgs(400, 75));
+            AnnotationElement black = Assert.Single(doc.Layers[0].Annotations);
+
+            Assert.True(viewer.BlackeningApply());
+            for (var sw = Stopwatch.StartNew(); black.RedactType != AnnotationRedactType.Applied && sw.ElapsedMilliseconds < 30000; Thread.Sleep(10))
+                Application.DoEvents();
+            string target = doc.Filename + "-black.pdf";
+            Assert.True(viewer.SaveAs(target));
+            doc.Close();
+
+            var text = Process.Start(new ProcessStartInfo("pdftotext", target + " -") { RedirectStandardOutput = true, UseShellExecute = false }).StandardOutput.ReadToEnd();
+            Assert.DoesNotContain("page one", text);
+            Assert.Contains("page two", text);
+        }
+    }
+}
