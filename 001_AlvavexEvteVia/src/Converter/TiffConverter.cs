@@ -374,7 +374,12 @@ namespace Alvavex.EvteVia.Converter
 						m_Image.SelectActiveFrame(objDimension, pageFound);
 						GetEncoderInfo("image/tiff");
 						string pagefilename = m_DestFileName + string.Format("{0:00000}.{1}", pageFound + 1, "tif");
-						m_Image.Save(pagefilename);
+						// libgdiplus (Mono) corrupts its heap re-encoding a decoded TIFF frame; a copy saves cleanly
+						using (Bitmap page = new Bitmap(m_Image))
+						{
+							page.SetResolution(m_Image.HorizontalResolution, m_Image.VerticalResolution);
+							page.Save(pagefilename, ImageFormat.Tiff);
+						}
 
 						if (PageCompleted != null)
 						{
