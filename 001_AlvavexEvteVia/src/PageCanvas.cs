@@ -831,6 +831,9 @@ namespace Alvavex.EvteVia
                     using (MemoryStream stream = new MemoryStream(ba))
                     {
                         bmp = new Bitmap(stream);
+                        // Mono: libgdiplus reads 0 dpi where GDI+ reads 96 for a JPEG or BMP without a resolution
+                        if (bmp.HorizontalResolution == 0)
+                            bmp.SetResolution(96, 96);
                     }
                 }
             }
