@@ -501,7 +501,16 @@ namespace Alvavex.EvteVia
           return StartExcel(inputFilename);
 
         case   MimeType.XPS:
-          return StartXPS(inputFilename);
+          try
+          {
+            return StartXPS(inputFilename);
+          }
+          catch (FileNotFoundException e)
+          {
+            // Mono has no WPF: StartXPS cannot load (ReachFramework), so XPS is refused as Word is without Office
+            MessageBox.Show(e.Message);
+            return false;
+          }
 
         default:
           return false;
