@@ -81,7 +81,7 @@ namespace Alvavex.EvteVia
 					// A relative reference is resolved against the form-data file's own folder,
 					// not the working directory.
 					if (!Path.IsPathRooted(path))
-						path = fi.Directory + "\\" + path;
+						path = Path.Combine(fi.DirectoryName, path);   // Mono: "\\" is no separator for libgdiplus (TIFF, images)
 					mimeType = Global.GetFileExtension(path);
 					IDocument doc = this.Open(path, mimeType, stream);
 					if (doc != null)

@@ -377,7 +377,8 @@ namespace Alvavex.EvteVia.Converter
 						// libgdiplus (Mono) corrupts its heap re-encoding a decoded TIFF frame; a copy saves cleanly
 						using (Bitmap page = new Bitmap(m_Image))
 						{
-							page.SetResolution(m_Image.HorizontalResolution, m_Image.VerticalResolution);
+							if (m_Image.HorizontalResolution > 0)
+								page.SetResolution(m_Image.HorizontalResolution, m_Image.VerticalResolution);
 							page.Save(pagefilename, ImageFormat.Tiff);
 						}
 
