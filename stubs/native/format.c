@@ -9,6 +9,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
+#include <ctype.h>
 
 static const char *input(IP j)
 {
@@ -77,14 +78,20 @@ static const char *perm(IP j, const char *name) { return prop_int(j, name, 1) ? 
 
 static IP save_pdf(IP j, const char *pdf)
 {
-	const char *u = prop(j, "EncryptUserPassword"), *o = prop(j, "EncryptOwnerPassword"), *argv[24];
+	const char *u = prop(j, "EncryptUserPassword"), *o = prop(j, "EncryptOwnerPassword"), *v = prop(j, "PdfVersion"), *argv[24];
 	char *out = unix_path(prop(j, "OutputFilename")), a[8][40];
 	size_t len;
 	char *data;
 	int n = 0;
 	IP r = 1;
 	if (!*out) { free(out); return fail(j, 87, "OutputFilename not set"); }
-	if (*u || *o) {
+	if (!*u && !*o && isdigit((unsigned char)*v)) {
+		/* PdfVersion ("1.3".."1.7", "1.7EL3"): the header version; an encrypted file takes the version of its key */
+		snprintf(a[7], 40, "--force-version=%.3s", v);
+		argv[n++] = "qpdf"; argv[n++] = pdf; argv[n++] = out; argv[n++] = a[7]; argv[n] = NULL;
+		if ((n = run(NULL, argv)) && n != 3) r = fail(j, 5, "qpdf could not write %s", out);
+	}
+	else if (*u || *o) {
 		argv[n++] = "qpdf"; argv[n++] = pdf; argv[n++] = out; argv[n++] = "--encrypt"; argv[n++] = u; argv[n++] = *o ? o : u; argv[n++] = "256";
 		snprintf(a[0], 40, "--print=%s", !strcmp(perm(j, "EncryptEnablePrinting"), "y") ? "full" : "none");
 		snprintf(a[1], 40, "--assemble=%s", perm(j, "EncryptEnableAssembling"));
