@@ -279,14 +279,6 @@ namespace Alvavex.EvteVia
                 Global.Y_DPI = g.DpiY;
             }
 
-            // Pages are sized in screen pixels from twips (Global.CalcXFromTwips), so the screen
-            // resolution is needed before the first page arrives.
-            using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
-            {
-                Global.X_DPI = g.DpiX;
-                Global.Y_DPI = g.DpiY;
-            }
-
             _independentScrollbarV = new IndependentScrollBarV(_useElegantUI);
             _independentScrollbarH = new IndependentScrollBarH(_useElegantUI);
             _independentScrollbarVWidth = SystemInformation.VerticalScrollBarWidth;
