@@ -481,6 +481,7 @@ namespace Alvavex.EvteVia
             this._currentPage = 0;
             this._currentPageEnd = 0;
             this._currentPageStart = 0;
+            _convertionState = ConvertionState.None;
 
             // protokoll file with xfdf for silent modus
             this._xfdfFile = null;

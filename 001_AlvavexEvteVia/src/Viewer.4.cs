@@ -837,13 +837,17 @@ namespace Alvavex.EvteVia
         }
 
         /// <summary>
-        /// Opens the current file again after it was changed on disk.
+        /// Opens the current file again after it was changed on disk, into the same document
+        /// (its scrolling state belongs to it: ReloadAndRestoreScrollPositions puts it back).
         /// </summary>
         internal void Reload()
         {
             _documentHasBeenChangedOnDisk = false;
-            if (currentDocument.IsOpen)
-                Open(currentDocument.Filename, currentDocument.MimeType, null);
+            if (currentDocument.IsOpen && currentDocument.Close() && currentDocument.Open(currentDocument.Filename, currentDocument.MimeType, null))
+            {
+                SendOnNewFile(new ViewerEventArgs(UIEvent.Unknown, (object)currentDocument.Filename, currentDocument.MimeType.ToString()));
+                RenderDocument();
+            }
         }
 
         /// <summary>

@@ -98,7 +98,7 @@ namespace EvteVia.Tests
         }
     
         // A one-page PDF with the given text (a content stream with one text line).
-        private static string Pdf(string text)
+        internal static string Pdf(string text)
         {
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
             string content = "BT /F1 24 Tf 72 720 Td (" + text + ") Tj ET";
