@@ -2,13 +2,16 @@
  * AlvavexPadInterface): a device, so a plain stand-in. A pad is present when $COMOD_PAD names a
  * readable pen-input file ("x y" points per line, an empty line between strokes); StartSignature
  * captures that input, GetBioData hands it back, SaveTiff/SaveDib draw it (imagemagick) and
- * AddSignature stamps the strokes into the PDF page and rectangle given (qpdf --overlay).
+ * AddSignature stamps the strokes into the PDF page and rectangle given (qpdf --overlay) and
+ * records the signature (/Type /Sig: signer, reason, time) as the value of the signature field
+ * named by DigSigFieldName (UseDigSig) or of a new one named after the signer (jq edits qpdf's JSON).
  * Signature fields (/FT /Sig) are counted and described from qpdf's JSON. */
 #define _GNU_SOURCE
 #include "comod.h"
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <time.h>
 
 typedef struct { char *PadId, *TempPath, *FileName, *BioData, *Reason, *Name; int32_t PageNr, x, y, w, h; } sig_info;
 
@@ -88,6 +91,21 @@ static IP bio_data(IP j, char *buf, IP *len)
 	return 1;
 }
 
+/* qpdf JSON (--json-key=qpdf --json-key=pages) to an update: the /Sig value into the field $field,
+ * or a new field widget ($name, $rect on page $p) in the page's /Annots and the form's /Fields. */
+static const char sig_jq[] =
+	"def add($w): .[\"/Fields\"] = ((.[\"/Fields\"] // []) + [$w]) | .[\"/SigFlags\"] = 3;"
+	".qpdf[1] as $o | (.pages[$p - 1].object) as $pg | $o.trailer.value[\"/Root\"] as $root | (.qpdf[0].maxobjectid + 1) as $n"
+	" | \"\\($n) 0 R\" as $sig | \"\\($n + 1) 0 R\" as $w | $o[\"obj:\" + $root].value[\"/AcroForm\"] as $af"
+	" | ($o | to_entries | map(select($field != \"\" and .value.value[\"/FT\"] == \"/Sig\" and .value.value[\"/T\"] == \"u:\" + $field)) | .[0].key) as $old"
+	" | {qpdf: [{jsonversion: 2, pushedinheritedpageresources: false, calledgetallpages: false, maxobjectid: ($n + 1)},"
+	" {(\"obj:\" + $sig): {value: {\"/Type\": \"/Sig\", \"/Filter\": \"/Adobe.PPKLite\", \"/Name\": (\"u:\" + $name), \"/Reason\": (\"u:\" + $reason), \"/M\": (\"u:\" + $date)}}}"
+	" + if $old then {($old): {value: ($o[$old].value + {\"/V\": $sig})}} else"
+	" {(\"obj:\" + $w): {value: {\"/Type\": \"/Annot\", \"/Subtype\": \"/Widget\", \"/FT\": \"/Sig\", \"/T\": (\"u:\" + $name), \"/Rect\": $rect, \"/F\": 4, \"/P\": $pg, \"/V\": $sig}},"
+	" (\"obj:\" + $pg): {value: ($o[\"obj:\" + $pg].value | .[\"/Annots\"] = ((.[\"/Annots\"] // []) + [$w]))}}"
+	" + if ($af | type) == \"string\" then {(\"obj:\" + $af): {value: ($o[\"obj:\" + $af].value | add($w))}}"
+	" else {(\"obj:\" + $root): {value: ($o[\"obj:\" + $root].value | .[\"/AcroForm\"] = (($af // {}) | add($w)))}} end end]}";
+
 /* The strokes fitted into the rectangle (points, origin top left) of the page, as an overlay. */
 static IP add_signature(IP j, const sig_info *si)
 {
@@ -133,6 +151,24 @@ static IP add_signature(IP j, const sig_info *si)
 	snprintf(num, sizeof num, "--to=%d", page);
 	n = 0; argv[n++] = "qpdf"; argv[n++] = file; argv[n++] = out; argv[n++] = "--overlay"; argv[n++] = stamp; argv[n++] = num; argv[n++] = "--from=1"; argv[n++] = "--"; argv[n] = NULL;
 	if ((n = run(NULL, argv)) && n != 3) { free(file); return fail(j, 5, "qpdf could not stamp the PDF"); }
+	{
+		const char *js = tmp_file(j, ".json"), *upd = tmp_file(j, ".json"), *signed_pdf = tmp_file(j, ".pdf");
+		char pg[16], rect[96], date[32], up[1100];
+		time_t now = time(NULL);
+		snprintf(pg, sizeof pg, "%d", page);
+		snprintf(rect, sizeof rect, "[%d, %d, %d, %d]", si->x, H - si->y - si->h, si->x + si->w, H - si->y);
+		strftime(date, sizeof date, "D:%Y%m%d%H%M%S", localtime(&now));
+		snprintf(up, sizeof up, "--update-from-json=%s", upd);
+		n = 0; argv[n++] = "qpdf"; argv[n++] = "--json=2"; argv[n++] = "--json-key=qpdf"; argv[n++] = "--json-key=pages"; argv[n++] = out; argv[n] = NULL;
+		{
+			const char *jq[] = { "jq", "--argjson", "p", pg, "--argjson", "rect", rect, "--arg", "date", date, "--arg", "reason", si->Reason ? si->Reason : "",
+				"--arg", "name", si->Name && *si->Name ? si->Name : "Signature", "--arg", "field", prop_int(j, "UseDigSig", 0) ? prop(j, "DigSigFieldName") : "",
+				sig_jq, js, NULL };
+			const char *q[] = { "qpdf", out, up, signed_pdf, NULL };
+			if (run(js, argv) || run(upd, jq) || ((n = run(NULL, q)) && n != 3)) { free(file); return fail(j, 5, "could not record the signature field"); }
+		}
+		out = signed_pdf;
+	}
 	{ size_t len; char *data = read_all(out, &len); k = !data || write_all(file, data, len); free(data); }
 	snprintf(tmp, sizeof tmp, "cannot write %s", file);
 	free(file);

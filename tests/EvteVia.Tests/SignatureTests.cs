@@ -42,5 +42,44 @@ namespace EvteVia.Tests
                 viewer.CloseOpenDocuments();
             }
         }
+
+        [Fact]
+        public void ASignatureMadeWithThePadIsListedAfterTheReload()
+        {
+            string pen = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), pad = Environment.GetEnvironmentVariable("COMOD_PAD");
+            File.WriteAllText(pen, "10 50\n40 20\n70 50\n");
+            Environment.SetEnvironmentVariable("COMOD_PAD", pen);
+            using (var form = new Form { Size = new Size(800, 900) })
+            try
+            {
+                var viewer = new Viewer { Dock = DockStyle.Fill };
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+                viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
+                bool completed = false;
+                viewer.OnFileCompleted += (s, e) => completed = true;
+                viewer.Open(MiscJobsTests.Pdf("Please sign here"));
+                Pump(() => completed, 30);
+                Document doc = viewer.CurrentDocument;
+                viewer.PadConfiguration = PadConfigurationManager.GetConfiguration("signotec");
+                FormSignature field = doc.ViewerForm.CreatePadSignField(1, new Rectangle(100, 200, 200, 60));
+                using (Graphics g = doc.PageCanvasList[0].Surface.CreateGraphics())
+                    field.Render(doc.PageCanvasList[0].Surface, 1f, g, doc.FontCache);
+                Assert.True(field.ChangeState(FormFieldMode.Edit));
+
+                completed = false;
+                viewer.ReloadAndRestoreScrollPositions();
+                Pump(() => completed, 30);
+
+                LogicalFormField signature = Assert.Single(viewer.CurrentDocument.ViewerForm.GetSignatureLogicalFields());
+                Assert.Equal("1", signature.Pages);
+                viewer.CloseOpenDocuments();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("COMOD_PAD", pad);
+            }
+        }
     }
 }
