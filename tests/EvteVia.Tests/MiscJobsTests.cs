@@ -145,6 +145,44 @@ namespace EvteVia.Tests
             viewer.CloseOpenDocuments();
         }
     
+        private static int DarkPixels(Control surface)
+        {
+            int dark = 0;
+            using (var shown = new Bitmap(surface.Width, surface.Height))
+            {
+                surface.DrawToBitmap(shown, new Rectangle(Point.Empty, shown.Size));
+                for (int y = 0; y < shown.Height; y += 2)
+                    for (int x = 0; x < shown.Width; x += 2)
+                        if (shown.GetPixel(x, y).GetBrightness() < 0.5f)
+                            dark++;
+            }
+            return dark;
+        }
+
+        [Fact]
+        public void ChosenStationeryIsShownUnderThePage()
+        {
+            var form = new Form { Size = new Size(800, 900) };
+            var viewer = new Viewer { Dock = DockStyle.Fill };
+            form.Controls.Add(viewer);
+            form.Show();
+            viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+            viewer.OnMessageBoxShow += (s, e) => DialogResult.No;
+            bool completed = false;
+            viewer.OnFileCompleted += (s, e) => completed = true;
+            viewer.Open(Pdf("Dear customer"));
+            Pump(() => completed, 30);
+            PageCanvas page = viewer.CurrentDocument.PageCanvasList[0];
+            int withoutPaper = DarkPixels(page.Surface);
+
+            viewer.StationeryManager.RequestStationeryMetafile(Pdf("LETTERHEAD OF THE COMPANY"), 1, 1);
+            Pump(() => page.StationeryMetafile != null, 30);
+
+            Assert.True(DarkPixels(page.Surface) > withoutPaper);
+            viewer.CloseOpenDocuments();
+            form.Close();
+        }
+
         [Fact]
         public void ASignatureFieldTakenIntoEditModeIsSignedWithThePad()
         {
