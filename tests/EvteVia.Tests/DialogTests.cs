@@ -9,6 +9,13 @@ namespace EvteVia.Tests
 {
     public class DialogTests
     {
+        public DialogTests()
+        {
+            // takes a quit message that an earlier test's Application.Exit (a closed viewer frame)
+            // left on this thread, so the modal loops below do not end on it
+            Application.DoEvents();
+        }
+
         /// <summary>
         /// Acts on the first open T once the modal loop of the caller shows it.
         /// </summary>
