@@ -75,6 +75,50 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void ViewerToolsDragEachShapeOntoTheActiveLayerAndClickAStamp()
+        {
+            Document document;
+            PageCanvas canvas = NewPage(out document);
+            Viewer viewer = canvas.Viewer;
+            viewer.AnnoEngine.LineThickness = 4;
+            var shapes = new Dictionary<AnnotationType, Type> {
+                { AnnotationType.Ellipse, typeof(AnnotationEllipseRenderer) },
+                { AnnotationType.Marker, typeof(AnnotationMarkerRenderer) },
+                { AnnotationType.Hyperlink, typeof(AnnotationHyperlinkRenderer) },
+                { AnnotationType.Line, typeof(AnnotationLineRenderer) } };
+
+            foreach (var shape in shapes)
+            {
+                viewer.AnnotationTypeId = shape.Key;   // as the ribbon's buttons set it
+                viewer.AnnoEngine.PageCanvas = canvas;
+                viewer.AnnoEngine.OnMouseDown(new PageCanvasEventArgs(300, 202));
+                viewer.AnnoEngine.OnMouseMove(new PageCanvasEventArgs(250, 260));
+                viewer.AnnoEngine.OnMouseUp(new PageCanvasEventArgs(100, 300));
+
+                AnnotationElement anno = canvas.ActiveLayer.Annotations[canvas.ActiveLayer.Annotations.Count - 1];
+                Assert.Equal(shape.Key, anno.Type);
+                Assert.IsType(shape.Value, anno.Renderer);
+                Assert.Equal(new Rectangle(100, shape.Key == AnnotationType.Line ? 200 : 202, 200, shape.Key == AnnotationType.Line ? 100 : 98),
+                    anno.Renderer.GetBoundingBox());
+            }
+
+            viewer.CurrentStamp = new Alvavex.EvteVia.Archive.StampData { Name = "Approved", Text = "APPROVED" };
+            viewer.AnnotationTypeId = AnnotationType.Stamp;
+            viewer.AnnoEngine.PageCanvas = canvas;
+            viewer.AnnoEngine.OnMouseDown(new PageCanvasEventArgs(300, 400));
+            viewer.AnnoEngine.OnMouseUp(new PageCanvasEventArgs(300, 400));
+
+            AnnotationElement stamp = canvas.ActiveLayer.Annotations[canvas.ActiveLayer.Annotations.Count - 1];
+            Assert.Equal(5, canvas.ActiveLayer.Annotations.Count);
+            Assert.IsType<AnnotationStampRenderer>(stamp.Renderer);
+            Rectangle box = stamp.Renderer.GetBoundingBox();
+            Assert.InRange(box.X + box.Width / 2, 299, 301);   // centred on the click
+            Assert.InRange(box.Y + box.Height / 2, 399, 401);
+            Assert.True(box.Width > 0 && box.Height > 0);
+            Assert.Equal(AnnotationType.None, viewer.AnnotationTypeId);   // one stamp per click of the tool
+        }
+
+        [Fact]
         public void DraggingABorderOrTheInsideKeepsTheRectangleOnThePage()
         {
             Document document;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
@@ -84,6 +85,60 @@ namespace EvteVia.Tests
             Assert.True(_doc.HideSelected(2));
 
             Assert.Equal(new List<int> { 2, 3 }, _doc.HiddenPages);
+        }
+
+        // the left pane's thumbnails, in page order
+        private List<Thumbnail> Thumbnails()
+        {
+            var thumbs = new List<Thumbnail>();
+            foreach (Thumbnail thumb in _viewer.ThumbnailContainer.Controls)
+                thumbs.Add(thumb);
+            Assert.Equal(_doc.PageCount, thumbs.Count);
+            return thumbs;
+        }
+
+        private List<int> PressedThumbnails()
+        {
+            var pressed = new List<int>();
+            foreach (Thumbnail thumb in Thumbnails())
+                if (thumb.Pressed)
+                    pressed.Add(thumb.PageNr);
+            return pressed;
+        }
+
+        [Fact]
+        public void ThumbnailClicksSelectOneAPageRangeOrToggleWithCtrl()
+        {
+            ThumbnailList list = _viewer.ThumbnailContainer;
+            List<Thumbnail> thumbs = Thumbnails();
+
+            list.SelectThumbnail(thumbs[0], Keys.None, true);
+            Assert.Equal(new List<int> { 1 }, _doc.SelectedPages);
+            list.SelectThumbnail(thumbs[2], Keys.Shift, true);
+            Assert.Equal(new List<int> { 1, 2, 3 }, PressedThumbnails());
+            list.SelectThumbnail(thumbs[1], Keys.Control, true);
+            Assert.Equal(new List<int> { 1, 3 }, PressedThumbnails());
+            list.SelectThumbnail(thumbs[1], Keys.None, true);
+            Assert.Equal(new List<int> { 2 }, PressedThumbnails());
+            Assert.Equal(new List<int> { 2 }, _doc.SelectedPages);
+        }
+
+        [Fact]
+        public void ThumbnailDroppedOnTheLowerHalfOfAnotherMovesItsPageAfterThatPage()
+        {
+            ThumbnailList list = _viewer.ThumbnailContainer;
+            List<Thumbnail> thumbs = Thumbnails();
+            list.SelectThumbnail(thumbs[0], Keys.None, true);
+            DataObject data = list.BuildDragString(thumbs[0]);
+            Point at = thumbs[2].PointToScreen(new Point(thumbs[2].Width / 2, thumbs[2].Height * 3 / 4));
+            var drop = new DragEventArgs(data, 1, at.X, at.Y, DragDropEffects.Move | DragDropEffects.Copy, DragDropEffects.None);
+
+            list.DoDragOver(drop);
+            Assert.Equal(DragDropEffects.Move, drop.Effect);
+            Assert.True(list.DoDragDrop(drop));
+
+            Assert.Equal(new List<int> { 2, 3, 1 }, Origins());
+            Assert.Equal(3, Thumbnails().Count);
         }
 
         public void Dispose()
