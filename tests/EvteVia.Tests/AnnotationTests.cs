@@ -75,7 +75,7 @@ namespace EvteVia.Tests
         }
 
         [Fact]
-        public void ViewerToolsDragEachShapeOntoTheActiveLayerAndClickAStamp()
+        public void ViewerToolsDragEachShapeOntoTheActiveLayerAndClickAStampAndDocIdent()
         {
             Document document;
             PageCanvas canvas = NewPage(out document);
@@ -116,6 +116,17 @@ namespace EvteVia.Tests
             Assert.InRange(box.Y + box.Height / 2, 399, 401);
             Assert.True(box.Width > 0 && box.Height > 0);
             Assert.Equal(AnnotationType.None, viewer.AnnotationTypeId);   // one stamp per click of the tool
+
+            viewer.DocIdent = "ID-4711";
+            viewer.AnnotationTypeId = AnnotationType.DocIdent;
+            viewer.AnnoEngine.PageCanvas = canvas;
+            viewer.AnnoEngine.OnMouseDown(new PageCanvasEventArgs(40, 700));
+            viewer.AnnoEngine.OnMouseUp(new PageCanvasEventArgs(40, 700));
+
+            AnnotationElement ident = canvas.ActiveLayer.Annotations[5];
+            Assert.IsType<AnnotationDocIdentRenderer>(ident.Renderer);
+            Assert.Equal("ID-4711", ident.Content);
+            Assert.Equal(new Point(40, 700), ident.Renderer.GetBoundingBox().Location);
         }
 
         [Fact]
