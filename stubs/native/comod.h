@@ -1,4 +1,4 @@
-/* Shared core of the engine module stand-ins (see native-boundary.md §6.2): job table, property
+/* Shared core of the engine module stand-ins: job table, property
  * store with the decoding rules of 003 ComodBase/ComodJobBase, error slots, the base exports, and
  * helpers that hand the work on to Debian's command-line tools. Linked into every module. */
 #ifndef COMOD_H
