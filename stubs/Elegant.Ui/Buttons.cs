@@ -248,7 +248,7 @@ namespace Elegant.Ui
 				Pressed = !old;
 			Command c = Command.Find(CommandName);
 			if (c != null && old != Pressed)
-				c.ChangeData(old, Pressed);
+				c.ChangeData(old);
 			base.OnClick(e);
 		}
 	}
@@ -331,7 +331,7 @@ namespace Elegant.Ui
 			base.OnClick(e);
 			Command c = Command.Find(m_CommandName);
 			if (c != null && old != Checked)
-				c.ChangeData(old, Checked);
+				c.ChangeData(old);
 		}
 	}
 

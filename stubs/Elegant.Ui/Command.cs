@@ -18,9 +18,8 @@ namespace Elegant.Ui
 
 	public class CommandDataEventArgs : EventArgs
 	{
-		public CommandDataEventArgs(object oldData, object newData) { OldData = oldData; NewData = newData; }
+		public CommandDataEventArgs(object oldData) { OldData = oldData; }
 		public object OldData { get; private set; }
-		public object NewData { get; private set; }
 	}
 
 	/// <summary>A named command; controls whose CommandName matches execute it and follow its Enabled/Pressed state.</summary>
@@ -59,10 +58,10 @@ namespace Elegant.Ui
 				Executed(this, new CommandExecutedEventArgs(this, invoker));
 		}
 
-		public void ChangeData(object oldData, object newData)
+		public void ChangeData(object oldData)
 		{
 			if (DataChanged != null)
-				DataChanged(this, new CommandDataEventArgs(oldData, newData));
+				DataChanged(this, new CommandDataEventArgs(oldData));
 		}
 
 		public bool Enabled

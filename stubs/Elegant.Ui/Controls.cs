@@ -213,16 +213,12 @@ namespace Elegant.Ui
 
 	public class ScrollBarValueChangedEventArgs : EventArgs
 	{
-		public ScrollBarValueChangedEventArgs(int oldValue, int newValue) { OldValue = oldValue; NewValue = newValue; }
-		public int OldValue { get; private set; }
-		public int NewValue { get; private set; }
 	}
 
-	/// <summary>A scroll bar around a Windows Forms one, raising ValueChanged with the old and new value.</summary>
+	/// <summary>A scroll bar around a Windows Forms one, raising ValueChanged.</summary>
 	public abstract class ScrollBarBase : Control
 	{
 		private readonly ScrollBar m_Bar;
-		private int m_Value;
 
 		protected ScrollBarBase(ScrollBar bar)
 		{
@@ -232,10 +228,8 @@ namespace Elegant.Ui
 			Controls.Add(m_Bar);
 			m_Bar.ValueChanged += delegate
 			{
-				int old = m_Value;
-				m_Value = m_Bar.Value;
 				if (ValueChanged != null)
-					ValueChanged(this, new ScrollBarValueChangedEventArgs(old, m_Value));
+					ValueChanged(this, new ScrollBarValueChangedEventArgs());
 			};
 			m_Bar.GotFocus += delegate (object s, EventArgs e) { OnGotFocus(e); };
 			m_Bar.KeyDown += delegate (object s, KeyEventArgs e) { OnKeyDown(e); };

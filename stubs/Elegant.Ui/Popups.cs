@@ -137,8 +137,7 @@ namespace Elegant.Ui
 
 	public class GallerySelectedItemChangedEventArgs : EventArgs
 	{
-		public GallerySelectedItemChangedEventArgs(GalleryItem oldValue, GalleryItem newValue) { OldValue = oldValue; NewValue = newValue; }
-		public GalleryItem OldValue { get; private set; }
+		public GallerySelectedItemChangedEventArgs(GalleryItem newValue) { NewValue = newValue; }
 		public GalleryItem NewValue { get; private set; }
 	}
 
@@ -202,7 +201,7 @@ namespace Elegant.Ui
 				m_Selected = (GalleryItem)value;
 				m_List.Invalidate(true);
 				if (SelectedItemChanged != null)
-					SelectedItemChanged(this, new GallerySelectedItemChangedEventArgs(old, m_Selected));
+					SelectedItemChanged(this, new GallerySelectedItemChangedEventArgs(m_Selected));
 			}
 		}
 
