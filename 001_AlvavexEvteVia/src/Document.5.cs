@@ -31,12 +31,14 @@ namespace Alvavex.EvteVia
         private ViewerEventHandler cu;
         private ViewerEventHandler cv;
         private ViewerEventHandler cw;
-        private ViewerEventHandler cz;
-        private ViewerEventHandler da;
+        // OnCutChanged, OnHiddenChanged and SelectionChanged are the events that Document.cs raises
+        // through its fields _onClearCut, _onHidePages and _onSelectionChanged.
+        private ViewerEventHandler cz { get { return _onClearCut; } set { _onClearCut = value; } }
+        private ViewerEventHandler da { get { return _onHidePages; } set { _onHidePages = value; } }
         private ViewerEventHandler db;
         private ViewerEventHandler dc;
         private ThumbnailCreatedEventHandler dd;
-        private SelectionEventHandler df;
+        private SelectionEventHandler df { get { return _onSelectionChanged; } set { _onSelectionChanged = value; } }
         private RotationEventHandler dg;
 
         #endregion
