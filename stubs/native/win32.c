@@ -7,14 +7,18 @@
  *   messages between threads (a ClientMessage of type _SWF_PostMessageAtom), so a window of this
  *   or another process receives it in its WndProc;
  * - window rectangles, moves and reparenting act on the X window behind the handle;
- * - the clipboard calls keep what is set for the process (there is no Windows clipboard here);
+ * - the clipboard calls keep what is set for the process, and text (Unicode or ANSI) is handed to
+ *   the X clipboard when it is closed: a thread with its own display connection owns the CLIPBOARD
+ *   selection and answers requests for it as UTF-8 until another client takes it over;
  * - the print dialog is a device dialog: it answers OK for all pages on the default printer;
  * - the shell has no icons to hand out and nothing to notify.
  */
+#include <pthread.h>
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
 #include <X11/Xlib.h>
+#include <X11/Xatom.h>
 
 typedef struct { int x, y; } POINT;
 typedef struct { int left, top, right, bottom; } RECT;
@@ -177,10 +181,90 @@ void *GetClipboardData(unsigned format)
 			return clip[i].data;
 	return NULL;
 }
+
+/* The X side: the text as UTF-8, owned by an unmapped window and served until SelectionClear. */
+typedef struct { Display *d; Window w; char *text; } SERVED;
+
+static void *serve_selection(void *arg)
+{
+	SERVED *s = arg;
+	Atom targets = XInternAtom(s->d, "TARGETS", False);
+	Atom types[] = { targets, XInternAtom(s->d, "UTF8_STRING", False), XA_STRING, XInternAtom(s->d, "text/plain", False) };
+	XEvent ev;
+	for (;;) {
+		XNextEvent(s->d, &ev);
+		if (ev.type == SelectionClear)
+			break;
+		if (ev.type != SelectionRequest)
+			continue;
+		XSelectionRequestEvent *r = &ev.xselectionrequest;
+		XSelectionEvent n = { SelectionNotify, 0, True, s->d, r->requestor, r->selection, r->target, None, r->time };
+		Atom prop = r->property != None ? r->property : r->target;
+		if (r->target == targets) {
+			XChangeProperty(s->d, r->requestor, prop, XA_ATOM, 32, PropModeReplace, (unsigned char *)types, 4);
+			n.property = prop;
+		}
+		for (int i = 1; i < 4; i++)
+			if (r->target == types[i]) {
+				XChangeProperty(s->d, r->requestor, prop, r->target, 8, PropModeReplace, (unsigned char *)s->text, (int)strlen(s->text));
+				n.property = prop;
+			}
+		XSendEvent(s->d, r->requestor, False, NoEventMask, (XEvent *)&n);
+		XFlush(s->d);
+	}
+	XDestroyWindow(s->d, s->w);
+	XCloseDisplay(s->d);
+	free(s->text);
+	free(s);
+	return NULL;
+}
+
+/* UTF-16 to UTF-8 (surrogate pairs joined). */
+static char *utf8_of(const uint16_t *u)
+{
+	size_t n = 0;
+	while (u[n])
+		n++;
+	char *out = malloc(n * 3 + 1), *o = out;
+	for (size_t i = 0; i < n; i++) {
+		uint32_t c = u[i];
+		if (c >= 0xD800 && c < 0xDC00 && u[i + 1] >= 0xDC00 && u[i + 1] < 0xE000)
+			c = 0x10000 + ((c - 0xD800) << 10) + (u[++i] - 0xDC00);
+		if (c < 0x80)
+			*o++ = (char)c;
+		else if (c < 0x800) {
+			*o++ = (char)(0xC0 | c >> 6); *o++ = (char)(0x80 | (c & 0x3F));
+		} else if (c < 0x10000) {
+			*o++ = (char)(0xE0 | c >> 12); *o++ = (char)(0x80 | (c >> 6 & 0x3F)); *o++ = (char)(0x80 | (c & 0x3F));
+		} else {
+			*o++ = (char)(0xF0 | c >> 18); *o++ = (char)(0x80 | (c >> 12 & 0x3F));
+			*o++ = (char)(0x80 | (c >> 6 & 0x3F)); *o++ = (char)(0x80 | (c & 0x3F));
+		}
+	}
+	*o = 0;
+	return out;
+}
+
+/* The selection is taken here, on the caller's thread, so a later copy always wins over an earlier
+ * one; the earlier serving thread then receives SelectionClear and ends. ANSI text is what Mono
+ * makes of StringToHGlobalAnsi: UTF-8. */
 int CloseClipboard(void)
 {
 	int was = clip_open;
 	clip_open = 0;
+	void *uni = GetClipboardData(13), *ansi = GetClipboardData(1);
+	Display *d;
+	if (!was || !(uni || ansi) || !(d = open_display()))
+		return was;
+	SERVED *s = malloc(sizeof *s);
+	s->d = d;
+	s->w = XCreateSimpleWindow(d, DefaultRootWindow(d), 0, 0, 1, 1, 0, 0, 0);
+	s->text = uni ? utf8_of(uni) : strdup(ansi);
+	XSetSelectionOwner(d, XInternAtom(d, "CLIPBOARD", False), s->w, CurrentTime);
+	XSync(d, False);
+	pthread_t t;
+	pthread_create(&t, NULL, serve_selection, s);
+	pthread_detach(t);
 	return was;
 }
 

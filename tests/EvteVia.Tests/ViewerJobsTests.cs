@@ -222,6 +222,10 @@ namespace EvteVia.Tests
                 Assert.True(doc.PageCanvasList[0].ExtractSelectedText(ref text, ref html));
                 Assert.StartsWith("page 1 alpha Beta\r\nline 1\r\nline 2", text);
                 Assert.True(viewer.Copy());
+
+                // Another X client pastes it (xclip: .ci/run installs it).
+                var xclip = Process.Start(new ProcessStartInfo("xclip", "-o -selection clipboard") { UseShellExecute = false, RedirectStandardOutput = true });
+                Assert.StartsWith(text, xclip.StandardOutput.ReadToEnd());
             });
         }
 
