@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using System.Windows.Forms;
 using Alvavex.EvteVia;
 using Alvavex.EvteVia.Dialogs;
@@ -9,11 +11,20 @@ namespace EvteVia.Tests
 {
     public class DialogTests
     {
-        public DialogTests()
+        /// <summary>
+        /// Runs a test's modal loops on a new thread. Mono posts the quit message of Application.Exit
+        /// (a viewer frame closed by another test, on any thread) to the thread that first used
+        /// Windows Forms, where it would end the next modal loop; a new thread's queue holds none.
+        /// </summary>
+        private static void OnOwnThread(System.Action body)
         {
-            // takes a quit message that an earlier test's Application.Exit (a closed viewer frame)
-            // left on this thread, so the modal loops below do not end on it
-            Application.DoEvents();
+            Exception error = null;
+            var thread = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
         }
 
         /// <summary>
@@ -21,7 +32,7 @@ namespace EvteVia.Tests
         /// </summary>
         private static void WhenShown<T>(Action<T> act) where T : Form
         {
-            Timer timer = new Timer { Interval = 50 };
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += delegate
             {
                 foreach (Form f in Application.OpenForms)
@@ -43,7 +54,7 @@ namespace EvteVia.Tests
         }
 
         [Fact]
-        public void GoToPageOffersOnlyExistingPagesAndReturnsTheChosenOne()
+        public void GoToPageOffersOnlyExistingPagesAndReturnsTheChosenOne() => OnOwnThread(() =>
         {
             using (var dialog = new SelectPageForm(5))
             {
@@ -54,10 +65,10 @@ namespace EvteVia.Tests
                 Assert.Equal(DialogResult.OK, dialog.ShowDialog());
                 Assert.Equal(4, dialog.PageNr);
             }
-        }
+        });
 
         [Fact]
-        public void PasswordDialogReturnsTheTypedPasswordOnlyOnOk()
+        public void PasswordDialogReturnsTheTypedPasswordOnlyOnOk() => OnOwnThread(() =>
         {
             using (var dialog = new DocumentPasswordForm())
             {
@@ -70,7 +81,7 @@ namespace EvteVia.Tests
                 WhenShown<DocumentPasswordForm>(f => Find<Button>(f, "btnCancel").PerformClick());
                 Assert.Equal(DialogResult.Cancel, dialog.ShowDialog());
             }
-        }
+        });
 
         [Fact]
         public void DocumentPropertiesShowHiddenPagesAsRangesAndReadBackOnlyExistingPages()
@@ -88,7 +99,7 @@ namespace EvteVia.Tests
         }
 
         [Fact]
-        public void PdfSecuritySettingsReachTheViewerOnOkOnly()
+        public void PdfSecuritySettingsReachTheViewerOnOkOnly() => OnOwnThread(() =>
         {
             using (var viewer = new Viewer())
             {
@@ -119,6 +130,6 @@ namespace EvteVia.Tests
                 Assert.Equal("owner", viewer.PdfConvertOwnerPassword);
                 Assert.False(viewer.PdfConvertAllowPrinting);
             }
-        }
+        });
     }
 }

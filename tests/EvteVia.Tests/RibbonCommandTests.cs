@@ -22,9 +22,6 @@ namespace EvteVia.Tests
                 // Exit_Executed (hooked on ApplicationCommands.Exit) disposes and drops the viewer.
                 Assert.Null(frame.Viewer);
             }
-            // takes the quit message Application.Exit posted, so no later message loop of this
-            // thread (another test's dialog) ends on it
-            System.Windows.Forms.Application.DoEvents();
         }
 
         private static Elegant.Ui.Button FindButton(System.Windows.Forms.Control parent, string commandName)
