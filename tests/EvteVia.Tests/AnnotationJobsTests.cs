@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Alvavex.EvteVia;
 using Alvavex.EvteVia.Annotation;
@@ -27,14 +26,7 @@ namespace EvteVia.Tests
         {
             var viewer = new Viewer();
             viewer.CreateControl();
-            viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
-            bool completed = false;
-            viewer.OnFileCompleted += (s, e) => completed = true;
-            viewer.Open(file);
-            for (var sw = Stopwatch.StartNew(); !completed && sw.ElapsedMilliseconds < 30000; Thread.Sleep(10))
-                Application.DoEvents();
-            Assert.True(completed, "conversion did not complete");
-            doc = viewer.CurrentDocument;
+            doc = DocumentTests.Open(viewer, file);
             return viewer;
         }
 
@@ -101,8 +93,7 @@ namespace EvteVia.Tests
             AnnotationElement black = Assert.Single(doc.Layers[0].Annotations);
 
             Assert.True(viewer.BlackeningApply());
-            for (var sw = Stopwatch.StartNew(); black.RedactType != AnnotationRedactType.Applied && sw.ElapsedMilliseconds < 30000; Thread.Sleep(10))
-                Application.DoEvents();
+            DocumentTests.Pump(() => black.RedactType == AnnotationRedactType.Applied);
             string target = doc.Filename + "-black.pdf";
             Assert.True(viewer.SaveAs(target));
             doc.Close();

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Threading;
-using System.Windows.Forms;
 using Alvavex.EvteVia;
 using Xunit;
 
@@ -28,12 +26,7 @@ namespace EvteVia.Tests
                     _converted = (string)e.Tag;
             };
             Assert.True(doc.ConvertToPDF());
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (_converted == null && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            DocumentTests.Pump(() => _converted != null);
             Assert.Equal(Path.ChangeExtension(text, ".pdf"), _converted);
             return Encoding.ASCII.GetString(File.ReadAllBytes(_converted));
         }

@@ -37,14 +37,16 @@ namespace EvteVia.Tests
             bool completed = false;
             viewer.OnFileCompleted += (s, e) => completed = true;
             viewer.Open(file);
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (!completed && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.True(completed, "conversion did not complete");
+            Assert.True(Pump(() => completed), "conversion did not complete");
             return viewer.CurrentDocument;
+        }
+
+        // Pumps this thread's messages until done() holds or the time is up; tells whether it holds.
+        internal static bool Pump(Func<bool> done, int seconds = 30)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < end; Thread.Sleep(10))
+                Application.DoEvents();
+            return done();
         }
 
         // Closes what the test opened, as the frame does on exit; an open document would

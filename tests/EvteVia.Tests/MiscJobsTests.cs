@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Alvavex.EvteVia;
 using Xunit;
@@ -19,12 +18,6 @@ namespace EvteVia.Tests
             // see StartTests: PluginsInstaller needs the entry assembly
             if (Assembly.GetEntryAssembly() == null)
                 AppDomain.CurrentDomain.ExecuteAssembly(typeof(ViewerFrame).Assembly.Location, new[] { "-u", "none" });
-        }
-
-        private static void Pump(Func<bool> done, int seconds)
-        {
-            for (DateTime end = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < end; Thread.Sleep(20))
-                Application.DoEvents();
         }
 
         [Fact]
@@ -46,15 +39,10 @@ namespace EvteVia.Tests
             viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
             viewer.OcrFirstCheck = false;
             viewer.OcrEnabled = true;
-            viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
-            bool completed = false;
-            viewer.OnFileCompleted += (s, e) => completed = true;
-            viewer.Open(png);
-            Pump(() => completed, 30);
-            Document doc = viewer.CurrentDocument;
+            Document doc = DocumentTests.Open(viewer, png);
 
             // painting the page without text queues it for recognition
-            Pump(() => doc.PageCanvasList[0].TextViewBaseList.Count > 0, 60);
+            DocumentTests.Pump(() => doc.PageCanvasList[0].TextViewBaseList.Count > 0, 60);
             Assert.True(viewer.OcrInstalled);
             int hits = 0;
             Assert.True(doc.PageCanvasList[0].Search("4711", false, 0, ref hits, PointF.Empty, true));
@@ -128,11 +116,7 @@ namespace EvteVia.Tests
             string paper = Pdf("LETTERHEAD"), target = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
             var viewer = new Viewer();
             viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
-            viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
-            bool completed = false;
-            viewer.OnFileCompleted += (s, e) => completed = true;
-            viewer.Open(Pdf("Dear customer"));
-            Pump(() => completed, 30);
+            DocumentTests.Open(viewer, Pdf("Dear customer"));
 
             viewer.StationeryManager.RequestStationeryMetafile(paper, 1, 1);
             Assert.Equal("{1};" + paper, viewer.StationeryManager.BuildProperty());
@@ -171,12 +155,12 @@ namespace EvteVia.Tests
             bool completed = false;
             viewer.OnFileCompleted += (s, e) => completed = true;
             viewer.Open(Pdf("Dear customer"));
-            Pump(() => completed, 30);
+            DocumentTests.Pump(() => completed);
             PageCanvas page = viewer.CurrentDocument.PageCanvasList[0];
             int withoutPaper = DarkPixels(page.Surface);
 
             viewer.StationeryManager.RequestStationeryMetafile(Pdf("LETTERHEAD OF THE COMPANY"), 1, 1);
-            Pump(() => page.StationeryMetafile != null, 30);
+            DocumentTests.Pump(() => page.StationeryMetafile != null);
 
             Assert.True(DarkPixels(page.Surface) > withoutPaper);
             viewer.CloseOpenDocuments();
@@ -197,12 +181,7 @@ namespace EvteVia.Tests
                 form.Controls.Add(viewer);
                 form.Show();
                 viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
-                viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
-                bool completed = false;
-                viewer.OnFileCompleted += (s, e) => completed = true;
-                viewer.Open(Pdf("Please sign here"));
-                Pump(() => completed, 30);
-                Document doc = viewer.CurrentDocument;
+                Document doc = DocumentTests.Open(viewer, Pdf("Please sign here"));
                 byte[] unsigned = File.ReadAllBytes(doc.Filename);
                 // signotec captures on the field itself (other pads open the name/reason dialog)
                 viewer.PadConfiguration = PadConfigurationManager.GetConfiguration("signotec");

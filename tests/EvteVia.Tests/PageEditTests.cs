@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using Alvavex.EvteVia;
 using Xunit;
@@ -42,12 +41,7 @@ namespace EvteVia.Tests
         public void FileDroppedAfterAPageIsInsertedThere()
         {
             Assert.True(_doc.InsertFile(1, Copy("two-pages-fax.tif"), MimeType.TIF, false, false));
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (_doc.PageCount < 5 && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            DocumentTests.Pump(() => _doc.PageCount >= 5);
 
             Assert.Equal(5, _doc.PageCount);
             Assert.Equal(850, _doc.PageCanvasList[1].NonScaledPageWidth);   // the fax pages follow page 1

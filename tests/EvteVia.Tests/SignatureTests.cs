@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using Alvavex.EvteVia;
 using Xunit;
@@ -13,12 +12,6 @@ namespace EvteVia.Tests
     /// </summary>
     public class SignatureTests
     {
-        private static void Pump(Func<bool> done, int seconds)
-        {
-            for (DateTime end = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < end; Thread.Sleep(20))
-                Application.DoEvents();
-        }
-
         [Fact]
         public void AReloadedDocumentScrollsOnItsNewPages()
         {
@@ -31,11 +24,11 @@ namespace EvteVia.Tests
                 bool completed = false;
                 viewer.OnFileCompleted += (s, e) => completed = true;
                 viewer.Open(MiscJobsTests.Pdf("Signed"));
-                Pump(() => completed, 30);
+                DocumentTests.Pump(() => completed);
 
                 completed = false;
                 viewer.ReloadAndRestoreScrollPositions();
-                Pump(() => completed, 30);
+                DocumentTests.Pump(() => completed);
 
                 Assert.Equal(1, viewer.CurrentDocument.ScrollingState.GetPreviousVisiblePage(1));
                 Assert.True(viewer.GotoPage(1));
@@ -60,7 +53,7 @@ namespace EvteVia.Tests
                 bool completed = false;
                 viewer.OnFileCompleted += (s, e) => completed = true;
                 viewer.Open(MiscJobsTests.Pdf("Please sign here"));
-                Pump(() => completed, 30);
+                DocumentTests.Pump(() => completed);
                 Document doc = viewer.CurrentDocument;
                 viewer.PadConfiguration = PadConfigurationManager.GetConfiguration("signotec");
                 FormSignature field = doc.ViewerForm.CreatePadSignField(1, new Rectangle(100, 200, 200, 60));
@@ -70,7 +63,7 @@ namespace EvteVia.Tests
 
                 completed = false;
                 viewer.ReloadAndRestoreScrollPositions();
-                Pump(() => completed, 30);
+                DocumentTests.Pump(() => completed);
 
                 LogicalFormField signature = Assert.Single(viewer.CurrentDocument.ViewerForm.GetSignatureLogicalFields());
                 Assert.Equal("1", signature.Pages);

@@ -132,11 +132,7 @@ namespace EvteVia.Tests
             MemoryMappedFile.WriteStringArgs("Local\\sharedMemoryEvteVia", new[] { Tiff, "-a", "SameInstance=false" });
             User32Library.SendMessage(frame.Handle, User32Library.RegisterWindowMessage("EvteViaRemote"), IntPtr.Zero, IntPtr.Zero);
 
-            for (int i = 0; i < 500 && (frame.CurrentDocument == null || frame.CurrentDocument.Filename != Tiff); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
+            DocumentTests.Pump(() => frame.CurrentDocument != null && frame.CurrentDocument.Filename == Tiff, 10);
             Assert.Equal(Tiff, frame.CurrentDocument.Filename);
             frame.Close();
         }

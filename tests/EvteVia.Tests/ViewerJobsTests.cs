@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Alvavex.EvteVia;
 using Xunit;
@@ -30,17 +29,6 @@ namespace EvteVia.Tests
             return NativeModuleTests.TextPdf(sb.ToString(), null);
         }
 
-        private static bool Pump(Func<bool> done)
-        {
-            var sw = Stopwatch.StartNew();
-            while (!done() && sw.ElapsedMilliseconds < 30000)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            return done();
-        }
-
         // Runs the job on a shown frame with the file opened, then closes the document and frame.
         private static void WithOpenFrame(string file, Action<ViewerFrame, Viewer, Document> job)
         {
@@ -52,13 +40,8 @@ namespace EvteVia.Tests
         private static ViewerFrame OpenFrame(string file)
         {
             var frame = new ViewerFrame(true);
-            Viewer viewer = frame.Viewer;
-            viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
-            viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
-            bool completed = false;
-            viewer.OnFileCompleted += (s, e) => completed = true;
-            viewer.Open(file);
-            Assert.True(Pump(() => completed), "conversion did not complete");
+            frame.Viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+            DocumentTests.Open(frame.Viewer, file);
             return frame;
         }
 
@@ -78,7 +61,7 @@ namespace EvteVia.Tests
                 Assert.Equal((int)Math.Round(595 * Global.X_DPI / 72), doc.PageCanvasList[0].NonScaledPageWidth);
                 Assert.True(doc.PageCanvasList[2].Converted);
                 // the left pane lists one thumbnail per page
-                Assert.True(Pump(() => viewer.ThumbnailContainer.Controls.Count == 3));
+                Assert.True(DocumentTests.Pump(() => viewer.ThumbnailContainer.Controls.Count == 3));
             });
         }
 
@@ -114,7 +97,7 @@ namespace EvteVia.Tests
             WithOpenFrame(PdfWithOutlineAndAttachment(), (frame, viewer, doc) =>
             {
                 TreeView outline = viewer.outlookNavBar.DocOutline;
-                Assert.True(Pump(() => outline.Nodes.Count == 2));
+                Assert.True(DocumentTests.Pump(() => outline.Nodes.Count == 2));
                 Assert.Equal("One", outline.Nodes[0].Text);
                 Assert.Equal("One.A", outline.Nodes[0].Nodes[0].Text);
                 Assert.Equal("Two", outline.Nodes[1].Text);
@@ -187,7 +170,7 @@ namespace EvteVia.Tests
             {
                 viewer.SearchUIVisible = true;
                 viewer.SearchText = "alpha";
-                Assert.True(Pump(() => doc.CurrentSearchHit != null && doc.CurrentSearchHit.SearchText == "alpha"));
+                Assert.True(DocumentTests.Pump(() => doc.CurrentSearchHit != null && doc.CurrentSearchHit.SearchText == "alpha"));
                 Assert.Equal(1, doc.CurrentSearchHit.Page);
 
                 Assert.True(doc.SearchNext());
@@ -204,11 +187,11 @@ namespace EvteVia.Tests
             {
                 viewer.SearchMatchCase = true;
                 viewer.SearchText = "beta";
-                Assert.True(Pump(() => viewer.SearchText == "beta" && !SearchRunning(doc)));
+                Assert.True(DocumentTests.Pump(() => viewer.SearchText == "beta" && !SearchRunning(doc)));
                 Assert.Null(doc.CurrentSearchHit);
 
                 viewer.SearchText = "Beta";
-                Assert.True(Pump(() => doc.CurrentSearchHit != null));
+                Assert.True(DocumentTests.Pump(() => doc.CurrentSearchHit != null));
             });
         }
 
