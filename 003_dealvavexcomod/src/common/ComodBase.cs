@@ -41,7 +41,7 @@ namespace de.alvavex.comod.common
         /// <summary>
         /// This handle represents the Job identifier
         /// </summary>
-        protected IntPtr _jobId = (IntPtr)0;
+        protected nint _jobId = (nint)0;
 
         /// <summary>
         /// Path and name of a custom native module
@@ -333,7 +333,7 @@ namespace de.alvavex.comod.common
                     try
                     {
                         //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                        if( (_jobInterfaceAvailable == true) && ((IntPtr)0 != _jobId) )
+                        if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
                         {
                             SetPropertyIntern(PropertyName, MethodPointer, new IntPtr(System.IntPtr.Size));
                         }
@@ -730,7 +730,7 @@ namespace de.alvavex.comod.common
         {
             if (this._jobInterfaceAvailable)
             {
-                IntPtr nul = (IntPtr)0;
+                nint nul = (nint)0;
                 if (!nul.Equals(_jobId) )
                 {
                     // _jobId is passed by reference so the native side can update it. Clearing
@@ -838,9 +838,9 @@ namespace de.alvavex.comod.common
                 stringPtr = Marshal.StringToHGlobalAnsi(propertyValue);
 
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                if( (_jobInterfaceAvailable == true) && ((IntPtr)0 != _jobId) )
+                if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
                 {
-                    IntPtr sizePtr = new IntPtr(propertyValue.Length);
+                    nint sizePtr = new IntPtr(propertyValue.Length);
                     resultCode = SetPropertyIntern(propertyName, stringPtr, sizePtr);
                 }
                 else
@@ -894,7 +894,7 @@ namespace de.alvavex.comod.common
                 IntPtr returnValue = System.IntPtr.Zero;
 
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                if( (_jobInterfaceAvailable == true) && ((IntPtr)0 != _jobId) )
+                if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
                 {
                     returnValue = SetPropertyIntern(propertyName, intPtr, new IntPtr(System.IntPtr.Size));
                 }
@@ -948,7 +948,7 @@ namespace de.alvavex.comod.common
                 IntPtr returnValue = System.IntPtr.Zero;
 
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                if( (_jobInterfaceAvailable == true) && ((IntPtr)0 != _jobId) )
+                if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
                 {
                     returnValue = SetPropertyIntern(propertyName, intPtr, new IntPtr(System.IntPtr.Size));
                 }
@@ -1309,9 +1309,9 @@ namespace de.alvavex.comod.common
                 }
 
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                if( (_jobInterfaceAvailable == true) && ((IntPtr)0 != _jobId) )
+                if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
                 {
-                    IntPtr valueSize = new IntPtr(System.IntPtr.Size);
+                    nint valueSize = new IntPtr(System.IntPtr.Size);
                     SetPropertyIntern(name, this.userdataPtr, valueSize);
                 }
                 else
@@ -1408,9 +1408,9 @@ namespace de.alvavex.comod.common
         /// Holds the InputMemoryAddress copy for the lifetime of the setting. It is freed on
         /// replacement and in Dispose.
         /// </summary>
-        private IntPtr unmarshaledBuffer = new System.IntPtr(0);
+        private nint unmarshaledBuffer = new System.IntPtr(0);
         private IntPtr strPtr = new System.IntPtr(0);
-        private IntPtr userdataPtr = new System.IntPtr(0);
+        private nint userdataPtr = new System.IntPtr(0);
 
         #region native interface
 
