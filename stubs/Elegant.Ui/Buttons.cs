@@ -158,6 +158,8 @@ namespace Elegant.Ui
 
 		protected void SetHovered(bool hovered)
 		{
+			if (m_Hovered == hovered)
+				return;
 			m_Hovered = hovered;
 			Invalidate();
 		}
@@ -179,12 +181,7 @@ namespace Elegant.Ui
 		protected override void OnClick(EventArgs e)
 		{
 			// A click on a button inside a popup menu closes the menu.
-			for (System.Windows.Forms.Control p = Parent; p != null; p = p.Parent)
-				if (p is ToolStripDropDown)
-				{
-					((ToolStripDropDown)p).Close();
-					break;
-				}
+			Popup.CloseDropDownOf(this);
 			base.OnClick(e);
 			// Derived controls that raise OnClick(null) themselves call ExecuteCommand on their own.
 			if (e != null)

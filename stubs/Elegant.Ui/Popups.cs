@@ -54,6 +54,17 @@ namespace Elegant.Ui
 
 		public void BeginInit() { }
 		public void EndInit() { }
+
+		/// <summary>Closes the drop-down (popup menu) that holds the control, if any.</summary>
+		internal static void CloseDropDownOf(System.Windows.Forms.Control c)
+		{
+			for (System.Windows.Forms.Control p = c.Parent; p != null; p = p.Parent)
+				if (p is ToolStripDropDown)
+				{
+					((ToolStripDropDown)p).Close();
+					break;
+				}
+		}
 	}
 
 	/// <summary>A popup listing controls (buttons, separators) one below the other.</summary>

@@ -305,12 +305,7 @@ namespace Elegant.Ui
 			{
 				if (m_List.SelectedItem == null)
 					return;
-				for (System.Windows.Forms.Control p = Parent; p != null; p = p.Parent)
-					if (p is ToolStripDropDown)
-					{
-						((ToolStripDropDown)p).Close();
-						break;
-					}
+				Popup.CloseDropDownOf(this);
 				if (ItemClick != null)
 					ItemClick(this, new RecentDocumentsControlItemClickEventArgs(m_List.SelectedItem));
 				m_List.ClearSelected();
