@@ -223,7 +223,6 @@ namespace Alvavex.EvteVia
 				result = _document.Select(thumb.PageNr, SelectType.Shift, select);
 			else
 				result = _document.Select(thumb.PageNr, SelectType.Normal, select);
-			SyncThumbnails();
 			return result;
 		}
 
