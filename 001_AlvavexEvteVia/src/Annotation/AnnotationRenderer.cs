@@ -83,11 +83,8 @@ namespace Alvavex.EvteVia.Annotation
             if (p_IsDirectDraw)
             {
                 if (m_RubberBandingRect.Size != new Size(0, 0))
-                {
                     m_LastMovePoint = new Point(-1, -1);
-                    ControlPaint.DrawReversibleFrame(m_RubberBandingRect, Color.Black, FrameStyle.Dashed);
-                    m_RubberBandingRect = new Rectangle(0, 0, 0, 0);
-                }
+                EraseRubberBand();
                 if (PageCanvas != null)
                 {
                     p_Graphics.ScaleTransform(PageCanvas.ZoomFactor, PageCanvas.ZoomFactor);
@@ -227,11 +224,7 @@ namespace Alvavex.EvteVia.Annotation
                 // A plain call ends the drag and removes the frame.
                 annotation.AnnoHit = AnnotationHit.None;
                 m_LastMovePoint = new Point(-1, -1);
-                if (m_RubberBandingRect.Size != new Size(0, 0))
-                {
-                    ControlPaint.DrawReversibleFrame(m_RubberBandingRect, Color.Black, FrameStyle.Dashed);
-                    m_RubberBandingRect = new Rectangle(0, 0, 0, 0);
-                }
+                EraseRubberBand();
             }
             else
             {
@@ -246,15 +239,23 @@ namespace Alvavex.EvteVia.Annotation
         }
 
         /// <summary>
-        /// Erases the previous frame, applies the move to the path and draws the new frame.
+        /// Removes the dashed frame of a drag from the screen, if one is drawn.
         /// </summary>
-        internal virtual void DrawRibbonRectangle(Point p_NewPoint)
+        private void EraseRubberBand()
         {
             if (m_RubberBandingRect.Size != new Size(0, 0))
             {
                 ControlPaint.DrawReversibleFrame(m_RubberBandingRect, Color.Black, FrameStyle.Dashed);
                 m_RubberBandingRect = new Rectangle(0, 0, 0, 0);
             }
+        }
+
+        /// <summary>
+        /// Erases the previous frame, applies the move to the path and draws the new frame.
+        /// </summary>
+        internal virtual void DrawRibbonRectangle(Point p_NewPoint)
+        {
+            EraseRubberBand();
 
             m_IsRecalculateRubberBand = true;
             Resize(p_NewPoint);
