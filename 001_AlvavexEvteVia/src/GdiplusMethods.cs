@@ -17,6 +17,8 @@ namespace Alvavex.EvteVia
             LimitSubpixel = 8,
         }
 
+        private static readonly bool RunsOnMono = Type.GetType("Mono.Runtime") != null;
+
         /// <summary>
         /// Returns a GDI+ status code, which the wrappers here never check, so a failed draw passes
         /// silently.
@@ -42,7 +44,7 @@ namespace Alvavex.EvteVia
             // Mono's libgdiplus does not implement GdipDrawDriverString: each character is drawn
             // with DrawString, its cell moved up by the ascent (libgdiplus's line height less the
             // descent) so that positions stay baselines.
-            if (Type.GetType("Mono.Runtime") != null)
+            if (RunsOnMono)
             {
                 float ascent = graphics.MeasureString(text, font, PointF.Empty, StringFormat.GenericTypographic).Height
                     - font.GetHeight(graphics) * font.FontFamily.GetCellDescent(font.Style) / font.FontFamily.GetLineSpacing(font.Style);

@@ -31,8 +31,9 @@ namespace Alvavex.EvteVia
                 return;
             }
 
-            IntPtr running = MemoryMappedFile.ReadHandle(SharedMemoryName);
-            if (settings.SameInstance && !settings.ForceNewInstance && !settings.Print && !settings.Prefetch && running != IntPtr.Zero)
+            IntPtr running;
+            if (settings.SameInstance && !settings.ForceNewInstance && !settings.Print && !settings.Prefetch
+                && (running = MemoryMappedFile.ReadHandle(SharedMemoryName)) != IntPtr.Zero)
             {
                 MemoryMappedFile.WriteStringArgs(SharedMemoryName, args);
                 User32Library.SendMessage(running, User32Library.RegisterWindowMessage("EvteViaRemote"), IntPtr.Zero, IntPtr.Zero);
