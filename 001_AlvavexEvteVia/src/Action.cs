@@ -23,18 +23,12 @@ namespace Alvavex.EvteVia
 	/// </summary>
 	internal class Action
 	{
-		private FormField m_Field;
-
 		internal Action(FormField a_Field, ActionTriggerType a_Trigger, ActionType a_Type)
 		{
-			m_Field = a_Field;
 			Trigger = a_Trigger;
-			Type = a_Type;
 		}
 
 		internal ActionTriggerType Trigger { get; private set; }
-
-		internal ActionType Type { get; private set; }
 
 		/// <summary>
 		/// Option names of the map, e.g. the script language.

@@ -12,7 +12,6 @@ namespace Alvavex.EvteVia
 	/// </summary>
 	internal class FontCache
 	{
-		private Viewer m_Viewer;
 		private PrivateFontCollection m_PrivateFontCollection = new PrivateFontCollection();
 		/// <summary>font name of the record -> original (PostScript) name, "" for none</summary>
 		private Dictionary<string, string> m_OrigNames = new Dictionary<string, string>();
@@ -23,7 +22,6 @@ namespace Alvavex.EvteVia
 
 		internal FontCache(Viewer viewer)
 		{
-			m_Viewer = viewer;
 		}
 
 		/// <summary>
@@ -107,13 +105,13 @@ namespace Alvavex.EvteVia
 		internal Font CreateFontFromLogFont(LOGFONT p_LogFont)
 		{
 			FontStyle style = FontStyle.Regular;
-			if ((int)p_LogFont.lfWeight >= 600)
+			if (p_LogFont.lfWeight >= FontWeight.FW_SEMIBOLD)
 				style |= FontStyle.Bold;
-			if (Convert.ToBoolean(p_LogFont.lfItalic))
+			if (p_LogFont.lfItalic)
 				style |= FontStyle.Italic;
-			if (Convert.ToBoolean(p_LogFont.lfUnderline))
+			if (p_LogFont.lfUnderline)
 				style |= FontStyle.Underline;
-			if (Convert.ToBoolean(p_LogFont.lfStrikeOut))
+			if (p_LogFont.lfStrikeOut)
 				style |= FontStyle.Strikeout;
 			float size = Math.Max(1, Math.Abs(p_LogFont.lfHeight));
 

@@ -173,7 +173,7 @@ namespace Alvavex.EvteVia
             }
             // A signature field taken into edit mode is signed with the pad; the signed value
             // tells the form (SignatureFieldSigned) that the document must be reloaded.
-            else if (state == FormFieldMode.Edit && Viewer.IsSignatureAPIAvailable() && new PadController().SignField(this))
+            else if (state == FormFieldMode.Edit && new PadController().SignField(this))
             {
                 OnFieldValueChanged(new FieldEventArgs(Name, GetValue()));
             }

@@ -11,11 +11,9 @@ namespace Alvavex.EvteVia
 	public class Statistics : Form
 	{
 		private ListView listView;
-		private Viewer _viewer;
 
 		public Statistics(Viewer viewer)
 		{
-			_viewer = viewer;
 			InitializeComponent();
 		}
 

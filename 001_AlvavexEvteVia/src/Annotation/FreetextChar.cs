@@ -3,22 +3,18 @@ using System.Drawing;
 namespace Alvavex.EvteVia.Annotation
 {
     /// <summary>
-    /// One typed character of a free-text line with the position, font and colour it was typed
-    /// in. Height is measured once; 0 means not measured yet.
+    /// One typed character of a free-text line with the font it was typed in. Height is measured
+    /// once; 0 means not measured yet.
     /// </summary>
     internal class FreetextChar
     {
-        private Point m_Position;
         private Font m_Font;
-        private Color m_Color;
         private char m_Content;
         private int m_Height;
 
         internal FreetextChar(Point p_Position, Font p_Font, Color p_Color, char p_Content)
         {
-            m_Position = p_Position;
             m_Font = p_Font;
-            m_Color = p_Color;
             m_Content = p_Content;
         }
 

@@ -12,7 +12,6 @@ namespace Alvavex.EvteVia.Dialogs
 	/// </summary>
 	public class PdfDocumentProperties : Form
 	{
-		private bool _useElegantUI;
 		private int _pageCount = 0;
 		private TabControl tabControl;
 		private TabPage tabDescription;
@@ -31,7 +30,6 @@ namespace Alvavex.EvteVia.Dialogs
 
 		public PdfDocumentProperties(bool useElegantUI)
 		{
-			_useElegantUI = useElegantUI;
 			InitializeComponent();
 		}
 
