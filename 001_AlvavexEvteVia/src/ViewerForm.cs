@@ -331,13 +331,14 @@ namespace Alvavex.EvteVia
 
 		/// <summary>
 		/// Drops all physical fields before the records of the pages are read again; the logical
-		/// fields keep their values.
+		/// fields keep their values, and the fields read again are numbered from the start.
 		/// </summary>
 		internal void ReInitLogicalFormfields()
 		{
 			m_CurrentEditField = null;
 			m_LastField = null;
 			m_PageFields.Clear();
+			m_FieldCount = 0;
 			foreach (LogicalFormField field in m_LogicalFields)
 				field.ClearPhysicalFormFields();
 		}

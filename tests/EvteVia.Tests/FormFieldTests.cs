@@ -44,6 +44,17 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void TextRecordsReadAgainAfterReInitAreTheSameFields()
+        {
+            var form = new ViewerForm(new Document(null));
+            form.CreateField(new CmoFormText { m_Text = "Note" }, 1);
+            form.ReInitLogicalFormfields();
+            form.CreateField(new CmoFormText { m_Text = "Note" }, 1);
+
+            Assert.Equal("FormText1", Assert.Single(form.LogicalFields).Name);
+        }
+
+        [Fact]
         public void ValuesAreSetAndReadByFieldNumber()
         {
             var form = NewForm();
