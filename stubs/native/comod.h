@@ -41,6 +41,10 @@ const char *tmp_file(IP j, const char *suffix);    /* removed at JobFree */
 /* helpers */
 char *read_all(const char *path, size_t *len);
 int write_all(const char *path, const void *data, size_t len);
+int copy_file(const char *src, const char *dst);              /* 0 when copied */
+IP job_ok(IP j);                                               /* a created job, else error 6 */
+int qpdf_failed(int status);                                   /* qpdf's 3 means warnings only */
+const char *recode(IP j, const char *file, const char *from, const char *to); /* iconv; NULL on error */
 int run(const char *out, const char *const argv[]);            /* exit status; stdout to out (or /dev/null) */
 char *run_capture(const char *const argv[], int *status);       /* stdout, NUL-terminated */
 char *unix_path(const char *p);                                 /* malloc'd, '\' -> '/' */
@@ -52,7 +56,7 @@ int page_selected(const char *sel, int page);
 typedef struct {
 	int pages, encrypted, r; char algo[16]; long p;
 	char title[256], author[256], subject[256], keywords[256], creator[256], producer[256], created[64], modified[64];
-	int *w, *h, *rot; /* points */
+	int *w, *h; /* points, as shown (rotation applied) */
 } pdfinfo_t;
 IP pdf_open(IP j, const char *file, pdfinfo_t *pi);
 void pdf_close(pdfinfo_t *pi);

@@ -221,6 +221,29 @@ int write_all(const char *path, const void *data, size_t len)
 	return fclose(f);
 }
 
+int copy_file(const char *src, const char *dst)
+{
+	size_t len;
+	char *data = read_all(src, &len);
+	int r = !data || write_all(dst, data, len);
+	free(data);
+	return r;
+}
+
+IP job_ok(IP j) { return j && job_valid(j) ? 1 : fail(0, 6, "invalid job handle"); }
+
+int qpdf_failed(int status) { return status != 0 && status != 3; }
+
+/* the file recoded by iconv (from -> to); returns a temporary file, or the file itself when either
+ * code page is empty or both are the same */
+const char *recode(IP j, const char *file, const char *from, const char *to)
+{
+	const char *argv[8] = { "iconv", "-f", from, "-t", to, file, NULL }, *out;
+	if (!*from || !*to || !strcasecmp(from, to)) return file;
+	out = tmp_file(j, ".txt");
+	return run(out, argv) ? NULL : out;
+}
+
 static pid_t spawn(int out, const char *const argv[])
 {
 	pid_t pid = fork();

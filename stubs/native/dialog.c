@@ -88,15 +88,6 @@ static IP load_html(IP h, const char *file)
 	return ok(h);
 }
 
-/* the file recoded by iconv (from -> to); returns a temporary file or the file itself */
-static const char *recode(IP h, const char *file, const char *from, const char *to)
-{
-	const char *argv[8] = { "iconv", "-f", from, "-t", to, file, NULL }, *out;
-	if (!*from || !*to || !strcasecmp(from, to)) return file;
-	out = tmp_file(h, ".csv");
-	return run(out, argv) ? NULL : out;
-}
-
 static char *csv_cell(char **s)
 {
 	char *c = *s, *e = c + strcspn(c, ";");
@@ -127,7 +118,7 @@ static IP save_csv(IP h, const char *file, const char *cp)
 	form_t *f = form(h);
 	char *p = path(h, file), *data;
 	const char *tmp, *out;
-	size_t n = 0, len;
+	size_t n = 0;
 	int i;
 	FILE *m;
 	if (!f) { free(p); return 0; }
@@ -139,8 +130,8 @@ static IP save_csv(IP h, const char *file, const char *cp)
 	fclose(m);
 	tmp = tmp_file(h, ".csv");
 	write_all(tmp, data, n); free(data);
-	if (!(out = recode(h, tmp, "UTF-8", cp ? cp : "")) || !(data = read_all(out, &len)) || write_all(p, data, len)) { fail(h, 5, "cannot write CSV file %s", p); free(p); return 0; }
-	free(data); free(p);
+	if (!(out = recode(h, tmp, "UTF-8", cp ? cp : "")) || copy_file(out, p)) { fail(h, 5, "cannot write CSV file %s", p); free(p); return 0; }
+	free(p);
 	return ok(h);
 }
 

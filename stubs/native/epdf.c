@@ -28,7 +28,7 @@ static int list(IP j, const char *in, att_t *a)
 	int n = 0, k = 0, st;
 	argv[k++] = "qpdf"; pw_args(j, argv, &k, 1); argv[k++] = "--list-attachments"; argv[k++] = "--verbose"; argv[k++] = in; argv[k] = NULL;
 	out = run_capture(argv, &st);
-	if (st != 0 && st != 3) { free(out); return -1; }
+	if (qpdf_failed(st)) { free(out); return -1; }
 	for (l = strtok_r(out, "\n", &s); l; l = strtok_r(NULL, "\n", &s)) {
 		if (*l != ' ' && (p = strstr(l, " -> ")) && n < MAXATT) {
 			memset(&a[n], 0, sizeof a[n]);
@@ -51,7 +51,7 @@ static IP save(IP j, const char *in, att_t *a, const char *target)
 	snprintf(opt, sizeof opt, "--show-attachment=%s", a->key);
 	argv[k++] = "qpdf"; pw_args(j, argv, &k, 1); argv[k++] = opt; argv[k++] = in; argv[k] = NULL;
 	st = run(target, argv);
-	return st == 0 || st == 3 ? 1 : fail(j, 5, "cannot extract %s", a->name);
+	return !qpdf_failed(st) ? 1 : fail(j, 5, "cannot extract %s", a->name);
 }
 
 static IP attachments(IP j, att_t *a, int *n, char **in)
@@ -135,7 +135,7 @@ static IP encrypted(IP j, int check_password)
 	argv[k++] = check_password ? "--check" : "--is-encrypted"; argv[k++] = in; argv[k] = NULL;
 	st = run(NULL, argv);
 	free(in);
-	if (check_password) return st == 0 || st == 3 ? ok(j) : fail(j, 324, "password needed or wrong");
+	if (check_password) return !qpdf_failed(st) ? ok(j) : fail(j, 324, "password needed or wrong");
 	return st == 0 ? ok(j) : fail(j, 1405, st == 2 ? "the PDF is not encrypted" : "cannot read the PDF");
 }
 

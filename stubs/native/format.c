@@ -80,8 +80,6 @@ static IP save_pdf(IP j, const char *pdf)
 {
 	const char *u = prop(j, "EncryptUserPassword"), *o = prop(j, "EncryptOwnerPassword"), *v = prop(j, "PdfVersion"), *argv[24];
 	char *out = unix_path(prop(j, "OutputFilename")), a[8][40];
-	size_t len;
-	char *data;
 	int n = 0;
 	IP r = 1;
 	if (!*out) { free(out); return fail(j, 87, "OutputFilename not set"); }
@@ -89,7 +87,7 @@ static IP save_pdf(IP j, const char *pdf)
 		/* PdfVersion ("1.3".."1.7", "1.7EL3"): the header version; an encrypted file takes the version of its key */
 		snprintf(a[7], 40, "--force-version=%.3s", v);
 		argv[n++] = "qpdf"; argv[n++] = pdf; argv[n++] = out; argv[n++] = a[7]; argv[n] = NULL;
-		if ((n = run(NULL, argv)) && n != 3) r = fail(j, 5, "qpdf could not write %s", out);
+		if (qpdf_failed(run(NULL, argv))) r = fail(j, 5, "qpdf could not write %s", out);
 	}
 	else if (*u || *o) {
 		argv[n++] = "qpdf"; argv[n++] = pdf; argv[n++] = out; argv[n++] = "--encrypt"; argv[n++] = u; argv[n++] = *o ? o : u; argv[n++] = "256";
@@ -102,10 +100,9 @@ static IP save_pdf(IP j, const char *pdf)
 		snprintf(a[6], 40, "--modify-other=%s", perm(j, "EncryptEnableModifying"));
 		for (int i = 0; i < 7; i++) argv[n++] = a[i];
 		argv[n++] = "--"; argv[n] = NULL;
-		if ((n = run(NULL, argv)) && n != 3) r = fail(j, 5, "qpdf could not encrypt %s", out);
+		if (qpdf_failed(run(NULL, argv))) r = fail(j, 5, "qpdf could not encrypt %s", out);
 	}
-	else if (!(data = read_all(pdf, &len)) || write_all(out, data, len)) { free(data); r = fail(j, 5, "cannot write %s", out); }
-	else free(data);
+	else if (copy_file(pdf, out)) r = fail(j, 5, "cannot write %s", out);
 	free(out);
 	return r;
 }
@@ -123,10 +120,12 @@ static IP tiff_to_tiff(IP j)
 	if (run(NULL, argv)) { free(out); return fail(j, 5, "imagemagick could not read %s", in); }
 	n = redact_rects(prop(j, "Overlay"), 0, rr, 64);
 	if (!n) n = redact_rects(prop(j, "Overlay"), prop_int(j, "PageNr", 1) - 1, rr, 64);
-	argv[0] = "identify"; argv[1] = "-format"; argv[2] = "%x"; argv[3] = "-units"; argv[4] = "PixelsPerInch"; argv[5] = out; argv[6] = NULL;
-	x = run_capture(argv, &st);
-	snprintf(dpi, sizeof dpi, "%s", x); free(x);
-	if (n) r = redact_image(j, out, rr, n, atof(dpi) > 1 ? atof(dpi) : 72);
+	if (n) {
+		argv[0] = "identify"; argv[1] = "-format"; argv[2] = "%x"; argv[3] = "-units"; argv[4] = "PixelsPerInch"; argv[5] = out; argv[6] = NULL;
+		x = run_capture(argv, &st);
+		snprintf(dpi, sizeof dpi, "%s", x); free(x);
+		r = redact_image(j, out, rr, n, atof(dpi) > 1 ? atof(dpi) : 72);
+	}
 	free(out);
 	return r;
 }
@@ -150,8 +149,6 @@ static IP print(IP j)
 	return (pdf = to_pdf(j)) ? spool(j, pdf) : 0;
 }
 
-static IP job(IP j) { return j && job_valid(j) ? 1 : fail(0, 6, "invalid job handle"); }
-
 BASE_EXPORTS(AlvavexPr)
 JOB_EXPORTS(AlvavexPr)
 EXPORT IP AlvavexPrLoad(void) { return load(0); }
@@ -161,11 +158,11 @@ EXPORT IP AlvavexMailSend(void) { return fail(0, 50, "no mail system here"); }
 EXPORT IP AlvavexPrShowPrintDialog(IP *btn) { if (btn) *btn = 1; return 1; }
 EXPORT IP AlvavexPrShowPrintSetupDialog(IP *btn) { if (btn) *btn = 1; return 1; }
 EXPORT IP AlvavexPrShowPageSetupDialog(IP *btn) { if (btn) *btn = 1; return 1; }
-EXPORT IP AlvavexPrJobLoad(IP j) { return job(j) && load(j); }
-EXPORT IP AlvavexPrJobSave(IP j) { return job(j) && save(j); }
-EXPORT IP AlvavexPrJobConvert(IP j) { return job(j) && save(j); }
-EXPORT IP AlvavexPrJobPrint(IP j) { return job(j) && print(j); }
-EXPORT IP AlvavexPrJobMailSend(IP j) { return job(j) && fail(j, 50, "no mail system here"); }
+EXPORT IP AlvavexPrJobLoad(IP j) { return job_ok(j) && load(j); }
+EXPORT IP AlvavexPrJobSave(IP j) { return job_ok(j) && save(j); }
+EXPORT IP AlvavexPrJobConvert(IP j) { return job_ok(j) && save(j); }
+EXPORT IP AlvavexPrJobPrint(IP j) { return job_ok(j) && print(j); }
+EXPORT IP AlvavexPrJobMailSend(IP j) { return job_ok(j) && fail(j, 50, "no mail system here"); }
 EXPORT IP AlvavexPrJobShowPrintDialog(IP j, IP *btn) { if (btn) *btn = 1; return 1; }
 EXPORT IP AlvavexPrJobShowPrintSetupDialog(IP j, IP *btn) { if (btn) *btn = 1; return 1; }
 EXPORT IP AlvavexPrJobShowPageSetupDialog(IP j, IP *btn) { if (btn) *btn = 1; return 1; }

@@ -29,7 +29,7 @@ static char *in_workspace(IP j, const char *name)
 static IP execute(IP j)
 {
 	char *cfg, *line, *s, *eq, *in, *out = NULL, len[32];
-	const char *from, *to, *src, *url = prop(j, "OutputUrl"), *argv[8];
+	const char *from, *to, *src, *url = prop(j, "OutputUrl");
 	size_t n;
 	IP r;
 	if (!job_valid(j)) return fail(0, 6, "invalid job handle");
@@ -46,11 +46,7 @@ static IP execute(IP j)
 	free(cfg);
 	from = *prop(j, "InputCharset") ? prop(j, "InputCharset") : prop(j, "InputEncoding");
 	to = *prop(j, "OutputCharset") ? prop(j, "OutputCharset") : prop(j, "OutputEncoding");
-	src = in;
-	if (*from && *to && strcasecmp(from, to)) {
-		argv[0] = "iconv"; argv[1] = "-f"; argv[2] = from; argv[3] = "-t"; argv[4] = to; argv[5] = in; argv[6] = NULL;
-		if (run(src = tmp_file(j, ".out"), argv)) { r = fail(j, 22, "cannot convert from %s to %s", from, to); free(in); return r; }
-	}
+	if (!(src = recode(j, in, from, to))) { r = fail(j, 22, "cannot convert from %s to %s", from, to); free(in); return r; }
 	if (!strncmp(url, "file://", 7)) out = unix_path(url + 7);
 	else if (*url) { r = fail(j, 50, "unsupported OutputUrl %s", url); free(in); return r; }
 	else if (*prop(j, "OutputFilename") && strcasecmp(prop(j, "OutputMode"), "Memory")) out = in_workspace(j, prop(j, "OutputFilename"));

@@ -40,7 +40,7 @@ static IP merge(int argc, char **argv)
 	a[k++] = out; a[k] = NULL;
 	st = run(NULL, a);
 	free(in); free(out);
-	if (st != 0 && st != 3) { fail(0, 5, "qpdf could not merge the files (status %d)", st); return 5; }
+	if (qpdf_failed(st)) { fail(0, 5, "qpdf could not merge the files (status %d)", st); return 5; }
 	ok(0);
 	return 0;
 }

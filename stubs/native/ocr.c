@@ -62,7 +62,7 @@ static IP start(IP j)
 	char *in, *hocr, *conv;
 	int n = 0, st;
 	IP r;
-	if (!j || !job_valid(j)) return fail(0, 6, "invalid job handle");
+	if (!job_ok(j)) return 0;
 	if (!*prop(j, "InputFilename")) return fail(j, 2, "no input image");
 	in = unix_path(prop(j, "InputFilename"));
 	if (prop_int(j, "PageSelection", 0) > 1) { /* one page of a multi-page image */

@@ -150,7 +150,7 @@ static IP add_signature(IP j, const sig_info *si)
 	fclose(f); free(c);
 	snprintf(num, sizeof num, "--to=%d", page);
 	n = 0; argv[n++] = "qpdf"; argv[n++] = file; argv[n++] = out; argv[n++] = "--overlay"; argv[n++] = stamp; argv[n++] = num; argv[n++] = "--from=1"; argv[n++] = "--"; argv[n] = NULL;
-	if ((n = run(NULL, argv)) && n != 3) { free(file); return fail(j, 5, "qpdf could not stamp the PDF"); }
+	if (qpdf_failed(run(NULL, argv))) { free(file); return fail(j, 5, "qpdf could not stamp the PDF"); }
 	{
 		const char *js = tmp_file(j, ".json"), *upd = tmp_file(j, ".json"), *signed_pdf = tmp_file(j, ".pdf");
 		char pg[16], rect[96], date[32], up[1100];
@@ -165,11 +165,11 @@ static IP add_signature(IP j, const sig_info *si)
 				"--arg", "name", si->Name && *si->Name ? si->Name : "Signature", "--arg", "field", prop_int(j, "UseDigSig", 0) ? prop(j, "DigSigFieldName") : "",
 				sig_jq, js, NULL };
 			const char *q[] = { "qpdf", out, up, signed_pdf, NULL };
-			if (run(js, argv) || run(upd, jq) || ((n = run(NULL, q)) && n != 3)) { free(file); return fail(j, 5, "could not record the signature field"); }
+			if (run(js, argv) || run(upd, jq) || qpdf_failed(run(NULL, q))) { free(file); return fail(j, 5, "could not record the signature field"); }
 		}
 		out = signed_pdf;
 	}
-	{ size_t len; char *data = read_all(out, &len); k = !data || write_all(file, data, len); free(data); }
+	k = copy_file(out, file);
 	snprintf(tmp, sizeof tmp, "cannot write %s", file);
 	free(file);
 	return k ? fail(j, 5, "%s", tmp) : ok(j);

@@ -61,7 +61,7 @@ static IP print(IP j)
 	struct stat st;
 	size_t len;
 	IP r = 1;
-	if (!job_valid(j) || !j) r = fail(0, 6, "invalid job handle");
+	if (!job_ok(j)) r = 0;
 	else if (!*in || !(data = read_all(in, &len))) r = fail(j, 2, "cannot open file %s", in);
 	else {
 		b = strrchr(in, '/');
@@ -95,7 +95,7 @@ EXPORT IP BR(JobGetPropertyA)(IP j, const char *n, char *b, IP m) { return get_p
 EXPORT IP BR(JobSetPropertyA)(IP j, const char *n, const void *v, IP l) { return set_prop(j, n, v, l); }
 EXPORT IP BR(JobGetError)(IP j, IP *e) { return get_err(j, e); }
 EXPORT IP BR(JobGetErrorTextA)(IP j, char *b, IP m) { return get_errtext(j, b, m); }
-EXPORT IP BR(JobStart)(IP j) { if (!job_valid(j) || !j) return fail(0, 6, "invalid job handle"); put_prop(j, "JobStatus", "JobStarted"); return ok(j); }
+EXPORT IP BR(JobStart)(IP j) { if (!job_ok(j)) return 0; put_prop(j, "JobStatus", "JobStarted"); return ok(j); }
 EXPORT IP BR(JobPrint)(IP j) { return print(j); }
 EXPORT IP BR(JobWaitFor)(IP j, IP ms) { return job_valid(j) ? 1 : fail(0, 6, "invalid job handle"); }
 EXPORT IP BR(JobInitDevModeProperty)(IP j, IP with, IP *from) { if (from) *from = 1; return job_valid(j) ? 1 : fail(0, 6, "invalid job handle"); }

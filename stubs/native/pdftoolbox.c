@@ -13,8 +13,6 @@
 
 #define MAXIN 64
 
-static int qpdf_failed(int status) { return status != 0 && status != 3; } /* 3: warnings only */
-
 /* InputFilename: ["{pages};"] file [";" file ...], with '\\' and '\;' escaped. */
 static int inputs(IP j, char *sel, size_t selmax, char **files)
 {
@@ -37,8 +35,6 @@ static int inputs(IP j, char *sel, size_t selmax, char **files)
 
 static void results(IP j, pdfinfo_t *pi)
 {
-	char v[32];
-	snprintf(v, sizeof v, "%d", pi->pages); put_prop(j, "PageCount", v);
 	put_prop(j, "PdfEncryptionLevel", !pi->encrypted ? "" : pi->r >= 5 ? "256" : pi->r >= 3 ? "128" : "40");
 	put_prop(j, "PdfEncryptionAlgorithm", pi->encrypted ? pi->algo : "");
 	put_prop(j, "PdfPermissionModify", !pi->encrypted ? "" : pi->p & 8 ? "1" : "0");
@@ -180,15 +176,12 @@ static IP render_images(IP j, const char *file, const char *sel, pdfinfo_t *pi, 
 	return send_memory(j, out);
 }
 
-/* AnnotationsFilename: a file, or "#;address#length" for XFDF in the caller's memory. */
+/* AnnotationsFilename: a file (XFDF in the caller's memory, "#;address#length", became one when
+ * the property was set). */
 static char *xfdf_prop(IP j)
 {
 	const char *v = prop(j, "AnnotationsFilename");
-	unsigned long long addr; long long len;
-	char *d;
-	if (sscanf(v, "#;%llu#%lld", &addr, &len) != 2) return *v ? read_all(v, NULL) : NULL;
-	d = malloc(len + 1); memcpy(d, (const void *)(uintptr_t)addr, len); d[len] = 0;
-	return d;
+	return *v ? read_all(v, NULL) : NULL;
 }
 
 /* ApplyRedactAnnotations: each page with redact rectangles is replaced by a 150 dpi image of it
@@ -368,9 +361,9 @@ static IP join(IP j)
 			if (!strcmp(fmt, "FormatPrinter")) r = spool(j, pdf);
 			else {
 				if (*prop(j, "OutputFilename")) {
-					size_t len; char *d = read_all(pdf, &len), *o = unix_path(prop(j, "OutputFilename"));
-					if (!d || write_all(o, d, len)) r = fail(j, 5, "cannot write %s", o);
-					free(d); free(o);
+					char *o = unix_path(prop(j, "OutputFilename"));
+					if (copy_file(pdf, o)) r = fail(j, 5, "cannot write %s", o);
+					free(o);
 				}
 				if (r && prop_ptr(j, "MemoryOutputCallback")) r = send_memory(j, pdf);
 			}
@@ -387,6 +380,6 @@ EXPORT IP AlvavexPdfJoin(void) { return join(0); }
 EXPORT IP AlvavexPdfConcat(void) { return join(0); }
 EXPORT IP AlvavexPdfMerge(void) { return join(0); }
 EXPORT IP AlvavexPdfShowPrintDialog(IP *btn) { if (btn) *btn = 1; return 1; }
-EXPORT IP AlvavexPdfJobJoin(IP j) { return job_valid(j) && j ? join(j) : fail(0, 6, "invalid job handle"); }
-EXPORT IP AlvavexPdfJobMerge(IP j) { return job_valid(j) && j ? join(j) : fail(0, 6, "invalid job handle"); }
+EXPORT IP AlvavexPdfJobJoin(IP j) { return job_ok(j) && join(j); }
+EXPORT IP AlvavexPdfJobMerge(IP j) { return job_ok(j) && join(j); }
 EXPORT IP AlvavexPdfJobShowPrintDialog(IP j, IP *btn) { if (btn) *btn = 1; return 1; }

@@ -39,7 +39,7 @@ IP pdf_open(IP j, const char *file, pdfinfo_t *pi)
 {
 	const char *argv[16];
 	char *out, head[6] = "", *s, num[16];
-	int n = 0, st, pg, w, h, r;
+	int n = 0, st, pg, w, r;
 	double fw, fh;
 	FILE *f;
 	memset(pi, 0, sizeof *pi);
@@ -60,13 +60,13 @@ IP pdf_open(IP j, const char *file, pdfinfo_t *pi)
 	field(out, "Creator", pi->creator, sizeof pi->creator); field(out, "Producer", pi->producer, sizeof pi->producer);
 	field(out, "CreationDate", pi->created, sizeof pi->created); field(out, "ModDate", pi->modified, sizeof pi->modified);
 	field(out, "Encrypted", num, sizeof num); pi->encrypted = !strncmp(num, "yes", 3);
-	pi->w = calloc(pi->pages + 1, sizeof(int)); pi->h = calloc(pi->pages + 1, sizeof(int)); pi->rot = calloc(pi->pages + 1, sizeof(int));
+	pi->w = calloc(pi->pages + 1, sizeof(int)); pi->h = calloc(pi->pages + 1, sizeof(int));
 	for (pg = 1; pg <= pi->pages; pg++) { pi->w[pg] = 612; pi->h[pg] = 792; }
 	for (s = out; s && *s; s = strchr(s, '\n') ? strchr(s, '\n') + 1 : NULL) {
 		if (sscanf(s, "Page %d size: %lf x %lf", &pg, &fw, &fh) == 3 && pg >= 1 && pg <= pi->pages) { pi->w[pg] = fw + .5; pi->h[pg] = fh + .5; }
-		else if (sscanf(s, "Page %d rot: %d", &pg, &r) == 2 && pg >= 1 && pg <= pi->pages) pi->rot[pg] = r;
+		/* pdfinfo prints a page's rot after its size */
+		else if (sscanf(s, "Page %d rot: %d", &pg, &r) == 2 && pg >= 1 && pg <= pi->pages && r % 180) { w = pi->w[pg]; pi->w[pg] = pi->h[pg]; pi->h[pg] = w; }
 	}
-	for (pg = 1; pg <= pi->pages; pg++) if (pi->rot[pg] % 180) { w = pi->w[pg]; h = pi->h[pg]; pi->w[pg] = h; pi->h[pg] = w; }
 	free(out);
 	if (pi->encrypted) {
 		n = 0;
@@ -80,7 +80,7 @@ IP pdf_open(IP j, const char *file, pdfinfo_t *pi)
 	return ok(j);
 }
 
-void pdf_close(pdfinfo_t *pi) { free(pi->w); free(pi->h); free(pi->rot); }
+void pdf_close(pdfinfo_t *pi) { free(pi->w); free(pi->h); }
 
 /* .view record stream, as 001 AlvavexMetafile/Io/MetaObjectReader.cs reads it:
  * u8 id | i32 total (9 + payload) | payload | i32 filler. */
