@@ -520,10 +520,9 @@ namespace Alvavex.EvteVia
             XFDF xfdf = new XFDF();
             foreach (PageCanvas pc in new List<PageCanvas>(_pageCanvasList))
             {
-                string redactXfdf = xfdf.Save(_annotationLayers, Filename, AnnotationType.Blackening, pc.PageNr - 1, AnnotationRedactType.NotApplied);
                 if (HasPendingBlackening(pc.PageNr))
                 {
-                    pc.BlackeningApply(redactXfdf);
+                    pc.BlackeningApply(xfdf.Save(_annotationLayers, Filename, AnnotationType.Blackening, pc.PageNr - 1, AnnotationRedactType.NotApplied));
                 }
             }
             Changed |= ChangedType.Annotations;

@@ -1658,20 +1658,21 @@ namespace Alvavex.EvteVia
 			                // On a page shown on its side the rotation transform turns the
 			                // destination, so width and height are passed swapped.
 			                Rectangle destRect = (IsLandscape() ? new Rectangle(0, 0, height, width) : new Rectangle(0, 0, width, height));
-			                // A WebView page (its PNG) lies on the stationery's PNG as the page metafile does on the stationery
-			                // metafile: the page's white lets the paper through (libgdiplus keys colours of 32-bit images only).
-			                ImageAttributes paperThrough = new ImageAttributes();
-			                Bitmap page = m_Image;
-			                if (m_StationeryMetafile != null)
+			                if (m_StationeryMetafile == null)
+			                    g.DrawImage(m_Image, destRect, new Rectangle(0, 0, ImageWidth, ImageHeight), GraphicsUnit.Pixel);
+			                else
 			                {
+			                    // A WebView page (its PNG) lies on the stationery's PNG as the page metafile does on the stationery
+			                    // metafile: the page's white lets the paper through (libgdiplus keys colours of 32-bit images only).
 			                    using (Bitmap paper = new Bitmap(_data.StationeryMetafileString))
 			                        g.DrawImage(paper, destRect);
-			                    paperThrough.SetColorKey(Color.FromArgb(250, 250, 250), Color.White);
-			                    page = new Bitmap(m_Image);
+			                    using (ImageAttributes paperThrough = new ImageAttributes())
+			                    using (Bitmap page = new Bitmap(m_Image))
+			                    {
+			                        paperThrough.SetColorKey(Color.FromArgb(250, 250, 250), Color.White);
+			                        g.DrawImage(page, destRect, 0, 0, ImageWidth, ImageHeight, GraphicsUnit.Pixel, paperThrough);
+			                    }
 			                }
-			                g.DrawImage(page, destRect, 0, 0, ImageWidth, ImageHeight, GraphicsUnit.Pixel, paperThrough);
-			                if (page != m_Image)
-			                    page.Dispose();
 			                // A page without text gets the OCR's hidden text layer (doOCR of the metafile pages).
 			                if (!bPrinting && TextViewBaseList.Count == 0)
 			                    _document.OcrJobManager.Add(this);

@@ -814,8 +814,8 @@ namespace Alvavex.EvteVia
             int step = large ? bar.LargeChange : bar.SmallChange;
             if ((int)type / 2 == 0 || (int)type / 2 == 2)
                 step = -step;
-            int max = Math.Max(bar.Minimum, bar.Maximum - bar.LargeChange + 1);
-            bar.Value = Math.Min(Math.Max(bar.Value + step, bar.Minimum), max);
+            // the scroll bar keeps its value within its range
+            bar.Value = bar.Value + step;
         }
 
         /// <summary>

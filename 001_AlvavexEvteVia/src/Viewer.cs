@@ -345,9 +345,6 @@ namespace Alvavex.EvteVia
             }
 
             panelTableParent.Invalidate(true);
-            // Mono's Invalidate(true) reaches only the direct children, not the pages' surfaces.
-            foreach (Control page in panelTableParent.Controls)
-                page.Invalidate(true);
         }
 
         // Mono's Invalidate(true) and Refresh reach only the direct children: a repaint of the
