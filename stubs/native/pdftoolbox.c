@@ -86,6 +86,35 @@ static const char *underlay(IP j, const char *pdf)
 	return pdf;
 }
 
+/* The top-level pairs of the JSON dictionary at value other than the one named skip, copied as
+ * they are, each after ", ". */
+static void copy_pairs(FILE *f, const char *value, const char *skip)
+{
+	const char *v, *item;
+	int depth = 0, str = 0;
+	for (v = item = strchr(value, '{'); *v; v++) {
+		if (str) { if (*v == '\\') v++; else if (*v == '"') str = 0; continue; }
+		if (*v == '"') str = 1;
+		else if (*v == '{' || *v == '[') { if (depth++ == 0) item = v + 1; }
+		else if ((*v == ',' && depth == 1) || ((*v == '}' || *v == ']') && --depth == 0)) {
+			while (*item == ' ' || *item == '\n') item++;
+			if (v > item && strncmp(item, skip, strlen(skip))) fprintf(f, ", %.*s", (int)(v - item), item);
+			item = v + 1;
+			if (depth == 0) break;
+		}
+	}
+}
+
+/* pdf updated by qpdf from the JSON file upd: a new temporary file, NULL on failure */
+static const char *update_from_json(IP j, const char *pdf, const char *upd)
+{
+	const char *argv[5], *out = tmp_file(j, ".pdf");
+	char u[600];
+	snprintf(u, sizeof u, "--update-from-json=%s", upd);
+	argv[0] = "qpdf"; argv[1] = pdf; argv[2] = out; argv[3] = u; argv[4] = NULL;
+	return qpdf_failed(run(NULL, argv)) ? NULL : out;
+}
+
 /* Form values (FieldValue.<name>) go into the fields' /V through qpdf's JSON update. */
 static const char *fill_fields(IP j, const char *pdf)
 {
@@ -110,7 +139,6 @@ static const char *fill_fields(IP j, const char *pdf)
 		val = run_capture(argv, &st);
 		if ((obj = strstr(val, "\"value\": {"))) {
 			char *v, *item;
-			int depth = 0, str = 0;
 			/* a button's value is a name (its state), any other a string */
 			int btn = 0;
 			for (item = json; (item = strstr(item, "\"fieldtype\": \"")) && item < s; item++) btn = !strncmp(item + 14, "/Btn", 4);
@@ -118,17 +146,7 @@ static const char *fill_fields(IP j, const char *pdf)
 			for (v = fv; *v; v++) fprintf(f, *v == '"' || *v == '\\' ? "\\%c" : "%c", *v);
 			fprintf(f, "\"");
 			/* the other top-level pairs of the field dictionary, copied as they are */
-			for (v = item = strchr(obj, '{'); *v; v++) {
-				if (str) { if (*v == '\\') v++; else if (*v == '"') str = 0; continue; }
-				if (*v == '"') str = 1;
-				else if (*v == '{' || *v == '[') { if (depth++ == 0) item = v + 1; }
-				else if ((*v == ',' && depth == 1) || ((*v == '}' || *v == ']') && --depth == 0)) {
-					while (*item == ' ' || *item == '\n') item++;
-					if (v > item && strncmp(item, "\"/V\"", 4)) fprintf(f, ", %.*s", (int)(v - item), item);
-					item = v + 1;
-					if (depth == 0) break;
-				}
-			}
+			copy_pairs(f, obj, "\"/V\"");
 			fprintf(f, "}}");
 		}
 		free(val);
@@ -137,9 +155,7 @@ static const char *fill_fields(IP j, const char *pdf)
 	fclose(f);
 	free(json);
 	if (!any) return pdf;
-	out = tmp_file(j, ".pdf");
-	k = 0; argv[k++] = "qpdf"; argv[k++] = pdf; argv[k++] = out; { static __thread char u[600]; snprintf(u, sizeof u, "--update-from-json=%s", upd); argv[k++] = u; } argv[k] = NULL;
-	return qpdf_failed(run(NULL, argv)) ? pdf : out;
+	return (out = update_from_json(j, pdf, upd)) ? out : pdf;
 }
 
 static IP render_images(IP j, const char *file, const char *sel, pdfinfo_t *pi, const char *fmt)
@@ -278,8 +294,8 @@ static const char *annots_pdf(IP j, const char *pdf)
 		fprintf(f, "{\"qpdf\": [{\"jsonversion\": 2, \"pushedinheritedpageresources\": false, \"calledgetallpages\": false, \"maxobjectid\": %d}, {", maxid + n);
 		for (i = 0; i < n; i++) fprintf(f, "%s\"obj:%d 0 R\": {\"value\": %s}", i ? ", " : "", maxid + 1 + i, adds[i]);
 		for (page = 0; page < npages; page++) { /* each page gets /Annots: its own plus the new ones */
-			char key[48], *pv, *q, *item;
-			int depth = 0, str = 0, any = 0;
+			char key[48], *pv, *q;
+			int any = 0;
 			for (i = 0; i < n && apage[i] != page; i++);
 			if (i == n) continue;
 			snprintf(key, sizeof key, "\"obj:%s\": {", pg_refs[page]);
@@ -290,24 +306,12 @@ static const char *annots_pdf(IP j, const char *pdf)
 				for (q += 12; *q && *q != ']'; q++) if (*q == '"') { fprintf(f, ", \"%.*s\"", (int)strcspn(q + 1, "\""), q + 1); q += strcspn(q + 1, "\"") + 1; }
 			fprintf(f, "]");
 			/* the page's other entries as they are */
-			for (q = item = strchr(pv, '{'); *q; q++) {
-				if (str) { if (*q == '\\') q++; else if (*q == '"') str = 0; continue; }
-				if (*q == '"') str = 1;
-				else if (*q == '{' || *q == '[') { if (depth++ == 0) item = q + 1; }
-				else if ((*q == ',' && depth == 1) || ((*q == '}' || *q == ']') && --depth == 0)) {
-					while (*item == ' ' || *item == '\n') item++;
-					if (q > item && strncmp(item, "\"/Annots\"", 9)) fprintf(f, ", %.*s", (int)(q - item), item);
-					item = q + 1;
-					if (depth == 0) break;
-				}
-			}
+			copy_pairs(f, pv, "\"/Annots\"");
 			fprintf(f, "}}");
 		}
 		fprintf(f, "}]}\n");
 		fclose(f);
-		out = tmp_file(j, ".pdf");
-		k = 0; argv[k++] = "qpdf"; argv[k++] = pdf; argv[k++] = out; { static __thread char u[600]; snprintf(u, sizeof u, "--update-from-json=%s", upd); argv[k++] = u; } argv[k] = NULL;
-		if (qpdf_failed(run(NULL, argv))) out = (fail(j, 5, "qpdf could not add the annotations"), NULL);
+		if (!(out = update_from_json(j, pdf, upd))) fail(j, 5, "qpdf could not add the annotations");
 	}
 	for (i = 0; i < n; i++) free(adds[i]);
 	for (i = 0; i < npages; i++) free(pg_refs[i]);
