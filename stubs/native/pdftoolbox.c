@@ -119,12 +119,14 @@ static const char *update_from_json(IP j, const char *pdf, const char *upd)
 static const char *fill_fields(IP j, const char *pdf)
 {
 	const char *argv[12], *upd, *out;
-	char *json, *s, *obj, *val, num[32], name[512], *fv;
+	char *json, *all, *s, *obj, num[32], key[48], name[512], *fv;
 	FILE *f;
 	int st, k = 0, any = 0;
 	argv[k++] = "qpdf"; argv[k++] = "--json"; argv[k++] = "--json-key=acroform"; argv[k++] = pdf; argv[k] = NULL;
 	json = run_capture(argv, &st);
-	if (!(upd = tmp_file(j, ".json")) || !(f = fopen(upd, "w"))) { free(json); return pdf; }
+	k = 0; argv[k++] = "qpdf"; argv[k++] = "--json=2"; argv[k++] = "--json-key=qpdf"; argv[k++] = pdf; argv[k] = NULL;
+	all = run_capture(argv, &st);
+	if (!(upd = tmp_file(j, ".json")) || !(f = fopen(upd, "w"))) { free(json); free(all); return pdf; }
 	fprintf(f, "{\"qpdf\": [{\"jsonversion\": 2, \"pushedinheritedpageresources\": false, \"calledgetallpages\": false, \"maxobjectid\": 0}, {");
 	for (s = json; (s = strstr(s, "\"fullname\": \"")); ) {
 		s += 13;
@@ -133,11 +135,8 @@ static const char *fill_fields(IP j, const char *pdf)
 		if (!*fv || !(obj = strstr(s, "\"object\": \""))) continue;
 		snprintf(num, sizeof num, "%.*s", (int)strcspn(obj + 11, "\""), obj + 11);
 		/* the field object's own dictionary, with /V replaced */
-		k = 0; argv[k++] = "qpdf"; argv[k++] = "--json=2"; argv[k++] = "--json-key=qpdf";
-		{ static __thread char o[40]; snprintf(o, sizeof o, "--json-object=%d", atoi(num)); argv[k++] = o; }
-		argv[k++] = pdf; argv[k] = NULL;
-		val = run_capture(argv, &st);
-		if ((obj = strstr(val, "\"value\": {"))) {
+		snprintf(key, sizeof key, "\"obj:%s\": {", num);
+		if ((obj = strstr(all, key)) && (obj = strstr(obj, "\"value\": {"))) {
 			char *v, *item;
 			/* a button's value is a name (its state), any other a string */
 			int btn = 0;
@@ -149,11 +148,10 @@ static const char *fill_fields(IP j, const char *pdf)
 			copy_pairs(f, obj, "\"/V\"");
 			fprintf(f, "}}");
 		}
-		free(val);
 	}
 	fprintf(f, "}]}\n");
 	fclose(f);
-	free(json);
+	free(json); free(all);
 	if (!any) return pdf;
 	return (out = update_from_json(j, pdf, upd)) ? out : pdf;
 }
