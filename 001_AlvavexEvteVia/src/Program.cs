@@ -44,7 +44,9 @@ namespace Alvavex.EvteVia
             settings.SetArgs(frame);
             if (settings.Print)
             {
-                // -p / -pt: print once the document has loaded, then end.
+                // -p / -pt: print once the document has loaded, then end. The viewer's handle makes the
+                // converter hand the document's completion to this thread (as when the frame is shown).
+                IntPtr viewerHandle = frame.Viewer.Handle;
                 frame.Viewer.OnFileCompleted += delegate(object sender, ViewerEventArgs e)
                 {
                     frame.BeginInvoke((MethodInvoker)delegate

@@ -122,6 +122,23 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void PrintOptionSpoolsTheDocumentAndEnds()
+        {
+            string spool = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var start = new System.Diagnostics.ProcessStartInfo("mono", "EvteVia.exe -p data/three-pages.pdf")
+                { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
+            start.EnvironmentVariables["COMOD_SPOOL_DIR"] = spool;
+            using (var program = System.Diagnostics.Process.Start(start))
+            {
+                bool ended = program.WaitForExit(30000);
+                if (!ended)
+                    program.Kill();
+                Assert.True(ended);
+            }
+            Assert.Single(Directory.GetFiles(spool));
+        }
+
+        [Fact]
         public void ASecondStartsFileIsOpenedByTheRunningWindow()
         {
             var frame = new ViewerFrame(true);
