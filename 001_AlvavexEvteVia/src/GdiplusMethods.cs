@@ -17,7 +17,7 @@ namespace Alvavex.EvteVia
             LimitSubpixel = 8,
         }
 
-        private static readonly bool RunsOnMono = Type.GetType("Mono.Runtime") != null;
+        internal static readonly bool RunsOnMono = Type.GetType("Mono.Runtime") != null;
 
         /// <summary>
         /// Returns a GDI+ status code, which the wrappers here never check, so a failed draw passes

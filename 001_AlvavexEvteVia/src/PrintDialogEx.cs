@@ -282,9 +282,14 @@ namespace Alvavex.EvteVia
 		{
 			_pd.hwndOwner = m_Parent;
 			// GetHdevmode and GetHdevnames allocate new global memory blocks, and the GlobalFree
-			// calls below release the handles PrintDlg hands back.
-			_pd.hDevMode = _Settings.GetHdevmode();
-			_pd.hDevNames = _Settings.GetHdevnames();
+			// calls below release the handles PrintDlg hands back. Mono's PrinterSettings has no
+			// device mode or names (they throw): there the answer and flags are handed on and the
+			// settings keep their printer.
+			if (!GdiplusMethods.RunsOnMono)
+			{
+				_pd.hDevMode = _Settings.GetHdevmode();
+				_pd.hDevNames = _Settings.GetHdevnames();
+			}
 
 			//
 			// Setup start flags (hook and device copies).
@@ -307,8 +312,11 @@ namespace Alvavex.EvteVia
 
 			// The settings are copied back even on cancel, so the current values are written back
 			// into PrinterSettings whichever button was pressed.
-			_Settings.SetHdevmode(_pd.hDevMode);
-			_Settings.SetHdevnames(_pd.hDevNames);
+			if (!GdiplusMethods.RunsOnMono)
+			{
+				_Settings.SetHdevmode(_pd.hDevMode);
+				_Settings.SetHdevnames(_pd.hDevNames);
+			}
 			_Settings.PrintToFile = ((_pd.Flags & PrintFlag.PD_PRINTTOFILE) == 0)?false:true;
 			// PD_PAGENUMS is tested before PD_SELECTION, so if both bits are set the range is
 			// taken as SomePages.

@@ -46,6 +46,23 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void PrintingAnnotationsFromTheDialogWithoutAPrinterShowsThePrintError()
+        {
+            // no CUPS server, so no printer (Mono's PrinterSettings has no Windows device mode)
+            Environment.SetEnvironmentVariable("CUPS_SERVER", "/nonexistent/cups.sock");
+            Viewer viewer = AnnotationJobsTests.OpenCopy("three-pages.pdf", out Document doc);
+            var engine = new Alvavex.EvteVia.Annotation.AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[0], AnnoTypeId = Alvavex.EvteVia.Annotation.AnnotationType.Rectangle };
+            engine.OnMouseDown(new PageCanvasEventArgs(10, 10));
+            engine.OnMouseUp(new PageCanvasEventArgs(60, 60));
+            var shown = MessageBoxId.Unknown;
+            viewer.OnMessageBoxShow += (s, e) => { shown = e.Id; return System.Windows.Forms.DialogResult.OK; };
+
+            Assert.False(doc.PrintUI(true, ""));
+            Assert.Equal(MessageBoxId.PrintError, shown);
+            doc.Close();
+        }
+
+        [Fact]
         public void MailCarriesTheDocumentToTheConfiguredServer()
         {
             var listener = new TcpListener(IPAddress.Loopback, 25);
