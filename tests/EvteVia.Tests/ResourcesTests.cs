@@ -29,5 +29,18 @@ namespace EvteVia.Tests
             imageList.ImageStream = (ImageListStreamer)new ComponentResourceManager(typeof(ViewOptions)).GetObject("imageList.ImageStream");
             Assert.Equal(6, imageList.Images.Count);
         }
+
+        [Fact]
+        public void GermanAndFrenchTextsComeFromTheSatelliteAssemblies()
+        {
+            foreach (var lang in new[] { new[] { "de", "Beenden", "Abbrechen" }, new[] { "fr", "Quitter", "Annuler" } })
+            {
+                var culture = new CultureInfo(lang[0]);
+                Assert.Equal(lang[1], Alvavex.EvteVia.Properties.Resources.ResourceManager.GetString("Exit", culture));
+                var button = new Button();
+                new ComponentResourceManager(typeof(SendMailForm)).ApplyResources(button, "m_Cancel", culture);
+                Assert.Equal(lang[2], button.Text);
+            }
+        }
     }
 }
