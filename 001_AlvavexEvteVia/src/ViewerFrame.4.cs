@@ -882,6 +882,8 @@ namespace Alvavex.EvteVia
                     menuClose.Enabled)
                 {
                     ApplicationCommands.CloseDocument.Execute();
+                    // the closed document's page canvases must not get the key after it
+                    e.Handled = true;
                 }
             }
 

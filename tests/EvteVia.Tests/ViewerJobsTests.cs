@@ -228,6 +228,28 @@ namespace EvteVia.Tests
             });
         }
 
+        [Fact]
+        public void CtrlWClosesTheDocumentAndTheWindowStays()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                // Control held down as Mono's X11 keyboard records it; W reaches the page canvas
+                var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                object keyboard = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", flags).GetValue(null);
+                var keys = (byte[])keyboard.GetType().GetField("key_state_table", flags).GetValue(keyboard);
+                keys[(int)Keys.ControlKey] |= 0x80;
+                try
+                {
+                    // the closed document's canvas got the key too and ended the program
+                    PageCanvas canvas = doc.PageCanvasList[0];
+                    typeof(Control).GetMethod("WndProc", flags).Invoke(canvas, new object[] { Message.Create(canvas.Handle, 0x100, (IntPtr)Keys.W, IntPtr.Zero) });
+                }
+                finally { keys[(int)Keys.ControlKey] &= 0x7f; }
+                Assert.False(doc.IsOpen);
+                Assert.Equal(0, viewer.PageCount);
+            });
+        }
+
         private static Elegant.Ui.Button FindCommandButton(Control parent, string commandName)
         {
             foreach (Control c in parent.Controls)
