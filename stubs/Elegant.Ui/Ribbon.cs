@@ -145,7 +145,8 @@ namespace Elegant.Ui
 	public class RibbonGroup : System.Windows.Forms.Panel, ISupportInitialize
 	{
 		private const int CaptionHeight = 16;
-		private bool m_DialogLauncherButtonVisible;
+		// shown unless the designer hides it, as in the library
+		private bool m_DialogLauncherButtonVisible = true;
 
 		public RibbonGroup()
 		{
