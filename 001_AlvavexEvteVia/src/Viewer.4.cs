@@ -727,7 +727,13 @@ namespace Alvavex.EvteVia
 
         private void checkBoxHighlight_CheckedChanged(object sender, EventArgs e)
         {
+            toggleButtonHighlightAll.Pressed = checkBoxHighlight.Checked;
             currentDocument.RefreshDisplayPanel();
+        }
+
+        private void toggleButtonHighlightAll_Click(object sender, EventArgs e)
+        {
+            SearchHighlightAll = toggleButtonHighlightAll.Pressed;
         }
 
         #endregion

@@ -449,6 +449,7 @@ namespace Alvavex.EvteVia
             this.toggleButtonHighlightAll.Font = null;
             this.toggleButtonHighlightAll.Id = "8261481a-3b05-407c-86be-f11be3c9b976";
             this.toggleButtonHighlightAll.Name = "toggleButtonHighlightAll";
+            this.toggleButtonHighlightAll.Click += new System.EventHandler(this.toggleButtonHighlightAll_Click);
             // 
             // checkBoxMatchCase
             // 

@@ -181,6 +181,20 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void HighlightAllInTheSearchPanelHighlightsEveryHit()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                viewer.SearchUIVisible = true;
+                var toggle = (Elegant.Ui.ToggleButton)typeof(Viewer).GetField("toggleButtonHighlightAll", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(viewer);
+                toggle.PerformClick();
+                Assert.True(viewer.SearchHighlightAll);
+                toggle.PerformClick();
+                Assert.False(viewer.SearchHighlightAll);
+            });
+        }
+
+        [Fact]
         public void MatchCaseFindsOnlyTheWordAsWritten()
         {
             WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
