@@ -584,7 +584,9 @@ namespace Alvavex.EvteVia
 			{
 				if (mousePanning)
 				{
-					Point screenPoint = ((PageCanvas)sender).PointToScreen(new Point(args.X, args.Y));
+					// The pointer itself: the canvas under it moves with each step, so a point taken
+					// from the event and the canvas's new place added the last step again.
+					Point screenPoint = Control.MousePosition;
 					// The drag distance is inverted so the content follows the mouse.
 					int dx = _mouseDownScreenPoint.X - screenPoint.X;
 					int dy = _mouseDownScreenPoint.Y - screenPoint.Y;

@@ -150,6 +150,28 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void PanFollowsTheDragByItsDistance()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                frame.Show();
+                viewer.ViewerMode = ViewerMode.Hand;
+                Control surface = doc.PageCanvasList[0].Surface;
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                System.Drawing.Point start = surface.PointToScreen(new System.Drawing.Point(100, 300));
+                Cursor.Position = start;
+                typeof(Control).GetMethod("OnMouseDown", flags).Invoke(surface, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 100, 300, 0) });
+                // 10 pixels up; the page canvases are laid out again under the still pointer,
+                // and Mono repeats the move, still relative to where the canvas was
+                Cursor.Position = new System.Drawing.Point(start.X, start.Y - 10);
+                for (int i = 0; i < 2; i++)
+                    typeof(Control).GetMethod("OnMouseMove", flags).Invoke(surface, new object[] { new MouseEventArgs(MouseButtons.Left, 0, 100, 290, 0) });
+                Assert.Equal(1, doc.ScrollingState.PageStart);
+                Assert.Equal(10, doc.ScrollingState.ScaledPosition.Y);
+            });
+        }
+
+        [Fact]
         public void RotatingAPageTurnsItOnItsSide()
         {
             WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
