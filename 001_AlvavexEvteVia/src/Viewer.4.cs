@@ -863,6 +863,8 @@ namespace Alvavex.EvteVia
             }
             PointF topLeft = new PointF(Math.Min(p1.X, p2.X), p1.Y);
             PointF bottomRight = new PointF(Math.Max(p1.X, p2.X), p2.Y);
+            // as a zoom set by hand: fit width or height would put its own zoom back
+            PageScaleMode = PageScaleMode.None;
             currentDocument.ScrollingState.ScrollToScaledRect(pageStart, topLeft, pageEnd, bottomRight, 0, true);
         }
 

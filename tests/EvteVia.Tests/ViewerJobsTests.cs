@@ -157,18 +157,39 @@ namespace EvteVia.Tests
                 frame.Show();
                 viewer.ViewerMode = ViewerMode.Hand;
                 Control surface = doc.PageCanvasList[0].Surface;
-                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
                 System.Drawing.Point start = surface.PointToScreen(new System.Drawing.Point(100, 300));
                 Cursor.Position = start;
-                typeof(Control).GetMethod("OnMouseDown", flags).Invoke(surface, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 100, 300, 0) });
+                Mouse(surface, "OnMouseDown", 100, 300);
                 // 10 pixels up; the page canvases are laid out again under the still pointer,
                 // and Mono repeats the move, still relative to where the canvas was
                 Cursor.Position = new System.Drawing.Point(start.X, start.Y - 10);
                 for (int i = 0; i < 2; i++)
-                    typeof(Control).GetMethod("OnMouseMove", flags).Invoke(surface, new object[] { new MouseEventArgs(MouseButtons.Left, 0, 100, 290, 0) });
+                    Mouse(surface, "OnMouseMove", 100, 290);
                 Assert.Equal(1, doc.ScrollingState.PageStart);
                 Assert.Equal(10, doc.ScrollingState.ScaledPosition.Y);
             });
+        }
+
+        [Fact]
+        public void ZoomToSelectionFromFitWidthZoomsTheRectangleToTheView()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                viewer.PageScaleMode = PageScaleMode.FitWidth;
+                float fitWidth = viewer.ZoomFactor;
+                viewer.ViewerMode = ViewerMode.Zoom;
+                Control surface = doc.PageCanvasList[0].Surface;
+                Mouse(surface, "OnMouseDown", 100, 100);
+                Mouse(surface, "OnMouseUp", 200, 150);
+                // 100 pixels across at fit width now fill the view's width (fit width put its zoom back)
+                Assert.True(viewer.ZoomFactor > 2 * fitWidth);
+            });
+        }
+
+        // Hands a left-button event to a control's handler (OnMouseDown, OnMouseMove, OnMouseUp) as its window does.
+        private static void Mouse(Control control, string handler, int x, int y)
+        {
+            typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
         }
 
         [Fact]
