@@ -830,11 +830,17 @@ namespace Alvavex.EvteVia
                     fi.Close();
                     fi.Dispose();
                     using (MemoryStream stream = new MemoryStream(ba))
+                    using (Bitmap decoded = new Bitmap(stream))
                     {
-                        bmp = new Bitmap(stream);
+                        // Mono: libgdiplus draws an image without alpha (a 24-bit page PNG) into the double-buffered
+                        // surface at a height scale of 1 (the page at 100 %) as nothing, and nothing after it in that
+                        // paint; a 32-bit copy is drawn
+                        bmp = new Bitmap(decoded);
                         // Mono: libgdiplus reads 0 dpi where GDI+ reads 96 for a JPEG or BMP without a resolution
-                        if (bmp.HorizontalResolution == 0)
+                        if (decoded.HorizontalResolution == 0)
                             bmp.SetResolution(96, 96);
+                        else
+                            bmp.SetResolution(decoded.HorizontalResolution, decoded.VerticalResolution);
                     }
                 }
             }

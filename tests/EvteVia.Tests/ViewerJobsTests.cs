@@ -130,6 +130,32 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void PageTextIsOnScreenAtOriginalSize()
+        {
+            // A4 of 595 x 842 points: its page PNG is as high as the page at 100 %
+            string file = NativeModuleTests.Temp(".pdf");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "three-pages.pdf"), file);
+            WithOpenFrame(file, (frame, viewer, doc) =>
+            {
+                frame.Show();
+                viewer.ZoomFactor = 1.0f;
+                DocumentTests.Pump(() => false, 2);
+                // what the window shows (the surface paints into a back buffer), not a second drawing
+                Control surface = doc.PageCanvasList[0].Surface;
+                using (var shot = new System.Drawing.Bitmap(300, 300))
+                {
+                    using (var g = System.Drawing.Graphics.FromImage(shot))
+                        g.CopyFromScreen(surface.PointToScreen(System.Drawing.Point.Empty), System.Drawing.Point.Empty, shot.Size);
+                    int dark = 0;
+                    for (int x = 0; x < shot.Width; x++)
+                        for (int y = 0; y < shot.Height; y++)
+                            if (shot.GetPixel(x, y).GetBrightness() < 0.5f) dark++;
+                    Assert.True(dark > 100, "page drawn blank at 100 %");
+                }
+            });
+        }
+
+        [Fact]
         public void SinglePageLayoutShowsOnePageAndPanModeTakesTheMouse()
         {
             WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
