@@ -130,6 +130,32 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void PageTextIsOnScreenAtOriginalSize()
+        {
+            // A4 of 595 x 842 points: its page PNG is as high as the page at 100 %
+            string file = NativeModuleTests.Temp(".pdf");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "three-pages.pdf"), file);
+            WithOpenFrame(file, (frame, viewer, doc) =>
+            {
+                frame.Show();
+                viewer.ZoomFactor = 1.0f;
+                DocumentTests.Pump(() => false, 2);
+                // what the window shows (the surface paints into a back buffer), not a second drawing
+                Control surface = doc.PageCanvasList[0].Surface;
+                using (var shot = new System.Drawing.Bitmap(300, 300))
+                {
+                    using (var g = System.Drawing.Graphics.FromImage(shot))
+                        g.CopyFromScreen(surface.PointToScreen(System.Drawing.Point.Empty), System.Drawing.Point.Empty, shot.Size);
+                    int dark = 0;
+                    for (int x = 0; x < shot.Width; x++)
+                        for (int y = 0; y < shot.Height; y++)
+                            if (shot.GetPixel(x, y).GetBrightness() < 0.5f) dark++;
+                    Assert.True(dark > 100, "page drawn blank at 100 %");
+                }
+            });
+        }
+
+        [Fact]
         public void SinglePageLayoutShowsOnePageAndPanModeTakesTheMouse()
         {
             WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
@@ -147,6 +173,49 @@ namespace EvteVia.Tests
                 pan.PerformClick();
                 Assert.Equal(ViewerMode.Hand, viewer.ViewerMode);
             });
+        }
+
+        [Fact]
+        public void PanFollowsTheDragByItsDistance()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                frame.Show();
+                viewer.ViewerMode = ViewerMode.Hand;
+                Control surface = doc.PageCanvasList[0].Surface;
+                System.Drawing.Point start = surface.PointToScreen(new System.Drawing.Point(100, 300));
+                Cursor.Position = start;
+                Mouse(surface, "OnMouseDown", 100, 300);
+                // 10 pixels up; the page canvases are laid out again under the still pointer,
+                // and Mono repeats the move, still relative to where the canvas was
+                Cursor.Position = new System.Drawing.Point(start.X, start.Y - 10);
+                for (int i = 0; i < 2; i++)
+                    Mouse(surface, "OnMouseMove", 100, 290);
+                Assert.Equal(1, doc.ScrollingState.PageStart);
+                Assert.Equal(10, doc.ScrollingState.ScaledPosition.Y);
+            });
+        }
+
+        [Fact]
+        public void ZoomToSelectionFromFitWidthZoomsTheRectangleToTheView()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                viewer.PageScaleMode = PageScaleMode.FitWidth;
+                float fitWidth = viewer.ZoomFactor;
+                viewer.ViewerMode = ViewerMode.Zoom;
+                Control surface = doc.PageCanvasList[0].Surface;
+                Mouse(surface, "OnMouseDown", 100, 100);
+                Mouse(surface, "OnMouseUp", 200, 150);
+                // 100 pixels across at fit width now fill the view's width (fit width put its zoom back)
+                Assert.True(viewer.ZoomFactor > 2 * fitWidth);
+            });
+        }
+
+        // Hands a left-button event to a control's handler (OnMouseDown, OnMouseMove, OnMouseUp) as its window does.
+        private static void Mouse(Control control, string handler, int x, int y)
+        {
+            typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
         }
 
         [Fact]
@@ -177,6 +246,20 @@ namespace EvteVia.Tests
                 Assert.Equal(2, doc.CurrentSearchHit.Page);
                 Assert.True(doc.SearchPrevious());
                 Assert.Equal(1, doc.CurrentSearchHit.Page);
+            });
+        }
+
+        [Fact]
+        public void HighlightAllInTheSearchPanelHighlightsEveryHit()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                viewer.SearchUIVisible = true;
+                var toggle = (Elegant.Ui.ToggleButton)typeof(Viewer).GetField("toggleButtonHighlightAll", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(viewer);
+                toggle.PerformClick();
+                Assert.True(viewer.SearchHighlightAll);
+                toggle.PerformClick();
+                Assert.False(viewer.SearchHighlightAll);
             });
         }
 
@@ -223,6 +306,28 @@ namespace EvteVia.Tests
                 var menu = (Elegant.Ui.ApplicationMenu)typeof(ViewerFrame).GetField("applicationMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frame);
                 menu.Show(frame, System.Drawing.Point.Empty);
                 FindCommandButton(menu.Child, "CloseDocument").PerformClick();
+                Assert.False(doc.IsOpen);
+                Assert.Equal(0, viewer.PageCount);
+            });
+        }
+
+        [Fact]
+        public void CtrlWClosesTheDocumentAndTheWindowStays()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                // Control held down as Mono's X11 keyboard records it; W reaches the page canvas
+                var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                object keyboard = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", flags).GetValue(null);
+                var keys = (byte[])keyboard.GetType().GetField("key_state_table", flags).GetValue(keyboard);
+                keys[(int)Keys.ControlKey] |= 0x80;
+                try
+                {
+                    // the closed document's canvas got the key too and ended the program
+                    PageCanvas canvas = doc.PageCanvasList[0];
+                    typeof(Control).GetMethod("WndProc", flags).Invoke(canvas, new object[] { Message.Create(canvas.Handle, 0x100, (IntPtr)Keys.W, IntPtr.Zero) });
+                }
+                finally { keys[(int)Keys.ControlKey] &= 0x7f; }
                 Assert.False(doc.IsOpen);
                 Assert.Equal(0, viewer.PageCount);
             });
