@@ -100,6 +100,11 @@ namespace EvteVia.Tests
                 Assert.IsType(shape.Value, anno.Renderer);
                 Assert.Equal(new Rectangle(100, shape.Key == AnnotationType.Line ? 200 : 202, 200, shape.Key == AnnotationType.Line ? 100 : 98),
                     anno.Renderer.GetBoundingBox());
+                // a click inside the new shape (as PageCanvas: hit, click-down point, plain Resize) leaves it in place
+                anno.AnnoHit = AnnotationHit.InnerHit;
+                anno.Renderer.BackupPath();
+                anno.Renderer.ClickDownPoint = new Point(200, 250);
+                Assert.False(anno.Renderer.Resize(new Point(200, 250)));
             }
 
             viewer.CurrentStamp = new Alvavex.EvteVia.Archive.StampData { Name = "Approved", Text = "APPROVED" };

@@ -1382,6 +1382,9 @@ namespace Alvavex.EvteVia.Annotation
                                 // AdhocSign is not added as an annotation. It becomes a signature
                                 // field below.
                                 m_PageCanvas.AddNewAnnoToActiveLayer(m_NewAnno);
+                                // A plain Resize ends the creation drag, so its last point is not
+                                // taken as the start of the first move.
+                                m_NewAnno.Renderer.Resize(new Point(p_event.X, p_event.Y));
                                 m_Viewer.CurrentDocument.AddSelectedAnnotation(m_NewAnno, true);
 							}
 						}
