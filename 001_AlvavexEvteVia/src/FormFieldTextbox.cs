@@ -120,8 +120,8 @@ namespace Alvavex.EvteVia
 			}
 			if (Highlight && Mode != FormFieldMode.Edit && !Style.ReadOnly)
 				m_Control.BackColor = Color.FromArgb(Viewer.FieldHighlightColor.R, Viewer.FieldHighlightColor.G, Viewer.FieldHighlightColor.B);
-			else if (!Style.BackColor.IsEmpty)
-				m_Control.BackColor = Style.BackColor;
+			else
+				m_Control.BackColor = Style.BackColor.IsEmpty ? SystemColors.Window : Style.BackColor;
 			if (Highlight && Style.Required && !Style.ReadOnly)
 			{
 				Rectangle borderRect = m_Control.Bounds;

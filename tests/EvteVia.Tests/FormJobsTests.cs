@@ -1,5 +1,8 @@
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Alvavex.EvteVia;
 using Xunit;
 
@@ -66,6 +69,20 @@ namespace EvteVia.Tests
             Assert.Contains("\"/Subtype\": \"/Square\"", Qpdf("--json=2 --json-key=qpdf " + doc.Filename));
             Assert.Contains("\"fullname\": \"Agree\"", Qpdf("--json --json-key=acroform " + doc.Filename));
             Assert.False(File.Exists(doc.Filename + ".xfdf"));
+        }
+
+        [Fact]
+        public void HighlightSwitchedOffGivesTheTextFieldItsBackgroundBack()
+        {
+            AnnotationJobsTests.OpenCopy("form.pdf", out Document doc);
+            PageCanvas canvas = doc.PageCanvasList[0];
+            using (var g = Graphics.FromImage(new Bitmap(10, 10)))
+            {
+                canvas.DrawFormFields(new Rectangle(0, 0, 2000, 2000), g, true, 1);
+                canvas.DrawFormFields(new Rectangle(0, 0, 2000, 2000), g, false, 1);
+            }
+            Assert.Equal(SystemColors.Window, canvas.Surface.Controls.OfType<TextBox>().Single().BackColor);
+            doc.Close();
         }
     }
 }
