@@ -147,6 +147,10 @@ namespace Alvavex.EvteVia
 				if (m_Control != null)
 					m_Control.Focus();
 			}
+			// Leaving the edit mode hands the keyboard back to the page, so that keys meant for the next
+			// field (Space on a check box) do not land in this box.
+			else if (m_Control != null && m_Control.Focused)
+				Surface.Focus();
 			OnFieldStateChanged(new FieldEventArgs(Name, GetValue()));
 			return true;
 		}

@@ -595,8 +595,9 @@ namespace Alvavex.EvteVia
 
         public void DoFieldClick()
         {
-            if (currentDocument.IsOpen && currentDocument.FormFieldHasFocus())
-                currentDocument.ViewerForm.HandleFieldClick(ViewerForm.CurrentEditField, 0, 0);
+            // Space acts on the field in edit mode as a click does: a check box toggles.
+            if (currentDocument.IsOpen && currentDocument.FormFieldHasFocus() && Formular.Editable && currentDocument.IsFormfieldsFillingInEnabled)
+                ViewerForm.CurrentEditField.OnKeyPressed(Keys.Space);
         }
 
         #endregion

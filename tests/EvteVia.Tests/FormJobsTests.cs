@@ -84,5 +84,18 @@ namespace EvteVia.Tests
             Assert.Equal(SystemColors.Window, canvas.Surface.Controls.OfType<TextBox>().Single().BackColor);
             doc.Close();
         }
+
+        [Fact]
+        public void SpaceTicksTheCheckBoxReachedWithReturn()
+        {
+            Viewer viewer = AnnotationJobsTests.OpenCopy("form.pdf", out Document doc);
+            doc.ViewerForm.HandleTabKey(true);
+            doc.ViewerForm.HandleTabKey(true);   // Name, then Agree
+
+            viewer.DoFieldClick();   // the frame's Space
+
+            Assert.True(((FormFieldButtonBase)doc.ViewerForm.CurrentEditField).Checked);
+            doc.Close();
+        }
     }
 }
