@@ -2570,7 +2570,7 @@ namespace Alvavex.EvteVia
 
 			if ((m_Viewer.ViewerMode == ViewerMode.PanZoom) || ((m_Viewer.ViewerMode == ViewerMode.Hand) && (!m_Viewer.IsPanning())))
 			{
-				if ((clickedElement != null) && clickedElement.MoveEnabled && (clickedElement.AnnoHit != AnnotationHit.None) && _document.EditableAnnotations
+				if ((clickedElement != null) && clickedElement.Layer.EditEnabled && clickedElement.MoveEnabled && (clickedElement.AnnoHit != AnnotationHit.None) && _document.EditableAnnotations
 					&& ((_document.DocPermissions == null) || _document.DocPermissions.ModifyAnnotations || _document.HasOwnerPassword))
 				{
 					if (e.Button == MouseButtons.Left)

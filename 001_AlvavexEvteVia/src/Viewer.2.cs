@@ -130,6 +130,8 @@ namespace Alvavex.EvteVia
 				// only when the visible zoom really changes.
 				Document oldDocument = currentDocument;
 				currentDocument = newDocument;
+				// The layers the document added while it opened (not yet current) go to the pane now.
+				outlookNavBar.LayersList.AddLayers(newDocument.Layers);
 
 				#region Annotation
 				SendOnNewFile(new ViewerEventArgs(UIEvent.Unknown, (object)((Document)newDocument).Filename, newDocument.MimeType.ToString()));

@@ -31,6 +31,16 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void LayersPaneListsTheLayerOfTheOpenedDocument()
+        {
+            Viewer viewer = OpenCopy("three-pages.pdf", out Document doc);
+            Control flow = viewer.outlookNavBar.LayersList.Controls[0].Controls[0];   // panelUI, flowLayout
+
+            Assert.Same(doc.Layers[0], ((Layer)Assert.Single(flow.Controls)).AnnotationLayer);
+            doc.Close();
+        }
+
+        [Fact]
         public void NoteDrawnOnAPageIsSavedBesideThePdfAndLoadedWithIt()
         {
             Viewer viewer = OpenCopy("three-pages.pdf", out Document doc);
