@@ -120,8 +120,8 @@ namespace Alvavex.EvteVia
 			}
 			if (Highlight && Mode != FormFieldMode.Edit && !Style.ReadOnly)
 				m_Control.BackColor = Color.FromArgb(Viewer.FieldHighlightColor.R, Viewer.FieldHighlightColor.G, Viewer.FieldHighlightColor.B);
-			else if (!Style.BackColor.IsEmpty)
-				m_Control.BackColor = Style.BackColor;
+			else
+				m_Control.BackColor = Style.BackColor.IsEmpty ? SystemColors.Window : Style.BackColor;
 			if (Highlight && Style.Required && !Style.ReadOnly)
 			{
 				Rectangle borderRect = m_Control.Bounds;
@@ -147,6 +147,10 @@ namespace Alvavex.EvteVia
 				if (m_Control != null)
 					m_Control.Focus();
 			}
+			// Leaving the edit mode hands the keyboard back to the page, so that keys meant for the next
+			// field (Space on a check box) do not land in this box.
+			else if (m_Control != null && m_Control.Focused)
+				Surface.Focus();
 			OnFieldStateChanged(new FieldEventArgs(Name, GetValue()));
 			return true;
 		}
