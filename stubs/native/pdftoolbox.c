@@ -13,19 +13,19 @@
 
 #define MAXIN 64
 
-/* InputFilename: ["{pages};"] file [";" file ...], with '\\' and '\;' escaped. */
-static int inputs(IP j, char *sel, size_t selmax, char **files)
+/* InputFilename: ["{pages};"] file [";" ["{pages};"] file ...], with '\\' and '\;' escaped; sel[i]
+ * is the page selection before file i ("" when none). */
+static int inputs(IP j, char sel[][256], char **files)
 {
 	const char *v = prop(j, "InputFilename"), *e;
 	char *cur = malloc(strlen(v) + 1);
 	int n = 0, k = 0;
-	sel[0] = 0;
-	if (*v == '{' && (e = strstr(v, "};"))) { snprintf(sel, selmax, "%.*s", (int)(e - v - 1), v + 1); v = e + 2; }
-	for (;; v++) {
+	for (sel[0][0] = 0;; v++) {
+		if (!k && *v == '{' && n < MAXIN && (e = strstr(v, "};"))) { snprintf(sel[n], 256, "%.*s", (int)(e - v - 1), v + 1); v = e + 1; continue; }
 		if (*v == '\\' && (v[1] == '\\' || v[1] == ';')) { cur[k++] = *++v == ';' ? ';' : '/'; continue; }
 		if (*v && *v != ';') { cur[k++] = *v == '\\' ? '/' : *v; continue; }
 		cur[k] = 0;
-		if (k && n < MAXIN) files[n++] = strdup(cur);
+		if (k && n < MAXIN) { files[n++] = strdup(cur); if (n < MAXIN) sel[n][0] = 0; }
 		k = 0;
 		if (!*v) break;
 	}
@@ -43,12 +43,12 @@ static void results(IP j, pdfinfo_t *pi)
 }
 
 /* One decrypted PDF of all inputs and selected pages (qpdf), for merge, save and print. */
-static const char *one_pdf(IP j, char **files, int n, const char *sel)
+static const char *one_pdf(IP j, char **files, int n, char sel[][256])
 {
 	const char *argv[MAXIN * 2 + 16], *out = tmp_file(j, ".pdf");
 	int k = 0, i;
 	argv[k++] = "qpdf"; argv[k++] = "--decrypt"; argv[k++] = "--empty"; argv[k++] = "--pages";
-	for (i = 0; i < n; i++) { argv[k++] = files[i]; pw_args(j, argv, &k, 1); argv[k++] = *sel && n == 1 ? sel : "1-z"; }
+	for (i = 0; i < n; i++) { argv[k++] = files[i]; pw_args(j, argv, &k, 1); argv[k++] = *sel[i] ? sel[i] : "1-z"; }
 	argv[k++] = "--"; argv[k++] = out; argv[k] = NULL;
 	if (!out || qpdf_failed(run(NULL, argv))) { fail(j, 5, "qpdf could not assemble the PDF"); return NULL; }
 	return out;
@@ -319,25 +319,28 @@ static const char *annots_pdf(IP j, const char *pdf)
 
 static IP join(IP j)
 {
-	char sel[256], *files[MAXIN];
+	char sel[MAXIN][256], *files[MAXIN];
 	const char *fmt = prop(j, "OutputFormat"), *pdf, *dst;
 	pdfinfo_t pi[MAXIN];
-	int n = inputs(j, sel, sizeof sel, files), i, total = 0, first = 1, opened = 0;
+	int n = inputs(j, sel, files), i, total = 0, first = 1, opened = 0, kept = 0, pg;
 	IP r = 1;
 	if (!n) return fail(j, 2, "InputFilename not set");
-	for (i = 0; i < n && r; i++, opened++) { r = pdf_open(j, files[i], &pi[i]); total += pi[i].pages; }
+	for (i = 0; i < n && r; i++, opened++) { /* kept: the pages of the saved PDF */
+		r = pdf_open(j, files[i], &pi[i]); total += pi[i].pages;
+		for (pg = 1; r && pg <= pi[i].pages; pg++) kept += page_selected(sel[i], pg);
+	}
 	if (r) { char t[16]; results(j, &pi[0]); snprintf(t, sizeof t, "%d", total); put_prop(j, "PageCount", t); }
 	if (r && (!strcmp(fmt, "FormatWebview") || !strcmp(fmt, "FormatView"))) {
 		dst = *prop(j, "OutputFilename") ? prop(j, "OutputFilename") : prop(j, "MetaFilename");
 		if (!*dst) r = fail(j, 87, "OutputFilename not set");
 		for (i = 0; r && i < n; first += pi[i++].pages) {
 			char *d = unix_path(dst);
-			r = pdf_webview(j, files[i], &pi[i], n == 1 ? sel : "", d, first, total);
+			r = pdf_webview(j, files[i], &pi[i], n == 1 ? sel[0] : "", d, first, total);
 			free(d);
 		}
 	}
 	else if (r && (!strcmp(fmt, "FormatTiff") || !strcmp(fmt, "FormatPng") || !strcmp(fmt, "FormatJpeg")))
-		r = render_images(j, files[0], sel, &pi[0], fmt);
+		r = render_images(j, files[0], sel[0], &pi[0], fmt);
 	/* without OutputFormat a join with an output writes a PDF (the viewer's save) */
 	else if (r && (!strcmp(fmt, "FormatPdf") || !strcmp(fmt, "FormatPrinter") ||
 		(!*fmt && (*prop(j, "OutputFilename") || prop_ptr(j, "MemoryOutputCallback"))))) {
@@ -345,7 +348,7 @@ static IP join(IP j)
 		else {
 			pdf = fill_fields(j, pdf);
 			if (*prop(j, "BackgroundFilename")) pdf = underlay(j, pdf);
-			if (!strcmp(prop(j, "ApplyRedactAnnotations"), "1") ? !(pdf = redact_pdf(j, pdf, total)) : *prop(j, "AnnotationsFilename") && !(pdf = annots_pdf(j, pdf))) r = 0;
+			if (!strcmp(prop(j, "ApplyRedactAnnotations"), "1") ? !(pdf = redact_pdf(j, pdf, kept)) : *prop(j, "AnnotationsFilename") && !(pdf = annots_pdf(j, pdf))) r = 0;
 		}
 		if (r && pdf) {
 			if (*prop(j, "PageRotation")) { /* "degrees" for all pages, or "page,degrees;page,degrees..." */

@@ -31,6 +31,21 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void SaveAsWritesAPastedPageWhereItWasPasted()
+        {
+            Viewer viewer = AnnotationJobsTests.OpenCopy("three-pages.pdf", out Document doc);
+            Assert.True(doc.Select(1, true));
+            Assert.True(doc.CopySelected());
+            doc.ProcessInsert(3, false);
+            string target = doc.Filename + "-saved.pdf";
+
+            Assert.True(viewer.SaveAs(target));
+            doc.Close();
+
+            Assert.Equal("4", FormJobsTests.Qpdf("--show-npages " + target).Trim());
+        }
+
+        [Fact]
         public void PrintingWithoutAnnotationsSendsThePdfToThePrinter()
         {
             string spool = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
