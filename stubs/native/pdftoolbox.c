@@ -55,33 +55,29 @@ static const char *one_pdf(IP j, char **files, int n, char sel[][256])
 }
 
 /* Stationery, BackgroundFilename "{2,5;0;7};paper.pdf[;{...};other.pdf]": page i of the paper lies
- * under the document pages of the i-th group ("0": none), through qpdf --underlay. */
+ * under the document pages of the i-th group ("0": none), through one qpdf --underlay run per
+ * group (qpdf takes one underlay a run); NULL when qpdf fails. */
 static const char *underlay(IP j, const char *pdf)
 {
-	static __thread char opt[2 * MAXIN][48];
-	char *bg = strdup(prop(j, "BackgroundFilename")), *s = bg, *paper[MAXIN], *grp, *end, *next, *save;
-	const char *argv[4 + 6 * MAXIN], *out = tmp_file(j, ".pdf");
-	int n = 0, k = 0, np = 0, g;
-	argv[n++] = "qpdf"; argv[n++] = pdf; argv[n++] = out;
-	while (*s == '{' && (end = strstr(s, "};")) && np < MAXIN) {
+	char *bg = strdup(prop(j, "BackgroundFilename")), *s = bg, *paper, *grp, *end, *next, *save, to[48], rep[48];
+	const char *argv[12], *out;
+	int g;
+	while (pdf && *s == '{' && (end = strstr(s, "};"))) {
 		*end = 0;
 		if ((next = strstr(end + 2, ";{"))) *next = 0;
-		paper[np] = unix_path(end + 2);
-		for (g = 1, grp = strtok_r(s + 1, ";", &save); grp && k < 2 * MAXIN; grp = strtok_r(NULL, ";", &save), g++)
+		paper = unix_path(end + 2);
+		for (g = 1, grp = strtok_r(s + 1, ";", &save); pdf && grp; grp = strtok_r(NULL, ";", &save), g++)
 			if (strcmp(grp, "0")) {
-				argv[n++] = "--underlay"; argv[n++] = paper[np];
-				snprintf(opt[k], sizeof opt[k], "--to=%s", grp); argv[n++] = opt[k++];
-				argv[n++] = "--from=";
-				snprintf(opt[k], sizeof opt[k], "--repeat=%d", g); argv[n++] = opt[k++];
-				argv[n++] = "--";
+				snprintf(to, sizeof to, "--to=%s", grp); snprintf(rep, sizeof rep, "--repeat=%d", g);
+				out = tmp_file(j, ".pdf");
+				argv[0] = "qpdf"; argv[1] = pdf; argv[2] = out; argv[3] = "--underlay"; argv[4] = paper;
+				argv[5] = to; argv[6] = "--from="; argv[7] = rep; argv[8] = "--"; argv[9] = NULL;
+				pdf = out && !qpdf_failed(run(NULL, argv)) ? out : (fail(j, 5, "qpdf could not lay %s under pages %s", paper, grp), NULL);
 			}
-		np++;
+		free(paper);
 		if (!next) break;
 		s = next + 1;
 	}
-	argv[n] = NULL;
-	if (n > 3 && !qpdf_failed(run(NULL, argv))) pdf = out;
-	while (np) free(paper[--np]);
 	free(bg);
 	return pdf;
 }
@@ -347,8 +343,8 @@ static IP join(IP j)
 		if (!(pdf = one_pdf(j, files, n, sel))) r = 0;
 		else {
 			pdf = fill_fields(j, pdf);
-			if (*prop(j, "BackgroundFilename")) pdf = underlay(j, pdf);
-			if (!strcmp(prop(j, "ApplyRedactAnnotations"), "1") ? !(pdf = redact_pdf(j, pdf, kept)) : *prop(j, "AnnotationsFilename") && !(pdf = annots_pdf(j, pdf))) r = 0;
+			if (*prop(j, "BackgroundFilename") && !(pdf = underlay(j, pdf))) r = 0;
+			else if (!strcmp(prop(j, "ApplyRedactAnnotations"), "1") ? !(pdf = redact_pdf(j, pdf, kept)) : *prop(j, "AnnotationsFilename") && !(pdf = annots_pdf(j, pdf))) r = 0;
 		}
 		if (r && pdf) {
 			if (*prop(j, "PageRotation")) { /* "degrees" for all pages, or "page,degrees;page,degrees..." */

@@ -113,19 +113,20 @@ namespace EvteVia.Tests
         [Fact]
         public void ChosenStationeryLiesUnderTheSavedPage()
         {
-            string paper = Pdf("LETTERHEAD"), target = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
-            var viewer = new Viewer();
+            string paper = Pdf("LETTERHEAD"), second = Pdf("SECOND PAPER"), target = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            Viewer viewer = AnnotationJobsTests.OpenCopy("three-pages.pdf", out Document doc);
             viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
-            DocumentTests.Open(viewer, Pdf("Dear customer"));
 
             viewer.StationeryManager.RequestStationeryMetafile(paper, 1, 1);
-            Assert.Equal("{1};" + paper, viewer.StationeryManager.BuildProperty());
+            viewer.StationeryManager.RequestStationeryMetafile(second, 1, 2);
+            Assert.Equal("{1};" + paper + ";{2};" + second, viewer.StationeryManager.BuildProperty());
             Assert.True(viewer.SaveAs(target));
 
-            var text = new System.Diagnostics.ProcessStartInfo("pdftotext", target + " -") { UseShellExecute = false, RedirectStandardOutput = true };
-            string saved = System.Diagnostics.Process.Start(text).StandardOutput.ReadToEnd();
-            Assert.Contains("LETTERHEAD", saved);
-            Assert.Contains("Dear customer", saved);
+            Func<int, string> page = nr => System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-f " + nr + " -l " + nr + " " + target + " -")
+                { UseShellExecute = false, RedirectStandardOutput = true }).StandardOutput.ReadToEnd();
+            Assert.Contains("LETTERHEAD", page(1));
+            Assert.Contains("page one text", page(1));
+            Assert.Contains("SECOND PAPER", page(2));
             viewer.CloseOpenDocuments();
         }
     
