@@ -253,8 +253,9 @@ static const char *annots_pdf(IP j, const char *pdf)
 	argv[0] = "qpdf"; argv[1] = "--json=2"; argv[2] = "--json-key=pages"; argv[3] = "--json-key=qpdf"; argv[4] = pdf; argv[5] = NULL;
 	json = run_capture(argv, &st);
 	o = strstr(json, "\"maxobjectid\":"); maxid = o ? atoi(o + 14) : 0;
-	for (o = strstr(json, "\"pages\""); o && (o = strstr(o, "\"object\": \"")) && npages < 4096 && o < strstr(json, "\"qpdf\""); o++)
-		pg_refs[npages++] = strndup(o + 11, strcspn(o + 11, "\""));
+	/* each page's own "object" (qpdf indents a page's keys by 6; those of its images lie deeper) */
+	for (o = strstr(json, "\"pages\""); o && (o = strstr(o, "\n      \"object\": \"")) && npages < 4096 && o < strstr(json, "\"qpdf\""); o++)
+		pg_refs[npages++] = strndup(o + 18, strcspn(o + 18, "\""));
 	adds = calloc(1024, sizeof *adds); apage = calloc(1024, sizeof *apage);
 	for (e = strstr(xfdf, "<annots"); e && n < 1024 && (e = strchr(e + 1, '<')) && strncmp(e, "</annots", 8); ) {
 		for (t = 0; types[t][0] && (strncmp(e + 1, types[t][0], strlen(types[t][0])) || isalpha((unsigned char)e[1 + strlen(types[t][0])])); t++);

@@ -53,6 +53,25 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void RectangleSavedIntoAnImagePdfJoinsThePageAndKeepsItsImage()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            Process.Start("img2pdf", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "two-pages-fax.tif") + " -o " + file).WaitForExit();
+            Viewer viewer = Open(file, out Document doc);
+            viewer.AnnotationSaveType = AnnotationSaveType.SaveIntoPdf;
+            var engine = new AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[0], AnnoTypeId = AnnotationType.Rectangle };
+            engine.OnMouseDown(new PageCanvasEventArgs(100, 100));
+            engine.OnMouseUp(new PageCanvasEventArgs(200, 160));
+
+            Assert.True(viewer.Save());
+            doc.Close();
+
+            string pages = FormJobsTests.Qpdf("--show-pages --with-images " + file);   // "page 1: 9 0 R\n  images:\n    /Im0: ..."
+            Assert.Equal(2, pages.Split(new[] { "/Im0: " }, StringSplitOptions.None).Length - 1);
+            Assert.Contains("/Annots", FormJobsTests.Qpdf("--show-object=" + pages.Split(' ')[2] + " " + file));
+        }
+
+        [Fact]
         public void ChangingAnExistingAnnotationRecordsTheUserAsModifier()
         {
             Viewer viewer = OpenCopy("three-pages.pdf", out Document doc);
