@@ -56,6 +56,7 @@ int page_selected(const char *sel, int page);
 typedef struct {
 	int pages, encrypted, r; char algo[16]; long p;
 	char title[256], author[256], subject[256], keywords[256], creator[256], producer[256], created[64], modified[64];
+	char hidden[256]; /* the hidden pages ("2;5") */
 	int *w, *h; /* points, as shown (rotation applied) */
 } pdfinfo_t;
 IP pdf_open(IP j, const char *file, pdfinfo_t *pi);

@@ -314,6 +314,26 @@ static const char *annots_pdf(IP j, const char *pdf)
 	return out;
 }
 
+/* HiddenPages ("2;5") is kept in the document information as /HiddenPages, which pdf_open reads
+ * back; qpdf's JSON update of the trailer. */
+static const char *hide_pages(IP j, const char *pdf)
+{
+	const char *argv[5], *upd;
+	char *json, *t;
+	FILE *f;
+	int st;
+	argv[0] = "qpdf"; argv[1] = "--json=2"; argv[2] = "--json-key=qpdf"; argv[3] = pdf; argv[4] = NULL;
+	json = run_capture(argv, &st);
+	if (!(t = strstr(json, "\"trailer\": {")) || !(t = strstr(t, "\"value\": {")) || !(upd = tmp_file(j, ".json")) || !(f = fopen(upd, "w"))) { free(json); return NULL; }
+	fprintf(f, "{\"qpdf\": [{\"jsonversion\": 2, \"pushedinheritedpageresources\": false, \"calledgetallpages\": false, \"maxobjectid\": 0}, "
+		"{\"trailer\": {\"value\": {\"/Info\": {\"/HiddenPages\": \"u:%s\"}", prop(j, "HiddenPages"));
+	copy_pairs(f, t, "\"/Info\"");
+	fprintf(f, "}}}]}\n");
+	fclose(f);
+	free(json);
+	return update_from_json(j, pdf, upd);
+}
+
 static IP join(IP j)
 {
 	char sel[MAXIN][256], *files[MAXIN];
@@ -346,6 +366,7 @@ static IP join(IP j)
 			pdf = fill_fields(j, pdf);
 			if (*prop(j, "BackgroundFilename") && !(pdf = underlay(j, pdf))) r = 0;
 			else if (!strcmp(prop(j, "ApplyRedactAnnotations"), "1") ? !(pdf = redact_pdf(j, pdf, kept)) : *prop(j, "AnnotationsFilename") && !(pdf = annots_pdf(j, pdf))) r = 0;
+			else if (*prop(j, "HiddenPages") && !(pdf = hide_pages(j, pdf))) r = fail(j, 5, "qpdf could not keep the hidden pages");
 		}
 		if (r && pdf) {
 			if (*prop(j, "PageRotation")) { /* "degrees" for all pages, or "page,degrees;page,degrees..." */

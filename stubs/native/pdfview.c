@@ -60,6 +60,12 @@ IP pdf_open(IP j, const char *file, pdfinfo_t *pi)
 	field(out, "Creator", pi->creator, sizeof pi->creator); field(out, "Producer", pi->producer, sizeof pi->producer);
 	field(out, "CreationDate", pi->created, sizeof pi->created); field(out, "ModDate", pi->modified, sizeof pi->modified);
 	field(out, "Encrypted", num, sizeof num); pi->encrypted = !strncmp(num, "yes", 3);
+	field(out, "Custom Metadata", num, sizeof num);
+	if (!strncmp(num, "yes", 3)) { /* the hidden pages a save kept (pdftoolbox.c hide_pages) */
+		char *custom;
+		argv[n - 1] = "-custom"; argv[n] = file; argv[n + 1] = NULL;
+		custom = run_capture(argv, &st); field(custom, "HiddenPages", pi->hidden, sizeof pi->hidden); free(custom);
+	}
 	pi->w = calloc(pi->pages + 1, sizeof(int)); pi->h = calloc(pi->pages + 1, sizeof(int));
 	for (pg = 1; pg <= pi->pages; pg++) { pi->w[pg] = 612; pi->h[pg] = 792; }
 	for (s = out; s && *s; s = strchr(s, '\n') ? strchr(s, '\n') + 1 : NULL) {
@@ -321,6 +327,7 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 			memset(&spo, 0, sizeof spo);
 			spo.page = first - 1 + pg; spo.nPages = total;
 			spo.paperW = pi->w[pg] * 20; spo.paperH = pi->h[pg] * 20;
+			spo.hidden = *pi->hidden && page_selected(pi->hidden, pg);
 			if (!cb(&spo, ud)) { free(bbox); free(xfdf); free(form); free(objs); return fail(j, 1000, "view callback stopped the job at page %d", pg); }
 		}
 	}

@@ -46,6 +46,22 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void PageHiddenBeforeSavingIsHiddenWhenTheSavedPdfIsOpened()
+        {
+            Viewer viewer = AnnotationJobsTests.OpenCopy("three-pages.pdf", out Document doc);
+            Assert.True(doc.Select(2, true));
+            Assert.True(doc.HideSelected(2));
+            string target = doc.Filename + "-saved.pdf";
+
+            Assert.True(viewer.SaveAs(target));
+            doc.Close();
+
+            AnnotationJobsTests.Open(target, out Document reopened);
+            Assert.Equal(new System.Collections.Generic.List<int> { 2 }, reopened.HiddenPages);
+            reopened.Close();
+        }
+
+        [Fact]
         public void PrintingWithoutAnnotationsSendsThePdfToThePrinter()
         {
             string spool = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
