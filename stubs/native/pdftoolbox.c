@@ -13,19 +13,19 @@
 
 #define MAXIN 64
 
-/* InputFilename: ["{pages};"] file [";" file ...], with '\\' and '\;' escaped. */
-static int inputs(IP j, char *sel, size_t selmax, char **files)
+/* InputFilename: ["{pages};"] file [";" ["{pages};"] file ...], with '\\' and '\;' escaped; sel[i]
+ * is the page selection before file i ("" when none). */
+static int inputs(IP j, char sel[][256], char **files)
 {
 	const char *v = prop(j, "InputFilename"), *e;
 	char *cur = malloc(strlen(v) + 1);
 	int n = 0, k = 0;
-	sel[0] = 0;
-	if (*v == '{' && (e = strstr(v, "};"))) { snprintf(sel, selmax, "%.*s", (int)(e - v - 1), v + 1); v = e + 2; }
-	for (;; v++) {
+	for (sel[0][0] = 0;; v++) {
+		if (!k && *v == '{' && n < MAXIN && (e = strstr(v, "};"))) { snprintf(sel[n], 256, "%.*s", (int)(e - v - 1), v + 1); v = e + 1; continue; }
 		if (*v == '\\' && (v[1] == '\\' || v[1] == ';')) { cur[k++] = *++v == ';' ? ';' : '/'; continue; }
 		if (*v && *v != ';') { cur[k++] = *v == '\\' ? '/' : *v; continue; }
 		cur[k] = 0;
-		if (k && n < MAXIN) files[n++] = strdup(cur);
+		if (k && n < MAXIN) { files[n++] = strdup(cur); if (n < MAXIN) sel[n][0] = 0; }
 		k = 0;
 		if (!*v) break;
 	}
@@ -43,45 +43,41 @@ static void results(IP j, pdfinfo_t *pi)
 }
 
 /* One decrypted PDF of all inputs and selected pages (qpdf), for merge, save and print. */
-static const char *one_pdf(IP j, char **files, int n, const char *sel)
+static const char *one_pdf(IP j, char **files, int n, char sel[][256])
 {
 	const char *argv[MAXIN * 2 + 16], *out = tmp_file(j, ".pdf");
 	int k = 0, i;
 	argv[k++] = "qpdf"; argv[k++] = "--decrypt"; argv[k++] = "--empty"; argv[k++] = "--pages";
-	for (i = 0; i < n; i++) { argv[k++] = files[i]; pw_args(j, argv, &k, 1); argv[k++] = *sel && n == 1 ? sel : "1-z"; }
+	for (i = 0; i < n; i++) { argv[k++] = files[i]; pw_args(j, argv, &k, 1); argv[k++] = *sel[i] ? sel[i] : "1-z"; }
 	argv[k++] = "--"; argv[k++] = out; argv[k] = NULL;
 	if (!out || qpdf_failed(run(NULL, argv))) { fail(j, 5, "qpdf could not assemble the PDF"); return NULL; }
 	return out;
 }
 
 /* Stationery, BackgroundFilename "{2,5;0;7};paper.pdf[;{...};other.pdf]": page i of the paper lies
- * under the document pages of the i-th group ("0": none), through qpdf --underlay. */
+ * under the document pages of the i-th group ("0": none), through one qpdf --underlay run per
+ * group (qpdf takes one underlay a run); NULL when qpdf fails. */
 static const char *underlay(IP j, const char *pdf)
 {
-	static __thread char opt[2 * MAXIN][48];
-	char *bg = strdup(prop(j, "BackgroundFilename")), *s = bg, *paper[MAXIN], *grp, *end, *next, *save;
-	const char *argv[4 + 6 * MAXIN], *out = tmp_file(j, ".pdf");
-	int n = 0, k = 0, np = 0, g;
-	argv[n++] = "qpdf"; argv[n++] = pdf; argv[n++] = out;
-	while (*s == '{' && (end = strstr(s, "};")) && np < MAXIN) {
+	char *bg = strdup(prop(j, "BackgroundFilename")), *s = bg, *paper, *grp, *end, *next, *save, to[48], rep[48];
+	const char *argv[12], *out;
+	int g;
+	while (pdf && *s == '{' && (end = strstr(s, "};"))) {
 		*end = 0;
 		if ((next = strstr(end + 2, ";{"))) *next = 0;
-		paper[np] = unix_path(end + 2);
-		for (g = 1, grp = strtok_r(s + 1, ";", &save); grp && k < 2 * MAXIN; grp = strtok_r(NULL, ";", &save), g++)
+		paper = unix_path(end + 2);
+		for (g = 1, grp = strtok_r(s + 1, ";", &save); pdf && grp; grp = strtok_r(NULL, ";", &save), g++)
 			if (strcmp(grp, "0")) {
-				argv[n++] = "--underlay"; argv[n++] = paper[np];
-				snprintf(opt[k], sizeof opt[k], "--to=%s", grp); argv[n++] = opt[k++];
-				argv[n++] = "--from=";
-				snprintf(opt[k], sizeof opt[k], "--repeat=%d", g); argv[n++] = opt[k++];
-				argv[n++] = "--";
+				snprintf(to, sizeof to, "--to=%s", grp); snprintf(rep, sizeof rep, "--repeat=%d", g);
+				out = tmp_file(j, ".pdf");
+				argv[0] = "qpdf"; argv[1] = pdf; argv[2] = out; argv[3] = "--underlay"; argv[4] = paper;
+				argv[5] = to; argv[6] = "--from="; argv[7] = rep; argv[8] = "--"; argv[9] = NULL;
+				pdf = out && !qpdf_failed(run(NULL, argv)) ? out : (fail(j, 5, "qpdf could not lay %s under pages %s", paper, grp), NULL);
 			}
-		np++;
+		free(paper);
 		if (!next) break;
 		s = next + 1;
 	}
-	argv[n] = NULL;
-	if (n > 3 && !qpdf_failed(run(NULL, argv))) pdf = out;
-	while (np) free(paper[--np]);
 	free(bg);
 	return pdf;
 }
@@ -257,8 +253,9 @@ static const char *annots_pdf(IP j, const char *pdf)
 	argv[0] = "qpdf"; argv[1] = "--json=2"; argv[2] = "--json-key=pages"; argv[3] = "--json-key=qpdf"; argv[4] = pdf; argv[5] = NULL;
 	json = run_capture(argv, &st);
 	o = strstr(json, "\"maxobjectid\":"); maxid = o ? atoi(o + 14) : 0;
-	for (o = strstr(json, "\"pages\""); o && (o = strstr(o, "\"object\": \"")) && npages < 4096 && o < strstr(json, "\"qpdf\""); o++)
-		pg_refs[npages++] = strndup(o + 11, strcspn(o + 11, "\""));
+	/* each page's own "object" (qpdf indents a page's keys by 6; those of its images lie deeper) */
+	for (o = strstr(json, "\"pages\""); o && (o = strstr(o, "\n      \"object\": \"")) && npages < 4096 && o < strstr(json, "\"qpdf\""); o++)
+		pg_refs[npages++] = strndup(o + 18, strcspn(o + 18, "\""));
 	adds = calloc(1024, sizeof *adds); apage = calloc(1024, sizeof *apage);
 	for (e = strstr(xfdf, "<annots"); e && n < 1024 && (e = strchr(e + 1, '<')) && strncmp(e, "</annots", 8); ) {
 		for (t = 0; types[t][0] && (strncmp(e + 1, types[t][0], strlen(types[t][0])) || isalpha((unsigned char)e[1 + strlen(types[t][0])])); t++);
@@ -317,35 +314,59 @@ static const char *annots_pdf(IP j, const char *pdf)
 	return out;
 }
 
+/* HiddenPages ("2;5") is kept in the document information as /HiddenPages, which pdf_open reads
+ * back; qpdf's JSON update of the trailer. */
+static const char *hide_pages(IP j, const char *pdf)
+{
+	const char *argv[5], *upd;
+	char *json, *t;
+	FILE *f;
+	int st;
+	argv[0] = "qpdf"; argv[1] = "--json=2"; argv[2] = "--json-key=qpdf"; argv[3] = pdf; argv[4] = NULL;
+	json = run_capture(argv, &st);
+	if (!(t = strstr(json, "\"trailer\": {")) || !(t = strstr(t, "\"value\": {")) || !(upd = tmp_file(j, ".json")) || !(f = fopen(upd, "w"))) { free(json); return NULL; }
+	fprintf(f, "{\"qpdf\": [{\"jsonversion\": 2, \"pushedinheritedpageresources\": false, \"calledgetallpages\": false, \"maxobjectid\": 0}, "
+		"{\"trailer\": {\"value\": {\"/Info\": {\"/HiddenPages\": \"u:%s\"}", prop(j, "HiddenPages"));
+	copy_pairs(f, t, "\"/Info\"");
+	fprintf(f, "}}}]}\n");
+	fclose(f);
+	free(json);
+	return update_from_json(j, pdf, upd);
+}
+
 static IP join(IP j)
 {
-	char sel[256], *files[MAXIN];
+	char sel[MAXIN][256], *files[MAXIN];
 	const char *fmt = prop(j, "OutputFormat"), *pdf, *dst;
 	pdfinfo_t pi[MAXIN];
-	int n = inputs(j, sel, sizeof sel, files), i, total = 0, first = 1, opened = 0;
+	int n = inputs(j, sel, files), i, total = 0, first = 1, opened = 0, kept = 0, pg;
 	IP r = 1;
 	if (!n) return fail(j, 2, "InputFilename not set");
-	for (i = 0; i < n && r; i++, opened++) { r = pdf_open(j, files[i], &pi[i]); total += pi[i].pages; }
+	for (i = 0; i < n && r; i++, opened++) { /* kept: the pages of the saved PDF */
+		r = pdf_open(j, files[i], &pi[i]); total += pi[i].pages;
+		for (pg = 1; r && pg <= pi[i].pages; pg++) kept += page_selected(sel[i], pg);
+	}
 	if (r) { char t[16]; results(j, &pi[0]); snprintf(t, sizeof t, "%d", total); put_prop(j, "PageCount", t); }
 	if (r && (!strcmp(fmt, "FormatWebview") || !strcmp(fmt, "FormatView"))) {
 		dst = *prop(j, "OutputFilename") ? prop(j, "OutputFilename") : prop(j, "MetaFilename");
 		if (!*dst) r = fail(j, 87, "OutputFilename not set");
 		for (i = 0; r && i < n; first += pi[i++].pages) {
 			char *d = unix_path(dst);
-			r = pdf_webview(j, files[i], &pi[i], n == 1 ? sel : "", d, first, total);
+			r = pdf_webview(j, files[i], &pi[i], n == 1 ? sel[0] : "", d, first, total);
 			free(d);
 		}
 	}
 	else if (r && (!strcmp(fmt, "FormatTiff") || !strcmp(fmt, "FormatPng") || !strcmp(fmt, "FormatJpeg")))
-		r = render_images(j, files[0], sel, &pi[0], fmt);
+		r = render_images(j, files[0], sel[0], &pi[0], fmt);
 	/* without OutputFormat a join with an output writes a PDF (the viewer's save) */
 	else if (r && (!strcmp(fmt, "FormatPdf") || !strcmp(fmt, "FormatPrinter") ||
 		(!*fmt && (*prop(j, "OutputFilename") || prop_ptr(j, "MemoryOutputCallback"))))) {
 		if (!(pdf = one_pdf(j, files, n, sel))) r = 0;
 		else {
 			pdf = fill_fields(j, pdf);
-			if (*prop(j, "BackgroundFilename")) pdf = underlay(j, pdf);
-			if (!strcmp(prop(j, "ApplyRedactAnnotations"), "1") ? !(pdf = redact_pdf(j, pdf, total)) : *prop(j, "AnnotationsFilename") && !(pdf = annots_pdf(j, pdf))) r = 0;
+			if (*prop(j, "BackgroundFilename") && !(pdf = underlay(j, pdf))) r = 0;
+			else if (!strcmp(prop(j, "ApplyRedactAnnotations"), "1") ? !(pdf = redact_pdf(j, pdf, kept)) : *prop(j, "AnnotationsFilename") && !(pdf = annots_pdf(j, pdf))) r = 0;
+			else if (*prop(j, "HiddenPages") && !(pdf = hide_pages(j, pdf))) r = fail(j, 5, "qpdf could not keep the hidden pages");
 		}
 		if (r && pdf) {
 			if (*prop(j, "PageRotation")) { /* "degrees" for all pages, or "page,degrees;page,degrees..." */

@@ -31,6 +31,37 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void SaveAsWritesAPastedPageWhereItWasPasted()
+        {
+            Viewer viewer = AnnotationJobsTests.OpenCopy("three-pages.pdf", out Document doc);
+            Assert.True(doc.Select(1, true));
+            Assert.True(doc.CopySelected());
+            doc.ProcessInsert(3, false);
+            string target = doc.Filename + "-saved.pdf";
+
+            Assert.True(viewer.SaveAs(target));
+            doc.Close();
+
+            Assert.Equal("4", FormJobsTests.Qpdf("--show-npages " + target).Trim());
+        }
+
+        [Fact]
+        public void PageHiddenBeforeSavingIsHiddenWhenTheSavedPdfIsOpened()
+        {
+            Viewer viewer = AnnotationJobsTests.OpenCopy("three-pages.pdf", out Document doc);
+            Assert.True(doc.Select(2, true));
+            Assert.True(doc.HideSelected(2));
+            string target = doc.Filename + "-saved.pdf";
+
+            Assert.True(viewer.SaveAs(target));
+            doc.Close();
+
+            AnnotationJobsTests.Open(target, out Document reopened);
+            Assert.Equal(new System.Collections.Generic.List<int> { 2 }, reopened.HiddenPages);
+            reopened.Close();
+        }
+
+        [Fact]
         public void PrintingWithoutAnnotationsSendsThePdfToThePrinter()
         {
             string spool = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
