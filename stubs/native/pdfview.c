@@ -114,8 +114,9 @@ static char *xml_text(const char *s, size_t n)
 	return r;
 }
 
-/* Words of one page (pdftotext -bbox XHTML, page starting at pg) as a TextRect record in twips. */
-static void words_record(buf_t *b, const char *pg, const double *rr, int nr, double ph)
+/* Words of one page (pdftotext -bbox XHTML, page starting at pg) as a TextRect record in twips;
+ * returns their count. */
+static int words_record(buf_t *b, const char *pg, const double *rr, int nr, double ph)
 {
 	int i, hidden;
 	const char *end = strstr(pg + 1, "<page "), *s = pg, *t;
@@ -138,6 +139,7 @@ static void words_record(buf_t *b, const char *pg, const double *rr, int nr, dou
 	}
 	memcpy(b->d + cnt_at, &count, 4);
 	rec_end(b, r);
+	return count;
 }
 
 /* The document outline (qpdf --json, pretty-printed) as Outline records (id 80) in the
@@ -271,8 +273,8 @@ static void field_records(buf_t *b, const char *form, const char *objs, int pg, 
 IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const char *outbase, int first, int total)
 {
 	const char *argv[24];
-	char fp[16], lp[16], prefix[1100], path[1100], *bbox = NULL, *page, base[1024], *s, *form, *objs = NULL;
-	int n, pg, st;
+	char fp[16], lp[16], prefix[1100], path[1100], *bbox = NULL, *page, base[1024], *s, *form, *objs = NULL, *imgs;
+	int n, pg, st, flags, ip;
 	view_cb cb = (view_cb)prop_ptr(j, "ViewCallback");
 	void *ud = prop_ptr(j, "CallbackPointer");
 	STARTPAGEOBJECT spo;
@@ -286,6 +288,8 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 	argv[n++] = "pdftotext"; argv[n++] = "-bbox"; argv[n++] = "-enc"; argv[n++] = "UTF-8"; pw_args(j, argv, &n, 0);
 	argv[n++] = file; argv[n++] = "-"; argv[n] = NULL;
 	bbox = run_capture(argv, &st);
+	n = 0; argv[n++] = "pdfimages"; argv[n++] = "-list"; pw_args(j, argv, &n, 0); argv[n++] = file; argv[n] = NULL;
+	imgs = run_capture(argv, &st);
 	n = 0; argv[n++] = "qpdf"; argv[n++] = "--json"; argv[n++] = "--json-key=acroform"; argv[n++] = file; argv[n] = NULL;
 	form = run_capture(argv, &st);
 	if (!form || !strstr(form, "\"hasacroform\": true")) { free(form); form = NULL; }
@@ -299,7 +303,7 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 		argv[n++] = "pdftoppm"; argv[n++] = "-png"; argv[n++] = "-singlefile"; argv[n++] = "-r"; argv[n++] = "96";
 		argv[n++] = "-f"; argv[n++] = fp; argv[n++] = "-l"; argv[n++] = lp; pw_args(j, argv, &n, 0);
 		argv[n++] = file; argv[n++] = prefix; argv[n] = NULL;
-		if (run(NULL, argv)) { free(bbox); free(xfdf); free(form); free(objs); return fail(j, 5, "pdftoppm failed on page %d of %s", pg, file); }
+		if (run(NULL, argv)) { free(bbox); free(xfdf); free(form); free(objs); free(imgs); return fail(j, 5, "pdftoppm failed on page %d of %s", pg, file); }
 		snprintf(path, sizeof path, "%s.png", prefix);
 		memset(&b, 0, sizeof b);
 		doc_prop(&b, "Title", pi->title); doc_prop(&b, "Author", pi->author); doc_prop(&b, "Subject", pi->subject);
@@ -308,23 +312,25 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 		{ size_t r = rec_begin(&b, 89); int16_t one = 1; char no[16]; put(&b, &one, 2); put_utf(&b, "Page");
 		  snprintf(no, sizeof no, "%d", first - 1 + pg); put_utf(&b, no); rec_end(&b, r); }
 		nr = xfdf ? redact_rects(xfdf, pg - 1, rr, 64) : 0;
-		if (nr && !redact_image(j, path, rr, nr, 96)) { free(bbox); free(xfdf); free(form); free(objs); free(b.d); return 0; }
+		if (nr && !redact_image(j, path, rr, nr, 96)) { free(bbox); free(xfdf); free(form); free(objs); free(imgs); free(b.d); return 0; }
 		if (first - 1 + pg == 1) { outline_records(&b, j, file); attachment_records(&b, j, file); }
-		if (page) words_record(&b, page, rr, nr, pi->h[pg]);
+		flags = page && words_record(&b, page, rr, nr, pi->h[pg]) ? 1 : 0; /* bit 1 text, bit 2 image (PageCanvas.HasText/HasImage) */
+		for (s = imgs; s && *s && !(flags & 2); s = strchr(s, '\n') ? strchr(s, '\n') + 1 : NULL) /* pdfimages -list: a row per image, its page first */
+			if (sscanf(s, "%d", &ip) == 1 && ip == pg) flags |= 2;
 		field_records(&b, form, objs, pg, pi->h[pg]);
 		put(&b, "\xff", 1);
 		snprintf(path, sizeof path, "%s-doc%05d.view", base, first - 1 + pg);
 		n = write_all(path, b.d, b.n);
 		free(b.d);
-		if (n) { free(bbox); free(xfdf); free(form); free(objs); return fail(j, 5, "cannot write %s", path); }
+		if (n) { free(bbox); free(xfdf); free(form); free(objs); free(imgs); return fail(j, 5, "cannot write %s", path); }
 		if (cb) {
 			memset(&spo, 0, sizeof spo);
 			spo.page = first - 1 + pg; spo.nPages = total;
-			spo.paperW = pi->w[pg] * 20; spo.paperH = pi->h[pg] * 20;
-			if (!cb(&spo, ud)) { free(bbox); free(xfdf); free(form); free(objs); return fail(j, 1000, "view callback stopped the job at page %d", pg); }
+			spo.paperW = pi->w[pg] * 20; spo.paperH = pi->h[pg] * 20; spo.flags = flags;
+			if (!cb(&spo, ud)) { free(bbox); free(xfdf); free(form); free(objs); free(imgs); return fail(j, 1000, "view callback stopped the job at page %d", pg); }
 		}
 	}
-	free(bbox); free(xfdf); free(form); free(objs);
+	free(bbox); free(xfdf); free(form); free(objs); free(imgs);
 	return ok(j);
 }
 

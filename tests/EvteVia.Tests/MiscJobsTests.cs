@@ -20,8 +20,8 @@ namespace EvteVia.Tests
                 AppDomain.CurrentDomain.ExecuteAssembly(typeof(ViewerFrame).Assembly.Location, new[] { "-u", "none" });
         }
 
-        [Fact]
-        public void AnImagePageGetsASearchableTextLayerFromTheOcr()
+        // A 150 dpi page image with the words "Invoice number 4711".
+        private static string WordsPng()
         {
             string png = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
             using (var bmp = new Bitmap(1240, 1754))
@@ -32,6 +32,13 @@ namespace EvteVia.Tests
                 g.DrawString("Invoice number 4711", new Font(FontFamily.GenericSansSerif, 40), Brushes.Black, 150, 300);
                 bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
             }
+            return png;
+        }
+
+        [Fact]
+        public void AnImagePageGetsASearchableTextLayerFromTheOcr()
+        {
+            string png = WordsPng();
             var form = new Form { Size = new Size(800, 900) };
             var viewer = new Viewer { Dock = DockStyle.Fill };
             form.Controls.Add(viewer);
@@ -47,6 +54,25 @@ namespace EvteVia.Tests
             int hits = 0;
             Assert.True(doc.PageCanvasList[0].Search("4711", false, 0, ref hits, PointF.Empty, true));
             Assert.Equal(1, hits);
+            viewer.CloseOpenDocuments();
+            form.Close();
+        }
+
+        [Fact]
+        public void AnImageOnlyPdfGetsASearchableTextLayerFromTheOcr()
+        {
+            string png = WordsPng();
+            System.Diagnostics.Process.Start("img2pdf", png + " " + png + " -o " + png + ".pdf").WaitForExit();
+            var form = new Form { Size = new Size(800, 900) };
+            var viewer = new Viewer { Dock = DockStyle.Fill, NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64"), OcrFirstCheck = false, OcrEnabled = true };
+            form.Controls.Add(viewer);
+            form.Show();
+            Document doc = DocumentTests.Open(viewer, png + ".pdf");
+
+            // page 2 is never painted: its record's image flag alone queues it for recognition
+            Assert.True(DocumentTests.Pump(() => doc.PageCanvasList[1].TextViewBaseList.Count > 0, 60));
+            int hits = 0;
+            Assert.True(doc.PageCanvasList[1].Search("4711", false, 0, ref hits, PointF.Empty, true));
             viewer.CloseOpenDocuments();
             form.Close();
         }
