@@ -293,6 +293,13 @@ namespace Alvavex.EvteVia
                 }
             }
 
+            // WebView pages (the only kind under Mono) load no metafile from an appearance stream
+            // (ViewMetafile does so in RenderMode.Normal only): the field draws its default look.
+            if (this.Viewer.RenderMode == RenderMode.WebView)
+            {
+                bs1 = bs2 = null;
+            }
+
 
             // m_DocRect is set from the unchecked metafile first and then overwritten by the
             // checked one when it exists; both states are drawn into this one rectangle.

@@ -86,7 +86,7 @@ static const char *underlay(IP j, const char *pdf)
 	return pdf;
 }
 
-/* The top-level pairs of the JSON dictionary at value other than the one named skip, copied as
+/* The top-level pairs of the JSON dictionary at value other than those named in skip, copied as
  * they are, each after ", ". */
 static void copy_pairs(FILE *f, const char *value, const char *skip)
 {
@@ -98,7 +98,7 @@ static void copy_pairs(FILE *f, const char *value, const char *skip)
 		else if (*v == '{' || *v == '[') { if (depth++ == 0) item = v + 1; }
 		else if ((*v == ',' && depth == 1) || ((*v == '}' || *v == ']') && --depth == 0)) {
 			while (*item == ' ' || *item == '\n') item++;
-			if (v > item && strncmp(item, skip, strlen(skip))) fprintf(f, ", %.*s", (int)(v - item), item);
+			if (v > item && !memmem(skip, strlen(skip), item, strcspn(item + 1, "\"") + 2)) fprintf(f, ", %.*s", (int)(v - item), item);
 			item = v + 1;
 			if (depth == 0) break;
 		}
@@ -115,11 +115,12 @@ static const char *update_from_json(IP j, const char *pdf, const char *upd)
 	return qpdf_failed(run(NULL, argv)) ? NULL : out;
 }
 
-/* Form values (FieldValue.<name>) go into the fields' /V through qpdf's JSON update. */
+/* Form values (FieldValue.<name>, empty ones too) go into the fields' /V through qpdf's JSON
+ * update; a button's widget gets the value as /AS where its /AP has that state, else /Off. */
 static const char *fill_fields(IP j, const char *pdf)
 {
 	const char *argv[12], *upd, *out;
-	char *json, *all, *s, *obj, num[32], key[48], name[512], *fv;
+	char *json, *all, *s, *obj, num[32], key[48], name[512], *fv, *unset = (char *)prop(j, "");
 	FILE *f;
 	int st, k = 0, any = 0;
 	argv[k++] = "qpdf"; argv[k++] = "--json"; argv[k++] = "--json-key=acroform"; argv[k++] = pdf; argv[k] = NULL;
@@ -132,20 +133,29 @@ static const char *fill_fields(IP j, const char *pdf)
 		s += 13;
 		snprintf(name, sizeof name, "FieldValue.%.*s", (int)strcspn(s, "\""), s);
 		fv = (char *)prop(j, name);
-		if (!*fv || !(obj = strstr(s, "\"object\": \""))) continue;
+		if (fv == unset || !(obj = strstr(s, "\"object\": \""))) continue; /* prop answers every unset name with one "" */
 		snprintf(num, sizeof num, "%.*s", (int)strcspn(obj + 11, "\""), obj + 11);
 		/* the field object's own dictionary, with /V replaced */
 		snprintf(key, sizeof key, "\"obj:%s\": {", num);
 		if ((obj = strstr(all, key)) && (obj = strstr(obj, "\"value\": {"))) {
-			char *v, *item;
+			char *v, *item, wkey[48] = "", *w, as[520] = "";
 			/* a button's value is a name (its state), any other a string */
 			int btn = 0;
 			for (item = json; (item = strstr(item, "\"fieldtype\": \"")) && item < s; item++) btn = !strncmp(item + 14, "/Btn", 4);
-			fprintf(f, "%s\"obj:%s\": {\"value\": {\"/V\": \"%s", any++ ? ", " : "", num, btn ? "/" : "u:");
+			if (btn && !*fv) fv = "Off";
+			for (item = json; btn && (item = strstr(item, "\"annotation\": {")) && item < s; item++) /* the widget, listed before fullname */
+				snprintf(wkey, sizeof wkey, "\"obj:%.*s\": {", (int)strcspn(strstr(item, "\"object\": \"") + 11, "\""), strstr(item, "\"object\": \"") + 11);
+			if (*wkey && (w = strstr(all, wkey)) && (w = strstr(w, "\"value\": {"))) {
+				char *ap = strstr(w, "\"/N\": {"), state[520];
+				snprintf(state, sizeof state, "\"/%s\":", fv);
+				snprintf(as, sizeof as, "\"/AS\": \"/%s\"", ap && strstr(ap, state) && strstr(ap, state) < strchr(ap + 7, '}') ? fv : "Off");
+				if (strcmp(wkey + 1, key + 1)) { fprintf(f, "%s%s\"value\": {%s", any++ ? ", " : "", wkey, as); copy_pairs(f, w, "\"/AS\""); fprintf(f, "}}"); *as = 0; }
+			}
+			fprintf(f, "%s\"obj:%s\": {\"value\": {%s%s\"/V\": \"%s", any++ ? ", " : "", num, as, *as ? ", " : "", btn ? "/" : "u:");
 			for (v = fv; *v; v++) fprintf(f, *v == '"' || *v == '\\' ? "\\%c" : "%c", *v);
 			fprintf(f, "\"");
 			/* the other top-level pairs of the field dictionary, copied as they are */
-			copy_pairs(f, obj, "\"/V\"");
+			copy_pairs(f, obj, "\"/V\" \"/AS\"");
 			fprintf(f, "}}");
 		}
 	}

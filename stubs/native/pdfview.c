@@ -214,9 +214,20 @@ static void json_str(const char *s, const char *end, const char *key, char *out,
 
 static void put_opt(buf_t *b, const char *name, const char *value, int16_t *count) { put_utf(b, name); put_utf(b, value); (*count)++; }
 
-/* Form fields of page pg as LogicalFormField (59) and PhysicalFormField (60) records, positions
- * in twips from the top left: qpdf's acroform JSON gives the fields, the widget objects their
- * /Rect and the on-state of a check box. */
+/* A widget's appearance state as an EMFGraphicsBlock record (77): its name and an empty EMF
+ * (header and end record) of the widget's size; the names tell a check box its on-state. */
+static void appearance(buf_t *b, const char *name, double w, double h)
+{
+	int32_t emf[27] = { 1, 88, 0, 0, w * 96 / 72, h * 96 / 72, 0, 0, w * 2540 / 72, h * 2540 / 72, 0x464D4520, 0x10000, 108, 2, 1, 0, 0, 0,
+		1000, 1000, 265, 265, 14, 20, 0, 16, 20 };
+	size_t r = rec_begin(b, 77);
+	put_utf(b, name); put_i32(b, sizeof emf); put(b, emf, sizeof emf);
+	rec_end(b, r);
+}
+
+/* Form fields of page pg as LogicalFormField (59) and PhysicalFormField (60) records (a check box's
+ * followed by its two appearance states), positions in twips from the top left: qpdf's acroform
+ * JSON gives the fields, the widget objects their /Rect and the on-state of a check box. */
 static void field_records(buf_t *b, const char *form, const char *objs, int pg, double ph)
 {
 	const char *f = form, *next, *o;
@@ -263,6 +274,7 @@ static void field_records(buf_t *b, const char *form, const char *objs, int pg, 
 			if (!strcmp(t, "Check")) put_opt(b, "State", on, &cnt);
 			memcpy(b->d + at, &cnt, 2);
 			rec_end(b, r);
+			if (!strcmp(t, "Check")) { appearance(b, "Off", x2 - x1, y2 - y1); appearance(b, on, x2 - x1, y2 - y1); }
 		}
 		f++;
 	}

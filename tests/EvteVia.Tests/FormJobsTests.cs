@@ -37,6 +37,29 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void ATickedCheckBoxIsExportedAndSavedInItsOnState()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "data", "form.pdf"), file);
+            var form = new System.Windows.Forms.Form { Size = new System.Drawing.Size(800, 900) };
+            var viewer = new Viewer { Dock = System.Windows.Forms.DockStyle.Fill };
+            form.Controls.Add(viewer);
+            form.Show();
+            Document doc = DocumentTests.Open(viewer, file);
+            IFormField box = doc.ViewerForm.GetPageFields(1).Find(f => f is FormFieldCheckbox);
+            // painted, the box has read its appearance states
+            Assert.True(DocumentTests.Pump(() => box.IsInited));
+            box.OnMouseDown(0, 0);
+
+            Assert.True(doc.SaveFormToFile(file + ".xfdf", FormFieldFileType.XFDF));
+            Assert.Contains("<value>Yes</value>", File.ReadAllText(file + ".xfdf"));
+            Assert.True(viewer.Save());
+            doc.Close();
+            form.Close();
+            Assert.Contains("\"/AS\": \"/Yes\"", Qpdf("--json=2 --json-key=qpdf " + file));
+        }
+
+        [Fact]
         public void FormDataExportedAsCsvFillsTheFormOfAnotherCopy()
         {
             Viewer viewer = AnnotationJobsTests.OpenCopy("form.pdf", out Document doc);
