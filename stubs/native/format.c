@@ -1,8 +1,8 @@
 /* Stand-in for the format engine module (cibprt64.dll / cibprt32.dll, loaded by 003
  * AlvavexFormatInterface): loads RTF/text/images, makes the viewer's WebView pages, writes PDF
- * (RTF2PDF: text and images, paper size, encryption), TIFF to TIFF with redaction overlays, and
+ * (RTF2PDF: text and images, paper size, fonts, encryption), TIFF to TIFF with redaction overlays, and
  * prints to the printer stand-in. Images go through img2pdf, encryption through qpdf, pages
- * through poppler-utils, overlays through imagemagick. */
+ * and font embedding through poppler-utils, overlays through imagemagick. */
 #define _GNU_SOURCE
 #include "comod.h"
 #include <stdio.h>
@@ -76,6 +76,15 @@ static IP webview(IP j, const char *pdf)
 
 static const char *perm(IP j, const char *name) { return prop_int(j, name, 1) ? "y" : "n"; }
 
+/* font named in the ';'-separated list? */
+static int listed(const char *list, const char *font)
+{
+	size_t n = strlen(font);
+	for (; *list; list += strcspn(list, ";"), list += *list == ';')
+		if (!strncasecmp(list, font, n) && (!list[n] || list[n] == ';')) return 1;
+	return 0;
+}
+
 static IP save_pdf(IP j, const char *pdf)
 {
 	const char *u = prop(j, "EncryptUserPassword"), *o = prop(j, "EncryptOwnerPassword"), *v = prop(j, "PdfVersion"), *argv[24];
@@ -83,6 +92,14 @@ static IP save_pdf(IP j, const char *pdf)
 	int n = 0;
 	IP r = 1;
 	if (!*out) { free(out); return fail(j, 87, "OutputFilename not set"); }
+	/* FontsEmbedded: pdftocairo writes the pages again with their fonts embedded; the writer's
+	 * Helvetica (standing for Arial) stays out when FontsNotEmbeddedList names either */
+	if (prop_int(j, "FontsEmbedded", 0) && !listed(prop(j, "FontsNotEmbeddedList"), "Helvetica") && !listed(prop(j, "FontsNotEmbeddedList"), "Arial")) {
+		const char *emb = tmp_file(j, ".pdf");
+		argv[0] = "pdftocairo"; argv[1] = "-pdf"; argv[2] = pdf; argv[3] = emb; argv[4] = NULL;
+		if (run(NULL, argv)) { free(out); return fail(j, 5, "pdftocairo could not embed the fonts of %s", pdf); }
+		pdf = emb;
+	}
 	if (!*u && !*o && isdigit((unsigned char)*v)) {
 		/* PdfVersion ("1.3".."1.7", "1.7EL3"): the header version; an encrypted file takes the version of its key */
 		snprintf(a[7], 40, "--force-version=%.3s", v);

@@ -53,6 +53,16 @@ namespace EvteVia.Tests
             Assert.Contains("/Encrypt", pdf);
         }
 
+        [Fact]
+        public void AllUsedFontsAreEmbedded()
+        {
+            _viewer.PdfConvertEmbedFonts = PDFFontEmbedding.AllUsedFonts;
+            Document doc;
+            string pdf = Convert(out doc);
+
+            Assert.Contains("/FontFile", pdf);
+        }
+
         public void Dispose()
         {
             _viewer.CloseOpenDocuments();
