@@ -7,6 +7,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <time.h>
 
 void pw_args(IP j, const char **argv, int *n, int qpdf)
 {
@@ -179,21 +180,44 @@ static void outline_records(buf_t *b, IP j, const char *file)
 	free(out);
 }
 
+/* A PDF date (D:YYYYMMDDHHmmSS, then Z or an offset +HH'mm') in seconds since 1970 (UTC). */
+static long pdf_time(const char *d)
+{
+	struct tm t = {0};
+	int oh = 0, om = 0;
+	char z = 0;
+	if (!d || sscanf(d, "D:%4d%2d%2d%2d%2d%2d%c%2d'%2d", &t.tm_year, &t.tm_mon, &t.tm_mday, &t.tm_hour, &t.tm_min, &t.tm_sec, &z, &oh, &om) < 6) return 0;
+	t.tm_year -= 1900; t.tm_mon--;
+	return timegm(&t) - (z == '+' ? 1 : z == '-' ? -1 : 0) * (oh * 3600L + om * 60);
+}
+
 /* The embedded files (qpdf --list-attachments: a line "name -> obj,gen" each) as EmbeddedFile
- * records (id 81) with their name. */
+ * records (id 81) with their name and what the embedded-file stream holds (qpdf --show-object):
+ * its /Length, and from /Params the file's /Size, /ModDate and /CreationDate. */
 static void attachment_records(buf_t *b, IP j, const char *file)
 {
-	const char *argv[12];
-	char *out, *s, *e, name[512];
-	int n = 0, st;
-	int16_t pairs = 1;
-	size_t r;
+	const char *argv[12], *keys[4] = { "Length", "Size", "ModTime", "CreationTime" }, *pdfkeys[4] = { "/Length ", "/Size ", "/ModDate (", "/CreationDate (" };
+	char *out, *s, *e, name[512], obj[80], *dict, *v, num[24];
+	int n = 0, st, k;
+	int16_t pairs;
+	size_t r, at;
 	argv[n++] = "qpdf"; pw_args(j, argv, &n, 1); argv[n++] = "--list-attachments"; argv[n++] = file; argv[n] = NULL;
 	out = run_capture(argv, &st);
 	for (s = st ? NULL : out; s && *s; s = strchr(s, '\n') ? strchr(s, '\n') + 1 : NULL) {
 		if (*s == ' ' || !(e = strstr(s, " -> ")) || e > strchr(s, '\n') || e - s >= (int)sizeof name) continue;
 		memcpy(name, s, e - s); name[e - s] = 0;
-		r = rec_begin(b, 81); put(b, &pairs, 2); put_utf(b, "Name"); put_utf(b, name); rec_end(b, r);
+		snprintf(obj, sizeof obj, "--show-object=%.*s", (int)strcspn(e + 4, "\n"), e + 4);
+		n = 0; argv[n++] = "qpdf"; pw_args(j, argv, &n, 1); argv[n++] = obj; argv[n++] = file; argv[n] = NULL;
+		dict = run_capture(argv, &st);
+		r = rec_begin(b, 81); at = b->n; pairs = 1; put(b, &pairs, 2); put_utf(b, "Name"); put_utf(b, name);
+		for (k = 0; k < 4; k++)
+			if ((v = strstr(dict, pdfkeys[k]))) {
+				snprintf(num, sizeof num, "%ld", k < 2 ? atol(v + strlen(pdfkeys[k])) : pdf_time(v + strlen(pdfkeys[k])));
+				put_utf(b, keys[k]); put_utf(b, num); pairs++;
+			}
+		memcpy(b->d + at, &pairs, 2);
+		rec_end(b, r);
+		free(dict);
 	}
 	free(out);
 }

@@ -87,7 +87,8 @@ namespace EvteVia.Tests
             string plain = NativeModuleTests.Temp(".pdf"), note = Path.Combine(Path.GetTempPath(), "note.txt"), result = NativeModuleTests.Temp(".pdf");
             File.WriteAllText(plain, pdf.ToString());
             File.WriteAllText(note, "note");
-            Process.Start("qpdf", plain + " --add-attachment " + note + " -- " + result).WaitForExit();
+            File.WriteAllText(Path.Combine(Path.GetTempPath(), "second.csv"), "a,b");
+            Process.Start("qpdf", plain + " --add-attachment " + note + " -- --add-attachment " + Path.Combine(Path.GetTempPath(), "second.csv") + " -- " + result).WaitForExit();
             return result;
         }
 
@@ -103,7 +104,8 @@ namespace EvteVia.Tests
                 Assert.Equal("Two", outline.Nodes[1].Text);
                 Assert.Equal(2, (int)outline.Nodes[1].Tag);
 
-                Assert.Equal("note.txt", Assert.Single(doc.AttachmentInfo).Name);
+                Assert.Equal(new[] { "note.txt", "second.csv" }, doc.AttachmentInfo.ConvertAll(a => a.Name));
+                Assert.Equal(4, doc.AttachmentInfo[0].CompressedSize);   // the record's "Size", the list's size
             });
         }
 

@@ -23,6 +23,8 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
     short n;
     string k;
     string v;
+    // Records are MemberwiseClones of one prototype: each needs its own AttachmentInfo.
+    AttachmentInfo = new AttachmentInfo();
     n = a_InputStream.ReadShort();
     // The length starts at 2 for the count; each string adds 4 plus its character count, e.g. key
     // "Name" and value "a.pdf" add 8 + 9 = 17.
