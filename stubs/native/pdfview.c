@@ -7,6 +7,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <time.h>
 
 void pw_args(IP j, const char **argv, int *n, int qpdf)
 {
@@ -120,8 +121,9 @@ static char *xml_text(const char *s, size_t n)
 	return r;
 }
 
-/* Words of one page (pdftotext -bbox XHTML, page starting at pg) as a TextRect record in twips. */
-static void words_record(buf_t *b, const char *pg, const double *rr, int nr, double ph)
+/* Words of one page (pdftotext -bbox XHTML, page starting at pg) as a TextRect record in twips;
+ * returns their count. */
+static int words_record(buf_t *b, const char *pg, const double *rr, int nr, double ph)
 {
 	int i, hidden;
 	const char *end = strstr(pg + 1, "<page "), *s = pg, *t;
@@ -144,6 +146,7 @@ static void words_record(buf_t *b, const char *pg, const double *rr, int nr, dou
 	}
 	memcpy(b->d + cnt_at, &count, 4);
 	rec_end(b, r);
+	return count;
 }
 
 /* The document outline (qpdf --json, pretty-printed) as Outline records (id 80) in the
@@ -183,21 +186,44 @@ static void outline_records(buf_t *b, IP j, const char *file)
 	free(out);
 }
 
+/* A PDF date (D:YYYYMMDDHHmmSS, then Z or an offset +HH'mm') in seconds since 1970 (UTC). */
+static long pdf_time(const char *d)
+{
+	struct tm t = {0};
+	int oh = 0, om = 0;
+	char z = 0;
+	if (!d || sscanf(d, "D:%4d%2d%2d%2d%2d%2d%c%2d'%2d", &t.tm_year, &t.tm_mon, &t.tm_mday, &t.tm_hour, &t.tm_min, &t.tm_sec, &z, &oh, &om) < 6) return 0;
+	t.tm_year -= 1900; t.tm_mon--;
+	return timegm(&t) - (z == '+' ? 1 : z == '-' ? -1 : 0) * (oh * 3600L + om * 60);
+}
+
 /* The embedded files (qpdf --list-attachments: a line "name -> obj,gen" each) as EmbeddedFile
- * records (id 81) with their name. */
+ * records (id 81) with their name and what the embedded-file stream holds (qpdf --show-object):
+ * its /Length, and from /Params the file's /Size, /ModDate and /CreationDate. */
 static void attachment_records(buf_t *b, IP j, const char *file)
 {
-	const char *argv[12];
-	char *out, *s, *e, name[512];
-	int n = 0, st;
-	int16_t pairs = 1;
-	size_t r;
+	const char *argv[12], *keys[4] = { "Length", "Size", "ModTime", "CreationTime" }, *pdfkeys[4] = { "/Length ", "/Size ", "/ModDate (", "/CreationDate (" };
+	char *out, *s, *e, name[512], obj[80], *dict, *v, num[24];
+	int n = 0, st, k;
+	int16_t pairs;
+	size_t r, at;
 	argv[n++] = "qpdf"; pw_args(j, argv, &n, 1); argv[n++] = "--list-attachments"; argv[n++] = file; argv[n] = NULL;
 	out = run_capture(argv, &st);
 	for (s = st ? NULL : out; s && *s; s = strchr(s, '\n') ? strchr(s, '\n') + 1 : NULL) {
 		if (*s == ' ' || !(e = strstr(s, " -> ")) || e > strchr(s, '\n') || e - s >= (int)sizeof name) continue;
 		memcpy(name, s, e - s); name[e - s] = 0;
-		r = rec_begin(b, 81); put(b, &pairs, 2); put_utf(b, "Name"); put_utf(b, name); rec_end(b, r);
+		snprintf(obj, sizeof obj, "--show-object=%.*s", (int)strcspn(e + 4, "\n"), e + 4);
+		n = 0; argv[n++] = "qpdf"; pw_args(j, argv, &n, 1); argv[n++] = obj; argv[n++] = file; argv[n] = NULL;
+		dict = run_capture(argv, &st);
+		r = rec_begin(b, 81); at = b->n; pairs = 1; put(b, &pairs, 2); put_utf(b, "Name"); put_utf(b, name);
+		for (k = 0; k < 4; k++)
+			if ((v = strstr(dict, pdfkeys[k]))) {
+				snprintf(num, sizeof num, "%ld", k < 2 ? atol(v + strlen(pdfkeys[k])) : pdf_time(v + strlen(pdfkeys[k])));
+				put_utf(b, keys[k]); put_utf(b, num); pairs++;
+			}
+		memcpy(b->d + at, &pairs, 2);
+		rec_end(b, r);
+		free(dict);
 	}
 	free(out);
 }
@@ -218,9 +244,20 @@ static void json_str(const char *s, const char *end, const char *key, char *out,
 
 static void put_opt(buf_t *b, const char *name, const char *value, int16_t *count) { put_utf(b, name); put_utf(b, value); (*count)++; }
 
-/* Form fields of page pg as LogicalFormField (59) and PhysicalFormField (60) records, positions
- * in twips from the top left: qpdf's acroform JSON gives the fields, the widget objects their
- * /Rect and the on-state of a check box. */
+/* A widget's appearance state as an EMFGraphicsBlock record (77): its name and an empty EMF
+ * (header and end record) of the widget's size; the names tell a check box its on-state. */
+static void appearance(buf_t *b, const char *name, double w, double h)
+{
+	int32_t emf[27] = { 1, 88, 0, 0, w * 96 / 72, h * 96 / 72, 0, 0, w * 2540 / 72, h * 2540 / 72, 0x464D4520, 0x10000, 108, 2, 1, 0, 0, 0,
+		1000, 1000, 265, 265, 14, 20, 0, 16, 20 };
+	size_t r = rec_begin(b, 77);
+	put_utf(b, name); put_i32(b, sizeof emf); put(b, emf, sizeof emf);
+	rec_end(b, r);
+}
+
+/* Form fields of page pg as LogicalFormField (59) and PhysicalFormField (60) records (a check box's
+ * followed by its two appearance states), positions in twips from the top left: qpdf's acroform
+ * JSON gives the fields, the widget objects their /Rect and the on-state of a check box. */
 static void field_records(buf_t *b, const char *form, const char *objs, int pg, double ph)
 {
 	const char *f = form, *next, *o;
@@ -267,6 +304,7 @@ static void field_records(buf_t *b, const char *form, const char *objs, int pg, 
 			if (!strcmp(t, "Check")) put_opt(b, "State", on, &cnt);
 			memcpy(b->d + at, &cnt, 2);
 			rec_end(b, r);
+			if (!strcmp(t, "Check")) { appearance(b, "Off", x2 - x1, y2 - y1); appearance(b, on, x2 - x1, y2 - y1); }
 		}
 		f++;
 	}
@@ -277,8 +315,8 @@ static void field_records(buf_t *b, const char *form, const char *objs, int pg, 
 IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const char *outbase, int first, int total)
 {
 	const char *argv[24];
-	char fp[16], lp[16], prefix[1100], path[1100], *bbox = NULL, *page, base[1024], *s, *form, *objs = NULL;
-	int n, pg, st;
+	char fp[16], lp[16], prefix[1100], path[1100], *bbox = NULL, *page, base[1024], *s, *form, *objs = NULL, *imgs;
+	int n, pg, st, flags, ip;
 	view_cb cb = (view_cb)prop_ptr(j, "ViewCallback");
 	void *ud = prop_ptr(j, "CallbackPointer");
 	STARTPAGEOBJECT spo;
@@ -292,6 +330,8 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 	argv[n++] = "pdftotext"; argv[n++] = "-bbox"; argv[n++] = "-enc"; argv[n++] = "UTF-8"; pw_args(j, argv, &n, 0);
 	argv[n++] = file; argv[n++] = "-"; argv[n] = NULL;
 	bbox = run_capture(argv, &st);
+	n = 0; argv[n++] = "pdfimages"; argv[n++] = "-list"; pw_args(j, argv, &n, 0); argv[n++] = file; argv[n] = NULL;
+	imgs = run_capture(argv, &st);
 	n = 0; argv[n++] = "qpdf"; argv[n++] = "--json"; argv[n++] = "--json-key=acroform"; argv[n++] = file; argv[n] = NULL;
 	form = run_capture(argv, &st);
 	if (!form || !strstr(form, "\"hasacroform\": true")) { free(form); form = NULL; }
@@ -305,7 +345,7 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 		argv[n++] = "pdftoppm"; argv[n++] = "-png"; argv[n++] = "-singlefile"; argv[n++] = "-r"; argv[n++] = "96";
 		argv[n++] = "-f"; argv[n++] = fp; argv[n++] = "-l"; argv[n++] = lp; pw_args(j, argv, &n, 0);
 		argv[n++] = file; argv[n++] = prefix; argv[n] = NULL;
-		if (run(NULL, argv)) { free(bbox); free(xfdf); free(form); free(objs); return fail(j, 5, "pdftoppm failed on page %d of %s", pg, file); }
+		if (run(NULL, argv)) { free(bbox); free(xfdf); free(form); free(objs); free(imgs); return fail(j, 5, "pdftoppm failed on page %d of %s", pg, file); }
 		snprintf(path, sizeof path, "%s.png", prefix);
 		memset(&b, 0, sizeof b);
 		doc_prop(&b, "Title", pi->title); doc_prop(&b, "Author", pi->author); doc_prop(&b, "Subject", pi->subject);
@@ -314,24 +354,26 @@ IP pdf_webview(IP j, const char *file, pdfinfo_t *pi, const char *sel, const cha
 		{ size_t r = rec_begin(&b, 89); int16_t one = 1; char no[16]; put(&b, &one, 2); put_utf(&b, "Page");
 		  snprintf(no, sizeof no, "%d", first - 1 + pg); put_utf(&b, no); rec_end(&b, r); }
 		nr = xfdf ? redact_rects(xfdf, pg - 1, rr, 64) : 0;
-		if (nr && !redact_image(j, path, rr, nr, 96)) { free(bbox); free(xfdf); free(form); free(objs); free(b.d); return 0; }
+		if (nr && !redact_image(j, path, rr, nr, 96)) { free(bbox); free(xfdf); free(form); free(objs); free(imgs); free(b.d); return 0; }
 		if (first - 1 + pg == 1) { outline_records(&b, j, file); attachment_records(&b, j, file); }
-		if (page) words_record(&b, page, rr, nr, pi->h[pg]);
+		flags = page && words_record(&b, page, rr, nr, pi->h[pg]) ? 1 : 0; /* bit 1 text, bit 2 image (PageCanvas.HasText/HasImage) */
+		for (s = imgs; s && *s && !(flags & 2); s = strchr(s, '\n') ? strchr(s, '\n') + 1 : NULL) /* pdfimages -list: a row per image, its page first */
+			if (sscanf(s, "%d", &ip) == 1 && ip == pg) flags |= 2;
 		field_records(&b, form, objs, pg, pi->h[pg]);
 		put(&b, "\xff", 1);
 		snprintf(path, sizeof path, "%s-doc%05d.view", base, first - 1 + pg);
 		n = write_all(path, b.d, b.n);
 		free(b.d);
-		if (n) { free(bbox); free(xfdf); free(form); free(objs); return fail(j, 5, "cannot write %s", path); }
+		if (n) { free(bbox); free(xfdf); free(form); free(objs); free(imgs); return fail(j, 5, "cannot write %s", path); }
 		if (cb) {
 			memset(&spo, 0, sizeof spo);
 			spo.page = first - 1 + pg; spo.nPages = total;
-			spo.paperW = pi->w[pg] * 20; spo.paperH = pi->h[pg] * 20;
+			spo.paperW = pi->w[pg] * 20; spo.paperH = pi->h[pg] * 20; spo.flags = flags;
 			spo.hidden = *pi->hidden && page_selected(pi->hidden, pg);
-			if (!cb(&spo, ud)) { free(bbox); free(xfdf); free(form); free(objs); return fail(j, 1000, "view callback stopped the job at page %d", pg); }
+			if (!cb(&spo, ud)) { free(bbox); free(xfdf); free(form); free(objs); free(imgs); return fail(j, 1000, "view callback stopped the job at page %d", pg); }
 		}
 	}
-	free(bbox); free(xfdf); free(form); free(objs);
+	free(bbox); free(xfdf); free(form); free(objs); free(imgs);
 	return ok(j);
 }
 
