@@ -673,7 +673,7 @@ namespace Alvavex.EvteVia
             }
         }
 
-        internal void ResizeThumbnails(float scale)
+        public void ResizeThumbnails(float scale)
         {
             if (CurrentDocument == null || CurrentDocument.Filename == String.Empty)
             {

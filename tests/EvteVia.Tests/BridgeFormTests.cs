@@ -79,11 +79,31 @@ namespace EvteVia.Tests
                 form.Show();
                 Viewer viewer = form.GetViewer();
                 DocumentTests.Open(viewer, png);
+                Item(form, "m_ToolStrip", "toggleButtonFitHeight").PerformClick();   // a fit mode first: the zoom leaves it
+                Assert.True(((ToolStripButton)Item(form, "m_ToolStrip", "toggleButtonFitHeight")).Checked);
                 form.SetPageSize(150);
                 Assert.Equal(1.5f, viewer.ZoomFactor);
                 form.SetPageSize(0);
                 Assert.Equal(1.0f, viewer.ZoomFactor);
                 form.CloseForm();   // closes the document
+            }
+        }
+
+        [Fact]
+        public void ColumnItemsSizeTheThumbnailsByColumns()
+        {
+            using (var form = new AlvavexBridgeForm(0, 0, 0))
+            {
+                form.Show();
+                Viewer viewer = form.GetViewer();
+                DocumentTests.Open(viewer, Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "data", "three-pages.tif"));
+                viewer.NavBarMode = NavBarMode.Thumbnails;
+                ToolStripItemCollection items = ((ToolStripDropDownItem)Item(form, "m_LeftToolBar", "btn_ThumbColumns")).DropDownItems;
+                items[0].PerformClick();
+                int one = viewer.ThumbnailContainer.Controls[0].Width;
+                items[1].PerformClick();
+                Assert.True(viewer.ThumbnailContainer.Controls[0].Width < one * 3 / 4);
+                form.CloseForm();
             }
         }
 

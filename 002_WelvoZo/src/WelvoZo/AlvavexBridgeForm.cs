@@ -1212,7 +1212,7 @@ namespace WelvoZo
             {
                 return;
             }
-            PageScaleMode mode = (PageScaleMode)args.PropertyValue;
+            PageScaleMode mode = m_viewer.PageScaleMode;
             toggleButtonFitWidth.Checked = (mode == PageScaleMode.FitWidth) ? true : false;
             toggleButtonFitHeight.Checked = (mode == PageScaleMode.FitHeight) ? true : false;
         }
@@ -1486,12 +1486,12 @@ namespace WelvoZo
 
         private void btn_ThumbSize1Column_Click(object sender, System.EventArgs e)
         {
-            m_viewer.ThumbnailScale = 1.0f;
+            m_viewer.ResizeThumbnails(1);
         }
 
         private void btn_ThumbSize2Column_Click(object sender, System.EventArgs e)
         {
-            m_viewer.ThumbnailScale = 2.0f;
+            m_viewer.ResizeThumbnails(2);
         }
 
         private void btnMail_Click(object sender, System.EventArgs e)
