@@ -668,9 +668,9 @@ namespace Alvavex.EvteVia
         /// <summary>
         /// Writes the document in its page order, rotations, hidden pages, form data and
         /// annotations (by the viewer's AnnotationSaveType) to fileName, or to destStream, or
-        /// over its own file when fileName is empty. A PDF is written through PdfSave; other
-        /// types are copied and their annotations go to a side file. displayDialog asks for
-        /// the file name first.
+        /// over its own file when fileName is empty. A PDF is written through PdfSave, a TIFF with
+        /// applied blackening through TIFF2TIFF; other types are copied and their annotations go
+        /// to a side file. displayDialog asks for the file name first.
         /// </summary>
         public bool Save(string fileName, string backgroundFilename, bool splitPages, bool withAnnotations, int openPage, Stream destStream, bool displayDialog)
         {
@@ -701,6 +701,10 @@ namespace Alvavex.EvteVia
             if (MimeType == MimeType.PDF)
             {
                 success = SavePdf(target, backgroundFilename, splitPages, withAnnotations && saveType == AnnotationSaveType.SaveIntoPdf, openPage, destStream);
+            }
+            else if (MimeType == MimeType.TIF && HasAppliedRedactAnnots() && destStream == null)
+            {
+                success = SaveRedactedTiff(target);
             }
             else
             {
@@ -795,6 +799,32 @@ namespace Alvavex.EvteVia
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             return success;
+        }
+
+        /// <summary>
+        /// A TIFF with applied blackening is written by the format engine (TIFF2TIFF) from its file,
+        /// with the applied redactions of each page burnt into that page.
+        /// </summary>
+        private bool SaveRedactedTiff(string target)
+        {
+            TIFF2TIFF tiff2tiff = new TIFF2TIFF();
+            tiff2tiff.SourceFileName = _filename;
+            tiff2tiff.DestFileName = _viewer.TmpDirectory + Guid.NewGuid().ToString() + ".tif";
+            tiff2tiff.NativeDllPath = _viewer.NativeDllsPath;
+            tiff2tiff.RedactionData = new XFDF().Save(_annotationLayers, target, AnnotationType.Blackening, -1, AnnotationRedactType.Applied);
+            if (!tiff2tiff.Convert())
+            {
+                _viewer.ShowMessageBox(MessageBoxId.OpenWriteAccessError,
+                    string.Format(Alvavex.EvteVia.Properties.Resources.CoModError, tiff2tiff.ComodErrNr, tiff2tiff.ComodErrText, Filename),
+                    MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return false;
+            }
+            // written beside and moved over the target, which may be the locked source file
+            UnlockViewerInputFile();
+            File.Copy(tiff2tiff.DestFileName, target, true);
+            File.Delete(tiff2tiff.DestFileName);
+            LockViewerInputFile();
+            return true;
         }
 
         private bool SaveCopy(string target, Stream destStream)

@@ -107,24 +107,31 @@ static IP save_pdf(IP j, const char *pdf)
 	return r;
 }
 
-/* TIFF2TIFF: the input copied to OutputFilename with the Overlay XFDF redactions burnt in. */
+/* TIFF2TIFF: the input copied to OutputFilename with the Overlay XFDF redactions burnt in, those of
+ * page="n" into frame n. The viewer writes them in points of its page pixels at 96 dpi (XFDF.Save). */
 static IP tiff_to_tiff(IP j)
 {
-	const char *in = input(j), *argv[8];
-	char *out = unix_path(prop(j, "OutputFilename")), *x, dpi[32];
+	const char *in = input(j), *argv[12], *frame, *comp = !strcasecmp(prop(j, "TiffCompressMethod"), "LZW") ? "LZW" : "None";
+	char *out = unix_path(prop(j, "OutputFilename")), *x, page[1040], pos[32];
 	double rr[4 * 64];
-	int n, st;
+	int n, st, pg, pages;
 	IP r = 1;
 	if (!*out) { free(out); return fail(j, 87, "OutputFilename not set"); }
-	argv[0] = "convert"; argv[1] = in; argv[2] = "-compress"; argv[3] = !strcasecmp(prop(j, "TiffCompressMethod"), "LZW") ? "LZW" : "None"; argv[4] = out; argv[5] = NULL;
+	argv[0] = "convert"; argv[1] = in; argv[2] = "-compress"; argv[3] = comp; argv[4] = out; argv[5] = NULL;
 	if (run(NULL, argv)) { free(out); return fail(j, 5, "imagemagick could not read %s", in); }
-	n = redact_rects(prop(j, "Overlay"), 0, rr, 64);
-	if (!n) n = redact_rects(prop(j, "Overlay"), prop_int(j, "PageNr", 1) - 1, rr, 64);
-	if (n) {
-		argv[0] = "identify"; argv[1] = "-format"; argv[2] = "%x"; argv[3] = "-units"; argv[4] = "PixelsPerInch"; argv[5] = out; argv[6] = NULL;
-		x = run_capture(argv, &st);
-		snprintf(dpi, sizeof dpi, "%s", x); free(x);
-		r = redact_image(j, out, rr, n, atof(dpi) > 1 ? atof(dpi) : 72);
+	argv[0] = "identify"; argv[1] = "-format"; argv[2] = "%n "; argv[3] = out; argv[4] = NULL;
+	x = run_capture(argv, &st); pages = atoi(x); free(x);
+	for (pg = 0; r && pg < pages; pg++) {
+		if (!(n = redact_rects(prop(j, "Overlay"), pg, rr, 64))) continue;
+		snprintf(page, sizeof page, "%s[%d]", out, pg); snprintf(pos, sizeof pos, "%d,-1", pg);
+		argv[0] = "convert"; argv[1] = page; argv[2] = frame = tmp_file(j, ".tif"); argv[3] = NULL;
+		if (run(NULL, argv)) r = fail(j, 5, "imagemagick could not read %s", page);
+		else if ((r = redact_image(j, frame, rr, n, 96))) {
+			/* the burnt frame takes the place of page pg, without the alpha channel that drawing adds */
+			argv[0] = "convert"; argv[1] = out; argv[2] = frame; argv[3] = "-swap"; argv[4] = pos; argv[5] = "+delete";
+			argv[6] = "-alpha"; argv[7] = "off"; argv[8] = "-compress"; argv[9] = comp; argv[10] = out; argv[11] = NULL;
+			if (run(NULL, argv)) r = fail(j, 5, "imagemagick could not write %s", out);
+		}
 	}
 	free(out);
 	return r;

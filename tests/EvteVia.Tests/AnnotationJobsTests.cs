@@ -86,21 +86,39 @@ namespace EvteVia.Tests
             [Fact]
         public void AppliedBlackeningLeavesNoTextUnderItInTheSavedPdf()
         {
-            Viewer viewer = OpenCopy("three-pages.pdf", out Document doc);
-            var engine = new AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[0], AnnoTypeId = AnnotationType.Blackening };
-            engine.OnMouseDown(new PageCanvasEventArgs(80, 20));
-            engine.OnMouseUp(new PageCanvasEventArgs(400, 75));
+            string text = Output("pdftotext", SaveBlackened("three-pages.pdf", 0, 80, 20, 400, 75) + " -");
+            Assert.DoesNotContain("page one", text);
+            Assert.Contains("page two", text);
+        }
+
+        [Fact]
+        public void AppliedBlackeningIsBurntIntoItsPageOfTheSavedTiff()
+        {
+            // inside and outside the mark, per page: only page 3 is black where it was marked
+            Assert.Equal("0.12549 0.12549;0.501961 0.501961;0 0.878431;", Output("convert",
+                SaveBlackened("three-pages.tif", 2, 2, 2, 10, 10) + " -format \"%[fx:p{9,9}.intensity] %[fx:p{12,12}.intensity];\" info:"));
+        }
+
+        // marks the rectangle on a page of a copy of data/<name>, applies it and saves as a new file
+        private static string SaveBlackened(string name, int page, int x1, int y1, int x2, int y2)
+        {
+            Viewer viewer = OpenCopy(name, out Document doc);
+            var engine = new AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[page], AnnoTypeId = AnnotationType.Blackening };
+            engine.OnMouseDown(new PageCanvasEventArgs(x1, y1));
+            engine.OnMouseUp(new PageCanvasEventArgs(x2, y2));
             AnnotationElement black = Assert.Single(doc.Layers[0].Annotations);
 
             Assert.True(viewer.BlackeningApply());
             DocumentTests.Pump(() => black.RedactType == AnnotationRedactType.Applied);
-            string target = doc.Filename + "-black.pdf";
+            string target = doc.Filename + "-black" + Path.GetExtension(name);
             Assert.True(viewer.SaveAs(target));
             doc.Close();
+            return target;
+        }
 
-            var text = Process.Start(new ProcessStartInfo("pdftotext", target + " -") { RedirectStandardOutput = true, UseShellExecute = false }).StandardOutput.ReadToEnd();
-            Assert.DoesNotContain("page one", text);
-            Assert.Contains("page two", text);
+        private static string Output(string tool, string arguments)
+        {
+            return Process.Start(new ProcessStartInfo(tool, arguments) { RedirectStandardOutput = true, UseShellExecute = false }).StandardOutput.ReadToEnd();
         }
     }
 }
