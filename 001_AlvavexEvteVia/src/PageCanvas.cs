@@ -1669,14 +1669,14 @@ namespace Alvavex.EvteVia
 			                else
 			                {
 			                    // A WebView page (its PNG) lies on the stationery's PNG as the page metafile does on the stationery
-			                    // metafile: the page's white lets the paper through (libgdiplus keys colours of 32-bit images only).
+			                    // metafile: the page's white lets the paper through (libgdiplus keys colours of 32-bit images only,
+			                    // which CreateImage's copy is).
 			                    using (Bitmap paper = new Bitmap(_data.StationeryMetafileString))
 			                        g.DrawImage(paper, destRect);
 			                    using (ImageAttributes paperThrough = new ImageAttributes())
-			                    using (Bitmap page = new Bitmap(m_Image))
 			                    {
 			                        paperThrough.SetColorKey(Color.FromArgb(250, 250, 250), Color.White);
-			                        g.DrawImage(page, destRect, 0, 0, ImageWidth, ImageHeight, GraphicsUnit.Pixel, paperThrough);
+			                        g.DrawImage(m_Image, destRect, 0, 0, ImageWidth, ImageHeight, GraphicsUnit.Pixel, paperThrough);
 			                    }
 			                }
 			                // A page without text gets the OCR's hidden text layer (doOCR of the metafile pages).
