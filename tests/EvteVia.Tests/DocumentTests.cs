@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
@@ -39,6 +40,18 @@ namespace EvteVia.Tests
             viewer.Open(file);
             Assert.True(Pump(() => completed), "conversion did not complete");
             return viewer.CurrentDocument;
+        }
+
+        // Docks a new viewer in the form and shows it, so that pages are painted; the native stand-ins
+        // lie beside the tests.
+        internal static Viewer Shown(Form form)
+        {
+            var viewer = new Viewer { Dock = DockStyle.Fill };
+            form.Size = new Size(800, 900);
+            form.Controls.Add(viewer);
+            form.Show();
+            viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+            return viewer;
         }
 
         // Pumps this thread's messages until done() holds or the time is up; tells whether it holds.

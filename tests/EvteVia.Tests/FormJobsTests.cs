@@ -44,10 +44,8 @@ namespace EvteVia.Tests
         {
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
             File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "data", "form.pdf"), file);
-            var form = new System.Windows.Forms.Form { Size = new System.Drawing.Size(800, 900) };
-            var viewer = new Viewer { Dock = System.Windows.Forms.DockStyle.Fill };
-            form.Controls.Add(viewer);
-            form.Show();
+            var form = new System.Windows.Forms.Form();
+            Viewer viewer = DocumentTests.Shown(form);
             Document doc = DocumentTests.Open(viewer, file);
             IFormField box = doc.ViewerForm.GetPageFields(1).Find(f => f is FormFieldCheckbox);
             // painted, the box has read its appearance states

@@ -39,11 +39,8 @@ namespace EvteVia.Tests
         public void AnImagePageGetsASearchableTextLayerFromTheOcr()
         {
             string png = WordsPng();
-            var form = new Form { Size = new Size(800, 900) };
-            var viewer = new Viewer { Dock = DockStyle.Fill };
-            form.Controls.Add(viewer);
-            form.Show();
-            viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+            var form = new Form();
+            Viewer viewer = DocumentTests.Shown(form);
             viewer.OcrFirstCheck = false;
             viewer.OcrEnabled = true;
             Document doc = DocumentTests.Open(viewer, png);
@@ -63,10 +60,10 @@ namespace EvteVia.Tests
         {
             string png = WordsPng();
             System.Diagnostics.Process.Start("img2pdf", png + " " + png + " -o " + png + ".pdf").WaitForExit();
-            var form = new Form { Size = new Size(800, 900) };
-            var viewer = new Viewer { Dock = DockStyle.Fill, NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64"), OcrFirstCheck = false, OcrEnabled = true };
-            form.Controls.Add(viewer);
-            form.Show();
+            var form = new Form();
+            Viewer viewer = DocumentTests.Shown(form);
+            viewer.OcrFirstCheck = false;
+            viewer.OcrEnabled = true;
             Document doc = DocumentTests.Open(viewer, png + ".pdf");
 
             // page 2 is never painted: its record's image flag alone queues it for recognition
@@ -173,11 +170,8 @@ namespace EvteVia.Tests
         [Fact]
         public void ChosenStationeryIsShownUnderThePage()
         {
-            var form = new Form { Size = new Size(800, 900) };
-            var viewer = new Viewer { Dock = DockStyle.Fill };
-            form.Controls.Add(viewer);
-            form.Show();
-            viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+            var form = new Form();
+            Viewer viewer = DocumentTests.Shown(form);
             viewer.OnMessageBoxShow += (s, e) => DialogResult.No;
             bool completed = false;
             viewer.OnFileCompleted += (s, e) => completed = true;
@@ -201,13 +195,10 @@ namespace EvteVia.Tests
             File.WriteAllText(pen, "10 50\n40 20\n70 50\n\n20 60\n60 60\n");
             string pad = Environment.GetEnvironmentVariable("COMOD_PAD");
             Environment.SetEnvironmentVariable("COMOD_PAD", pen);
-            var form = new Form { Size = new Size(800, 900) };
-            var viewer = new Viewer { Dock = DockStyle.Fill };
+            var form = new Form();
             try
             {
-                form.Controls.Add(viewer);
-                form.Show();
-                viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+                Viewer viewer = DocumentTests.Shown(form);
                 Document doc = DocumentTests.Open(viewer, Pdf("Please sign here"));
                 byte[] unsigned = File.ReadAllBytes(doc.Filename);
                 // signotec captures on the field itself (other pads open the name/reason dialog)

@@ -15,12 +15,9 @@ namespace EvteVia.Tests
         [Fact]
         public void AReloadedDocumentScrollsOnItsNewPages()
         {
-            using (var form = new Form { Size = new Size(800, 900) })
+            using (var form = new Form())
             {
-                var viewer = new Viewer { Dock = DockStyle.Fill };
-                form.Controls.Add(viewer);
-                form.Show();
-                viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+                Viewer viewer = DocumentTests.Shown(form);
                 bool completed = false;
                 viewer.OnFileCompleted += (s, e) => completed = true;
                 viewer.Open(MiscJobsTests.Pdf("Signed"));
@@ -42,13 +39,10 @@ namespace EvteVia.Tests
             string pen = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), pad = Environment.GetEnvironmentVariable("COMOD_PAD");
             File.WriteAllText(pen, "10 50\n40 20\n70 50\n");
             Environment.SetEnvironmentVariable("COMOD_PAD", pen);
-            using (var form = new Form { Size = new Size(800, 900) })
+            using (var form = new Form())
             try
             {
-                var viewer = new Viewer { Dock = DockStyle.Fill };
-                form.Controls.Add(viewer);
-                form.Show();
-                viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+                Viewer viewer = DocumentTests.Shown(form);
                 viewer.OnMessageBoxShow += (s, e) => DialogResult.OK;
                 bool completed = false;
                 viewer.OnFileCompleted += (s, e) => completed = true;
