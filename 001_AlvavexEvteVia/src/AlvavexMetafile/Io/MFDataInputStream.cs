@@ -88,7 +88,7 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io
 			int val4 = m_RAFile.ReadByte() << 24 & unchecked((int) 0xff000000);
 
 			int tmp = val1 | val2 | val3 | val4;
-			float maf = Convert.ToSingle(BitConverter.Int64BitsToDouble(tmp));
+			float maf = BitConverter.ToSingle(BitConverter.GetBytes(tmp), 0);
 			m_Offset += 4;
 			return maf;												
 		}
