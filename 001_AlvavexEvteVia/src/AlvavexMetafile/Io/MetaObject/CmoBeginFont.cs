@@ -79,9 +79,10 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
                 iDataLen += m_Data2.Length;
             }
 
-            // This string is read but not added to iDataLen, so the returned length leaves out its
+            // This string is read and added to iDataLen, so the returned length includes its
             // bytes.
             m_OrigName  =  a_InputStream.ReadUTF();
+            iDataLen += 4 + m_OrigName.Length;
 
             return iDataLen;
 
