@@ -37,10 +37,10 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
 			m_NormalY = inputStream.ReadInt();
 			_unknownInt = inputStream.ReadInt();
 			m_InfoStatusBarText = inputStream.ReadUTF();
-			// The count is 28 for seven integers plus the string length in characters, so it
-			// assumes one byte per character with no counted prefix. _unknownInt is read only to
+			// The count is 28 for seven integers plus the 4-byte string prefix and the string length
+			// in characters, so it assumes one byte per character. _unknownInt is read only to
 			// advance the stream.
-			return 28 + m_InfoStatusBarText.Length;
+			return 28 + 4 + m_InfoStatusBarText.Length;
 		}
 		
 		internal override void Render(IMetaFileRenderer a_Renderer)
