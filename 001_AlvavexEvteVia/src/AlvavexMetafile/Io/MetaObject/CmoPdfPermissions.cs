@@ -33,9 +33,10 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
 				m_PermissionNames[t_Index] = a_InputStream.ReadUTF();
 				t_ReadBytes += 4 + m_PermissionNames[t_Index].Length;
 				m_PermissionValues[t_Index] = (byte)a_InputStream.ReadByte();
-				t_ReadBytes += 5;
+				t_ReadBytes += 1;
 			}
 			m_OrigPdfPermissions = a_InputStream.ReadUInt();
+			t_ReadBytes += 4;
 			return t_ReadBytes;
 		}
 
