@@ -23,6 +23,11 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
 
 			int l = a_InputStream.ReadInt();
 
+			if (l > a_MaxDataLength - 3 * 4)
+			{
+				throw new System.IO.InvalidDataException("Invalid text length: " + l);
+			}
+
 			m_Text = new byte[Math.Max(l, 0)];
 
 			a_InputStream.Read( m_Text, 0, m_Text.Length );
