@@ -28,8 +28,8 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
     internal override Int32 Read(MetaFileStream a_InputStream, Int32 a_MaxDataLength)
     {
       Words = new List<WordDescription>();
-      // The starting offset of 4 is counted in addition to the 4 bytes of the word count.
-      int nOffset = 4;
+      // The offset starts at 0 and first counts the 4 bytes of the word count.
+      int nOffset = 0;
 
       int comodWordCount = a_InputStream.ReadInt();
       nOffset += 4;
@@ -45,9 +45,9 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
         wd.Rectangle.Bottom = a_InputStream.ReadInt();
         Words.Add(wd);
 
-        // Each word adds 16 rectangle bytes plus its character count. The return value is not
-        // checked against a_MaxDataLength.
-        nOffset += 16 + wd.Word.Length;
+        // Each word adds its 4-byte length prefix, its character count and 16 rectangle bytes.
+        // The return value is not checked against a_MaxDataLength.
+        nOffset += 4 + wd.Word.Length + 16;
       }
 
       return nOffset;
