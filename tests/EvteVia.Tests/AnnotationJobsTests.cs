@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Alvavex.EvteVia;
@@ -59,6 +60,26 @@ namespace EvteVia.Tests
             AnnotationElement note = Assert.Single(reopened.Layers[0].Annotations);
             Assert.Equal(AnnotationType.Note, note.Type);
             Assert.Equal(1, note.Page);
+            reopened.Close();
+        }
+
+        [Fact]
+        public void NoteInAHalfPointFontComesBackFromTheAnnoFile()
+        {
+            Viewer viewer = OpenCopy("three-pages.pdf", out Document doc);
+            viewer.AnnotationSaveType = AnnotationSaveType.SaveIntoAnno;
+            viewer.NoteFontSize = 10.5f;
+            var engine = new AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[0], AnnoTypeId = AnnotationType.Note };
+
+            engine.OnMouseDown(new PageCanvasEventArgs(100, 100));
+            engine.OnMouseUp(new PageCanvasEventArgs(200, 160));
+            engine.ClearNoteEditor();
+            Assert.True(viewer.Save());
+            string file = doc.Filename;
+            doc.Close();
+
+            Open(file, out Document reopened).LoadAnnoFromFile();
+            Assert.Equal(10.5f, Assert.Single(reopened.Layers.SelectMany(l => l.Annotations)).Font.Size);
             reopened.Close();
         }
 

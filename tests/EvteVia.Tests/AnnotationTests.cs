@@ -157,6 +157,27 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void ACopiedImageStampKeepsItsImage()
+        {
+            Document document;
+            PageCanvas canvas = NewPage(out document);
+            Viewer viewer = canvas.Viewer;
+            var png = new System.IO.MemoryStream();
+            new Bitmap(120, 40).Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            viewer.CurrentStamp = new Alvavex.EvteVia.Archive.StampData { Name = "Logo", Text = "", ImageData = png.ToArray() };
+            viewer.AnnotationTypeId = AnnotationType.Stamp;
+            viewer.AnnoEngine.PageCanvas = canvas;
+            viewer.AnnoEngine.OnMouseDown(new PageCanvasEventArgs(300, 400));
+            viewer.AnnoEngine.OnMouseUp(new PageCanvasEventArgs(300, 400));
+            AnnotationElement copy = canvas.ActiveLayer.Annotations[0].Copy();   // as a copied page's annotations
+
+            using (Graphics g = Graphics.FromImage(new Bitmap(600, 800)))
+                copy.Renderer.Render(g, false, new Rectangle());
+
+            Assert.Equal(new Size(120, 40), ((AnnotationStampRenderer)copy.Renderer).BitmapRepresentation.Size);
+        }
+
+        [Fact]
         public void LayerExportedToXfdfComesBackWithTheSameGeometry()
         {
             Document document;

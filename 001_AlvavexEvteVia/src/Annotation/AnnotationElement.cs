@@ -438,9 +438,9 @@ namespace Alvavex.EvteVia.Annotation
 				if (_page != value)
 				{
 					_page = value;
+					GotModified();
 					if (_renderer.PageCanvas != null)
 							_renderer.PageCanvas = null;
-					GotModified();
 				}
 			}
 		}
@@ -661,7 +661,8 @@ namespace Alvavex.EvteVia.Annotation
 					AnnotationLayer layer = this._layer;
 					this._layer = null;
 					layer.RemoveAnnotation(this);
-					value.AddAnnotation(this);
+					if (value != null)
+						value.AddAnnotation(this);
 				}
 
 				this._layer = value;
@@ -886,6 +887,13 @@ namespace Alvavex.EvteVia.Annotation
 			anno.TextAlign = this.TextAlign;
 			anno.TextOffset = this.TextOffset;
 			anno.RedactType = this.RedactType;
+			anno.ImageData = this.ImageData;
+			anno.DPI = this.DPI;
+			anno.Creator = this.Creator;
+			anno.LinkType = this.LinkType;
+			anno.MoveEnabled = this.MoveEnabled;
+			anno.DeleteEnabled = this.DeleteEnabled;
+			anno.EditEnabled = this.EditEnabled;
 			// The copy's renderer uses the same page canvas as the source. Layer membership is not
 			// copied.
 			anno.Renderer.PageCanvas = this.Renderer.PageCanvas;
@@ -948,7 +956,7 @@ namespace Alvavex.EvteVia.Annotation
 			{
 				int attribCount = xmlreader.AttributeCount;
 				string fontname = "";
-				int fontsize = 0;
+				float fontsize = 0;
 				int fontstyle = 0;
 				for (int i = 0; i < attribCount; i++)
 				{
@@ -964,7 +972,7 @@ namespace Alvavex.EvteVia.Annotation
 							break;
 
 						case "font_size":
-							fontsize = Convert.ToInt32(xmlreader.Value);
+							fontsize = Convert.ToSingle(xmlreader.Value);
 							break;
 
 						case "font_style":
@@ -1202,7 +1210,7 @@ namespace Alvavex.EvteVia.Annotation
 			{
 				xmlwriter.WriteAttributeString("font_name", this.Font.Name);
 				// The size is written in its default float format. For example, a size of 10.5 is
-				// written as "10.5", but ReadFromXml parses font_size with Convert.ToInt32.
+				// written as "10.5", and ReadFromXml parses font_size as a float.
 				xmlwriter.WriteAttributeString("font_size", Convert.ToString(this.Font.Size));
 				xmlwriter.WriteAttributeString("font_style", Convert.ToString((int)this.Font.Style));
 			}
@@ -1226,6 +1234,7 @@ namespace Alvavex.EvteVia.Annotation
 				xmlwriter.WriteAttributeString("id", this.ID);
 			if (!string.IsNullOrEmpty(this.Content))
 				xmlwriter.WriteAttributeString("content", this.Content);
+			xmlwriter.WriteAttributeString("creation_date", this.CreationTime.ToString(System.Globalization.DateTimeFormatInfo.InvariantInfo));
 			if (this.ImageData != null)
 				xmlwriter.WriteAttributeString("imagedate", Convert.ToBase64String(this.ImageData));
 
