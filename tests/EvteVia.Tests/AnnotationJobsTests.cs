@@ -118,6 +118,39 @@ namespace EvteVia.Tests
             Assert.Equal(Alvavex.EvteVia.Archive.ArchiveStatus.Modified, rect.Status);
             doc.Close();
         }
+
+        [Fact]
+        public void FreetextKeepsItsTextWhenItsEditorLosesFocusOrTheNextOneStarts()
+        {
+            using (var form = new Form())
+            {
+                Viewer viewer = DocumentTests.Shown(form);
+                var elsewhere = new TextBox();
+                form.Controls.Add(elsewhere);
+                string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "three-pages.pdf"), file);
+                Document doc = DocumentTests.Open(viewer, file);
+                var engine = new AnnotationEngine(viewer) { PageCanvas = doc.PageCanvasList[0], AnnoTypeId = AnnotationType.Freetext };
+
+                engine.OnMouseDown(new PageCanvasEventArgs(100, 100));
+                DocumentTests.Pump(() => engine.FreetextEditor.Focused);
+                engine.FreetextEditor.SelectedText = "H";   // typed key by key
+                engine.FreetextEditor.SelectedText = "i";
+                elsewhere.Focus();
+
+                Assert.True(DocumentTests.Pump(() => engine.FreetextEditor == null, 5));
+                Assert.Equal("Hi", doc.Layers[0].Annotations[0].Content);
+                engine.OnMouseDown(new PageCanvasEventArgs(100, 300));
+                DocumentTests.Pump(() => engine.FreetextEditor.Focused);
+                engine.FreetextEditor.SelectedText = "H";
+                engine.FreetextEditor.SelectedText = "o";
+                engine.OnMouseDown(new PageCanvasEventArgs(300, 300));   // the focused editor is closed
+
+                Assert.Equal(new[] { "Hi", "Ho", "" }, doc.Layers[0].Annotations.ConvertAll(a => a.Content));
+                doc.Close();
+            }
+        }
+
             [Fact]
         public void StampMadeInTheStampEditorIsListedFromTheStampDirectory()
         {

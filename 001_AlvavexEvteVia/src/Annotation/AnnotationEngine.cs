@@ -1531,7 +1531,7 @@ namespace Alvavex.EvteVia.Annotation
 					int modelHeight2 = pageClientRect.Height;
 
 					freetextEditor.Bounds = m_PageCanvas.ModelToPageTrsf(Global.NormalizedRectangle(note.Path[0], note.Path[1]));
-					this.freetextEditor.LostFocus += new System.EventHandler(this.noteEditor_LostFocus);
+					this.freetextEditor.LostFocus += new System.EventHandler(this.freetextEditor_LostFocus);
 					this.freetextEditor.KeyDown += new KeyEventHandler(this.freetextEditor_OnKeyDown);
 					this.freetextEditor.KeyUp += new KeyEventHandler(this.freetextEditor_OnKeyUp);
 					this.freetextEditor.TextChanged += new System.EventHandler(this.freetextEditor_TextChanged);
@@ -1914,7 +1914,9 @@ namespace Alvavex.EvteVia.Annotation
                     beforeInsertionSelectionStart = freetextEditor.SelectionStart;
                     // A line break is inserted before the last character, which moves it to a new
                     // line. This assumes the typing happened at the end of the text.
+                    freetextEditor.TextChanged -= new System.EventHandler(this.freetextEditor_TextChanged);
                     freetextEditor.Text = freetextEditor.Text.Insert(freetextEditor.TextLength - 1, "\n");
+                    freetextEditor.TextChanged += new System.EventHandler(this.freetextEditor_TextChanged);
                     freetextEditor.SelectionStart = beforeInsertionSelectionStart + 1;
                     freetextEditor.CurrentLineIndex = freetextEditor.GetLineFromCharIndex(freetextEditor.SelectionStart);
                     //newline info
@@ -1978,10 +1980,17 @@ namespace Alvavex.EvteVia.Annotation
                     {
                         if (freetextEditor.TextLength > 0)
                         {
-                            // The character before the caret is only recorded when the caret is
-                            // past position 1. Otherwise '\0' stays, and TextChanged skips
-                            // updating the layout.
-                            if (freetextEditor.SelectionStart > 1)
+                            // Delete records the character after the caret. Back records the one
+                            // before it, only when the caret is past position 1. Otherwise '\0'
+                            // stays, and TextChanged skips updating the layout.
+                            if (e.KeyCode == Keys.Delete)
+                            {
+                                if (freetextEditor.SelectionStart < freetextEditor.TextLength)
+                                {
+                                    freetextEditor.DeletedChar = freetextEditor.Text[freetextEditor.SelectionStart];
+                                }
+                            }
+                            else if (freetextEditor.SelectionStart > 1)
                             {
                                 freetextEditor.DeletedChar = freetextEditor.Text[freetextEditor.SelectionStart - 1];
                             }
@@ -2089,6 +2098,9 @@ namespace Alvavex.EvteVia.Annotation
 							noteEditorElement = null;
 						}
 						m_PageCanvas.Surface.Refresh();
+						// Mono raises LostFocus while destroying the focused box, which would come
+						// back here and dispose it again without end.
+						freetextEditor.LostFocus -= new System.EventHandler(this.freetextEditor_LostFocus);
 						freetextEditor.Dispose();
 						freetextEditor = null;
 						return;
@@ -2121,6 +2133,7 @@ namespace Alvavex.EvteVia.Annotation
 
 					m_PageCanvas.Surface.Refresh();
 					gr.Dispose();
+					freetextEditor.LostFocus -= new System.EventHandler(this.freetextEditor_LostFocus);
 					freetextEditor.Dispose();
 					freetextEditor = null;
 				}
