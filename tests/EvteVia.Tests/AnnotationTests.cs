@@ -157,6 +157,23 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void DraggingALinePastThePageEdgeShiftsItBackWithItsSlope()
+        {
+            Document document;
+            PageCanvas canvas = NewPage(out document);
+            Rectangle area = canvas.PageToModelTrsf(canvas.Surface.ClientRectangle);
+            AnnotationElement line = NewAnnotation(AnnotationType.Line, canvas, new Point(300, 100), new Point(200, 150));
+            line.LineThickness = 4;
+            bool resize = false;
+
+            Assert.True(line.Renderer.Contains(250, 125, ref resize));
+            line.Renderer.BackupPath();
+            line.Renderer.ClickDownPoint = new Point(250, 125);
+            Assert.True(line.Renderer.Resize(new Point(250 + 1000, 125 + 1000)));
+            Assert.Equal(new[] { new Point(area.Right, area.Bottom - 50), new Point(area.Right - 100, area.Bottom) }, line.Path);
+        }
+
+        [Fact]
         public void ACopiedImageStampKeepsItsImage()
         {
             Document document;

@@ -463,19 +463,29 @@ namespace Alvavex.EvteVia.Annotation
 
                 // Clamping keeps the line's width and height, so the whole line shifts back inside
                 // the area rather than being squashed.
-                if (newX1 + width > xMax)
+                if (newX1 + width > xMax && newX1 <= newX2)
                 {
                     newX1 = xMax - width;
                     newX2 = xMax;
                 }
+                else if (newX1 > xMax)
+                {
+                    newX1 = xMax;
+                    newX2 = xMax - width;
+                }
 
-                if (newX1 < xMin)
+                if (newX1 < xMin && newX1 <= newX2)
                 {
                     newX1 = xMin;
                     newX2 = xMin + width;
                 }
+                else if (newX2 < xMin)
+                {
+                    newX2 = xMin;
+                    newX1 = xMin + width;
+                }
 
-                if (newY1 < yMin)
+                if (newY1 < yMin && newY1 <= newY2)
                 {
                     newY1 = yMin;
                     newY2 = yMin + height;
@@ -486,7 +496,7 @@ namespace Alvavex.EvteVia.Annotation
                     newY1 = yMin + height;
                 }
 
-                if (newY1 > yMax)
+                if (newY1 > yMax && newY1 >= newY2)
                 {
                     newY1 = yMax;
                     newY2 = yMax - height;
