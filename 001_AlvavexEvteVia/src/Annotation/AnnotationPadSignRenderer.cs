@@ -266,6 +266,34 @@ namespace Alvavex.EvteVia.Annotation
                     annotation.AnnoHit = AnnotationHit.None;
 
             }
+            else if (annotation.AnnoHit == AnnotationHit.UpperBorderHit)
+            {
+                Point point = new Point(annotation.Path[0].X, annotation.Path[0].Y);
+                int m_MustX = point.X;
+                if (annotation.Path.Remove(point))
+                {
+                    if (m_ClientRect.Contains(p_NewPoint) && p_NewPoint.Y >= m_Upper)
+                        annotation.Path.Insert(0, new Point(m_MustX, p_NewPoint.Y));
+                    else
+                        annotation.Path.Insert(0, new Point(m_MustX, m_Upper));
+                }
+                if (!m_IsRecalculateRubberBand)
+                    annotation.AnnoHit = AnnotationHit.None;
+            }
+            else if (annotation.AnnoHit == AnnotationHit.LowerBorderHit)
+            {
+                Point point = new Point(annotation.Path[1].X, annotation.Path[1].Y);
+                int m_MustX = point.X;
+                if (annotation.Path.Remove(point))
+                {
+                    if (m_ClientRect.Contains(p_NewPoint) && p_NewPoint.Y <= m_Lower)
+                        annotation.Path.Add(new Point(m_MustX, p_NewPoint.Y));
+                    else
+                        annotation.Path.Add(new Point(m_MustX, m_Lower));
+                }
+                if (!m_IsRecalculateRubberBand)
+                    annotation.AnnoHit = AnnotationHit.None;
+            }
             else if (annotation.AnnoHit == AnnotationHit.InnerHit)
             {
                 int m_deltax = 0;
