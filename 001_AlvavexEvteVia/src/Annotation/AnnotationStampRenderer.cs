@@ -34,6 +34,11 @@ namespace Alvavex.EvteVia.Annotation
             {
                 m_Bitmap.Dispose();
             }
+            if (m_CursorHandle != IntPtr.Zero)
+            {
+                User32Library.DestroyIcon(m_CursorHandle);
+                m_CursorHandle = IntPtr.Zero;
+            }
         }
         #endregion
 
@@ -439,6 +444,11 @@ namespace Alvavex.EvteVia.Annotation
         private bool m_IsRecalculateRubberBand = false;
 
         private Hashtable m_PropertyContainer = new Hashtable();
+
+        /// <summary>
+        /// Icon handle behind the last cursor handed out by the Cursor property.
+        /// </summary>
+        private IntPtr m_CursorHandle = IntPtr.Zero;
         #endregion
 
         #region Properties
@@ -594,6 +604,9 @@ namespace Alvavex.EvteVia.Annotation
 
                 IntPtr hBitmap = bm.GetHicon();
                 Cursor cursor = new Cursor(hBitmap);
+                if (m_CursorHandle != IntPtr.Zero)
+                    User32Library.DestroyIcon(m_CursorHandle);
+                m_CursorHandle = hBitmap;
 
                 gr.Dispose();
                 if(disposeNecessary)
@@ -658,7 +671,8 @@ namespace Alvavex.EvteVia.Annotation
                 {
                     return false;
                 }
-                if (!String.IsNullOrEmpty(annotation.Content))
+                // Content that is the image's own Base64 (stored below) is no stamp text.
+                if (!String.IsNullOrEmpty(annotation.Content) && (annotation.ImageData == null || annotation.Content != System.Convert.ToBase64String(annotation.ImageData)))
                 {
                     Graphics g = Graphics.FromImage(m_Bitmap);
                     stampText = CreateStampText(g, annotation.Content);
