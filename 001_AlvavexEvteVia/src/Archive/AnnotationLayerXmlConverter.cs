@@ -21,8 +21,7 @@ namespace Alvavex.EvteVia.Archive
         public bool LayersFromXml(string xml, int maxPage, int pageOffset, out List<AnnotationLayer> layerData)
         {
             layerData = null;
-            AnnotationEngine.ReadFromXml(xml, 0, 0, out layerData, null);
-            return false;
+            return AnnotationEngine.ReadFromXml(xml, maxPage, pageOffset, out layerData, null);
         }
 
         public bool LayersToXml(List<AnnotationLayer> list, out string xml)
