@@ -57,7 +57,7 @@ namespace Alvavex.EvteVia.Controls
                 ControlPaint.DrawReversibleFrame(this.m_RibbonRectangle, System.Drawing.Color.Red, FrameStyle.Dashed);
             }
 
-            Rectangle r = new Rectangle( this.Location.X, this.Location.Y, this.Bounds.Width, this.Bounds.Height);
+            Rectangle r = this.Parent != null ? this.Parent.RectangleToScreen(this.Bounds) : new Rectangle( this.Location.X, this.Location.Y, this.Bounds.Width, this.Bounds.Height);
 
             ControlPaint.DrawReversibleFrame(r, System.Drawing.Color.Red, FrameStyle.Dashed);
                         
