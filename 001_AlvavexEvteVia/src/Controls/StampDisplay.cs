@@ -126,6 +126,8 @@ namespace Alvavex.EvteVia.Controls
 		{
 			// The bitmap is reallocated only when the control size changes; otherwise it is
 			// repainted in place.
+			if(Width <= 0 || Height <= 0)
+				return;
 			if(bmp == null || bmp.Width != Width || bmp.Height != Height)
 			{
 				if(bmp != null)
@@ -142,6 +144,7 @@ namespace Alvavex.EvteVia.Controls
 				// The centre is given in unzoomed units. For example, a 200 px wide control at
 				// zoom 2 gives an X of 50.
 				renderer.CenterPoint = new Point((int)(bmp.Width/2/zoom), (int)(bmp.Height/2/zoom));
+				g.ScaleTransform(zoom, zoom);
 				renderer.Render(g, true, new Rectangle(0, 0, 0, 0));
 			}
 			Invalidate();
