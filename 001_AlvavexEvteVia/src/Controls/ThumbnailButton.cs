@@ -322,6 +322,7 @@ namespace Alvavex.EvteVia.Controls
 		{
 			if (disposing)
 			{
+				Elegant.Ui.SkinManager.ThemeChanged -= new Elegant.Ui.ThemeChangedEventHandler(SkinManager_ThemeChanged);
 				if (components != null)
 				{
 					components.Dispose();
