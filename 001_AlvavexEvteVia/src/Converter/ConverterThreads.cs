@@ -317,6 +317,10 @@ namespace Alvavex.EvteVia.Converter
                 {
                     Logger.GetNativeLogger().Error("Comod.net not found");
                 }
+                catch (System.Exception ex)
+                {
+                    Logger.GetNativeLogger().Error("FileConverterThread.StartConvert: " + ex.ToString());
+                }
                 // remove from running list
                 lock (this._lockRunning)
                 {
