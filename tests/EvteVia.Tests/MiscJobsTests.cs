@@ -189,6 +189,25 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void APasswordProtectedPdfAddedAsStationeryIsLeftOutOfTheGallery()
+        {
+            string paper = Pdf("LETTERHEAD"), locked = paper + ".locked.pdf";
+            System.Diagnostics.Process.Start("qpdf", "--encrypt user owner 256 -- " + paper + " " + locked).WaitForExit();
+            var frame = new ViewerFrame(true);
+            frame.Viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+            DocumentTests.Open(frame.Viewer, Pdf("Dear customer"));
+            var gallery = Field<Elegant.Ui.Gallery>(frame, "galleryStationeryPaper");
+            int items = gallery.Items.Count;
+
+            typeof(ViewerFrame).GetMethod("AddStationery", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(frame, new object[] { new System.Collections.Generic.List<string> { locked } });
+
+            Assert.Equal(items, gallery.Items.Count);
+            frame.Viewer.CloseOpenDocuments();
+            frame.Dispose();
+        }
+
+        [Fact]
         public void ASignatureFieldTakenIntoEditModeIsSignedWithThePad()
         {
             string pen = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

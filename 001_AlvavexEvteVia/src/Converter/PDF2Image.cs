@@ -362,7 +362,7 @@ namespace Alvavex.EvteVia.Converter
         {
           comodPdfToolbox.JobJoin(jobref);
         }
-        catch (AlvavexPdfToolboxJobException comodEx)
+        catch (AlvavexPdfToolboxException comodEx)
         {
           _comodErrNo = comodEx.ErrorCode;
           if (_comodErrNo != ComodOk &&
@@ -437,6 +437,10 @@ namespace Alvavex.EvteVia.Converter
                 isSuccessful = true;
                 pwType = PasswordType.Owner;
               }
+              else
+              {
+                throw;
+              }
             }
           }
           if (isSuccessful)
@@ -464,15 +468,14 @@ namespace Alvavex.EvteVia.Converter
           FileCompleted(this, args);
         }
       }
-      catch (AlvavexPdfToolboxJobException comodEx)
+      catch (AlvavexPdfToolboxException comodEx)
       {
         Logger.GetNativeLogger().Error("PDF2Image.Convert: " + _sourceFileName, comodEx);
         _comodErrNo = comodEx.ErrorCode;
         _comodErrText = comodEx.ErrorText;
-        // A password-request code that reaches this point is not reported and the method returns
-        // true.
-        if (_comodErrNo != ComodOk &&
-            _comodErrNo != ComodPdfPasswordRequest)
+        // A password-request code that reaches this point means the password retries failed and
+        // is reported like any other error.
+        if (_comodErrNo != ComodOk)
         {
           if (OnConvertError != null)
           {
