@@ -107,7 +107,6 @@ namespace Alvavex.EvteVia.Converter
 				m_FormatJob.JobSetProperty(m_JobHandle, "PdfSearchText", p_Text);
 
 				m_ComodErrNo = 0;
-				m_FormatJob.JobJoin(m_JobHandle);
 
 				try
 				{
