@@ -187,6 +187,9 @@ namespace Alvavex.EvteVia.Converter
 		{
 			AlvavexFormatJob m_FormatJob = null;
 			string threadId = System.Threading.Thread.CurrentThread.ManagedThreadId.ToString();
+			bool convertFailed = false;
+			m_ComodErrNo = 0;
+			m_comodErrText = "";
 			try
 			{
 				m_FormatJob = new AlvavexFormatJob(this._moduleName());
@@ -227,7 +230,8 @@ namespace Alvavex.EvteVia.Converter
 							// width to pixel of image.
 							// Pixel to twip: ( pixel * twips per inch ) / resolution
 							//
-							Bitmap bmpIn = new Bitmap(this._sourceFileName);
+							using (Bitmap bmpIn = new Bitmap(this._sourceFileName))
+							{
 							PropertyItem[] bmpInPropColl = bmpIn.PropertyItems;
 							// Image input is always read from SourceFileName, even when
 							// DocumentData is set. Example: 1000 px at 96 dpi gives 1000 *
@@ -240,6 +244,7 @@ namespace Alvavex.EvteVia.Converter
 							// Convert.ToUInt16 throws OverflowException for a resolution above
 							// 65535. The general catch then turns that into a false result.
 							m_FormatJob.SetProperty("TiffResolution", (int)System.Convert.ToUInt16(bmpIn.HorizontalResolution));
+							}
 						}
 						break;
 				}
@@ -355,6 +360,7 @@ namespace Alvavex.EvteVia.Converter
 			catch (Exception)
 			{
 				// Other exceptions return false without setting an error code.
+				convertFailed = true;
 				return false;
 			}
 			finally
@@ -369,7 +375,7 @@ namespace Alvavex.EvteVia.Converter
 					eCompleted.InsertAtPageNr = this.InsertAtPageNr;
 					eCompleted.OrigFilename = this.SourceFileName;
 
-					if (this.m_ComodErrNo != 0)
+					if (this.m_ComodErrNo != 0 || convertFailed)
 					{
 						eCompleted.IsConvertStoppedByError = true;
 						eCompleted.Text = m_ComodErrNo.ToString();
@@ -393,9 +399,9 @@ namespace Alvavex.EvteVia.Converter
 			string name = oldName.Remove(oldName.LastIndexOf('.'));
 			// Example: "ALVAVEX image PDF.pdf" yields "ALVAVEX image PDF0.pdf", then "...1.pdf"
 			// if that exists. The name must contain a dot, or Remove throws. Existence is checked
-			// relative to the current directory.
+			// in the Personal folder.
 			int i = 0;
-			while (new FileInfo(name + String.Format("{0}.pdf", i)).Exists)
+			while (new FileInfo(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), name + String.Format("{0}.pdf", i))).Exists)
 			{
 				i++;
 			} 
