@@ -240,6 +240,8 @@ namespace Alvavex.EvteVia.Converter
         {
 
             AlvavexFormatJob convertJob = null;
+            string outputFileName = _destFileName;
+            string errorText = null;
             try
             {
                 convertJob = new AlvavexFormatJob(_moduleName());
@@ -264,7 +266,8 @@ namespace Alvavex.EvteVia.Converter
                     // get unique filename
                     string fn = GetUniqueFilename("image TIF.tif");
                     // save in my documents
-                    convertJob.SetProperty("OutputFilename", Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\" + fn);
+                    outputFileName = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\" + fn;
+                    convertJob.SetProperty("OutputFilename", outputFileName);
                 }
                 
                 convertJob.SetProperty("CallerApplicationname", "Image Viewer");
@@ -278,10 +281,9 @@ namespace Alvavex.EvteVia.Converter
                 string tiffColorDepth = "";
                 ulong tiffResolution = 1;
 
-                // The bitmap is always opened from the source file name, even when the input comes
-                // from DocumentData, so the file must exist in both cases or the general catch
-                // returns false.
-                Bitmap bitmap = new Bitmap(_sourceFileName);
+                // The bitmap is opened from DocumentData when it is set, otherwise from the source
+                // file name.
+                Bitmap bitmap = _documentData != null ? new Bitmap(new MemoryStream(_documentData)) : new Bitmap(_sourceFileName);
 
                 PropertyItem[] propertyItems = bitmap.PropertyItems;
                 foreach(PropertyItem pi in propertyItems)
@@ -370,21 +372,22 @@ namespace Alvavex.EvteVia.Converter
                 }
                 return false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _comodErrText = ex.Message;
+                errorText = ex.Message;
                 return false;
             }
             finally
             {
                 // This runs on every path, including the failures that return false, so
-                // FileCompleted fires even on failure. Only a native error code marks the event as
-                // stopped by error; other exceptions look like success to the handler.
+                // FileCompleted fires even on failure. A native error code or any other exception
+                // marks the event as stopped by error.
                 if (_fileCompleted != null)
                 {
                     FileConverterEventArgs e = new FileConverterEventArgs();
-                    // When no destination was set, this is still empty, because the generated name
-                    // is passed only to the job and never stored.
-                    e.Filename = DestFileName;
+                    // When no destination was set, this is the generated name passed to the job.
+                    e.Filename = outputFileName;
                     e.OrigFilename = SourceFileName;
                     if (_comodErrNo != 0)
                     {
@@ -392,6 +395,11 @@ namespace Alvavex.EvteVia.Converter
                         // _comodErrNo is never reset, so a code left over from an earlier failed
                         // run on this instance is reported again here.
                         e.Text = _comodErrNo + "";
+                    }
+                    else if (errorText != null)
+                    {
+                        e.IsConvertStoppedByError = true;
+                        e.Text = errorText;
                     }
                     _fileCompleted(this, e);
                 }
