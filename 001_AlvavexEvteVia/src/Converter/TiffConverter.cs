@@ -238,6 +238,7 @@ namespace Alvavex.EvteVia.Converter
 						return p + 1;
 					}
 
+					pageNr = p + 1;
 					m_Image.SelectActiveFrame(objDimension, p);
 					GetEncoderInfo("image/bmp");
 					string pagefilename = m_DestFileName + string.Format(".{0}.{1}", p + 1, "bmp");
