@@ -24,6 +24,7 @@ namespace Alvavex.EvteVia
         private string m_ColumnPrefix;
         private bool m_IsColumnsLocked;
         private int m_BereitsVerarbeitet;
+        private int m_CodePage;
 
         private FileStream m_FileStream;
         private StreamWriter m_FileWriter;
@@ -41,6 +42,7 @@ namespace Alvavex.EvteVia
 
         public void Dispose()
         {
+            Close();
         }
 
         public void AddColumn(string a_pHeading)
@@ -79,7 +81,7 @@ namespace Alvavex.EvteVia
                 if (WriteHeadings()){
                     if (GetColumnCount() > 0){
                         int rows = GetRowCount();
-                        for (int i = 0; i < rows; i++) {
+                        for (int i = GetBereitsVerarbeitet(); i < rows; i++) {
                             if (!WriteRow(i)) {
                                 bRv = false;
                                 break;
@@ -190,6 +192,7 @@ namespace Alvavex.EvteVia
         public bool ReadCells(int a_iCodePage, int a_Lines)
         {
             bool ok = true;
+            m_CodePage = a_iCodePage;
             // The file is reopened and headings read on a full read or when no columns exist yet;
             // otherwise reading continues from the current position.
             if (a_Lines < 0 || GetColumnCount() == 0){
@@ -272,6 +275,7 @@ namespace Alvavex.EvteVia
                 if (!ReadLine(out line)){
                     return false;
                 }
+                if (isString) cell += "\r\n";
                 // Blank lines are skipped, but not while inside a quoted cell spanning lines.
                 while (!isString && (line == null || line.Length <= 0 || line == "\r\n" || line == "\n" || line == "\r"))
                 {
@@ -379,7 +383,7 @@ namespace Alvavex.EvteVia
                 }
                 i--;
                 /* Letzte Zelle eine Trennung vorm Zeilende */
-                if (GetLineChar(ref line, i) != '\0' && GetLineChar(ref line, i - 1) != '\n')
+                if (!isString && GetLineChar(ref line, i) != '\0' && GetLineChar(ref line, i - 1) != '\n')
                 {
                     a_pCells.Add(cell);
                 }
@@ -452,7 +456,7 @@ namespace Alvavex.EvteVia
             try
             {
                 m_FileStream = new FileStream(m_Filename, FileMode.Open, FileAccess.Read);
-                m_FileReader = new StreamReader(m_FileStream, Encoding.Default);
+                m_FileReader = new StreamReader(m_FileStream, Encoding.GetEncoding(m_CodePage));
             }
             catch(Exception e)
             {
@@ -558,8 +562,11 @@ namespace Alvavex.EvteVia
             int idx = GetColumnIndex(a_pColumn);
             if (idx >= 0 && idx != a_Index)
             {
-                // The duplicate's slot in the map must already exist for this assignment to
-                // succeed.
+                // The map is padded up to the duplicate's slot before it is marked.
+                while (m_UnRegisteredIndexMap.Count <= a_Index)
+                {
+                    m_UnRegisteredIndexMap.Add(false);
+                }
                 m_UnRegisteredIndexMap[a_Index] = true;
                 return false;
             }

@@ -24,5 +24,25 @@ namespace EvteVia.Tests
             Assert.Equal("say \"hi\"", back.GetCell(1, 0));
             File.Delete(file);
         }
+
+        [Fact]
+        public void MultiLineCellComesBackWithItsLineBreak()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+            var csv = new CsvFile(file, "form", "");
+            csv.AddColumn("Address");
+            csv.AddColumn("Zip");
+            csv.SetCell("Main St 1\r\nSpringfield", "Address", 0);
+            csv.SetCell("12345", "Zip", 0);
+            Assert.True(csv.WriteCsv());
+
+            using (var back = new CsvFile(file, "form", ""))
+            {
+                Assert.True(back.ReadCells(0, -1));
+                Assert.Equal("Main St 1\r\nSpringfield", back.GetCell(0, 0));
+                Assert.Equal("12345", back.GetCell(1, 0));
+            }
+            File.Delete(file);
+        }
     }
 }
