@@ -400,7 +400,7 @@ namespace Alvavex.EvteVia.Data_Form.DataReader
             }
             set
             {
-                ASCIIEncoding ascii = new ASCIIEncoding();
+                Encoding ascii = Encoding.UTF8;
                 // Clearing the encoded bytes lets DoEncode run, since it only encodes into an
                 // empty encoded buffer.
                 _decodedStream.SetLength(0);
