@@ -35,9 +35,8 @@ namespace Alvavex.EvteVia
         /// </remarks>
         public bool PrintingHighLevel
         {
-            // Mask 0x804 tests bit 3 (0x4) or bit 12 (0x800), so low-resolution print rights alone
-            // already make this true.
-            get { return (_permissionsFlags & 0x804) != 0x000; }
+            // Mask 0x804 tests bit 3 (0x4) and bit 12 (0x800); both must be set.
+            get { return (_permissionsFlags & 0x804) == 0x804; }
         }
 
 
@@ -63,9 +62,8 @@ namespace Alvavex.EvteVia
         /// </summary>
         public bool TextAndGraphicsExtractOther
         {
-            // Mask 0x16 covers 0x2, 0x4 and 0x10, so it is true whenever any one of those bits is
-            // set.
-            get { return (_permissionsFlags & 0x16) != 0x000; }
+            // Mask 0x10 covers only the extract bit.
+            get { return (_permissionsFlags & 0x10) != 0x000; }
         }
 
         /// <summary>
