@@ -1102,7 +1102,7 @@ namespace Alvavex.EvteVia
             // positions.
             if (startPage > firstVisiblePage)
             {
-                currentY = _pageCanvasList[ScrollingState.GetPreviousVisiblePage(startPage) - 1].LocationY;
+                currentY = _pageCanvasList[ScrollingState.GetPreviousVisiblePage(startPage - 1) - 1].LocationY;
             }
             else
             {
@@ -1111,8 +1111,8 @@ namespace Alvavex.EvteVia
             }
 
             // Holds the zero-based index of the last non-hidden page already placed; it starts at
-            // the first visible page, whose height is added before the next page is placed.
-            int lastValidVisibleNotHiddenPage = firstVisiblePage - 1;
+            // the page whose LocationY seeds currentY, and its height is added before the next page is placed.
+            int lastValidVisibleNotHiddenPage = startPage > firstVisiblePage ? ScrollingState.GetPreviousVisiblePage(startPage - 1) - 1 : firstVisiblePage - 1;
 
             // The loop starts at the later of the first visible page and startPage, converted to a
             // zero-based index; each page's Y position is the previous non-hidden page's Y plus
@@ -1422,10 +1422,10 @@ namespace Alvavex.EvteVia
             int offset = beforeTarget ? targetPage - 1 : targetPage;
             foreach (var annotationLayer in _annotationLayers)
             {
-                // Count is read on every pass, so copies appended by AddAnnotation are visited
-                // too; they carry the page number offset, so they are copied again only if offset
-                // equals sourcePage.
-                for (int i = 0; i < annotationLayer.Annotations.Count; i++)
+                // Count is read once before the loop, so copies appended by AddAnnotation are not
+                // visited again.
+                int annotationCount = annotationLayer.Annotations.Count;
+                for (int i = 0; i < annotationCount; i++)
                 {
                     if (annotationLayer.Annotations[i].Page == sourcePage)
                     // this is the condition for document render - if layer was copied, annotations.count is 0

@@ -85,6 +85,18 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void PageLaidOutAgainFollowsThePageBeforeIt()
+        {
+            Viewer viewer = OpenThreePages(out Document doc);
+            PageCanvas third = doc.PageCanvasList[2];
+            int y = third.LocationY;
+
+            third.LocationY = 0;   // as a page newly inserted there
+            Assert.True(doc.UpdatePageCanvasLocations(3, doc.ScrollingState.ZoomFactor));
+            Assert.Equal(y, third.LocationY);
+        }
+
+        [Fact]
         public void RotatingTheSelectedPageIsHandedToSaving()
         {
             Viewer viewer = OpenThreePages(out Document doc);
