@@ -236,6 +236,8 @@ namespace Alvavex.EvteVia
                 _viewer.outlookNavBar.LayersList.RemoveLayer(layer);
             }
             _annotationLayers.Remove(layer);
+            if (_activeAnnotationLayer == layer)
+                _activeAnnotationLayer = null;
         }
 
         /// <summary>

@@ -226,6 +226,19 @@ namespace EvteVia.Tests
             return anno;
         }
 
+        [Fact]
+        public void RemovingTheActiveLayerMakesALayerStillInTheDocumentActive()
+        {
+            Document document;
+            NewPage(out document);
+            var other = new AnnotationLayer { ID = "second" };
+            document.AddLayer(other);
+            document.ActiveLayer = other;
+
+            Assert.True(document.RemoveLayer("second"));
+            Assert.Same(document.Layers[0], document.ActiveLayer);
+        }
+
         // A 600x800 page of the viewer's own (empty) document, with one annotation layer; a hosted
         // (not stand-alone) viewer draws on the document's layers.
         private static PageCanvas NewPage(out Document document)
