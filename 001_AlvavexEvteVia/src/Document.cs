@@ -947,10 +947,9 @@ namespace Alvavex.EvteVia
 
             for (int i = 0; i < pages.Count; i++)
             {
-                // Page numbers are one-based, so Count itself is valid, but 0 passes this check
-                // too and would index -1 in the Control and Normal branches. Any out-of-range
-                // number clears the whole selection and returns false.
-                if (pages[i] < 0 || pages[i] > _pageCanvasList.Count)
+                // Page numbers are one-based, so Count itself is valid and 0 is out of range. Any
+                // out-of-range number clears the whole selection and returns false.
+                if (pages[i] < 1 || pages[i] > _pageCanvasList.Count)
                 {
                     if (_selectedPages.Count > 0)
                     {
@@ -1010,12 +1009,12 @@ namespace Alvavex.EvteVia
 
                 // Shift selection anchors on the first Shift click: the anchor is the last page in
                 // _selectedPages, which is the most recently selected page because selected pages
-                // are moved to the end below. This throws if nothing was selected before.
+                // are moved to the end below, or the clicked page if nothing was selected before.
                 int selectionStart = 0;
                 if (_selectionStart == 0)
                 {
                     // no selection before - a new selection will be started
-                    selectionStart = _selectedPages[_selectedPages.Count - 1].PageNr;
+                    selectionStart = _selectedPages.Count > 0 ? _selectedPages[_selectedPages.Count - 1].PageNr : pages[0];
                     _selectionStart = selectionStart;
                 }
                 else
