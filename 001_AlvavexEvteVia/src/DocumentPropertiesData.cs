@@ -57,9 +57,9 @@ namespace Alvavex.EvteVia
         {
             get
             {
-                // FromFileTime(0) is 1 January 1601, so year 1601 means the date was never set and
-                // is shown as empty.
-                if (_modificationDate.Year != 1601)
+                // FromFileTime(0) is 1 January 1601 UTC, so that value or year 1601 means the date
+                // was never set and is shown as empty.
+                if (_modificationDate.Year != 1601 && _modificationDate != DateTime.FromFileTime(0))
                     return String.Format("{0:d/M/yyyy HH:mm:ss}", _modificationDate);
                 else
                     return "";
@@ -96,7 +96,7 @@ namespace Alvavex.EvteVia
         {
             get 
             {
-                if (_creationDate.Year != 1601)
+                if (_creationDate.Year != 1601 && _creationDate != DateTime.FromFileTime(0))
                     return String.Format("{0:d/M/yyyy HH:mm:ss}", _creationDate);
                 else
                     return "";
