@@ -246,9 +246,9 @@ namespace Alvavex.EvteVia
 
                     if (_as[0] != sOff)
                     {
-                        // This reads States[0], which is also the source of sOff, so States must
-                        // hold at least one entry here.
-                        m_ValueChecked = this.LogicalFormField.States[0];
+                        // The first appearance name differs from the off state, so it names the
+                        // checked state.
+                        m_ValueChecked = _as[0];
                     }
                     else if (_as.Length == 1)
                     {
