@@ -769,9 +769,10 @@ namespace Alvavex.EvteVia
 			if ((act != null) && (!act.Execute(this.viewer)))
 				return false;
 
-			// The LoseFocus lookup is overwritten on the next line, so only BeforeFormat runs
-			// here.
+			// The LoseFocus action runs before the BeforeFormat action.
 			act = TriggerAction(ActionTriggerType.LoseFocus);
+			if ((act != null) && (!act.Execute(this.viewer)))
+				return false;
 			act = TriggerAction(ActionTriggerType.BeforeFormat);
 			if ((act != null) && (!act.Execute(this.viewer)))
 				return false;
