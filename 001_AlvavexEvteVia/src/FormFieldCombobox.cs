@@ -230,15 +230,15 @@ namespace Alvavex.EvteVia
 		{
 			if(comboBox != null)
 			{
-				// FindString matches a case-insensitive prefix and returns the first match, so a
-				// short value can pick a longer option.
-				int index = comboBox.FindString(a_Value);
+				// FindStringExact matches the whole option text, ignoring case, so a short value
+				// cannot pick a longer option.
+				int index = comboBox.FindStringExact(a_Value);
 
 				if (index < 0)
                 {
                     // When the value matches no option text, it is read as an export value and
                     // mapped to its option name.
-                    index = comboBox.FindString(MapFromExportValue(a_Value));
+                    index = comboBox.FindStringExact(MapFromExportValue(a_Value));
                 }
 
                 // Values with no match leave the selection unchanged.
@@ -253,7 +253,7 @@ namespace Alvavex.EvteVia
         {
             if (comboBox != null)
             {
-                int index = comboBox.FindString(MapFromExportValue(a_Value));
+                int index = comboBox.FindStringExact(MapFromExportValue(a_Value));
                 if (index >= 0)
                 {
                     comboBox.SelectedIndex = index;
@@ -355,7 +355,7 @@ namespace Alvavex.EvteVia
                 InitControl(surface);				
 				InitValue();
 			} 
-			comboBox.Enabled = Viewer.Formular.Editable && Viewer.CurrentDocument.IsFormfieldsFillingInEnabled;
+			comboBox.Enabled = Viewer.Formular.Editable && Viewer.CurrentDocument.IsFormfieldsFillingInEnabled && !Style.ReadOnly;
 			
 			// Only change position and size if the relevant data has changed
             if(scale!=this.CurrentScale)

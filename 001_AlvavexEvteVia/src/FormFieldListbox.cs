@@ -214,7 +214,7 @@ namespace Alvavex.EvteVia
 			}
 
             // Enable/Disable listbox depending on form and document setting
-            m_Control.Enabled = this.Viewer.Formular.Editable && this.Viewer.CurrentDocument.IsFormfieldsFillingInEnabled;
+            m_Control.Enabled = this.Viewer.Formular.Editable && this.Viewer.CurrentDocument.IsFormfieldsFillingInEnabled && !Style.ReadOnly;
 
 			// Bounds and font are rescaled only when the scale differs from the last render.
 			// CurrentScale is updated at the end, so the font scales relative to the previous

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Alvavex.EvteVia;
+using Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject;
 using Xunit;
 
 namespace EvteVia.Tests
@@ -103,6 +104,31 @@ namespace EvteVia.Tests
                 canvas.DrawFormFields(new Rectangle(0, 0, 2000, 2000), g, false, 1);
             }
             Assert.Equal(SystemColors.Window, canvas.Surface.Controls.OfType<TextBox>().Single().BackColor);
+            doc.Close();
+        }
+
+        // Adds a field of the ALVAVEX form format to page 1 of the opened form.pdf with the value
+        // given, paints the page's fields and returns its number.
+        private static int AddChoiceField(Document doc, CmoAlvavexFormfieldType type, string options, int readOnly, string value)
+        {
+            int n = doc.ViewerForm.LogicalFields.Count;
+            doc.ViewerForm.CreateField(new CmoAlvavexFormfield { m_Name = "Choice", m_FieldType = type, m_FieldOptions = options, m_Readonly = readOnly,
+                m_Left = 1440, m_Top = 4320, m_Right = 4320, m_Bottom = 5760 }, 1);
+            doc.ViewerForm.SetFieldValue(n, value);
+            using (var g = Graphics.FromImage(new Bitmap(10, 10)))
+                doc.PageCanvasList[0].DrawFormFields(new Rectangle(0, 0, 2000, 2000), g, false, 1);
+            return n;
+        }
+
+        [Fact]
+        public void DropDownShowsTheOptionOfItsValueAndStaysLockedWhenReadOnly()
+        {
+            AnnotationJobsTests.OpenCopy("form.pdf", out Document doc);
+            AddChoiceField(doc, CmoAlvavexFormfieldType.DropDown, "Apple pie;Apple", 1, "Apple");
+
+            ComboBox combo = doc.PageCanvasList[0].Surface.Controls.OfType<ComboBox>().Single();
+            Assert.Equal("Apple", combo.Text);
+            Assert.False(combo.Enabled);
             doc.Close();
         }
 
