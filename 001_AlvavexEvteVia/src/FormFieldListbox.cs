@@ -34,6 +34,7 @@ namespace Alvavex.EvteVia
 			}
 			// create the list box as a child of our parent
 			m_Control = new ListBox();
+			m_Control.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
 			m_Control.BorderStyle = Style.BorderWidth > 0 ? BorderStyle.FixedSingle : BorderStyle.None;
 			m_Control.BackColor = Style.BackColor;
 			m_Control.ForeColor = Style.ForeColor;
@@ -94,15 +95,14 @@ namespace Alvavex.EvteVia
 			// Multiple selections arrive as export values joined by '|', the same form GetValue
 			// produces. An export value that contains '|' itself is split apart here.
 			string[] options = a_Value.Split('|');
+			m_Control.ClearSelected();
 			foreach (string t_Value in options)
 			{
 				string val = MapFromExportValue(t_Value);
-				// FindString matches by prefix without regard to case, so a value can select the
-				// first option that merely begins with it. A value that matches nothing is skipped
-				// without error.
-				int index = m_Control.FindString(val);
-				// Selections already present are kept and nothing is cleared, so this adds to the
-				// current selection instead of replacing it.
+				// Items.IndexOf matches the whole option text exactly, including case. A value
+				// that matches nothing is skipped without error.
+				int index = m_Control.Items.IndexOf(val);
+				// The earlier selection was cleared above, so the value replaces it.
 				if ((index >= 0)&&(!m_Control.GetSelected(index)))
 					m_Control.SetSelected(index,true);
 			}

@@ -133,6 +133,19 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void ListBoxShowsEveryValueOfItsFieldAndANewValueReplacesThem()
+        {
+            AnnotationJobsTests.OpenCopy("form.pdf", out Document doc);
+            int n = AddChoiceField(doc, CmoAlvavexFormfieldType.ListBox, "Red;Blue;Green", 0, "Red|Green");
+
+            IFormField list = doc.ViewerForm.GetPageFields(1).Find(f => f is FormFieldListbox);
+            Assert.Equal("Red|Green", list.GetValue());
+            doc.ViewerForm.SetFieldValue(n, "Blue");
+            Assert.Equal("Blue", list.GetValue());
+            doc.Close();
+        }
+
+        [Fact]
         public void SpaceTicksTheCheckBoxReachedWithReturn()
         {
             Viewer viewer = AnnotationJobsTests.OpenCopy("form.pdf", out Document doc);
