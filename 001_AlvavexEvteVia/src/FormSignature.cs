@@ -109,7 +109,7 @@ namespace Alvavex.EvteVia
             {
                 SetValue(LogicalFormField.GetValue(true));
             }
-            if (IsDIGSIG)
+            if (LogicalFormField != null && IsDIGSIG)
             {
                 PrepareAppearances();
             }
