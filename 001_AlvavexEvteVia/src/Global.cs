@@ -202,6 +202,7 @@ namespace Alvavex.EvteVia
                 return bool.Parse(boolean);
             }
             catch (FormatException) { }
+            catch (ArgumentNullException) { }
 
             if (string.IsNullOrEmpty(boolean) || boolean.Equals("0"))
                 return false;
