@@ -860,7 +860,7 @@ namespace Alvavex.EvteVia
             this.numericUpDownGenerateKeyPair.ReadOnly = true;
             this.numericUpDownGenerateKeyPair.TextEditorWidth = 83;
             this.numericUpDownGenerateKeyPair.Value = new decimal(new int[] {
-            1024,
+            2048,
             0,
             0,
             0});
