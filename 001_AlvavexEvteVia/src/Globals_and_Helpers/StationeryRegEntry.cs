@@ -230,9 +230,11 @@ namespace Alvavex.EvteVia.Globals_and_Helpers
                         // getter then returns null.
                         Byte[] data = (Byte[])entry.GetValue("image");
                         MemoryStream ms = new MemoryStream(data);
-                        thumbImage = new Bitmap(ms);
+                        Bitmap decoded = new Bitmap(ms);
+                        thumbImage = new Bitmap(decoded);
+                        decoded.Dispose();
                         // Disposing the stream right after construction works here because the
-                        // decoded PNG is not read from the stream again later.
+                        // cached thumbnail is a copy that does not depend on the stream.
                         ms.Dispose();
                     }
                 }
