@@ -61,7 +61,7 @@ namespace Alvavex.EvteVia
                             if (reader.GetAttribute("class") == "ocr_page")
                             {
                                 hattr = reader.GetAttribute("title");
-                                haparts = hattr.Substring(hattr.IndexOf("bbox")).Split(new char[] { ' ' });
+                                haparts = hattr.Substring(hattr.IndexOf("bbox")).Split(new char[] { ' ', ';' });
 
                                 _pageSize = new Rectangle(0, 0, Convert.ToInt32(haparts[3]), Convert.ToInt32(haparts[4]));
                                 haparts = null;
@@ -94,7 +94,7 @@ namespace Alvavex.EvteVia
                             if (reader.GetAttribute("class") == "ocr_word")
                             {
                                 hattr = reader.GetAttribute("title");
-                                haparts = hattr.Substring(hattr.IndexOf("bbox")).Split(new char[] { ' ' });
+                                haparts = hattr.Substring(hattr.IndexOf("bbox")).Split(new char[] { ' ', ';' });
                             }
                             break;
 
