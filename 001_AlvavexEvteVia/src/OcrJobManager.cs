@@ -245,11 +245,12 @@ namespace Alvavex.EvteVia
             {
                 OcrConverter ocrConvert = new OcrConverter();
                 PDF2Image pdfConvert = (PDF2Image)sender;
-                // An empty image leaves without removing the job, so the open-job count does not
-                // fall for this page.
+                // An empty image removes the job without recognition, so the open-job count still
+                // falls for this page.
                 if (pdfConvert.DestFile.Length <= 0)
                 {
                     Logger.GetNativeLogger().Error("Image with Length 0 was created, error!");
+                    RemoveJob(pdfConvert.DestCanvas);
                     return;
                 }
                 byte[] _image = new byte[pdfConvert.DestFile.Length];
