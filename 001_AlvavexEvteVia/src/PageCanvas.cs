@@ -245,6 +245,7 @@ namespace Alvavex.EvteVia
 			// 
 			this.menuComplete.Name = "menuComplete";
 			resources.ApplyResources(this.menuComplete, "menuComplete");
+			this.menuComplete.Click += new System.EventHandler(this.Popup_FreehandComplete);
 			// 
 			// surface
 			// 
@@ -363,7 +364,8 @@ namespace Alvavex.EvteVia
                                    _converted, _data.Filename, this._documentData, this._data.MimeType,
                                    newPageNr, _data.OriginPageNr, _data.NonScaledPageWidth, _data.NonScaledPageHeight);
 
-            page.Init();
+            if (!page.Converted)
+                page.Init();
             page.Rotation = this._data.Rotation;
             page.DocumentFilename = this._data.DocumentFileName;
             page.Data.FlipX = _data.FlipX;
@@ -575,10 +577,10 @@ namespace Alvavex.EvteVia
                     {
                         if (isStartPoint)
                         {
-                            // With a start point, runs above it, or on the same line to its left,
-                            // are skipped.
+                            // With a start point, runs above it, or on the same line ending left of
+                            // it, are skipped; the run holding it is searched.
                             if (startEndPoint.Y > textViewBaseList[c].Pos.Y) continue;
-                            if (startEndPoint.Y == textViewBaseList[c].Pos.Y && startEndPoint.X < textViewBaseList[c].Pos.X)
+                            if (startEndPoint.Y == textViewBaseList[c].Pos.Y && startEndPoint.X >= textViewBaseList[c].Pos.Right)
                                 continue;
                         }
                         else
@@ -729,7 +731,7 @@ namespace Alvavex.EvteVia
 				{
 					// With after == false, the first hit on the page is returned unless it is the
 					// old hit itself.
-					if (m_SearchPositions[0].Rects[0] != oldHit.List[0])
+					if (m_SearchPositions.Count > 0 && m_SearchPositions[0].Rects[0] != oldHit.List[0])
 					{
 						return new SearchHit(m_SearchPositions[0].Rects, PageNr, searchText);
 					}
@@ -1066,7 +1068,8 @@ namespace Alvavex.EvteVia
 		{
 			this._data.Filename[0] = ((IFileConverter)sender).DestFileName;
 			ConversionTmpFileString = this._data.Filename;
-			_document.ViewerForm.ReInitLogicalFormfields();
+			if (_document.ViewerForm != null)
+				_document.ViewerForm.ReInitLogicalFormfields();
 
 			// The old image is disposed only after the new one has been assigned, so m_Image never
 			// refers to a disposed bitmap.
@@ -3233,7 +3236,7 @@ namespace Alvavex.EvteVia
 
         internal bool Cut()
         {
-            if (!_document.EditableAnnotations)
+            if (!_document.EditableAnnotations || _document.SelectedAnnotations.Count == 0)
             {
 				return false;
 			}

@@ -182,6 +182,46 @@ namespace EvteVia.Tests
                 SaveBlackened("three-pages.tif", 2, 2, 2, 10, 10) + " -format \"%[fx:p{9,9}.intensity] %[fx:p{12,12}.intensity];\" info:"));
         }
 
+        [Fact]
+        public void AppliedBlackeningIsShownBlackOnItsPage()
+        {
+            var form = new Form();
+            Viewer viewer = DocumentTests.Shown(form);
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "three-pages.pdf"), file);
+            Document doc = DocumentTests.Open(viewer, file);
+            PageCanvas page = doc.PageCanvasList[0];
+            var engine = new AnnotationEngine(viewer) { PageCanvas = page, AnnoTypeId = AnnotationType.Blackening };
+            engine.OnMouseDown(new PageCanvasEventArgs(80, 20));
+            engine.OnMouseUp(new PageCanvasEventArgs(400, 75));
+            AnnotationElement black = Assert.Single(doc.Layers[0].Annotations);
+
+            Assert.True(viewer.BlackeningApply());
+            Assert.True(DocumentTests.Pump(() => black.RedactType == AnnotationRedactType.Applied));
+            DocumentTests.Pump(() => false, 2);
+            // the mark is hidden once applied: the page image itself comes from the blackened file
+            Assert.True(Brightness(page.Surface, (int)(240 * viewer.ZoomFactor), (int)(47 * viewer.ZoomFactor)) < 0.2f);
+            viewer.CloseOpenDocuments();
+            form.Close();
+        }
+
+        private static float Brightness(Control surface, int x, int y)
+        {
+            using (var shown = new System.Drawing.Bitmap(surface.Width, surface.Height))
+            {
+                surface.DrawToBitmap(shown, new System.Drawing.Rectangle(0, 0, shown.Width, shown.Height));
+                return shown.GetPixel(x, y).GetBrightness();
+            }
+        }
+
+        [Fact]
+        public void CutWithNoAnnotationSelectedCutsNothing()
+        {
+            Viewer viewer = OpenCopy("three-pages.pdf", out Document doc);
+            Assert.False(viewer.Cut());
+            doc.Close();
+        }
+
         // marks the rectangle on a page of a copy of data/<name>, applies it and saves as a new file
         private static string SaveBlackened(string name, int page, int x1, int y1, int x2, int y2)
         {

@@ -298,6 +298,21 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void ANewSearchStartsAtTheCurrentHitAndTakesTheRestOfItsLine()
+        {
+            // one page: "one alpha Beta" and, in a column of its own on the same line, "Gamma"
+            WithOpenFrame(MiscJobsTests.Pdf("one alpha Beta) Tj 0 -30 Td (two) Tj ET BT /F1 24 Tf 400 720 Td (Gamma"), (frame, viewer, doc) =>
+            {
+                foreach (string word in new[] { "alpha", "Beta", "Gamma" })
+                {
+                    viewer.SearchText = word;
+                    Assert.True(DocumentTests.Pump(() => !SearchRunning(doc)));
+                    Assert.NotNull(doc.CurrentSearchHit);
+                }
+            });
+        }
+
+        [Fact]
         public void OpenedFileLeadsTheRecentListAndCloseInTheMenuClosesIt()
         {
             string pdf = ThreePagePdf();
