@@ -40,7 +40,15 @@ namespace Alvavex.EvteVia
 
 			System.Diagnostics.Process proc = new System.Diagnostics.Process();
 			proc.StartInfo = procStartInfo;
-			proc.Start();
+			try
+			{
+				proc.Start();
+			}
+			catch (System.ComponentModel.Win32Exception ex)
+			{
+				Logger.GetGUILogger().Error("PluginsInstaller.RunEvteViaAsAdmin", ex);
+				return false;
+			}
 			proc.WaitForExit();
 
 			return true;
