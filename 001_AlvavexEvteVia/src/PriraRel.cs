@@ -1211,7 +1211,7 @@ namespace Alvavex.EvteVia
         ETO_NUMERICSLOCAL = 0x0400,
         ETO_OPAQUE = 0x0002,
         ETO_PDY = 0x2000,
-        ETO_RTLREADING = 0x0800
+        ETO_RTLREADING = 0x0080
     }
 
     /// <summary>
