@@ -79,8 +79,8 @@ namespace Alvavex.EvteVia
                 }
                 else
                 {
-                    int k = sPath1.LastIndexOf(Path.DirectorySeparatorChar);
-                    if (k >= 0) sPath1 = sPath1.Substring(0, k);
+                    int k = sPath1.Substring(0, sPath1.Length - 1).LastIndexOf(Path.DirectorySeparatorChar);
+                    sPath1 = sPath1.Substring(0, k + 1);
                 }
 
                 res = sPath1 + Filler + sPath2;
