@@ -285,7 +285,7 @@ namespace Alvavex.EvteVia
             //remove register extension that undo
             if (p_Extension == ".pdf") { l_pdf = 0; }
             else if (p_Extension == ".rtf") { l_rtf = 0; }
-            else if (p_Extension == ".tif") { l_tif = 0; l_tiff = 0; }
+            else if (p_Extension == ".tif" || p_Extension == ".tiff") { l_tif = 0; l_tiff = 0; }
             else if (p_Extension == ".emf") { l_emf = 0; }
             else if (p_Extension == ".wmf") { l_wmf = 0; }
 
