@@ -126,17 +126,17 @@ namespace Alvavex.EvteVia
                         object cur_val = key.GetValue(valueName, null);
                         if (cur_val == null)
                         {
-                            key.SetValue(valueName, value, RegistryValueKind.DWord);
+                            key.SetValue(valueName, value is UInt32 ? unchecked((int)(UInt32)value) : value, RegistryValueKind.DWord);
                         }
                         else
                         {
                             RegistryValueKind kind = key.GetValueKind(valueName);
                             if (kind == RegistryValueKind.DWord)
-                                key.SetValue(valueName, value, RegistryValueKind.DWord);
+                                key.SetValue(valueName, value is UInt32 ? unchecked((int)(UInt32)value) : value, RegistryValueKind.DWord);
                             else if (kind == RegistryValueKind.Binary)
                             {
                                 // Little-endian order, e.g. 0x00001234 is stored as 34 12 00 00.
-                                UInt32 val32 = (UInt32)value;
+                                UInt32 val32 = Convert.ToUInt32(value);
                                 Byte[] val8 = new Byte[4];
                                 val8[0] = (byte)((val32 & 0x000000FF));
                                 val8[1] = (byte)((val32 & 0x0000FF00) >> 8);
@@ -150,7 +150,7 @@ namespace Alvavex.EvteVia
                                 // Stored as "x" plus eight hex digits, e.g. 0x1234 becomes
                                 // "x00001234". An existing value of any other kind is left
                                 // unchanged.
-                                key.SetValue(valueName, "x" + ((UInt32)value).ToString("X8"));
+                                key.SetValue(valueName, "x" + Convert.ToUInt32(value).ToString("X8"));
                             }
                         }
                     }
