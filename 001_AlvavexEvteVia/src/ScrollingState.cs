@@ -172,7 +172,7 @@ namespace Alvavex.EvteVia
             int top = _document.PageCanvasList[_pageStart - 1].Margin.Top;
             int bottom = _document.PageCanvasList[_pageStart - 1].Margin.Bottom;
 
-            while (scaledPoint.Y > _document.PageCanvasList[page - 1].ScaledHeight(_zoomFactor) + top)
+            while (page < _document.PageCanvasList.Count && scaledPoint.Y > _document.PageCanvasList[page - 1].ScaledHeight(_zoomFactor) + top)
             {
                 scaledPoint.Y -= _document.PageCanvasList[page - 1].ScaledHeight(_zoomFactor) + (top + bottom);
                 page++;
@@ -401,9 +401,9 @@ namespace Alvavex.EvteVia
                 {
                     page = lastVisiblePage;
 
-                    // Past the last visible page, the call runs again from that page with a Y
-                    // measured back from its bottom.
-                    return UpdateScaled(page, new Point(scaledPosition.X, _document.PageCanvasList[page - 1].Margin.Bottom + _document.PageCanvasList[page - 1].Height - scaledPosition.Y));
+                    // Past the last visible page, the call runs again from that page with Y
+                    // set to its bottom.
+                    return UpdateScaled(page, new Point(scaledPosition.X, _document.PageCanvasList[page - 1].ScaledHeight(_zoomFactor)));
                 }
 
                 scaledPosition.Y -= _document.PageCanvasList[oldPage - 1].Margin.Bottom + _document.PageCanvasList[oldPage - 1].Margin.Top +
@@ -701,7 +701,7 @@ namespace Alvavex.EvteVia
             {
                 zoomFactorForScaleMode = ZoomFactorForPageScaleMode(pageStart, pageEnd, pageScaleMode);
 
-                if (zoomFactorForScaleMode == 0 || zoomFactor == zoomFactorForScaleMode)
+                if (zoomFactorForScaleMode == 0)
                 {
                     return changed;
                 }
@@ -709,6 +709,11 @@ namespace Alvavex.EvteVia
                 // The clamped value is also passed to RecalcEndAndMiddlePage in the loop
                 // condition.
                 CheckZoomFactor(ref zoomFactorForScaleMode);
+
+                if (zoomFactor == zoomFactorForScaleMode)
+                {
+                    return changed;
+                }
                 zoomFactor = zoomFactorForScaleMode;
                 changed = true;
                 oldZoomFactorForScaleMode = 0;

@@ -199,6 +199,17 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void ScrollingPastTheLastPageStopsAtItsBottom()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                Assert.True(doc.ScrollScaled(3, new System.Drawing.Point(0, 5000)));
+                Assert.Equal(3, doc.ScrollingState.PageEnd);
+                Assert.Equal(3, doc.CurrentPage);
+            });
+        }
+
+        [Fact]
         public void ZoomToSelectionFromFitWidthZoomsTheRectangleToTheView()
         {
             WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
