@@ -129,6 +129,7 @@ namespace Alvavex.EvteVia
 
                         if (!_document.PageCanvasList[pageIndex].Search(_searchString, _matchCase, canvasHits, ref totalHits, new System.Drawing.PointF(0, 0), true))
                         {
+                            stopSearch = true;
                             break;
                         }
 
@@ -138,7 +139,7 @@ namespace Alvavex.EvteVia
                     // The first pass began partway down the start page when Y is not 0. So once
                     // the wrap loop has run to the end, pageIndex is the start page again and it
                     // is searched once more, up to the start point, with false in place of true.
-                    if (_startSearchPoint.Y != 0)
+                    if (!stopSearch && _startSearchPoint.Y != 0)
                     {
                         canvasHits++;
                         _document.PageCanvasList[pageIndex].Search(_searchString, _matchCase, canvasHits, ref totalHits, _startSearchPoint, false);
