@@ -153,6 +153,23 @@ namespace EvteVia.Tests
             viewer.CloseOpenDocuments();
         }
     
+        [Fact]
+        public void EachPageOfATwoPagePaperLiesUnderItsOwnPage()
+        {
+            string paper = NativeModuleTests.TextPdf("PAPER ONE" + new string('\n', 49) + "PAPER TWO", null);
+            string target = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            Viewer viewer = AnnotationJobsTests.OpenCopy("three-pages.pdf", out Document doc);
+            viewer.NativeDllsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "win64");
+
+            viewer.StationeryManager.RequestStationeryMetafile(paper, 1, 1);
+            viewer.StationeryManager.RequestStationeryMetafile(paper, 2, 2);
+            Assert.Equal("{1;2};" + paper, viewer.StationeryManager.BuildProperty());
+            Assert.True(viewer.SaveAs(target));
+            Assert.Contains("PAPER TWO", System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-f 2 -l 2 " + target + " -")
+                { UseShellExecute = false, RedirectStandardOutput = true }).StandardOutput.ReadToEnd());
+            viewer.CloseOpenDocuments();
+        }
+
         private static int DarkPixels(Control surface)
         {
             int dark = 0;

@@ -85,6 +85,7 @@ namespace Alvavex.EvteVia.Stationery
                         // The last group gets no ";" of its own so that "};" closes the list.
                         if (aa != ppd.Count - 1)
                             property += ";";
+                        nextStatPage = obj.StationeryPageNr + 1;
                     }
                     property += "};";
                     property += this.Filename;
