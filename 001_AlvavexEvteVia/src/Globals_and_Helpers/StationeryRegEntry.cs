@@ -311,9 +311,7 @@ namespace Alvavex.EvteVia.Globals_and_Helpers
                 {
                     return item;
                 }
-                // Uses the cached field, not the Filename property, so the name is empty unless
-                // Filename was read or set before the first access.
-                String name = filename;
+                String name = Filename;
                 if (id == 0)
                 {
                     name = "transparent";

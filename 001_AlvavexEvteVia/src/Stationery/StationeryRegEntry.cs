@@ -293,7 +293,8 @@ namespace Alvavex.EvteVia.Stationery
                     {
                         byte[] bytes = (byte[])this.entry.GetValue("image");
                         MemoryStream stream = new MemoryStream(bytes);
-                        this.thumbImage = new Bitmap(stream);
+                        using (Bitmap loaded = new Bitmap(stream))
+                            this.thumbImage = new Bitmap(loaded);
                         stream.Dispose();
                     }
                     // [CMSW 1387]
@@ -362,7 +363,8 @@ namespace Alvavex.EvteVia.Stationery
                     {
                         byte[] bytes = (byte[])this.entry.GetValue("image");
                         MemoryStream stream = new MemoryStream(bytes);
-                        this.thumbImage = new Bitmap(stream);
+                        using (Bitmap loaded = new Bitmap(stream))
+                            this.thumbImage = new Bitmap(loaded);
                         stream.Dispose();
                     }
                     // Integer halving; a 120x99 thumb becomes 60x49.
@@ -399,7 +401,7 @@ namespace Alvavex.EvteVia.Stationery
             {
                 if (this.item != null)
                     return this.item;
-                string name = filename;
+                string name = Filename;
                 // The id 0 entry is shown under the fixed name "transparent".
                 if (this.id == 0)
                     name = "transparent";
