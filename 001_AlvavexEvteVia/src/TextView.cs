@@ -77,7 +77,8 @@ namespace Alvavex.EvteVia
 			for (; i < m_Text.Length; i++)
 			{
 				positions[i] = new PointF(xPos, yPos);
-				xPos += kernings[i];
+				if (kernings != null)
+					xPos += kernings[i];
 			}
 			positions[i] = new PointF(xPos, yPos);
 			i = 0;
@@ -88,7 +89,7 @@ namespace Alvavex.EvteVia
 			{
 				spaces[i] = m_Text[i].Equals(' ');
 			}
-			spaces[i] = spaces[i - 1];
+			spaces[i] = i > 0 && spaces[i - 1];
 		}
 
 		~TextView()
