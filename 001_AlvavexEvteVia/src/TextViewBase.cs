@@ -210,12 +210,12 @@ namespace Alvavex.EvteVia
                 twips /= 2;
 
 
-                textHTML += "<span style=\"font-family:" + name + ";"
+                textHTML += "<span style=\"font-family:" + HtmlEncode(name) + ";"
                             + "font-size:" + twips.ToString( System.Globalization.CultureInfo.InvariantCulture.NumberFormat) + "pt;\">";
                 if (m_SelectionRect == m_Rect)
                 {
                     text += m_Text;
-                    textHTML += m_Text;
+                    textHTML += HtmlEncode(m_Text);
                 }
                 else
                 {
@@ -243,7 +243,7 @@ namespace Alvavex.EvteVia
                     }
 
                     text += m_Text.Substring(start, end - start);
-                    textHTML += m_Text.Substring(start, end - start);
+                    textHTML += HtmlEncode(m_Text.Substring(start, end - start));
                 }
                 textHTML += "</span>";
 
@@ -766,6 +766,11 @@ namespace Alvavex.EvteVia
              return new RectangleF();
         }
 
+        private static string HtmlEncode(string s)
+        {
+            return s.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;");
+        }
+
         internal bool StartsWithSpace()
         {
             return m_Text[0] == ' ';
@@ -835,7 +840,7 @@ namespace Alvavex.EvteVia
             // in the finalizer.
             string tfile = Path.GetTempFileName();
             bitmap.Save(tfile);
-            m_buffer += string.Format("POS:Top|{0},{1};{2},{3};{4};{5};", m_xFactor * position.X,m_xFactor * bitmap.Width,
+            m_buffer += string.Format(System.Globalization.CultureInfo.InvariantCulture, "POS:Top|{0},{1};{2},{3};{4};{5};", m_xFactor * position.X,m_xFactor * bitmap.Width,
             m_yFactor * position.Y,m_yFactor * bitmap.Height,m_page,tfile);
             m_tempfiles.Add(tfile);
         }
@@ -843,16 +848,16 @@ namespace Alvavex.EvteVia
         internal void Text(string text, int rotation, Color colour, Font font, Point pos)
         {
 
-            // The numbers are formatted with the current culture, so a comma decimal separator
-            // would clash with the ',' and ';' separators in the command.
-            m_buffer += string.Format("POS:Top|{0};{1};{2};FONT:{3};{4};{5};{6}.{7}.{8};{9};{10};",
+            // The numbers are formatted with the invariant culture, so no comma decimal separator
+            // clashes with the ',' and ';' separators in the command.
+            m_buffer += string.Format(System.Globalization.CultureInfo.InvariantCulture, "POS:Top|{0};{1};{2};FONT:{3};{4};{5};{6}.{7}.{8};{9};{10};",
               m_xFactor * pos.X, m_yFactor * pos.Y, m_page, font.Name, font.Size, font.Style,
               colour.R, colour.G, colour.B, rotation, text);
         }
 
         internal void Text(string text, int rotation, Color colour, Font font, Rectangle rect)
         {
-            m_buffer += string.Format("POS:Top|{0},{1};{2},{3};{4};FONT:{5};{6};{7};{8}.{9}.{10};{11};{12};",
+            m_buffer += string.Format(System.Globalization.CultureInfo.InvariantCulture, "POS:Top|{0},{1};{2},{3};{4};FONT:{5};{6};{7};{8}.{9}.{10};{11};{12};",
                 m_xFactor * rect.X, m_xFactor * rect.Width, m_yFactor * rect.Y, m_yFactor * rect.Height, m_page,
                 font.Name, font.Size, font.Style, colour.R, colour.G, colour.B, rotation, text);
         }
@@ -877,14 +882,14 @@ namespace Alvavex.EvteVia
         internal void FillRectangle(Color colour, int transparency, Rectangle rect, int rotation)
         {
             //POS:Top|220,100;50,50;2;RECT:255.0.255;0;50
-            m_buffer += string.Format("POS:Top|{0},{1};{2},{3};{4};RECT:{5}.{6}.{7};{8};{9};",
+            m_buffer += string.Format(System.Globalization.CultureInfo.InvariantCulture, "POS:Top|{0},{1};{2},{3};{4};RECT:{5}.{6}.{7};{8};{9};",
                 m_xFactor * rect.X, m_xFactor * rect.Width, m_yFactor * rect.Y, m_yFactor * rect.Height, m_page,
                  colour.R, colour.G, colour.B, rotation, transparency);
         }
 
         internal void Line(Color colour, PointF point1, PointF point2)
         {
-            m_buffer += string.Format("POS:Top|{0};{1};{2};LINETO:{3}.{4}.{5};{6},{7};",
+            m_buffer += string.Format(System.Globalization.CultureInfo.InvariantCulture, "POS:Top|{0};{1};{2};LINETO:{3}.{4}.{5};{6},{7};",
             m_xFactor * point1.X, m_yFactor * point1.Y, m_page, colour.R, colour.G, colour.B,
             m_xFactor * point2.X, m_yFactor * point2.Y);
         }
