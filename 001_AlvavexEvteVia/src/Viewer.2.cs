@@ -83,7 +83,7 @@ namespace Alvavex.EvteVia
 					if (!Path.IsPathRooted(path))
 						path = Path.Combine(fi.DirectoryName, path);   // Mono: "\\" is no separator for libgdiplus (TIFF, images)
 					mimeType = Global.GetFileExtension(path);
-					IDocument doc = this.Open(path, mimeType, stream);
+					IDocument doc = this.Open(path, mimeType, null);
 					if (doc != null)
 						((Document)doc).XfdfFilename = filename;
 					return doc;
@@ -250,9 +250,9 @@ namespace Alvavex.EvteVia
 			int i;
 			for (i = m_ZoomFaktorsNum - 1; i > 1; i--)
 			{
-                // Mirror of ZoomIn: the value must be above 90% of the gap from the lower entry
+                // Mirror of ZoomIn: the value must be more than 10% of the gap above the lower entry
                 // before that lower entry becomes the target.
-                if (current > (m_ZoomFaktors[i - 1] + ((m_ZoomFaktors[i] - m_ZoomFaktors[i - 1]) * 0.9)))
+                if (current > (m_ZoomFaktors[i - 1] + ((m_ZoomFaktors[i] - m_ZoomFaktors[i - 1]) * 0.1)))
 				{
 					// The fit-width zoom is used as the target when it lies below the current zoom
 					// and above the lower table entry.
@@ -630,8 +630,8 @@ namespace Alvavex.EvteVia
 						if (scrollcorrection < pc.Margin.Top)
 						{
 							_mouseUpPage--;
+							pc = (PageCanvas)currentDocument.PageCanvasList[_mouseUpPage - 1];
 							scrollcorrection += pc.Margin.Top + pc.Margin.Bottom + pc.ScaledHeight(currentDocument.ScrollingState.ZoomFactor);
-							pc = (PageCanvas)currentDocument.PageCanvasList[pc.PageNr - 1];
 						}
 						else break;
 					}
@@ -645,7 +645,7 @@ namespace Alvavex.EvteVia
 						{
 							_mouseUpPage++;
 							scrollcorrection -= pc.Margin.Top + pc.Margin.Bottom + pc.ScaledHeight(currentDocument.ScrollingState.ZoomFactor);
-							pc = (PageCanvas)currentDocument.PageCanvasList[pc.PageNr - 1];
+							pc = (PageCanvas)currentDocument.PageCanvasList[_mouseUpPage - 1];
 						}
 						else break;
 					}
