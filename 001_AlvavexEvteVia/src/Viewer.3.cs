@@ -551,7 +551,7 @@ namespace Alvavex.EvteVia
                     // The open verb passes the file path quoted as %1, so paths with spaces arrive
                     // as one argument.
                     pai.Create();
-                    ProgramVerb pvOpen = new ProgramVerb("open", string.Format("{0} \"%1\"", execFile));
+                    ProgramVerb pvOpen = new ProgramVerb("open", string.Format("\"{0}\" \"%1\"", execFile));
                     pai.AddVerb(pvOpen);
                     pai.DefaultIcon = new ProgramIcon(execFile, 0);
 
