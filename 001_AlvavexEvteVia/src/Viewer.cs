@@ -314,13 +314,12 @@ namespace Alvavex.EvteVia
             // This Form should be deactivated in the Taskbar
             dialog.ShowInTaskbar = false;
             
-            // Cancelling the prompt closes the current document, not necessarily the one passed
-            // in, and returns null.
+            // Cancelling the prompt closes the document passed in and returns null.
             if (dialog.ShowDialog(this.ParentForm) != DialogResult.OK)
             {
                 if (document != null)
                 {
-                    CurrentDocument.Close();
+                    document.Close();
                 }
                 return null;
             }
@@ -1051,9 +1050,9 @@ namespace Alvavex.EvteVia
 			// selection that yields no text returns false.
 			if (TextSelectionStartPage <= 0 || TextSelectionEndPage <= 0) return true;
 			// Page numbers are 1-based while PageCanvasList is 0-based, so both bounds are shifted
-			// by one. The loop assumes start <= end and does nothing if the selection runs
-			// backwards across pages.
-			for (int i = TextSelectionStartPage - 1; i <= TextSelectionEndPage - 1; ++i)
+			// by one. The loop runs from the earlier to the later page in either selection
+			// direction.
+			for (int i = Math.Min(TextSelectionStartPage, TextSelectionEndPage) - 1; i <= Math.Max(TextSelectionStartPage, TextSelectionEndPage) - 1; ++i)
 			{
 				ok = currentDocument.PageCanvasList[i].ExtractSelectedText(ref strContent, ref strHtmlContent);
 				if (ok)

@@ -309,6 +309,22 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void TextSelectedUpwardsAcrossPagesIsCopied()
+        {
+            WithOpenFrame(ThreePagePdf(), (frame, viewer, doc) =>
+            {
+                // dragged from page 2 up to the top of page 1
+                viewer.TextSelectionStartPoint = new System.Drawing.Point(300, 200);
+                viewer.TextSelectionStartPage = 2;
+                viewer.TextSelectionEndPage = 1;
+                viewer.TextSelectionEndPoint = new System.Drawing.Point(1, 1);
+                Assert.True(viewer.Copy());
+                var xclip = Process.Start(new ProcessStartInfo("xclip", "-o -selection clipboard") { UseShellExecute = false, RedirectStandardOutput = true });
+                Assert.StartsWith("page 1 alpha Beta", xclip.StandardOutput.ReadToEnd());
+            });
+        }
+
+        [Fact]
         public void ANewSearchStartsAtTheCurrentHitAndTakesTheRestOfItsLine()
         {
             // one page: "one alpha Beta" and, in a column of its own on the same line, "Gamma"
