@@ -281,9 +281,12 @@ namespace Alvavex.EvteVia
 				}
 			}
 
- 			_viewer.PdfConvertPDFVersion = PDFVersion.PDF_A;
-			convert2PDFDropDownVersion.DefaultLargeImage = Alvavex.EvteVia.Properties.Resources.btnPDFversionA_1blarge;
-			convert2PDFDropDownVersion.DefaultSmallImage = Alvavex.EvteVia.Properties.Resources.btnPDFversionA_1bsmall;
+			if (convert2PDFToggleFormat7.Pressed)
+			{
+				_viewer.PdfConvertPDFVersion = PDFVersion.PDF_A;
+				convert2PDFDropDownVersion.DefaultLargeImage = Alvavex.EvteVia.Properties.Resources.btnPDFversionA_1blarge;
+				convert2PDFDropDownVersion.DefaultSmallImage = Alvavex.EvteVia.Properties.Resources.btnPDFversionA_1bsmall;
+			}
 		}
 
 		/// <summary>
