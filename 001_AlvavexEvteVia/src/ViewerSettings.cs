@@ -789,7 +789,7 @@ namespace Alvavex.EvteVia
                 }
             }
 
-            if (isAdmin && !string.IsNullOrEmpty(adminArguments))
+            if (!isAdmin && !string.IsNullOrEmpty(adminArguments))
             {
                 PluginsInstaller.RunEvteViaAsAdmin(adminArguments);
             }
