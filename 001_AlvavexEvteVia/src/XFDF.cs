@@ -166,7 +166,7 @@ namespace Alvavex.EvteVia
                         if (!String.IsNullOrEmpty(name))
                         {
 
-                            if ((a.Type == AnnotationType.Rectangle) && (name.Length >= 10) && (name.Substring(0, 10) == "ALVAVEXMarker-"))
+                            if ((a.Type == AnnotationType.Rectangle) && (name.Length >= 14) && (name.Substring(0, 14) == "ALVAVEXMarker-"))
                             {
                                 // This swap happens before the ID assignment below, so the new
                                 // Marker still gets the name. Unlike the typewriter swap above,

@@ -216,6 +216,22 @@ namespace EvteVia.Tests
             AssertNear(ink.PathsList[0], ((AnnotationFreehandRenderer)back[2].Renderer).DisplayPath[0]);
         }
 
+        [Fact]
+        public void MarkerExportedToXfdfComesBackAsAMarker()
+        {
+            Document document;
+            PageCanvas canvas = NewPage(out document);
+            AnnotationElement marker = NewAnnotation(AnnotationType.Marker, canvas, new Point(50, 60), new Point(250, 80));
+            marker.ID = "ALVAVEXMarker-1";   // as the engine names a new marker
+            AnnotationLayer layer = new AnnotationLayer();
+            layer.AddAnnotation(marker, false);
+
+            string xfdf = new XFDF().Save(new List<AnnotationLayer> { layer }, null, AnnotationType.None, -1, AnnotationRedactType.All);
+            Assert.True(XFDF.LoadAnnotations(xfdf, null, new List<PageCanvas> { canvas }, document, false, XfdfOrientation.BottomLeft));
+
+            Assert.Equal(AnnotationType.Marker, Assert.Single(canvas.ActiveLayer.Annotations).Type);
+        }
+
         private static AnnotationElement NewAnnotation(AnnotationType type, PageCanvas canvas, params Point[] path)
         {
             AnnotationElement anno = new AnnotationElement(type);
