@@ -7,9 +7,9 @@ namespace de.renneren.viewer
     public class ThumbnailDragDrop
     {
         /// <summary>
-        /// a number that is unique for this process
+        /// the id of the process that created this object
         /// </summary>
-        private static int s_ProcessId = Process.GetCurrentProcess().Id;
+        private int s_ProcessId = Process.GetCurrentProcess().Id;
         /// <summary>
         /// the full qualified file name of the document
         /// </summary>
