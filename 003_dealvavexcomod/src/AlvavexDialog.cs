@@ -69,7 +69,7 @@ namespace de.alvavex.comod {
       result = GetPropertyIntern(pHandle, propertyName, pValue, (IntPtr)  valueBufferSize);
       if (result == IntPtr.Zero) {
        IntPtr lastError = GetLastErrorIntern(pHandle);
-       // Error 47 makes the loop free the buffer, double it and call again. Any other positive
+       // Error 47 makes the loop free the buffer, double it and call again. Any other
        // error throws.
        if (47 == (Int32) lastError) {
         Marshal.FreeHGlobal(pValue);
@@ -77,6 +77,7 @@ namespace de.alvavex.comod {
         pValue = Marshal.AllocHGlobal(valueBufferSize);
        } else {
         CheckErrorOccured(pHandle);
+        ThrowExceptionIntern("Error occurred while executing \"GetProperty\"");
        }
       }
      }

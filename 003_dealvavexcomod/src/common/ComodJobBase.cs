@@ -147,6 +147,7 @@ namespace de.alvavex.comod.common
                         else
                         {
                             CheckJobReturnCode(tmpRet, job);
+                            ThrowExceptionIntern("Error occurred while executing \"JobGetProperty\"");
                         }
                     }
                 }
