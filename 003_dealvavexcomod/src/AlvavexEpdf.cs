@@ -288,6 +288,10 @@ namespace de.alvavex.comod
             {
                 int numberOfAttachments = Convert.ToInt32(resultLines[0].Substring(0, resultLines[0].IndexOf(' ')));
                 AlvavexEpdf.AttachmentInfo[] attachmentInfos = new AlvavexEpdf.AttachmentInfo[numberOfAttachments];
+                if (numberOfAttachments == 0)
+                {
+                    return attachmentInfos;
+                }
                 int numberOfContinuousLinesForOneAttachment = 5;
                 int internalCounter = 0;
                 int currentAttachment = 0;
