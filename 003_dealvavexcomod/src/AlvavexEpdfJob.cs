@@ -402,6 +402,11 @@ namespace de.alvavex.comod
 
             foreach (string line in lines)
             {
+                if (currentFile >= result.Length)
+                {
+                    break;
+                }
+
                 // A new entry is created only when the slot is empty, which also resets the field
                 // counter for that file.
                 if (result[currentFile] == null)
@@ -439,9 +444,8 @@ namespace de.alvavex.comod
                     count++;
                 }
 
-                // Once five fields are read, the next line goes to the next slot. When more
-                // records follow than the count in the first line, indexing past the array end
-                // throws.
+                // Once five fields are read, the next line goes to the next slot. Lines after the
+                // last slot is filled are not read.
                 if (count == number)
                 {
                     currentFile++;

@@ -115,6 +115,16 @@ namespace EvteVia.Tests
         }
 
         [Fact]
+        public void EpdfJobListsNoFilesOfAPdfWithoutAttachments()
+        {
+            using (var epdf = new AlvavexEpdfJob(Module("AlvavexEpdf32.dll")))
+            {
+                epdf.SetProperty("InputFilename", TextPdf("no attachments", null));
+                Assert.Empty(epdf.GetAttachmentInfoProperty());
+            }
+        }
+
+        [Fact]
         public void EpdfListsNoFilesOfAPdfWithoutAttachments()
         {
             using (var epdf = new AlvavexEpdf(Module("AlvavexEpdf32.dll")))
