@@ -13,41 +13,41 @@ namespace de.alvavex.comod.callback
         /// Xpos (Value is based on Twips not on a specific pixel resolution, e.g. on your screen)
         /// </summary>
         [MarshalAs( UnmanagedType.SysInt )] 
-        public Int64 XPos;
+        public nint XPos;
 
 
         /// <summary>
         /// Ypos (Value is based on Twips not on a specific pixel resolution, e.g. on your screen))
         /// </summary>
         [MarshalAs( UnmanagedType.SysInt )] 
-        public Int64 YPos;
+        public nint YPos;
 
 
         /// <summary>
         /// Width of the signature (Value is based on Twips not on a specific pixel resolution, e.g. on your screen))
         /// </summary>
         [MarshalAs( UnmanagedType.SysInt )] 
-        public Int64 Width;
+        public nint Width;
 
 
         /// <summary>
         /// Height of the signature (Value is based on Twips not on a specific pixel resolution, e.g. on your screen))
         /// </summary>
         [MarshalAs( UnmanagedType.SysInt )] 
-        public Int64 Height;
+        public nint Height;
 
 
         /// <summary>
         /// The current Pagenumber where the signature is located (staring from 1).
         /// </summary>
         [MarshalAs( UnmanagedType.SysInt )] 
-        public Int64 SignPageNr;
+        public nint SignPageNr;
 
 
         /// <summary>
         /// Incrementing index of signature on current page.
         /// </summary>
         [MarshalAs( UnmanagedType.SysInt )] 
-        public Int64 SignIndex;
+        public nint SignIndex;
     }
 }

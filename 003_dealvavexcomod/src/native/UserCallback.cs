@@ -14,14 +14,13 @@ namespace de.alvavex.comod.native
         public IntPtr pUser;
 
         /// <summary>
-        /// Marshalled as SysInt, so its native size follows the platform pointer size, not the 64
-        /// bits of long.
+        /// Marshalled as SysInt, so its native size follows the platform pointer size.
         /// </summary>
         [MarshalAs(UnmanagedType.SysInt)]
-        public long actualPageNumber;
+        public nint actualPageNumber;
 
         [MarshalAs(UnmanagedType.SysInt)]
-        public long procent;
+        public nint procent;
     }
 
     /// <summary>
