@@ -482,8 +482,9 @@ namespace de.alvavex.comod.common
                 {
                     // Exactly buffer.Length bytes are copied. With the job interface, the same
                     // count is passed as the value length.
-                    withZeroBuffer = Marshal.AllocHGlobal(buffer.Length);
+                    withZeroBuffer = Marshal.AllocHGlobal(buffer.Length + 1);
                     Marshal.Copy(buffer, 0, withZeroBuffer, buffer.Length);
+                    Marshal.WriteByte(withZeroBuffer, buffer.Length, 0);
 
                     IntPtr returnValue = IntPtr.Zero;
 
@@ -1353,7 +1354,7 @@ namespace de.alvavex.comod.common
                 // The job handle is freed before the native interface is disposed, because
                 // freeJobHandle calls through _nativeInterface.
                 freeJobHandle();
-                this._nativeInterface.Dispose();
+                this._nativeInterface?.Dispose();
                 this._nativeInterface = null;
                 this._customModulePathAndName = String.Empty;
             }

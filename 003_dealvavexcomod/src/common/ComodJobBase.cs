@@ -78,8 +78,9 @@ namespace de.alvavex.comod.common
                     preamble.CopyTo(data, 0);
                     resultBytes.CopyTo(data, preamble.Length);
 
-                    valueForJob = Marshal.AllocHGlobal(data.Length);
+                    valueForJob = Marshal.AllocHGlobal(data.Length + 1);
                     Marshal.Copy(data, 0, valueForJob, data.Length);
+                    Marshal.WriteByte(valueForJob, data.Length, 0);
                     dataLength = new IntPtr(data.Length);
                 }
                 else
