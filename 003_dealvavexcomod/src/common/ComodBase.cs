@@ -841,7 +841,7 @@ namespace de.alvavex.comod.common
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
                 if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
                 {
-                    nint sizePtr = new IntPtr(propertyValue.Length);
+                    nint sizePtr = new IntPtr(Encoding.Default.GetByteCount(propertyValue));
                     resultCode = SetPropertyIntern(propertyName, stringPtr, sizePtr);
                 }
                 else

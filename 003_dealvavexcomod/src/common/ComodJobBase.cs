@@ -65,7 +65,12 @@ namespace de.alvavex.comod.common
                 if (encoding == Encoding.ASCII || encoding == Encoding.Default)
                 {
                     valueForJob = Marshal.StringToHGlobalAnsi(propertyValue);
-                    dataLength = new IntPtr(propertyValue.Length);
+                    int byteCount = 0;
+                    while (valueForJob != IntPtr.Zero && Marshal.ReadByte(valueForJob, byteCount) != 0)
+                    {
+                        byteCount++;
+                    }
+                    dataLength = new IntPtr(byteCount);
                 }
                 else if (encoding == Encoding.UTF8)
                 {
