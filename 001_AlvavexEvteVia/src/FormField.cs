@@ -598,7 +598,7 @@ namespace Alvavex.EvteVia
 		/// </summary>
 		public bool ScrollToField()
 		{
-			((Document)this.viewer.CurrentDocument).ScrollingState.ScrollToUnscaledRect(
+			this.viewer.CurrentDocument.ScrollingState.ScrollToUnscaledRect(
 				Page, new System.Drawing.PointF(Pos.Location.X, Pos.Location.Y), 
 				Page, new System.Drawing.PointF(Pos.Right, Pos.Bottom),
 				3, false);

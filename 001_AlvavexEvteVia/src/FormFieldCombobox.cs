@@ -98,7 +98,7 @@ namespace Alvavex.EvteVia
 			if(Highlight)
 			{
 				Color fieldColor = Viewer.FieldHighlightColor;
-				float fAlpha = ((float)fieldColor.A)/(float)255;
+				float fAlpha = fieldColor.A/(float)255;
 				// Blends the style color toward the highlight color by the highlight alpha,
 				// rounded; with alpha 128, style R 255 and highlight R 0, that gives 255 - 255 *
 				// 0.502 + 0.5, which truncates to 127.

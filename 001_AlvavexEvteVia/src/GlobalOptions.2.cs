@@ -783,7 +783,7 @@ namespace Alvavex.EvteVia
                 _viewer.PageScaleModeStart = PageScaleMode.FixedZoom;
                 // Reverses the listing: the index minus the 3 fixed entries gives the factor, and
                 // the percentage becomes a fraction. For example, an entry of 150 becomes 1.5.
-                _viewer.ZoomFactorStart = ((float)ViewerFrame.m_ZoomVisibleFaktors[comboBoxScaling.SelectedIndex - 3]) / 100.0f;
+                _viewer.ZoomFactorStart = ViewerFrame.m_ZoomVisibleFaktors[comboBoxScaling.SelectedIndex - 3] / 100.0f;
             }
 
             return true;

@@ -135,7 +135,7 @@ namespace Alvavex.EvteVia
                         if ((y2 - y1 + 0.5) > boxImgColor)
                             boxImgColor = (int)(y2 - y1 + 0.5);
 
-                        Font imgFont = new System.Drawing.Font("Arial", (float)boxImgColor);
+                        Font imgFont = new System.Drawing.Font("Arial", boxImgColor);
 
                         SizeF tSize = graph.MeasureString(reader.Value, imgFont);
                         punkts.Add(p1);

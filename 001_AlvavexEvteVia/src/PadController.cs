@@ -101,7 +101,7 @@ namespace Alvavex.EvteVia
                     // conversion fails, the RTF file is passed on for signing.
                     if (doConvert.Convert())
                     {
-                        ((Document)m_field.Viewer.CurrentDocument).PatchFileName(doConvert.DestFileName, MimeType.PDF);
+                        m_field.Viewer.CurrentDocument.PatchFileName(doConvert.DestFileName, MimeType.PDF);
                     }
 
 					// do not reload this document, set reload needed and do it on the signField function
@@ -109,11 +109,11 @@ namespace Alvavex.EvteVia
 
 
 
-				((Document)m_field.Viewer.CurrentDocument).UnlockViewerInputFile();
+				m_field.Viewer.CurrentDocument.UnlockViewerInputFile();
 				// The viewer's lock on the file is released so the file can be written while
 				// signing, and locked again afterwards.
 				m_NeedReload = m_pad.SignDocument(m_field.Viewer.CurrentDocument.Filename, reason, name, m_field);
-				((Document)m_field.Viewer.CurrentDocument).LockViewerInputFile();
+				m_field.Viewer.CurrentDocument.LockViewerInputFile();
 			}
 		}
 	}

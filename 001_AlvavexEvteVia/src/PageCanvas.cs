@@ -449,11 +449,11 @@ namespace Alvavex.EvteVia
         {
             get { return _data.RotationOffset;   }
             // Stored normalised, so RotationWithOffset always adds two normalised angles.
-            set { _data.RotationOffset = (int)Global.NormalizeRotation(value);   }
+            set { _data.RotationOffset = Global.NormalizeRotation(value);   }
         }
         internal int RotationWithOffset
         {
-            get { return (int)Global.NormalizeRotation(_data.Rotation + _data.RotationOffset);   }
+            get { return Global.NormalizeRotation(_data.Rotation + _data.RotationOffset);   }
         }
         private bool IsLandscape()
         {
@@ -462,7 +462,7 @@ namespace Alvavex.EvteVia
                 baserot = _document.BaseRotation;
             // Base rotation and offset are included here, so every width/height swap in this class
             // follows the orientation the user actually sees.
-            int angle = (int)Global.NormalizeRotation(_data.Rotation + _data.RotationOffset + baserot);
+            int angle = Global.NormalizeRotation(_data.Rotation + _data.RotationOffset + baserot);
             return ((angle == 90) || (angle == 270));
         }
 		#endregion
@@ -497,13 +497,13 @@ namespace Alvavex.EvteVia
 
 		internal void Rotate180()
 		{
-			_data.Rotation = (int)Global.NormalizeRotation(_data.Rotation + 180);
+			_data.Rotation = Global.NormalizeRotation(_data.Rotation + 180);
 
 		}
 
 		internal void Rotate270()
 		{
-            _data.Rotation = (int)Global.NormalizeRotation(_data.Rotation - 90);
+            _data.Rotation = Global.NormalizeRotation(_data.Rotation - 90);
 		}
 
 		private bool IsMetaFile()
@@ -1359,7 +1359,7 @@ namespace Alvavex.EvteVia
 		private int CalcXOffset(int rot)
 		{
 			int offset = 0;
-			rot = (int)Global.NormalizeRotation(rot);
+			rot = Global.NormalizeRotation(rot);
 
 			switch (rot)
 			{
@@ -1380,7 +1380,7 @@ namespace Alvavex.EvteVia
 		private int CalcYOffset(int rot)
 		{
 			int offset = 0;
-			rot = (int)Global.NormalizeRotation(rot);
+			rot = Global.NormalizeRotation(rot);
 
 			switch (rot)
 			{
@@ -1431,7 +1431,7 @@ namespace Alvavex.EvteVia
 			// normalised to a single angle. Only 0, 90, 180 and 270 get offsets and flip handling;
 			// any other angle gets the bare rotation.
 			int angle = _data.Rotation + _document.BaseRotation + offsetRotation;
-			angle = (int)Global.NormalizeRotation(angle);
+			angle = Global.NormalizeRotation(angle);
 			matrix.Rotate(angle, MatrixOrder.Append);
 			matrix.Translate(CalcXOffset(angle), CalcYOffset(angle), MatrixOrder.Append);
 
@@ -3508,7 +3508,7 @@ namespace Alvavex.EvteVia
                     // told, with CI_CUT_MESSAGE, to remove its original, so the cut completes only
                     // after a paste has succeeded.
                     if (cbData.Handle != IntPtr.Zero)
-                        User32Library.SendMessage(cbData.Handle, (uint)CI_CUT_MESSAGE, IntPtr.Zero, IntPtr.Zero);
+                        User32Library.SendMessage(cbData.Handle, CI_CUT_MESSAGE, IntPtr.Zero, IntPtr.Zero);
 					
 					return true;
 				}

@@ -141,7 +141,7 @@ namespace Alvavex.EvteVia
                                 val8[0] = (byte)((val32 & 0x000000FF));
                                 val8[1] = (byte)((val32 & 0x0000FF00) >> 8);
                                 val8[2] = (byte)((val32 & 0x00FF0000) >> 16);
-                                val8[3] = (byte)((val32 & unchecked((UInt32)0xFF000000)) >> 24);
+                                val8[3] = (byte)((val32 & unchecked(0xFF000000)) >> 24);
 
                                 key.SetValue(valueName, val8, RegistryValueKind.Binary);
                             }

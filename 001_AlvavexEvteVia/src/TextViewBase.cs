@@ -68,8 +68,8 @@ namespace Alvavex.EvteVia
             // multiplying by the size turns them into the font's units. For example, an em of
             // 2048, an ascent of 1854 and a size of 10 give an ascent of about 9.05.
             int lineSpacing = f.FontFamily.GetEmHeight(f.Style);
-            float descent = (float)f.FontFamily.GetCellDescent(f.Style) / (float)lineSpacing * f.Size;
-            float ascent = (float)f.FontFamily.GetCellAscent(f.Style) / (float)lineSpacing * f.Size;
+            float descent = f.FontFamily.GetCellDescent(f.Style) / (float)lineSpacing * f.Size;
+            float ascent = f.FontFamily.GetCellAscent(f.Style) / (float)lineSpacing * f.Size;
           
             m_Rect.X = (int)positions[0].X;
             // positions hold baseline points, so the box top lies one ascent above the first
@@ -154,7 +154,7 @@ namespace Alvavex.EvteVia
 
         internal bool ExtractText( Rectangle oldRect, ref string text, ref string textHTML, Viewer viewer, int page)
         {
-            string name = GetFontName((Document)viewer.CurrentDocument);
+            string name = GetFontName(viewer.CurrentDocument);
             ReCalcSelection(viewer, page);
             if (m_SelectionRect.Width > 0)
             {

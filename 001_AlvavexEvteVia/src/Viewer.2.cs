@@ -134,7 +134,7 @@ namespace Alvavex.EvteVia
 				outlookNavBar.LayersList.AddLayers(newDocument.Layers);
 
 				#region Annotation
-				SendOnNewFile(new ViewerEventArgs(UIEvent.Unknown, (object)((Document)newDocument).Filename, newDocument.MimeType.ToString()));
+				SendOnNewFile(new ViewerEventArgs(UIEvent.Unknown, newDocument.Filename, newDocument.MimeType.ToString()));
 				#endregion
 
 				if (currentDocument.ZoomFactor != oldDocument.ZoomFactor)
@@ -314,7 +314,7 @@ namespace Alvavex.EvteVia
 			set 
 			{
 				if (this.CurrentDocument != null)
-					((Document)this.CurrentDocument).Changed = ChangedType.UnChanged;
+					this.CurrentDocument.Changed = ChangedType.UnChanged;
 			}
 		}
         #endregion IsDocumentChanged
@@ -982,11 +982,11 @@ namespace Alvavex.EvteVia
 			ScrollingArea.Controls.Clear();
 			// Pages are placed relative to the first visible page, so its top becomes the origin
 			// for the vertical offsets.
-			PageCanvas page1 = (PageCanvas)currentDocument.PageCanvasList[st.PageStart - 1];
+			PageCanvas page1 = currentDocument.PageCanvasList[st.PageStart - 1];
 			int pageStart = st.PageStart - 1;
 			for (int cou = pageStart; cou < st.PageEnd; cou++)
 			{
-				PageCanvas currPage = (PageCanvas)currentDocument.PageCanvasList[cou];
+				PageCanvas currPage = currentDocument.PageCanvasList[cou];
 				if (currPage.Hidden == true) continue;
 				int locationX = 0;
 			
@@ -1043,7 +1043,7 @@ namespace Alvavex.EvteVia
 			{
 				// Hidden pages are skipped here too, matching the layout loop above.
 				if (currentDocument.PageCanvasList[cou].Hidden == true) continue;
-					ScrollingArea.Controls.Add((Control)(currentDocument.PageCanvasList[cou]));
+					ScrollingArea.Controls.Add(currentDocument.PageCanvasList[cou]);
 			}
 			ScrollingArea.ResumeLayout();
 			ScrollingArea.Invalidate(true);

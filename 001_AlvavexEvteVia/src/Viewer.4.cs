@@ -817,7 +817,7 @@ namespace Alvavex.EvteVia
             if (!currentDocument.IsOpen)
                 return;
             bool large = ((int)type % 2) == 0;
-            IndependentScrollBar bar = ((int)type / 2 < 2) ? (IndependentScrollBar)_independentScrollbarV : _independentScrollbarH;
+            IndependentScrollBar bar = ((int)type / 2 < 2) ? _independentScrollbarV : _independentScrollbarH;
             int step = large ? bar.LargeChange : bar.SmallChange;
             if ((int)type / 2 == 0 || (int)type / 2 == 2)
                 step = -step;
@@ -844,7 +844,7 @@ namespace Alvavex.EvteVia
             _documentHasBeenChangedOnDisk = false;
             if (currentDocument.IsOpen && currentDocument.Close() && currentDocument.Open(currentDocument.Filename, currentDocument.MimeType, null))
             {
-                SendOnNewFile(new ViewerEventArgs(UIEvent.Unknown, (object)currentDocument.Filename, currentDocument.MimeType.ToString()));
+                SendOnNewFile(new ViewerEventArgs(UIEvent.Unknown, currentDocument.Filename, currentDocument.MimeType.ToString()));
                 RenderDocument();
             }
         }

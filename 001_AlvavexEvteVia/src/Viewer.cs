@@ -339,7 +339,7 @@ namespace Alvavex.EvteVia
             if (this.InvokeRequired)
             {
                 NoParamDelegate _rdpDelegate = new NoParamDelegate(RefreshDisplayPanel);
-                this.Invoke(_rdpDelegate, (object[])null);
+                this.Invoke(_rdpDelegate, null);
                 return;
             }
 
@@ -808,7 +808,7 @@ namespace Alvavex.EvteVia
 
         public bool BlackeningApply()
         {
-            return ((Document)CurrentDocument).BlackeningApply();
+            return CurrentDocument.BlackeningApply();
         }
 
         public void ShowPdfConvertSecurityDialog()

@@ -1094,7 +1094,7 @@ namespace Alvavex.EvteVia
 
                 // The cast assumes that a PDF document is always a Document. The ribbon is then
                 // limited by the PDF permissions.
-                AdjustViewerAccordingToPDFRights(((Document)_viewer.CurrentDocument).DocPermissions);
+                AdjustViewerAccordingToPDFRights(_viewer.CurrentDocument.DocPermissions);
             }
             else
             {

@@ -180,10 +180,10 @@ namespace Alvavex.EvteVia
             // whole percentage times 100, the percentage has no fraction: 1.5 becomes "150%". When
             // it only matches at one decimal, 1.255 becomes "125.5%". Anything else gets two
             // decimals, so 1.2345 becomes "123.45%".
-            if ((int)((zoomFactor * 10000)) == (int)((int)(zoomFactor * 100) * 100))
+            if ((int)((zoomFactor * 10000)) == (int)(zoomFactor * 100) * 100)
                 strZoomFactor = String.Format("{0:#######}%", zoomFactor * 100);
             else
-                if ((int)((zoomFactor * 10000)) == (int)((int)(zoomFactor * 1000) * 10))
+                if ((int)((zoomFactor * 10000)) == (int)(zoomFactor * 1000) * 10)
                 strZoomFactor = String.Format("{0:#######.0}%", zoomFactor * 100);
             else
                 strZoomFactor = String.Format("{0:#######.00}%", zoomFactor * 100);
@@ -751,7 +751,7 @@ namespace Alvavex.EvteVia
             _viewer.LineBeginningType = eLine;
             _viewer.ApplyAnnotationDefaultsToSelectedAnnotations();
             // The chosen beginning type is saved to the settings so it persists.
-            Properties.Settings.Default.LineBeginningType = (LineEndingType)_viewer.LineBeginningType;
+            Properties.Settings.Default.LineBeginningType = _viewer.LineBeginningType;
             // The dropdown icon and the fill colour button both depend on the new type, so they
             // are refreshed last.
             AdjustLineTypes();

@@ -43,23 +43,23 @@ namespace Alvavex.EvteVia
         private void ddLineEnding_Click(object sender, System.EventArgs e)
         {
             LineEndingType leType = LineEndingType.None;
-            if (sender == (object)this.btnRNone)
+            if (sender == this.btnRNone)
                 leType = LineEndingType.None;
-            else if (sender == (object)this.btnRSquare)
+            else if (sender == this.btnRSquare)
                 leType = LineEndingType.Square;
-            else if (sender == (object)this.btnRCircle)
+            else if (sender == this.btnRCircle)
                 leType = LineEndingType.Circle;
-            else if (sender == (object)this.btnRDiamond)
+            else if (sender == this.btnRDiamond)
                 leType = LineEndingType.Diamond;
-            else if (sender == (object)this.btnROpenArrow)
+            else if (sender == this.btnROpenArrow)
                 leType = LineEndingType.OpenArrow;
-            else if (sender == (object)this.btnRClosedArrow)
+            else if (sender == this.btnRClosedArrow)
                 leType = LineEndingType.ClosedArrow;
-            else if (sender == (object)this.btnRButt)
+            else if (sender == this.btnRButt)
                 leType = LineEndingType.Butt;
-            else if (sender == (object)this.btnRROpenArrow)
+            else if (sender == this.btnRROpenArrow)
                 leType = LineEndingType.ROpenArrow;
-            else if (sender == (object)this.btnRRClosedArrow)
+            else if (sender == this.btnRRClosedArrow)
                 leType = LineEndingType.RClosedArrow;
             else
                 return;
@@ -80,37 +80,37 @@ namespace Alvavex.EvteVia
         /// <param name="e"></param>
         private void AnnotationSelection_MouseClick(object sender, System.EventArgs e)
         {
-            if (sender == (object)this.annoSelectToogleStamp)
+            if (sender == this.annoSelectToogleStamp)
             {
                 _viewer.AnnotationTypeId = AnnotationType.Stamp;
             }
-            else if (sender == (object)this.annoSelectToogleEllipse)
+            else if (sender == this.annoSelectToogleEllipse)
             {
                 _viewer.AnnotationTypeId = AnnotationType.Ellipse;
             }
-            else if (sender == (object)this.annoSelectToogleFreehand)
+            else if (sender == this.annoSelectToogleFreehand)
             {
                 _viewer.AnnotationTypeId = AnnotationType.Freehand;
             }
-            else if (sender == (object)this.annoSelectToogleLine)
+            else if (sender == this.annoSelectToogleLine)
             {
                 _viewer.AnnotationTypeId = AnnotationType.Line;
             }
-            else if (sender == (object)this.annoSelectToogleLink)
+            else if (sender == this.annoSelectToogleLink)
             {
                 _viewer.AnnotationTypeId = AnnotationType.Hyperlink;
             }
-            else if (sender == (object)this.annoSelectToogleRectangle)
+            else if (sender == this.annoSelectToogleRectangle)
             {
                 _viewer.AnnotationTypeId = AnnotationType.Rectangle;
             }
-            else if (sender == (object)this.annoSelectToggleNote)
+            else if (sender == this.annoSelectToggleNote)
             {
                 // The Note button stands for two types, Note and Freetext. It reopens whichever of
                 // the two was used last.
                 _viewer.AnnotationTypeId = Settings.Default.LastTextAnnotation;
             }
-            else if (sender == (object)this.annoSelectToogleMarker)
+            else if (sender == this.annoSelectToogleMarker)
             {
                 _viewer.AnnotationTypeId = AnnotationType.Marker;
             }
@@ -255,7 +255,7 @@ namespace Alvavex.EvteVia
         {
             // The value 0 and AdhocSign are not stored as the selected annotation, so the unselect
             // handler never restores either of them as the active tool.
-            if((int)_viewer.AnnotationTypeId != 0 && _viewer.AnnotationTypeId != AnnotationType.AdhocSign)
+            if(_viewer.AnnotationTypeId != 0 && _viewer.AnnotationTypeId != AnnotationType.AdhocSign)
                 Settings.Default.SelectedAnnotation = _viewer.AnnotationTypeId;
             // Layout is suspended while many group visibilities change, so the ribbon is laid out
             // once rather than after each change.
@@ -599,29 +599,29 @@ namespace Alvavex.EvteVia
             // Each level sets the fill alpha in steps of 51, a fifth of 255. The buttons 100, 80,
             // 60, 40, 20 and 0 give 255, 204, 153, 102, 51 and 0.
             int alpha = 0;
-            if(sender == (object)this.toggleButtonTransparency100)
+            if(sender == this.toggleButtonTransparency100)
                 alpha = 255;
-            else if (sender == (object)this.toggleButtonTransparency80)
+            else if (sender == this.toggleButtonTransparency80)
             {
                 this.dropDownTransparency.DefaultSmallImage = this.toggleButtonTransparency80.DefaultSmallImage;
                 alpha = 204;
             }
-            else if (sender == (object)this.toggleButtonTransparency60)
+            else if (sender == this.toggleButtonTransparency60)
             {
                 this.dropDownTransparency.DefaultSmallImage = this.toggleButtonTransparency60.DefaultSmallImage;
                 alpha = 153;
             }
-            else if (sender == (object)this.toggleButtonTransparency40)
+            else if (sender == this.toggleButtonTransparency40)
             {
                 this.dropDownTransparency.DefaultSmallImage = this.toggleButtonTransparency40.DefaultSmallImage;
                 alpha = 102;
             }
-            else if (sender == (object)this.toggleButtonTransparency20)
+            else if (sender == this.toggleButtonTransparency20)
             {
                 this.dropDownTransparency.DefaultSmallImage = this.toggleButtonTransparency20.DefaultSmallImage;
                 alpha = 51;
             }
-            else if (sender == (object)this.toggleButtonTransparency0)
+            else if (sender == this.toggleButtonTransparency0)
             {
                 this.dropDownTransparency.DefaultSmallImage = this.toggleButtonTransparency0.DefaultSmallImage;
                 alpha = 0;

@@ -52,7 +52,7 @@ namespace Alvavex.EvteVia
 				sfd.AddExtension = true;
 				sfd.Filter = "XFDF Datei (*.xfdf)|*.xfdf";
 				sfd.FilterIndex = 1;
-				sfd.FileName = ((Document)_viewer.CurrentDocument).XfdfFilename;
+				sfd.FileName = _viewer.CurrentDocument.XfdfFilename;
 
 				// Annotations are exported only after the user confirms a target file. Any failure
 				// in the cast, export or write is caught and logged together with the chosen file
@@ -178,7 +178,7 @@ namespace Alvavex.EvteVia
 		#region PDF-Convert
 		private void convert2PDFbutton_Click(object sender, EventArgs e)
 		{
-			((Document)_viewer.CurrentDocument).ConvertToPDF();
+			_viewer.CurrentDocument.ConvertToPDF();
 		}
 
 		/// <summary>

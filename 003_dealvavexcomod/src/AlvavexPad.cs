@@ -224,7 +224,7 @@ namespace de.alvavex.comod
                     Marshal.WriteInt32(_len, len);
                     break;
                 case 8:
-                    Marshal.WriteInt64(_len, (Int64)len);
+                    Marshal.WriteInt64(_len, len);
                     break;
                 default:
                     Marshal.WriteInt32(_len, len);
@@ -256,8 +256,8 @@ namespace de.alvavex.comod
                     Marshal.WriteInt32(_signCnt, signCount);
                     break;
                 case 8:
-                    Marshal.WriteInt64(_signNum, (Int64)signNum);
-                    Marshal.WriteInt64(_signCnt, (Int64)signCount);
+                    Marshal.WriteInt64(_signNum, signNum);
+                    Marshal.WriteInt64(_signCnt, signCount);
                     break;
                 default:
                     Marshal.WriteInt32(_signNum, signNum);

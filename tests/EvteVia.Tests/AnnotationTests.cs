@@ -262,7 +262,7 @@ namespace EvteVia.Tests
             Viewer viewer = new Viewer();
             viewer.AnnotationEnabled = true;
             viewer.IsStandAlone = false;
-            document = (Document)viewer.CurrentDocument;
+            document = viewer.CurrentDocument;
             document.AddLayer(new AnnotationLayer());
             PageCanvas canvas = new PageCanvas(viewer, document, false, new string[] { "page.png" }, null, MimeType.PNG, 1, 1, 600, 800);
             canvas.Bounds = new Rectangle(0, 0, 600, 800);   // the surface fills the canvas

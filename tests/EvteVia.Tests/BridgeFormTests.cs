@@ -114,7 +114,7 @@ namespace EvteVia.Tests
             {
                 Global.X_DPI = 96;
                 Global.Y_DPI = 96;
-                var document = (Document)form.GetViewer().CurrentDocument;
+                var document = form.GetViewer().CurrentDocument;
                 var fields = new ViewerForm(document);
                 fields.DeclareField(new CmoLogicalFormField { m_Name = "Agree", Type = LogicalFormfieldType.Check,
                     m_OptionNames = new[] { "State", "State", "Value" }, m_OptionValues = new[] { "Off", "Yes", "Off" } });

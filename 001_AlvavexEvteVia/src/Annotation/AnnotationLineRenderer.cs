@@ -186,7 +186,7 @@ namespace Alvavex.EvteVia.Annotation
             else
             {
                 // Converts the slope to degrees, e.g. a rise of 1 over a run of 1 gives 45.
-                angle += 360.0 / (2.0 * Math.PI) * Math.Atan((double)(annotation.Path[1].Y - annotation.Path[0].Y) / (double)(annotation.Path[1].X - annotation.Path[0].X));
+                angle += 360.0 / (2.0 * Math.PI) * Math.Atan((annotation.Path[1].Y - annotation.Path[0].Y) / (double)(annotation.Path[1].X - annotation.Path[0].X));
             }
             Matrix t_Matrix = new Matrix();
             t_Matrix.RotateAt((float)angle, point);
@@ -231,7 +231,7 @@ namespace Alvavex.EvteVia.Annotation
                             {
                                 if (t_Bkgnd != null)
                                 {
-                                    ((IDisposable)t_Bkgnd).Dispose();
+                                    t_Bkgnd.Dispose();
                                 }
                             }
                             return;
@@ -253,7 +253,7 @@ namespace Alvavex.EvteVia.Annotation
                             {
                                 if (t_Bkgnd != null)
                                 {
-                                    ((IDisposable)t_Bkgnd).Dispose();
+                                    t_Bkgnd.Dispose();
                                 }
                             }
                             return;

@@ -594,7 +594,7 @@ namespace Alvavex.EvteVia.Annotation
                 else
                 {
                     oriWidth = 80;
-                    oriHeight = Convert.ToInt32((float)m_Bitmap.Height / (float)m_Bitmap.Width * oriWidth);
+                    oriHeight = Convert.ToInt32(m_Bitmap.Height / (float)m_Bitmap.Width * oriWidth);
                     bm = new Bitmap(oriWidth, oriHeight);
                     disposeNecessary = true;
                 }

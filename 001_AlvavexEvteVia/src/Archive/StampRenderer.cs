@@ -25,7 +25,7 @@ namespace Alvavex.EvteVia.Archive
 
                 if (stamp.LineThickness > 0)
                 {
-                    Pen pen = new Pen(stamp.LineColor, (float)stamp.LineThickness);
+                    Pen pen = new Pen(stamp.LineColor, stamp.LineThickness);
                     // The pen is centred on its path, so an inset of half the thickness keeps the
                     // stroke inside the bitmap. Example: a thickness of 4 on 100x50 draws at (2,2)
                     // with size 96x46.

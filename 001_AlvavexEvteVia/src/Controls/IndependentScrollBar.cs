@@ -68,7 +68,7 @@ namespace Alvavex.EvteVia.Controls
         {
             get
             {
-                return useElegantUi ? noscrollingPanelScrollBarE : (Control)noscrollingPanelScrollBarW;
+                return useElegantUi ? noscrollingPanelScrollBarE : noscrollingPanelScrollBarW;
             }
         }
 

@@ -340,7 +340,7 @@ namespace Alvavex.EvteVia.Converter
                 // Convert.ToUInt16 throws OverflowException above 65535, so an extreme resolution
                 // makes the whole conversion fail. If no resolution tag exists, the initial value
                 // 1 is passed on.
-                convertJob.SetProperty("TiffResolution", (int)System.Convert.ToUInt16(tiffResolution));
+                convertJob.SetProperty("TiffResolution", System.Convert.ToUInt16(tiffResolution));
                 convertJob.SetProperty("TiffCompressMethod", "LZW");
 
                 if (!string.IsNullOrEmpty(_redactionData))

@@ -153,12 +153,12 @@ namespace Alvavex.EvteVia.Stationery
                 converter.NativeDllPath = _viewer.NativeDllsPath;
                 // PageCompleted uses these values to find the file and page again, so they must
                 // match what was registered in files.
-                converter.Data = (ConverterData)(new ConverterData()
+                converter.Data = new ConverterData()
                 {
                     PageNr = pageNr,
                     StationeryPageNr = pageNrStationery,
                     StationeryFilename = sfile.Filename
-                });
+                };
 
                 converter.PageCompleted += new FileConverterEventHandler(PageCompleted);
                 converter.FileCompleted += new FileConverterEventHandler(FileCompleted);

@@ -131,7 +131,7 @@ namespace WelvoZo
                 InitializeComponent();
 
                 // Kept as the interface so navigation, search and save calls go through IViewer.
-                m_iViewer = (IViewer)m_viewer;
+                m_iViewer = m_viewer;
 
 
                 //
@@ -1688,7 +1688,7 @@ namespace WelvoZo
                 // AssignHandle lets the foreign window act as the dialog owner without this code
                 // creating it.
                 myOwner.AssignHandle(hWndOwner);
-                owner = (IWin32Window)myOwner;
+                owner = myOwner;
 
                 if (Modal == true)
                     this.ShowDialog(owner);
@@ -1724,11 +1724,11 @@ namespace WelvoZo
                 CreateParams cp = null;
 
                 cp = base.CreateParams;
-                if (m_style != (int)0)
+                if (m_style != 0)
                 {
                     cp.Style = m_style;
                 }
-                if (m_exstyle != (int)0)
+                if (m_exstyle != 0)
                 {
                     cp.ExStyle = m_exstyle;
                 }
@@ -1745,7 +1745,7 @@ namespace WelvoZo
         public void SetFileName(String strFileName)
         {
             IViewer iv = null;
-            iv = (IViewer)this.m_viewer;
+            iv = this.m_viewer;
 
             this.m_filename = strFileName;
         }
@@ -1778,7 +1778,7 @@ namespace WelvoZo
                     break;
 
                 default:
-                    float scalefactor = (float)((newzoomfactor > 0) ? (float)(newzoomfactor) / 100.0 : 1.0);
+                    float scalefactor = (float)((newzoomfactor > 0) ? newzoomfactor / 100.0 : 1.0);
                     m_viewer.ZoomFactor = scalefactor;
                     break;
             }

@@ -41,7 +41,7 @@ namespace de.alvavex.comod.common
         /// <summary>
         /// This handle represents the Job identifier
         /// </summary>
-        protected nint _jobId = (nint)0;
+        protected nint _jobId = 0;
 
         /// <summary>
         /// Path and name of a custom native module
@@ -333,7 +333,7 @@ namespace de.alvavex.comod.common
                     try
                     {
                         //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                        if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
+                        if( (_jobInterfaceAvailable == true) && (0 != _jobId) )
                         {
                             SetPropertyIntern(PropertyName, MethodPointer, new IntPtr(System.IntPtr.Size));
                         }
@@ -731,7 +731,7 @@ namespace de.alvavex.comod.common
         {
             if (this._jobInterfaceAvailable)
             {
-                nint nul = (nint)0;
+                nint nul = 0;
                 if (!nul.Equals(_jobId) )
                 {
                     // _jobId is passed by reference so the native side can update it. Clearing
@@ -839,7 +839,7 @@ namespace de.alvavex.comod.common
                 stringPtr = Marshal.StringToHGlobalAnsi(propertyValue);
 
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
+                if( (_jobInterfaceAvailable == true) && (0 != _jobId) )
                 {
                     nint sizePtr = new IntPtr(Encoding.Default.GetByteCount(propertyValue));
                     resultCode = SetPropertyIntern(propertyName, stringPtr, sizePtr);
@@ -895,7 +895,7 @@ namespace de.alvavex.comod.common
                 IntPtr returnValue = System.IntPtr.Zero;
 
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
+                if( (_jobInterfaceAvailable == true) && (0 != _jobId) )
                 {
                     returnValue = SetPropertyIntern(propertyName, intPtr, new IntPtr(System.IntPtr.Size));
                 }
@@ -949,7 +949,7 @@ namespace de.alvavex.comod.common
                 IntPtr returnValue = System.IntPtr.Zero;
 
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
+                if( (_jobInterfaceAvailable == true) && (0 != _jobId) )
                 {
                     returnValue = SetPropertyIntern(propertyName, intPtr, new IntPtr(System.IntPtr.Size));
                 }
@@ -1310,7 +1310,7 @@ namespace de.alvavex.comod.common
                 }
 
                 //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
-                if( (_jobInterfaceAvailable == true) && ((nint)0 != _jobId) )
+                if( (_jobInterfaceAvailable == true) && (0 != _jobId) )
                 {
                     nint valueSize = new IntPtr(System.IntPtr.Size);
                     SetPropertyIntern(name, this.userdataPtr, valueSize);

@@ -188,9 +188,9 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io
 		public uint ReadUInt()
 		{			
 			uint val1 = m_RAFile.ReadByte() & (uint) 0xff;
-			uint val2 = (uint)m_RAFile.ReadByte() << 8 & (uint) 0xff00;
-			uint val3 = (uint)m_RAFile.ReadByte() << 16 & (uint) 0xff0000;
-			uint val4 = (uint)m_RAFile.ReadByte() << 24 & (uint) 0xff000000;
+			uint val2 = (uint)m_RAFile.ReadByte() << 8 & 0xff00;
+			uint val3 = (uint)m_RAFile.ReadByte() << 16 & 0xff0000;
+			uint val4 = (uint)m_RAFile.ReadByte() << 24 & 0xff000000;
 
 			uint tmp = val1 | val2 | val3 | val4;
 			m_Offset += 4;

@@ -68,7 +68,7 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
 			m_Textsize = a_InputStream.ReadInt();
 			int numOfKernings = a_InputStream.ReadInt();
 			if(m_Textsize < 0 || numOfKernings < 0 ||
-				(long)m_Textsize + 12L * numOfKernings > (long)a_MaxDataLength - 36)
+				m_Textsize + 12L * numOfKernings > (long)a_MaxDataLength - 36)
 				throw new System.IO.InvalidDataException("Invalid text or kerning size in text record.");
 
 			byte[] text = new byte[m_Textsize];

@@ -39,7 +39,7 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
 			m_Textsize = a_InputStream.ReadInt();
 			int numOfKernings = a_InputStream.ReadInt();
 			if(m_Textsize < 0 || numOfKernings < 0 ||
-				(long)m_Textsize + 12L * numOfKernings > (long)a_MaxDataLength - 56)
+				m_Textsize + 12L * numOfKernings > (long)a_MaxDataLength - 56)
 				throw new System.IO.InvalidDataException("Invalid text or kerning size in text record.");
 
 			m_Text = new byte[m_Textsize];

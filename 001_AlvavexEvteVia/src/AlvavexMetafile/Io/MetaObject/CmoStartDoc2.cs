@@ -32,7 +32,7 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
 		/// <returns>Amount of bytes read.</returns>
 		internal override int Read(MetaFileStream a_InputStream, int a_MaxDataLength)
 		{		
-			this.m_InternId = (byte)a_InputStream.ReadByte();
+			this.m_InternId = a_InputStream.ReadByte();
 			this.m_IdStr = a_InputStream.ReadUTF();
 			// 5 counts the id byte plus, presumably, a 4-byte length prefix on the string. The
 			// string adds its character count, which equals its byte count only for single-byte
