@@ -28,7 +28,7 @@ namespace Alvavex.EvteVia
         /// </summary>
         private string m_State;
         /// <summary>
-        /// [CMSW 1390] Paint flickering when page changed
+        /// Paint flickering when page changed
         /// <para>
         /// The document rectangle
         /// </para>
@@ -307,7 +307,7 @@ namespace Alvavex.EvteVia
             {
                 this.m_ViewMetafileUnChecked = this.AppearanceAsViewMetafile(ref bs2, out m_BoundsUnChecked);
 
-                //[CMSW 1390] Paint flickering when page changed
+                //Paint flickering when page changed
                 m_DocRect = ConvertTwipsSizeToPixelRect(m_ViewMetafileUnChecked.Size, m_ViewMetafileUnChecked.HorizontalResolution, m_ViewMetafileUnChecked.VerticalResolution);
             }
 
@@ -315,7 +315,7 @@ namespace Alvavex.EvteVia
             {
                 this.m_ViewMetafileChecked = this.AppearanceAsViewMetafile(ref bs1, out m_BoundsChecked);
 
-                //[CMSW 1390] Paint flickering when page changed
+                //Paint flickering when page changed
                 m_DocRect = ConvertTwipsSizeToPixelRect(m_ViewMetafileChecked.Size, m_ViewMetafileChecked.HorizontalResolution, m_ViewMetafileChecked.VerticalResolution);
             }
 
@@ -404,7 +404,7 @@ namespace Alvavex.EvteVia
                 if (this.m_ViewMetafileChecked != null)
                 {
                     m_ViewMetafileChecked.ZoomFactor = CurrentScale;
-                    //[CMSW 1390] Paint flickering when page changed
+                    //Paint flickering when page changed
                     this.m_ViewMetafileChecked.DrawImage(g, m_DocRect, null, false, fc, null, false);
                     // indicate a pressed push button with a rectangle
                     if (this.LogicalFormField.Type == LogicalFormfieldType.Push)
@@ -453,7 +453,7 @@ namespace Alvavex.EvteVia
                 if (this.m_ViewMetafileUnChecked != null)
                 {
                     m_ViewMetafileUnChecked.ZoomFactor = CurrentScale;
-                    //[CMSW 1390] Paint flickering when page changed
+                    //Paint flickering when page changed
                     this.m_ViewMetafileUnChecked.DrawImage(g, m_DocRect, null, false, fc, null, false);
                     return;
                 }

@@ -145,7 +145,7 @@ namespace Alvavex.EvteVia
 				// handed to the new document.
 				_startSearchText = string.Empty;
 				
-				// #14376: Sequentielle Verarbeitung des Bildaufbaus! 
+				// Sequentielle Verarbeitung des Bildaufbaus! 
 
 				RenderDocument();
 				return currentDocument;

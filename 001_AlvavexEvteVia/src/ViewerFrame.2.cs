@@ -472,7 +472,7 @@ namespace Alvavex.EvteVia
 			this.galleryStationeryPaper.SelectedItemChanged += galleryStationeryPaper_SelectedItemChanged;
 			this.galleryStationeryPaper.HoveredItemChanged += galleryStationeryPaper_HoveredItemChanged;
 
-			// #37615: delete item from gallery context menu
+			// delete item from gallery context menu
 			this.buttonRemoveStationeryRightPopup = new Elegant.Ui.Button();
 			this.buttonRemoveStationeryRightPopup.Text = this.buttonRemoveStationeryPaper.Text;
 			this.buttonRemoveStationeryRightPopup.Click += this.buttonRemoveStationery_Click;

@@ -1083,7 +1083,7 @@ namespace Alvavex.EvteVia
                 ribbonGroupForm.Show();
                 ribbonGroupBlackening.Show();
 
-                //Disable Conversion: VIE-431
+                //Disable Conversion
                 this.ribbonTabPageConversion.Enabled = false;
                 // The conversion tab is switched off for PDF. If that tab is showing, the ribbon
                 // moves to the view tab, so the user is not left on a disabled page.

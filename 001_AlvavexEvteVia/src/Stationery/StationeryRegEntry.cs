@@ -118,7 +118,7 @@ namespace Alvavex.EvteVia.Stationery
                 if (this.entry == null)
                     return false;
             }
-            // [CMSW 1387] NEE Button "no stationary paper" hat keine Picture
+            // NEE Button "no stationary paper" hat keine Picture
             else if (this.id == 0)
             {
                 this.Sorting = 0;
@@ -297,7 +297,6 @@ namespace Alvavex.EvteVia.Stationery
                             this.thumbImage = new Bitmap(loaded);
                         stream.Dispose();
                     }
-                    // [CMSW 1387]
                 }
                 catch (Exception)
                 {
@@ -315,7 +314,6 @@ namespace Alvavex.EvteVia.Stationery
                         Brush backGround = new SolidBrush(this.gallery.BackColor);
                         Pen pen = new Pen(Brushes.Black);
                         gr.FillRectangle(backGround, 0, 0, source.Width - 1, source.Height - 1);
-                        // [CMSW 1387]
                         if (value == null)
                         {
                             // A null image draws the transparency pattern, as used for the id 0
@@ -336,10 +334,9 @@ namespace Alvavex.EvteVia.Stationery
                     {
                         MemoryStream stream = new MemoryStream();
                         // Stored as PNG bytes; both getters read the bytes back with new Bitmap.
-                        this.thumbImage.Save(stream, ImageFormat.Png); //[CMSW 2613]
+                        this.thumbImage.Save(stream, ImageFormat.Png);
                         this.entry.SetValue("image", stream.ToArray(), RegistryValueKind.Binary);
                         stream.Dispose();
-                        // [CMSW 1387]
                     }
                 }
                 catch (Exception)

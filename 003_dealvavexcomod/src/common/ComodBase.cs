@@ -332,7 +332,7 @@ namespace de.alvavex.comod.common
                 case PropertyTypes.PropertyIsPointer:
                     try
                     {
-                        //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
+                        //If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
                         if( (_jobInterfaceAvailable == true) && (0 != _jobId) )
                         {
                             SetPropertyIntern(PropertyName, MethodPointer, new IntPtr(System.IntPtr.Size));
@@ -838,7 +838,7 @@ namespace de.alvavex.comod.common
                 // module must copy what it needs during the call.
                 stringPtr = Marshal.StringToHGlobalAnsi(propertyValue);
 
-                //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
+                //If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
                 if( (_jobInterfaceAvailable == true) && (0 != _jobId) )
                 {
                     nint sizePtr = new IntPtr(Encoding.Default.GetByteCount(propertyValue));
@@ -894,7 +894,7 @@ namespace de.alvavex.comod.common
 
                 IntPtr returnValue = System.IntPtr.Zero;
 
-                //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
+                //If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
                 if( (_jobInterfaceAvailable == true) && (0 != _jobId) )
                 {
                     returnValue = SetPropertyIntern(propertyName, intPtr, new IntPtr(System.IntPtr.Size));
@@ -948,7 +948,7 @@ namespace de.alvavex.comod.common
 
                 IntPtr returnValue = System.IntPtr.Zero;
 
-                //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
+                //If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
                 if( (_jobInterfaceAvailable == true) && (0 != _jobId) )
                 {
                     returnValue = SetPropertyIntern(propertyName, intPtr, new IntPtr(System.IntPtr.Size));
@@ -1309,7 +1309,7 @@ namespace de.alvavex.comod.common
                         break;
                 }
 
-                //[ComodNet issue #7] If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
+                //If underlying module uses a job interface for setting SDK properties we have an additional parameter delivering the size of the property value.
                 if( (_jobInterfaceAvailable == true) && (0 != _jobId) )
                 {
                     nint valueSize = new IntPtr(System.IntPtr.Size);
