@@ -1341,7 +1341,6 @@ namespace WelvoZo
         private void SetPageInfo(int curr, int sum)
         {
             object[] parameter = new object[2];
-            String strText = null;
 
             if (this.InvokeRequired == true)
             {
@@ -1354,15 +1353,11 @@ namespace WelvoZo
 
             if (sum != 0)
             {
-                int sumit = sum;
-                int currit = curr;
-                m_PageInfo.Text = currit.ToString() + @"/" + sumit.ToString();
+                m_PageInfo.Text = curr.ToString() + @"/" + sum.ToString();
             }
             else if (curr != 0)
             {
-                int currit = curr;
-                strText = currit.ToString();
-                this.m_PageInfo.Text = strText;
+                this.m_PageInfo.Text = curr.ToString();
             }
             else
             {
