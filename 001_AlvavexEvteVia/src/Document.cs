@@ -1212,18 +1212,18 @@ namespace Alvavex.EvteVia
                 // clear hide deletes the currently performed hide function
                 if (!doneInternal)
                 {
-                    List<int> clhp = HiddenPages;
-                    List<int> cp = new List<int>();
+                    List<int> hiddenPageNrs = HiddenPages;
+                    List<int> pageNrs = new List<int>();
                     for (int i = 0; i < pages.Count; ++i)
                     {
-                        cp.Add(pages[i].PageNr);
+                        pageNrs.Add(pages[i].PageNr);
                     }
 
-                    for (int i = 0; i < clhp.Count; ++i)
+                    for (int i = 0; i < hiddenPageNrs.Count; ++i)
                     {
-                        if (!cp.Contains(clhp[i]))
+                        if (!pageNrs.Contains(hiddenPageNrs[i]))
                         {
-                            _pageCanvasList[clhp[i] - 1].Hidden = false;
+                            _pageCanvasList[hiddenPageNrs[i] - 1].Hidden = false;
                             changed = true;
                         }
                     }

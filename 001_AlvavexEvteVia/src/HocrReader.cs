@@ -117,9 +117,9 @@ namespace Alvavex.EvteVia
                             {
                                 if (sb.Length > 0)
                                 {
-                                    TextViewBase tvbtest = new TextViewBase();
-                                    tvbtest.Init(sb.ToString(), punkts.ToArray(), (int) (minY + 0.5), (int)(maxY + 0.5));
-                                    _textViewBaseList.Add(tvbtest);
+                                    TextViewBase textViewBase = new TextViewBase();
+                                    textViewBase.Init(sb.ToString(), punkts.ToArray(), (int) (minY + 0.5), (int)(maxY + 0.5));
+                                    _textViewBaseList.Add(textViewBase);
                                 }
                                 minY = float.MaxValue;
                                 maxY = 0;
@@ -160,9 +160,9 @@ namespace Alvavex.EvteVia
                     {
                         if (reader.Name == "span" && reader.Depth == myDepth)
                         {
-                            TextViewBase tvbtest = new TextViewBase();
-                            tvbtest.Init(sb.ToString(), punkts.ToArray(), (int) (minY + 0.5), (int) (maxY + 0.5));
-                            _textViewBaseList.Add(tvbtest);
+                            TextViewBase textViewBase = new TextViewBase();
+                            textViewBase.Init(sb.ToString(), punkts.ToArray(), (int) (minY + 0.5), (int) (maxY + 0.5));
+                            _textViewBaseList.Add(textViewBase);
                         }
                     }
                 }

@@ -339,7 +339,7 @@ namespace Alvavex.EvteVia
                 }
             }
 
-            bool tookTheMute = false;
+            bool tookTheMutex = false;
             if (firstPaint && pageCanvas != null)
             {
                 if (pageCanvas.Document != null)
@@ -353,7 +353,7 @@ namespace Alvavex.EvteVia
             }
             try
             {
-                tookTheMute = mutex.WaitOne();
+                tookTheMutex = mutex.WaitOne();
                 if (commentsOnly)
                 {
                     try
@@ -453,7 +453,7 @@ namespace Alvavex.EvteVia
             }
             finally
             {
-                if (tookTheMute)
+                if (tookTheMutex)
                 {
                     mutex.ReleaseMutex();
                 }

@@ -45,9 +45,9 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io.MetaObject
                 byte[] buffer = new byte[stringLength];
                 a_InputStream.Read(buffer, 0, stringLength);
                 System.Text.Encoding encoding = System.Text.Encoding.UTF8;
-                string test = encoding.GetString(buffer);
+                string text = encoding.GetString(buffer);
                 read += 4 + stringLength;
-                m_Text.Add(test);
+                m_Text.Add(text);
             }
             // The two shorts plus, for each string, 4 length bytes and its bytes.
             return 2 * 2 + read;
