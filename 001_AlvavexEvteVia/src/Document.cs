@@ -1366,7 +1366,7 @@ namespace Alvavex.EvteVia
             {
                 // A non-zero handle means the drag started in a window of this application; the
                 // message tells that window the pages were taken over here.
-                User32Library.SendMessage(clipboardData.Handle, 41251u, IntPtr.Zero, IntPtr.Zero);
+                User32Library.SendMessage(clipboardData.Handle, PageCanvas.CI_CUT_MESSAGE, IntPtr.Zero, IntPtr.Zero);
             }
         }
 

@@ -24,7 +24,7 @@ namespace Alvavex.EvteVia
 	/// </summary>	
 	public class PageCanvas: UserControl
 	{
-        private const int CI_CUT_MESSAGE = 41251;
+        internal const int CI_CUT_MESSAGE = 41251;
 
 		private PageCanvasData _data = new PageCanvasData();
 
