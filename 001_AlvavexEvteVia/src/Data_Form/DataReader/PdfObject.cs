@@ -400,11 +400,11 @@ namespace Alvavex.EvteVia.Data_Form.DataReader
             }
             set
             {
-                Encoding ascii = Encoding.UTF8;
+                Encoding utf8 = Encoding.UTF8;
                 // Clearing the encoded bytes lets DoEncode run, since it only encodes into an
                 // empty encoded buffer.
                 _decodedStream.SetLength(0);
-                _decodedStream.Write(ascii.GetBytes(value), 0, ascii.GetBytes(value).Length);
+                _decodedStream.Write(utf8.GetBytes(value), 0, utf8.GetBytes(value).Length);
                 _encodedStream.SetLength(0);
                 DoEncode();
             }

@@ -9,7 +9,7 @@ namespace de.renneren.viewer
         /// <summary>
         /// the id of the process that created this object
         /// </summary>
-        private int s_ProcessId = Process.GetCurrentProcess().Id;
+        private int m_ProcessId = Process.GetCurrentProcess().Id;
         /// <summary>
         /// the full qualified file name of the document
         /// </summary>
@@ -26,7 +26,7 @@ namespace de.renneren.viewer
         {
             // True when the object was made in a different process, for example when it is dropped
             // from another viewer instance.
-            get { return s_ProcessId != Process.GetCurrentProcess().Id; }
+            get { return m_ProcessId != Process.GetCurrentProcess().Id; }
         }
 
         /// <summary>
