@@ -199,10 +199,11 @@ static long pdf_time(const char *d)
 
 /* The embedded files (qpdf --list-attachments: a line "name -> obj,gen" each) as EmbeddedFile
  * records (id 81) with their name and what the embedded-file stream holds (qpdf --show-object):
- * its /Length, and from /Params the file's /Size, /ModDate and /CreationDate. */
+ * from /Params the file's /Size as "Length" (the viewer's uncompressed size), the stream's
+ * /Length as "Size" (its compressed size), and /ModDate and /CreationDate. */
 static void attachment_records(buf_t *b, IP j, const char *file)
 {
-	const char *argv[12], *keys[4] = { "Length", "Size", "ModTime", "CreationTime" }, *pdfkeys[4] = { "/Length ", "/Size ", "/ModDate (", "/CreationDate (" };
+	const char *argv[12], *keys[4] = { "Length", "Size", "ModTime", "CreationTime" }, *pdfkeys[4] = { "/Size ", "/Length ", "/ModDate (", "/CreationDate (" };
 	char *out, *s, *e, name[512], obj[80], *dict, *v, num[24];
 	int n = 0, st, k;
 	int16_t pairs;

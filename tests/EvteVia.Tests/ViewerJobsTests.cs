@@ -105,7 +105,12 @@ namespace EvteVia.Tests
                 Assert.Equal(2, (int)outline.Nodes[1].Tag);
 
                 Assert.Equal(new[] { "note.txt", "second.csv" }, doc.AttachmentInfo.ConvertAll(a => a.Name));
-                Assert.Equal(4, doc.AttachmentInfo[0].CompressedSize);   // the record's "Size", the list's size
+                Assert.Equal(4, doc.AttachmentInfo[0].UncompressedSize);   // the file's own size
+                // the pane shows it beside "Size" (the rows: name, description, date, size, compressed size)
+                var rows = (System.Collections.Generic.List<string>)typeof(Alvavex.EvteVia.Attachments.AttachmentItem)
+                    .GetField("_secondColumn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .GetValue(viewer.AttachmentList.Controls[1]);
+                Assert.Equal("04 Bytes", rows[3]);
             });
         }
 

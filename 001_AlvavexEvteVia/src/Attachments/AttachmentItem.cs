@@ -167,13 +167,13 @@ namespace Alvavex.EvteVia.Attachments
 				}
 			}
 			// Sizes of zero or less add no row, shifting later values against the labels.
-			if (ai.CompressedSize > 0)
-			{
-				_secondColumn.Add(GetByteString(ai.CompressedSize));
-			}
 			if (ai.UncompressedSize > 0)
 			{
 				_secondColumn.Add(GetByteString(ai.UncompressedSize));
+			}
+			if (ai.CompressedSize > 0)
+			{
+				_secondColumn.Add(GetByteString(ai.CompressedSize));
 			}
 
 			string suffix = string.Empty;
