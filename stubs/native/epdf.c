@@ -1,4 +1,4 @@
-/* Stand-in for the embedded-PDF module (AlvavexEpdf32.dll, loaded by 003 AlvavexEpdfInterface):
+/* Stand-in for the embedded-PDF module (AlvavexEpdf32.dll / AlvavexEpdf64.dll, loaded by 003 AlvavexEpdfInterface):
  * reads the files embedded in the PDF named by InputFilename with qpdf. GetEPdfInfo fills
  * EnhancedPdfInfo ("N embedded files", then Name/Creation Date/Size/Length/Modification Date per
  * file, lines ended by CRLF) and EmbeddedFileCount; GetEmbeddedFile(i) writes file i (0-based) to

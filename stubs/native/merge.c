@@ -1,4 +1,4 @@
-/* Stand-in for the PDF merge module (cibmrg32.dll, loaded by 003 AlvavexMergeInterface): cibmerge
+/* Stand-in for the PDF merge module (cibmrg32.dll / cibmrg64.dll, loaded by 003 AlvavexMergeInterface): cibmerge
  * takes the wrapper's argument list ("-" + name + value, ending with "-@") and merges the PDFs
  * with qpdf. Parameters: InputFilename (files separated by ';'), OutputFilename, PageSelection
  * (qpdf page ranges, applied to every input), Blkrotation (90/180/270: rotate every page),

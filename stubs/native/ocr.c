@@ -1,4 +1,4 @@
-/* Stand-in for the OCR engine module (alvavexOcr64.dll, also cibocr32.dll; loaded by 003
+/* Stand-in for the OCR engine module (alvavexOcr64.dll, also cibocr32.dll and cibocr64.dll; loaded by 003
  * AlvavexOcrInterface): hands the page image to Debian's tesseract (eng, deu) and returns hOCR
  * in the form 001 HocrReader reads (titles cut to "bbox x1 y1 x2 y2", windows-1250 text) through
  * the memory callback, or into OutputFilename. Word and line classes are named as HocrReader

@@ -1,4 +1,4 @@
-/* Stand-in for the PDF view module (cibvw32.dll, loaded by 003 AlvavexViewInterface). A viewer
+/* Stand-in for the PDF view module (cibvw32.dll / cibvw64.dll, loaded by 003 AlvavexViewInterface). A viewer
  * window is a host/renderer that cannot run here: View checks the PDF named by InputFilename
  * (pages, title) and records what the window would show in the properties ViewWindow,
  * PageCount, Title and WindowState; PosWindow and Close act on that recorded window; Print sends

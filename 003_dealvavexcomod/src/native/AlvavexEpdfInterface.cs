@@ -109,12 +109,11 @@ namespace de.alvavex.comod.native
             {
                 if (string.IsNullOrEmpty(_customModulePathAndName))
                 {
-                    // Every branch returns the same name, so a 64-bit process loads AlvavexEpdf32.dll
-                    // unless a custom path is set.
+                    // A 64-bit process loads AlvavexEpdf64.dll unless a custom path is set.
                     if (IntPtr.Size == 4)
                         return "AlvavexEpdf32.dll";
                     else if (IntPtr.Size == 8)
-                        return "AlvavexEpdf32.dll";
+                        return "AlvavexEpdf64.dll";
                     else 
                         return "AlvavexEpdf32.dll";
                 }

@@ -70,7 +70,7 @@ namespace de.alvavex.comod.native
                 // A null or empty custom path falls back to the default module name.
                 if (String.IsNullOrEmpty(this._customModulePathAndName))
                 {
-                    // Every pointer size returns the same DLL name.
+                    // A 64-bit process (Size 8) loads the 64-bit module; other sizes the 32-bit one.
                     switch (IntPtr.Size)
                     {
                         case 4:
@@ -79,7 +79,7 @@ namespace de.alvavex.comod.native
                             }
                         case 8:
                             {
-                                return "cibmrg32.dll";
+                                return "cibmrg64.dll";
                             }
                         default:
                             {

@@ -53,14 +53,13 @@ namespace de.alvavex.comod.native
                 // An empty or null custom path falls back to the default library name.
                 if (string.IsNullOrEmpty(_customModulePathAndName))
                 {
-                    // All three branches return the same file name, so process bitness does not
-                    // change which library is loaded.
+                    // A 64-bit process (Size 8) loads the 64-bit library; other sizes the 32-bit one.
                     switch (IntPtr.Size)
                     {
                         case 4:
                             return "cibocr32.dll";
                         case 8:
-                            return "cibocr32.dll";
+                            return "cibocr64.dll";
                         default:
                             return "cibocr32.dll";
                     }

@@ -190,14 +190,14 @@ namespace de.alvavex.comod.native
 				// string counts as not set.
 				if (string.IsNullOrEmpty(_customModulePathAndName))
 				{
-					// Without a custom path, this switch returns the same module name for every
-					// pointer size.
+					// Without a custom path, a 64-bit process (Size 8) loads the 64-bit module and
+					// other sizes the 32-bit one.
 					switch (IntPtr.Size)
 					{
 						case 4:
 							return "cibpad32.dll";
 						case 8:
-							return "cibpad32.dll";
+							return "cibpad64.dll";
 					}
 					return "cibpad32.dll";
 				}

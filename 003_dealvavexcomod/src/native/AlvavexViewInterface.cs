@@ -73,8 +73,7 @@ namespace de.alvavex.comod.native
                 // A null or empty custom path falls back to the default module name.
                 if (String.IsNullOrEmpty(this._customModulePathAndName))
                 {
-                    // All pointer sizes give the same file name, so a 64-bit process loads the
-                    // same module name as a 32-bit one.
+                    // A 64-bit process (Size 8) loads the 64-bit module; other sizes the 32-bit one.
                     switch (IntPtr.Size)
                     {
                         case 4:
@@ -83,7 +82,7 @@ namespace de.alvavex.comod.native
                             }
                         case 8:
                             {
-                                return "cibvw32.dll";
+                                return "cibvw64.dll";
                             }
                         default:
                             {
