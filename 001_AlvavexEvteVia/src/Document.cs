@@ -245,13 +245,12 @@ namespace Alvavex.EvteVia
         }
 
         /// <summary>
-        /// The finalizer passes false, so no UI events are raised while the object is being
-        /// collected; the save question and other viewer calls in Close can still run if the
-        /// document is still open.
+        /// The finalizer thread may not ask, save or touch the viewer's controls, so it only
+        /// deletes the temporary files of a document that was never closed.
         /// </summary>
         ~Document()
         {
-            Close(false);
+            DeleteTmpFiles();
         }
 
         /// <summary>

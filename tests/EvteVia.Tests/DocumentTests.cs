@@ -62,8 +62,7 @@ namespace EvteVia.Tests
             return done();
         }
 
-        // Closes what the test opened, as the frame does on exit; an open document would
-        // otherwise be closed by its finalizer, after its viewer is gone.
+        // Closes what the test opened, as the frame does on exit.
         public void Dispose()
         {
             _viewer.CloseOpenDocuments();
@@ -121,6 +120,27 @@ namespace EvteVia.Tests
 
             Assert.False(viewer.DeletePages(new System.Collections.Generic.List<int> { 1, 2 }, true, false));
             Assert.Equal(2, doc.PageCount);
+        }
+
+        [Fact]
+        public void AChangedDocumentLeftOpenIsNeitherAskedAboutNorClosedByTheFinalizerThread()
+        {
+            Viewer viewer = OpenThreePages(out Document doc);
+            Assert.True(viewer.DeletePage(1, true));
+            bool asked = false;
+            viewer.OnMessageBoxShow += (s, e) => { asked = true; return DialogResult.No; };
+
+            // as at the program's exit (-p), when the runtime finalizes the open document
+            var finalizer = new Thread(() =>
+            {
+                try { typeof(Document).GetMethod("Finalize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(doc, null); }
+                catch (Exception) { }
+            });
+            finalizer.Start();
+            finalizer.Join();
+
+            Assert.False(asked);
+            Assert.True(doc.IsOpen);
         }
 
         [Fact]
