@@ -193,14 +193,15 @@ namespace Alvavex.EvteVia
         {
             bool ok = true;
             m_CodePage = a_iCodePage;
-            // The file is reopened and headings read on a full read or when no columns exist yet;
-            // otherwise reading continues from the current position.
-            if (a_Lines < 0 || GetColumnCount() == 0){
+            // The file is reopened and headings read on a full read, when no columns exist yet or
+            // when no file is open; otherwise reading continues from the current position.
+            bool fromStart = a_Lines < 0 || GetColumnCount() == 0 || m_FileReader == null;
+            if (fromStart){
                 ok = OpenForRead();
             }
             if (ok){
                 List<String> cells = new List<string>();
-                if ( a_Lines < 0 || GetColumnCount() == 0)
+                if (fromStart)
                 {
                     if (ReadRow(0, cells, a_iCodePage)) {
                         for (int i = 0; i < cells.Count; i++) {

@@ -16,6 +16,9 @@ namespace EvteVia.Tests
             csv.SetCell("Miller; John", "Name", 0);
             csv.SetCell("say \"hi\"", "Remark", 0);
             Assert.True(csv.WriteCsv());
+            // read on in batches: the file is opened anew, its held row counts as processed
+            Assert.True(csv.ReadCells(0, 1));
+            Assert.Equal("Miller; John", csv.GetCell(0, 1));
 
             var back = new CsvFile(file, "form", "");
             Assert.True(back.ReadCells(0, -1));
