@@ -139,12 +139,12 @@ namespace Alvavex.EvteVia.AlvavexMetafile.Io
 		/// <param name="len"></param>
 		public int Read(byte[] b, int off, int len)
 		{
-			for(int i=off;i<len;i++)
+			for(int i=off;i<off+len;i++)
 			{
 				m_Offset ++;
 				b[i] = m_RAFile.ReadByte();		
 			}	
-			return len-off;													
+			return len;													
 		}
 
         /// <summary>
