@@ -97,15 +97,18 @@ namespace Alvavex.EvteVia.Converter
         }
 
         /// <summary>
-        /// Thread.Suspend is obsolete and pauses threads wherever they are, even while they hold
-        /// _lockRunning.
+        /// Thread.Suspend is obsolete and pauses threads wherever they are; holding _lockRunning
+        /// meanwhile keeps any of them from being paused while it holds that lock.
         /// </summary>
         internal bool Suspend()
         {
-            for (int i = 0; i < this._runningThreads.Count; i++)
+            lock (this._lockRunning)
             {
-                if (this._runningThreads[i].IsAlive)
-                    this._runningThreads[i].Suspend();
+                for (int i = 0; i < this._runningThreads.Count; i++)
+                {
+                    if (this._runningThreads[i].IsAlive)
+                        this._runningThreads[i].Suspend();
+                }
             }
             return true;
         }
